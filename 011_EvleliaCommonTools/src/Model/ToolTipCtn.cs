@@ -1,0 +1,8 @@
+namespace Evlelia.CommonTools.Model
+{
+    public enum ToolTipCtn
+    {
+        recommend,
+        download
+    }
+}

@@ -1,0 +1,7 @@
+namespace Evlelia.CommonTools.Service.Interface
+{
+    public interface IToolRecordService
+    {
+        string GetToolID(string toolName);
+    }
+}

@@ -1,0 +1,33 @@
+namespace Evlelia.CommonTools.Util
+{
+    public enum BuiltInToolType
+    {
+        CommonProtocol,
+        FtpClient,
+        FtpServer,
+        IpAddressDivided,
+        MacAddress,
+        TftpServer,
+        PartsApplyQuery,
+        MaintenanceQuery,
+        PortProtocol,
+        IpLocate,
+        MessageFormat,
+        BoardSupport,
+        FastPingScanTool,
+        LogReader,
+        QRCodeGenerate,
+        ApModel,
+        PowerConsum,
+        FWSessionStatistic,
+        ConfigTranslate,
+        SwitchSingleBoard,
+        MsrUsbModemQuery,
+        CompareFileTool,
+        CertificateQuery,
+        SwitchMibQuery,
+        PortLowBitrateModelQuery,
+        LinkBudgetTool,
+        Default
+    }
+}

@@ -1,0 +1,5 @@
+namespace Evlelia.Maintenance.Model.DevSelectTree {
+    public enum DevSelectTreeType {
+        Node, Device
+    }
+}

@@ -1,0 +1,27 @@
+using Evlelia.Common.Model.DbMap;
+using Evlelia.Common.Model.DeviceMap;
+using Evlelia.Common.Model.Job;
+using Evlelia.DeviceCommuniaction.Model;
+using Evlelia.DeviceCommuniaction.Model.Device;
+
+namespace Evlelia.Maintenance.Model {
+    /// <summary>
+    /// 诊断分析业务类
+    /// </summary>
+    public class JobBizDiagnosticAnalysis : JobBizBase {
+
+        public string diagFile;
+        
+        public JobBizDiagnosticAnalysis() {
+            JobBizType = 142;
+        }
+
+
+        protected override bool CompareTo0(JobBizBase jobBiz) {
+            if (diagFile != ((JobBizDiagnosticAnalysis)jobBiz).diagFile) {
+                return false;
+            }
+            return true;
+        }
+    }
+}

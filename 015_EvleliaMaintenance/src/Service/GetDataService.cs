@@ -1,0 +1,14 @@
+using Evlelia.Common;
+using Evlelia.Common.Model.DbMap;
+using Evlelia.Common.Model.DbMap.Responese;
+using Evlelia.DeviceCommuniaction.Entity;
+using Evlelia.Maintenance.Service.Interface;
+
+namespace Evlelia.Maintenance.Service
+{
+    public class GetDataService:IGetDataService
+    {
+        public Node GlobalNode { get; set; }
+   
+    }
+}

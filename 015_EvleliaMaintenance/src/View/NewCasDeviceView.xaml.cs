@@ -1,0 +1,21 @@
+/*
+ * Dialog window for adding a CAS device; its constructor makes the main window its owner, so the
+ * dialog stays above it and minimizes with it.
+ */
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Evlelia.Maintenance.View
+{
+    /// <summary>
+    /// NewCasDeviceView.xaml 的交互逻辑
+    /// </summary>
+    public partial class NewCasDeviceView : Window
+    {
+        public NewCasDeviceView()
+        {
+            this.InitializeComponent();
+            this.Owner = Application.Current.MainWindow;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+/*
+ * Dialog for adding a VCFC device, owned by the application main window so it stays on top of that
+ * window.
+ */
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Evlelia.Maintenance.View
+{
+    /// <summary>
+    /// NewVCFCView.xaml 的交互逻辑
+    /// </summary>
+    public partial class NewVCFCView : Window
+    {
+        public NewVCFCView()
+        {
+            this.InitializeComponent();
+            this.Owner = Application.Current.MainWindow;
+        }
+    }
+}
