@@ -170,7 +170,7 @@ namespace Evlelia.Maintenance
                 {
                     if (Win != null)
                     {
-                        Microsoft.Windows.Shell.SystemCommands.MinimizeWindow(Win);
+                        System.Windows.SystemCommands.MinimizeWindow(Win);
                     }
                 }));
             }

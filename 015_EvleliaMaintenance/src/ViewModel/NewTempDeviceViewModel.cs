@@ -330,7 +330,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     // Win调用SystemCommands.MinimizeWindow 最小化自己
                     if (Win != null)
-                        Microsoft.Windows.Shell.SystemCommands.MinimizeWindow(Win);
+                        System.Windows.SystemCommands.MinimizeWindow(Win);
                 }));
             }
         }

@@ -133,7 +133,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 return _minimizeCommand ?? (_minimizeCommand = new RelayCommand(() =>
                 {
-                    if (Win != null) { Microsoft.Windows.Shell.SystemCommands.MinimizeWindow(Win); }
+                    if (Win != null) { System.Windows.SystemCommands.MinimizeWindow(Win); }
                 }));
             }
         }

@@ -290,7 +290,7 @@ namespace Evlelia.Maintenance.ViewModel
                 return _minimizeCommand ?? (_minimizeCommand = new RelayCommand(() =>
                 {
                     if (Win != null)
-                        Microsoft.Windows.Shell.SystemCommands.MinimizeWindow(Win);
+                        System.Windows.SystemCommands.MinimizeWindow(Win);
                 }));
             }
         }

@@ -75,7 +75,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     if (Win != null)
                     {
-                        Microsoft.Windows.Shell.SystemCommands.MinimizeWindow(Win);
+                        System.Windows.SystemCommands.MinimizeWindow(Win);
                     }
                 }));
             }

@@ -1594,7 +1594,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                            () =>
                            {
                                if (Win != null)
-                                   Microsoft.Windows.Shell.SystemCommands.MinimizeWindow(Win);
+                                   System.Windows.SystemCommands.MinimizeWindow(Win);
                            }));
             }
         }
