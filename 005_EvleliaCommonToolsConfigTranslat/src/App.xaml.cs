@@ -6,7 +6,6 @@
  */
 using System;
 using System.Windows;
-using Evlelia.Common.Enum;
 using Evlelia.Common.Utils;
 using System.Diagnostics;
 using log4net.Appender;

@@ -37,12 +37,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool
 
         public ToolType GetToolType()
         {
-            return ToolType.Other;
+            return ToolType.BuiltIn;
         }
 
         public BuiltInToolType GetBuiltInToolType()
         {
-            return BuiltInToolType.ConfigTransTool;
+            return BuiltInToolType.ConfigTranslate;
         }
 
         public XmlDocument GetUpdateInfo()

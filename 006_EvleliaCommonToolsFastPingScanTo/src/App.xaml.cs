@@ -3,7 +3,6 @@ namespace Evlelia.CommonTools.FastPingScanTool
 	using System;
     using System.Diagnostics;
     using System.Windows;
-    using Evlelia.Common.Infos;
     using Evlelia.Common.Utils;
     using System;
     using System.Windows;

@@ -20,60 +20,53 @@ namespace Evlelia.CommonTools.FtpClientMvvm
     public class FtpClient
     {
         #region 注入C的dll方法
+        // lib\FtpClient.dll can't be had: each import forwards to its stand-in, stubs/FtpClientNative (FluentFTP).
 
         /// <summary>
         /// 通过ip地址登录ftpServer
         /// </summary>
-        [DllImport(@"lib\FtpClient.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpConnect(string host);
+        private static int FtpConnect(string host) => FtpClientNative.FtpClientLib.FtpConnect(host);
 
         /// <summary>
         /// 输入登陆用户名和密码
         /// </summary>
-        [DllImport(@"lib\FtpClient.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpLogin(string user, string pass);
+        private static int FtpLogin(string user, string pass) => FtpClientNative.FtpClientLib.FtpLogin(user, pass);
 
         /// <summary>
         /// 显示目录下的所有文件，不包括子目录
         /// </summary>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpList(int count,string outputfile,string path);
+        private static int FtpList(int count,string outputfile,string path) => FtpClientNative.FtpClientLib.FtpList(count, outputfile, path);
 
         /// <summary>
         /// 下载文件
         /// </summary>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpGet(int count,string outputfile,string path,Char mode);
+        private static int FtpGet(int count,string outputfile,string path,Char mode) => FtpClientNative.FtpClientLib.FtpGet(count, outputfile, path, mode);
 
         /// <summary>
         /// 上传文件
         /// </summary>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpPut(int count,string inputfile,string path,Char mode);
+        private static int FtpPut(int count,string inputfile,string path,Char mode) => FtpClientNative.FtpClientLib.FtpPut(count, inputfile, path, mode);
 
         /// <summary>
         /// 退出与服务器的连接
         /// </summary>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpQuit(int count);
+        private static int FtpQuit(int count) => FtpClientNative.FtpClientLib.FtpQuit(count);
 
         /// <summary>
         /// 停止操作
         /// </summary>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpStop(int count);
+        private static int FtpStop(int count) => FtpClientNative.FtpClientLib.FtpStop(count);
 
         /// <summary>
         /// 获取当前工作目录的路径
         /// </summary>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern string FtpPwd(int count);
+        private static string FtpPwd(int count) => FtpClientNative.FtpClientLib.FtpPwd(count);
 
         /// <summary>
         /// 删除FTP服务器上的文件
@@ -81,8 +74,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm
         /// <param name="count"></param>
         /// <param name="path"></param>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpDel(int count, string path);
+        private static int FtpDel(int count, string path) => FtpClientNative.FtpClientLib.FtpDel(count, path);
 
         /// <summary>
         /// 在FTP服务器中创建一个文件夹
@@ -90,8 +82,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm
         /// <param name="count"></param>
         /// <param name="path"></param>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpMkdir(int count, string path);
+        private static int FtpMkdir(int count, string path) => FtpClientNative.FtpClientLib.FtpMkdir(count, path);
 
         /// <summary>
         /// 在FTP服务器中删除后一个文件夹
@@ -99,24 +90,21 @@ namespace Evlelia.CommonTools.FtpClientMvvm
         /// <param name="count"></param>
         /// <param name="path"></param>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpRmdir(int count, string path);
+        private static int FtpRmdir(int count, string path) => FtpClientNative.FtpClientLib.FtpRmdir(count, path);
 
         /// <summary>
         /// 获取指定传输号的传输大小
         /// </summary>
         /// <param name="count"></param>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern long GetFtpTransSize(int count);
+        private static long GetFtpTransSize(int count) => FtpClientNative.FtpClientLib.GetFtpTransSize(count);
 
         /// <summary>
         /// 获取当前的连接状态是否存在
         /// </summary>
         /// <param name="count"></param>
         /// <returns></returns>
-        [DllImport(@"lib\FtpClient.DLL", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int FtpCkeckLink(int count); 
+        private static int FtpCkeckLink(int count) => FtpClientNative.FtpClientLib.FtpCkeckLink(count); 
 
         #endregion 注入C的dll方法
 
@@ -203,8 +191,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm
     /// <summary>
     /// 本FtpClient已集成了“Evlelia.CommonTools.Util.IToolFrame”接口
     /// </summary>
-    [System.ComponentModel.Composition.Export(typeof(Util.IToolFrame))]
-    public class FtpClientMvvmLoad : Util.IToolFrame
+    [System.ComponentModel.Composition.Export(typeof(Evlelia.CommonTools.Util.IToolFrame))]
+    public class FtpClientMvvmLoad : Evlelia.CommonTools.Util.IToolFrame
     {
         #region IToolFrame 成员
 
@@ -238,9 +226,9 @@ namespace Evlelia.CommonTools.FtpClientMvvm
             return Evlelia.CommonTools.Model.ToolType.BuiltIn;
         }
 
-        public Util.BuiltInToolType GetBuiltInToolType()
+        public Evlelia.CommonTools.Util.BuiltInToolType GetBuiltInToolType()
         {
-            return Util.BuiltInToolType.FtpClient;
+            return Evlelia.CommonTools.Util.BuiltInToolType.FtpClient;
         }
 
         public System.Xml.XmlDocument GetUpdateInfo()

@@ -43,7 +43,7 @@ namespace Evlelia.CommonTools.FtpServer
         /// <returns></returns>
         public ToolType GetToolType()
         {
-            return ToolType.Single;
+            return ToolType.BuiltIn;
         }
 
         public BuiltInToolType GetBuiltInToolType()

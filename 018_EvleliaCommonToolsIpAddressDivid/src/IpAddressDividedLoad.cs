@@ -43,7 +43,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
         /// </summary>
         public ToolType GetToolType()
         {
-            return ToolType.BuiltInTool;
+            return ToolType.BuiltIn;
         }
 
         public BuiltInToolType GetBuiltInToolType()

@@ -118,7 +118,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                 var compositionContainer = new CompositionContainer(exportsCatalog);
                 AttributedModelServices.ComposeParts(compositionContainer, this);
 
-                Helper.SetResources();
+                Util.Helper.SetResources();
 
                 InitializeComponent();
                 // Usage is recorded on its own thread, so the window does not wait for the service
@@ -139,7 +139,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
         {
             // The account name and type come from the registry helpers below, which fall back to
             // "" and "0".
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("IP划分"), "null", Helper.GetBiaoGanVersion());
+            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("IP划分"), "null", Util.Helper.GetBiaoGanVersion());
         }
 
         private string GetAccountType()
@@ -351,56 +351,8 @@ namespace Evlelia.CommonTools.IpAddressDivided
         /// <returns></returns>
         public string GetSubNetMask(int bitMask)
         {
-            // Builds the mask text octet by octet. Full octets are 255, later octets are 0, and
-            // the partial octet starts at 128 for its first bit, adding 64, 32, 16 and so on for
-            // each further bit.
-            int powOfTwoNum = 128;
-            if (bitMask <= 8)
-            {
-                int a = 128;
-                for (int i = 2; i <= bitMask; i++)
-                {
-                    powOfTwoNum = powOfTwoNum / 2;
-                    a = a + powOfTwoNum;
-                }
-                return (a.ToString() + ".0.0.0");
-            }
-            else if (bitMask > 8 && bitMask <= 16)
-            {
-                int b = 128;
-                powOfTwoNum = 128;
-                for (int i = 10; i <= bitMask; i++)
-                {
-                    powOfTwoNum = powOfTwoNum / 2;
-                    b = b + powOfTwoNum;
-                }
-                return "255." + (b.ToString() + ".0.0");
-            }
-            else if (bitMask > 16 && bitMask <= 24)
-            {
-                int c = 128;
-                powOfTwoNum = 128;
-                for (int i = 18; i <= bitMask; i++)
-                {
-                    powOfTwoNum = powOfTwoNum / 2;
-                    c = c + powOfTwoNum;
-                }
-                return "255.255." + (c.ToString() + ".0");
-            }
-            else if (bitMask > 24 && bitMask <= 32)
-            {
-                int d = 128;
-                powOfTwoNum = 128;
-                for (int i = 26; i <= bitMask; i++)
-                {
-                    powOfTwoNum = powOfTwoNum / 2;
-                    d = d + powOfTwoNum;
-                }
-                return "255.255.255." + d.ToString();
-            }
-            // Only a bitMask above 32 reaches this. Smaller values, even 0 or below, take the
-            // first branch.
-            return null;
+            // The calculation lives in NextOneGroupSubNet, which needs it without a window.
+            return NextOneGroupSubNet.GetSubNetMask(bitMask);
         }
 
         #region Event Handler

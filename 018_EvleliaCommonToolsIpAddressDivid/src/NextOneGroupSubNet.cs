@@ -22,12 +22,6 @@ namespace Evlelia.CommonTools.IpAddressDivided
         #region 基本属性
 
         /// <summary>
-        /// Used only for GetSubNetMask, which turns _bitMask into the dotted mask string kept in
-        /// _mask.
-        /// </summary>
-        private readonly MainWindow _mainWindow = new MainWindow();
-
-        /// <summary>
         /// The path is relative, so the table lands under the process's current directory;
         /// CalculationList creates the folder part, everything before the last backslash, if it is
         /// missing.
@@ -135,7 +129,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
             {
                 // _mask must be set before GetResultList, because CommonMethod parses it and
                 // WriteContentToText prints it in every row.
-                _mask = _mainWindow.GetSubNetMask(_bitMask);
+                _mask = GetSubNetMask(_bitMask);
                 GetResultList(_ip, _mask);
 
                 // Closing flushes the written rows to disk before Explorer opens the file; the
@@ -843,6 +837,65 @@ namespace Evlelia.CommonTools.IpAddressDivided
                     WriteContentToText(net);
                 }
             }
+        }
+
+        /// <summary>
+        /// Get the network by mask
+        /// </summary>
+        /// <param name="bitMask"></param>
+        /// <returns></returns>
+        public static string GetSubNetMask(int bitMask)
+        {
+            // Builds the mask text octet by octet. Full octets are 255, later octets are 0, and
+            // the partial octet starts at 128 for its first bit, adding 64, 32, 16 and so on for
+            // each further bit.
+            int powOfTwoNum = 128;
+            if (bitMask <= 8)
+            {
+                int a = 128;
+                for (int i = 2; i <= bitMask; i++)
+                {
+                    powOfTwoNum = powOfTwoNum / 2;
+                    a = a + powOfTwoNum;
+                }
+                return (a.ToString() + ".0.0.0");
+            }
+            else if (bitMask > 8 && bitMask <= 16)
+            {
+                int b = 128;
+                powOfTwoNum = 128;
+                for (int i = 10; i <= bitMask; i++)
+                {
+                    powOfTwoNum = powOfTwoNum / 2;
+                    b = b + powOfTwoNum;
+                }
+                return "255." + (b.ToString() + ".0.0");
+            }
+            else if (bitMask > 16 && bitMask <= 24)
+            {
+                int c = 128;
+                powOfTwoNum = 128;
+                for (int i = 18; i <= bitMask; i++)
+                {
+                    powOfTwoNum = powOfTwoNum / 2;
+                    c = c + powOfTwoNum;
+                }
+                return "255.255." + (c.ToString() + ".0");
+            }
+            else if (bitMask > 24 && bitMask <= 32)
+            {
+                int d = 128;
+                powOfTwoNum = 128;
+                for (int i = 26; i <= bitMask; i++)
+                {
+                    powOfTwoNum = powOfTwoNum / 2;
+                    d = d + powOfTwoNum;
+                }
+                return "255.255.255." + d.ToString();
+            }
+            // Only a bitMask above 32 reaches this. Smaller values, even 0 or below, take the
+            // first branch.
+            return null;
         }
 
         #region 计算子网

@@ -44,7 +44,7 @@ namespace Evlelia.CommonTools.LinkBudgetTool
 
 		public ToolType GetToolType()
 		{
-			return ToolType.ToolsLocalType;
+			return ToolType.BuiltIn;
 		}
 
 		public XmlDocument GetUpdateInfo()

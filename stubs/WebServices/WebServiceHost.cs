@@ -44,6 +44,7 @@ namespace Stubs.WebServices
         {
             var rma = RmaStore.Load(Path.Combine(dataDir, "rma.json"));
             yield return new RmaQueryHandler(rma);
+            yield return new RmaQuereyServiceHandler(rma);
         }
 
         public void Start()

@@ -45,7 +45,7 @@ namespace Evlelia.CommonTools.Compare
         /// <returns></returns>
         public ToolType GetToolType()
         {
-            return ToolType.BaseTool;
+            return ToolType.BuiltIn;
 
         }
         /// <summary>
@@ -54,7 +54,7 @@ namespace Evlelia.CommonTools.Compare
         /// <returns></returns>
         public BuiltInToolType GetBuiltInToolType()
         {
-            return BuiltInToolType.工具集of标概FileCompareTool;
+            return BuiltInToolType.CompareFileTool;
 
 
         }

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Evlelia.CommonTools.Compare.ViewModels;
-using Evlelia.CommonTools.Tools;
 using log4net;
 using System.Reflection;
 

@@ -4,10 +4,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using CommonTools.Helper;
-using Evlelia.CommonTools.ConfigTranslationTool.ConfigHelper;
-using Evlelia.CommonTools.ConfigTranslationTool.Helper;
-using Evlelia.CommonTools.ConfigTranslationTool.Message;
 using Evlelia.CommonTools.ConfigTranslationTool.ViewModel;
 
 namespace Evlelia.CommonTools.ConfigTranslationTool.View

@@ -27,7 +27,6 @@ using Evlelia.Common;
 using Evlelia.Common.ServicesExport;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.CommonTools.ConfigTranslationTool.Model;
-using Evlelia.CommonTools.ConfigTranslationTool.Service;
 using Evlelia.CommonTools.ConfigTranslationTool.Util;
 using Evlelia.CommonTools.ConfigTranslationTool.View;
 using Evlelia.CommonTools.Service.Interface;

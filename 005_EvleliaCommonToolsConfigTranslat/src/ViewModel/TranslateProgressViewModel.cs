@@ -24,7 +24,6 @@ using Microsoft.Practices.ServiceLocation;
 using System.Timers;
 using Evlelia.CommonTools.ConfigTranslationTool.Util;
 using System.Text.RegularExpressions;
-using Evlelia.Common.Tools;
 using Evlelia.CommonTools.ConfigTranslationTool.Util.Translator;
 
 #endregion

@@ -457,7 +457,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         /// </summary>
         private void UserDataRecordThread()
         {
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("FTP客户端"), "null", Helper.GetBiaoGanVersion());
+            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("FTP客户端"), "null", Util.Helper.GetBiaoGanVersion());
         }
 
         /// <summary>

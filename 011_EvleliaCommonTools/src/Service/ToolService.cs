@@ -3,7 +3,6 @@
  * shares them. It also reads keyed values from an XML configuration document. The built-in and
  * custom tool lists come back new and empty on every call.
  */
-using Evlelia.Common.Model.AppConfig;
 using Evlelia.CommonTools.Model;
 using Evlelia.CommonTools.Service.Interface;
 using System.Collections.Generic;

@@ -5,14 +5,11 @@ using System.Collections.ObjectModel;
 using Evlelia.CommonTools.Model;
 using Evlelia.CommonTools.ViewModel;
 using Evlelia.CommonTools.Service.Interface;
-using Evlelia.CommonTools.Service.Service;
 using Evlelia.Common.ServicesExport.Interface;
 using Microsoft.Practices.ServiceLocation;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using Evlelia.Common.Util;
 using Evlelia.Common.ServicesExport;
-using Evlelia.Common.ServicesExport.Service;
 using log4net;
 
 namespace Evlelia.CommonTools.View

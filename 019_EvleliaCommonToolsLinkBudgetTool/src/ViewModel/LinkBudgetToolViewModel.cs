@@ -28,6 +28,7 @@ using Evlelia.CommonTools.LinkBudgetTool.Utils;
 using Evlelia.Common.Utils;
 using Evlelia.CommonTools.LinkBudgetTool.View;
 using Evlelia.CommonTools.Service.Interface;
+using Helper = Evlelia.CommonTools.LinkBudgetTool.Utils.Helper;
 
 namespace Evlelia.CommonTools.LinkBudgetTool.ViewModel
 {

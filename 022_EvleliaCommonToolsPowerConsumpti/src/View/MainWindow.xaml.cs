@@ -61,7 +61,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.View
             //窗体尺寸变化事件
             SizeChanged += Window_SizeChanged;
 
-            Helper.SetResources();
+            Utils.Helper.SetResources();
 
             //窗体加载事件
             Loaded += Window_Loaded;
@@ -77,7 +77,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.View
         {
             // The account name and type are read on this worker thread, and the tool ID is looked
             // up by name through the tool-record service.
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("功耗配电计算"),"null",Helper.GetBiaoGanVersion());
+            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("功耗配电计算"),"null",Utils.Helper.GetBiaoGanVersion());
         }
 
         private string GetAccountType()

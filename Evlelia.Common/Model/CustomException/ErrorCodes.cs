@@ -12,6 +12,9 @@ namespace Evlelia.Common.Model.CustomException
         public const int ValidateAttachmentSizeInvalid = 100010002;
         public const int MapperInvalidComParityString = 100010003;
         public const int ValidateSvcBatchInvalid = 100010004;
+        public const int ValidateNameInvalid = 100010005;
+        public const int ValidateEmailAddressInvalid = 100010006;
+        public const int ValidateIpAddressInvalid = 100010007;
     }
 
     /// <summary>Errors of the main application (001).</summary>

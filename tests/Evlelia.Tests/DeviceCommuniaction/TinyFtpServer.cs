@@ -74,6 +74,18 @@ namespace Evlelia.Tests.DeviceCommuniaction
                         pasv.Stop();
                         w.WriteLine("226 Transfer complete");
                         break;
+                    case "PWD": w.WriteLine("257 \"/\""); break;
+                    case "LIST":
+                        w.WriteLine("150 Opening data connection");
+                        using (TcpClient d = pasv.AcceptTcpClient())
+                        using (var dw = new StreamWriter(d.GetStream(), Encoding.ASCII) { NewLine = "\r\n" })
+                        {
+                            foreach (string dir in Directory.GetDirectories(_root)) dw.WriteLine("drwxr-xr-x 1 owner group 0 Jan 01 00:00 " + Path.GetFileName(dir));
+                            foreach (string file in Directory.GetFiles(_root)) dw.WriteLine("-rw-r--r-- 1 owner group " + new FileInfo(file).Length + " Jan 01 00:00 " + Path.GetFileName(file));
+                        }
+                        pasv.Stop();
+                        w.WriteLine("226 Transfer complete");
+                        break;
                     case "QUIT": w.WriteLine("221 Goodbye"); return;
                     default: w.WriteLine("502 Not implemented"); break;
                 }

@@ -18,6 +18,7 @@ using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.CommonTools.Compare.Models;
 using Evlelia.CommonTools.Compare.Util;
+using Helper = Evlelia.CommonTools.Compare.Util.Helper;
 using log4net;
 using System;
 using System.Collections.Generic;

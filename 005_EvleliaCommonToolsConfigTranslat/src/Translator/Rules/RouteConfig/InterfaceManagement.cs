@@ -6,7 +6,6 @@
  * placeholders. Switching a method to the other helper changes how its rule text has to be
  * written.
  */
-using Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.ACLConfig;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using log4net;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;

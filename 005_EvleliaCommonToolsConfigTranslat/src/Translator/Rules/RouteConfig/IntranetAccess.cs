@@ -6,7 +6,6 @@
  * comes back unchanged with IsChange false. Any formatting or matching error surfaces as an
  * Exception whose message begins with the cisco pattern.
  */
-using Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.ACLConfig;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using log4net;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;

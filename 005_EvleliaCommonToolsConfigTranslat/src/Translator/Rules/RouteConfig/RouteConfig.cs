@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.ACLConfig;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -15,11 +15,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
     using System;
     using System.Linq;
     using System.Text.RegularExpressions;
-    using Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Checker;
     using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;
     using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
     using log4net;
-    using Evlelia.CommonTools.ConfigTranslationTool.Translator.Enum;
 
     #endregion Import namespace
 

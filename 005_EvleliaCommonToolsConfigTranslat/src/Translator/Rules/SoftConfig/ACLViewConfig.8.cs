@@ -11,7 +11,7 @@ using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 
 namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 {
-    class ACLViewConfig : RuleService
+    partial class ACLViewConfig : RuleService
     {
         //  规则ID : 4080.1.8.0
         //show acl

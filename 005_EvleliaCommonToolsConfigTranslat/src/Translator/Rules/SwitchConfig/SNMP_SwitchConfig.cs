@@ -6,7 +6,6 @@
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using System;
-using Evlelia.Common.ExceptionHandling;
 using log4net;
 using System.Text.RegularExpressions;
 

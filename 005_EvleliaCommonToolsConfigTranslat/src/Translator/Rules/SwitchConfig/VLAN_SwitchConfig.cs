@@ -8,7 +8,6 @@
  * failure is logged with the pattern and rethrown as a plain Exception.
  */
 using System;
-using Evlelia.CommonTools.ConfigTranslationTool.Utils;
 using System.Text.RegularExpressions;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;

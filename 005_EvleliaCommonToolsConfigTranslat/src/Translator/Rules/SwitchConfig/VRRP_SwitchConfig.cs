@@ -7,7 +7,6 @@
  * with the pattern and rethrown as a plain Exception carrying the original text.
  */
 using System;
-using Evlelia.CommonTools.ConfigTranslationTool.Utils;
 using System.Text.RegularExpressions;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;

@@ -4,7 +4,6 @@
  * rethrowing it as a plain Exception that carries the original exception text.
  */
 using System;
-using Evlelia.CommonTools.ConfigTranslationTool.Utils;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;
 

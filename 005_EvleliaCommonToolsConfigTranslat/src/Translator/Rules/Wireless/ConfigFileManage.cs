@@ -6,7 +6,6 @@
  */
 using System;
 using System.Text.RegularExpressions;
-using Evlelia.CommonTools.ConfigTranslationTool.Utils;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Utils;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;
 

@@ -14,12 +14,8 @@ using log4net;
 
 namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
 {
-    public class ImageConfig : RuleService
+    public partial class ImageConfig : RuleService
     {
-        /// <summary>
-        /// 初始化各种变量
-        /// </summary>
-        private readonly static ILog Lgr = LogManager.GetLogger(typeof(ImageConfig));
 
         /// <summary>
         /// 将Cisco的命令转成H3C的命令

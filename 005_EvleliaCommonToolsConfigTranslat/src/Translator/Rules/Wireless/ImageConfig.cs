@@ -14,7 +14,7 @@ using System.Text.RegularExpressions;
 
 namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
 {
-    public class ImageConfig : RuleService
+    public partial class ImageConfig : RuleService
     {
         private static readonly log4net.ILog Lgr = log4net.LogManager.GetLogger(typeof(ImageConfig));
 

@@ -17,6 +17,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml;
+using Helper = Evlelia.CommonTools.MessageFormatQuery.Util.Helper;
 
 namespace Evlelia.CommonTools.MessageFormatQuery
 {

@@ -30,12 +30,12 @@ namespace Evlelia.CommonTools.MessageFormatQuery
         }
         public ToolType GetToolType()
         {
-            return ToolType.NonCamShaft;
+            return ToolType.BuiltIn;
         }
 
         public BuiltInToolType GetBuiltInToolType()
         {
-            return BuiltInToolType.MessageFormatQuery;
+            return BuiltInToolType.MessageFormat;
         }
 
         public XmlDocument GetUpdateInfo()

@@ -26,7 +26,7 @@ namespace Evlelia.CommonTools.SwitchSingleBoardQuery
 
         public BuiltInToolType GetBuiltInToolType()
         {
-            return BuiltInToolType.单板子卡查询;
+            return BuiltInToolType.SwitchSingleBoard;
         }
 
         public string GetExeDir()
@@ -43,7 +43,7 @@ namespace Evlelia.CommonTools.SwitchSingleBoardQuery
 
         public ToolType GetToolType()
         {
-            return ToolType.EXE;
+            return ToolType.BuiltIn;
         }
 
         public XmlDocument GetUpdateInfo()

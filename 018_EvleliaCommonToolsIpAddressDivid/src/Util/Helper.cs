@@ -1,0 +1,41 @@
+/*
+ * Skin and version helpers of the tool. SetResources merges the skin dictionary into the
+ * application's resources (this tool ships only the Metal skin); GetBiaoGanVersion reads the
+ * version from Conf\EvleliaVersionConfig.xml beside the program, "" when it is absent.
+ */
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows;
+using System.Xml.Linq;
+
+namespace Evlelia.CommonTools.IpAddressDivided.Util
+{
+    internal class Helper
+    {
+        private static readonly string VerConfigFileAbsolatePath = Path.Combine(
+            Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Conf", "EvleliaVersionConfig.xml");
+
+        public static void SetResources()
+        {
+            var dict = Application.LoadComponent(new Uri("/Themes/MetalSkinDictionary.xaml", UriKind.RelativeOrAbsolute)) as ResourceDictionary;
+            Application.Current.Resources.MergedDictionaries.Add(dict);
+        }
+
+        public static string GetBiaoGanVersion()
+        {
+            var version = "";
+            try
+            {
+                if (File.Exists(VerConfigFileAbsolatePath))
+                {
+                    version = XElement.Load(VerConfigFileAbsolatePath).Element("VersionInfo").Value;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return version;
+        }
+    }
+}
