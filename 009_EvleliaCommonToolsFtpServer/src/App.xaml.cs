@@ -9,7 +9,6 @@ using System.Diagnostics;
 using System.Text;
 using System.Windows;
 using Evlelia.Common.Utils;
-using LogUtil;
 using log4net;
 using log4net.Config;
 using log4net.Appender;
@@ -18,9 +17,6 @@ using System.Net;
 using System.IO;
 using System.Windows.Threading;
 using Evlelia.CommonTools.Util;
-using Evlelia.Common.HttpFileTransfer;
-using Evlelia.Common.CloudSync;
-using Evlelia.Common.Util;
 
 namespace Evlelia.CommonTools.FtpServer
 {

@@ -39,6 +39,7 @@ using MessageBox = System.Windows.MessageBox;
 using Regex = System.Text.RegularExpressions.Regex;
 using TextBox = System.Windows.Controls.TextBox;
 using Timer = System.Timers.Timer;
+using Helper = Evlelia.CommonTools.FtpServer.Util.Helper;
 
 namespace Evlelia.CommonTools.FtpServer
 {

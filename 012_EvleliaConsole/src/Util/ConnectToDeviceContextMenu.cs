@@ -25,7 +25,6 @@ using log4net;
 using System.IO.Pipes;
 using System.Reflection.Emit;
 using Evlelia.Common.Model.Extensions;
-using Evlelia.Common.Utils.BcmuUtils;
 using Evlelia.Common.Utils;
 
 namespace Evlelia.Console.Util

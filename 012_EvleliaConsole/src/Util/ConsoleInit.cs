@@ -16,7 +16,6 @@ using System.Windows.Controls;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Console.View;
 using Evlelia.Console.Controls;
-using Evlelia.Common.Utils.BcmuUtils;
 
 namespace Evlelia.Console.Util
 {

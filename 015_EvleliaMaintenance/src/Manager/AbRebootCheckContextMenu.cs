@@ -2,7 +2,6 @@ using Evlelia.Common.IFrame;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.Message;
-using Evlelia.Common.Model.TriggerByMessage;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Maintenance.Model;

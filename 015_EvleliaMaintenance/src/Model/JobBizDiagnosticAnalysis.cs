@@ -1,5 +1,4 @@
 using Evlelia.Common.Model.DbMap;
-using Evlelia.Common.Model.DeviceMap;
 using Evlelia.Common.Model.Job;
 using Evlelia.DeviceCommuniaction.Model;
 using Evlelia.DeviceCommuniaction.Model.Device;

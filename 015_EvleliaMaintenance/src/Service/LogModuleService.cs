@@ -1,4 +1,3 @@
-using Evlelia.Common.Model.Constants;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;

@@ -1,4 +1,3 @@
-using Evlelia.Common.Constants.AppConfig;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.DeviceCommuniactionModule;

@@ -9,7 +9,6 @@ using Evlelia.Common;
 using Evlelia.Common.ServicesExport;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils.Communication;
-using Evlelia.Common.Utils.PythonLib.Proxy;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.Common.Model;

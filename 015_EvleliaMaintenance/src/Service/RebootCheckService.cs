@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Evlelia.Common;
-using Evlelia.Common.Messaging;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;

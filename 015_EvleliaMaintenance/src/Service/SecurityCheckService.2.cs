@@ -1,8 +1,5 @@
-using Evlelia.Common.Enums.Job;
-using Evlelia.Common.Enums.Resource;
 using Evlelia.Common.Model.Job;
 using Evlelia.Common.Model.LocalResource;
-using Evlelia.Common.Model.Resource.Request;
 using Evlelia.Common.Utils;
 using Evlelia.DataAccess.Factory;
 using Evlelia.DataAccess.Repository;

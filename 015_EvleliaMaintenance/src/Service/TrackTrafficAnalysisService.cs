@@ -1,6 +1,4 @@
 using Evlelia.Common.Model.CustomException;
-using Evlelia.Common.Service.Interface.IO;
-using Evlelia.Common.Service.Interface.MCP;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.Maintenance.Model;
 using System;
@@ -9,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Evlelia.Common.Extensions;
 using Evlelia.Maintenance.Service.Interface;
 using Microsoft.Office.Interop.Excel;
 using XlChartType = Microsoft.Office.Interop.Excel.XlChartType;

@@ -15,7 +15,6 @@ using System.Net;
 using System.Xml;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Evlelia.Common.Model.CommonDevice;
 using System.ComponentModel;
 using Evlelia.Maintenance.Model.DataGridItem;
 using System.Windows;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using Evlelia.Common.IFrame;
-using Evlelia.Common.Interface;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.CustomException;

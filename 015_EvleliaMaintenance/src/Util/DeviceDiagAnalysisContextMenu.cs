@@ -14,7 +14,6 @@ using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.DevSelectTree;
 using Evlelia.Common.Utils;
 using Evlelia.Maintenance;
-using Evlelia.Common.Skin;
 using Evlelia.Common.Model.LocalResource;
 
 namespace Evlelia.Maintenance.Util

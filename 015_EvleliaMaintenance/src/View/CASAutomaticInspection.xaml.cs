@@ -10,7 +10,6 @@ using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.ViewModel;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.DataModel;
-using Evlelia.Common.DeviceCommunication;
 using GalaSoft.MvvmLight.Messaging;
 using System.Dynamic;
 using Microsoft.Scripting.Hosting;

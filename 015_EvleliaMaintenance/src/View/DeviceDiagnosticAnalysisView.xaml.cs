@@ -19,7 +19,6 @@ using Evlelia.Maintenance.Messages;
 using GalaSoft.MvvmLight.Messaging;
 using System.Dynamic;
 using Evlelia.Maintenance.Util.FileRead;
-using Evlelia.Common.DeviceCommunication;
 using Evlelia.Maintenance.View.Report;
 
 namespace Evlelia.Maintenance.View

@@ -1,5 +1,4 @@
 using Evlelia.Common;
-using Evlelia.Common.WPF;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Utils;
 using System.Windows.Threading;

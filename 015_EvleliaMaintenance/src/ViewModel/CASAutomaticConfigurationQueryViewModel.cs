@@ -15,7 +15,6 @@ using GalaSoft.MvvmLight.Command;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
-using Evlelia.Common.Model.DbMap.EquivalentClass;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.Res;

@@ -13,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using Aspose.Words;
-using Evlelia.Common.Model.Constants;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Job;

@@ -23,7 +23,6 @@ using Evlelia.Maintenance.View;
 using Evlelia.Common.ServicesExport.Interface;
 using log4net;
 using Evlelia.Common.Model;
-using Evlelia.Common.Modules.Platform.ViewModel;
 using Evlelia.Common.Services;
 
 namespace Evlelia.Maintenance.ViewModel

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Evlelia.Common.SerialPort;
 using Evlelia.DeviceCommuniaction;
 using Evlelia.Maintenance.EvleliaCAN.Assist;
 using Evlelia.Maintenance.Model;

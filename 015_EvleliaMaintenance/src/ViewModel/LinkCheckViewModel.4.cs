@@ -22,7 +22,6 @@ using Aspose.Words.Drawing.Charts;
 using System.Collections.Concurrent;
 using System.Threading;
 using System.Diagnostics;
-using Evlelia.Common.Service;
 using System.IO.Compression;
 using Color = System.Drawing.Color;
 

@@ -14,8 +14,6 @@ using Evlelia.Common.Utils.Communication;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Model.Res;
 using Evlelia.Common.Model.LocalResource;
-using Evlelia.Common.Services.Impl;
-using Evlelia.Common.Utils.Specify;
 using Evlelia.Maintenance.View.MessageBoxDialog;
 using System.Windows;
 using Evlelia.DeviceCommuniactionModule;

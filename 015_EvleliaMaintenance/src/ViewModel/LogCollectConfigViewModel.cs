@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Evlelia.Maintenance.Model.DataGridItem;
-using Evlelia.Common.Model.Device;
 using Evlelia.Common.Model.Job;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.Res;

@@ -20,7 +20,6 @@ using Evlelia.Maintenance.Model.DataGridItem;
 using Evlelia.Maintenance.Service.Impl;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Common.ServicesExport.Interface;
-using Evlelia.Common.ViewService.DeviceCommunication.SimpleClass;
 using Evlelia.Maintenance.ViewModel;
 using System.ComponentModel;
 using Evlelia.Common.Utils;

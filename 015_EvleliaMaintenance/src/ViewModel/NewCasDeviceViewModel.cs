@@ -18,7 +18,6 @@ using Evlelia.Common.Utils.Secret;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
-using Evlelia.Common.Proxy;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Services.Inerfaces;
 using System.Windows.Interop;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
-using Evlelia.Common.Model.Dto;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Services.Inerfaces;

@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using log4net;
 using Microsoft.Windows.Shell;
-using Evlelia.Common.Message;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Maintenance.Model.DevSelectTree;

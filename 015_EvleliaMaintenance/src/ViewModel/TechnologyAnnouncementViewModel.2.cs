@@ -1,9 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Evlelia.Common.Message;
-using Evlelia.Common.Messaging.MessageBoxQuestion;
-using Evlelia.Common.Messaging.MessageBoxTip;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.LocalResource;

@@ -18,7 +18,6 @@ using Evlelia.Common.Utils.Communication;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;
 using System.Text.RegularExpressions;
-using Evlelia.Common.Utils.Common;
 using Evlelia.PilotDeployment.Model.Const;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.CustomException;

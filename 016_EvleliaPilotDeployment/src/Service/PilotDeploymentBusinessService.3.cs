@@ -16,7 +16,6 @@ using System.Text.RegularExpressions;
 
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.CustomException;
-using Evlelia.Common.Model.HttpResult;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.Common.Model.DbMap;

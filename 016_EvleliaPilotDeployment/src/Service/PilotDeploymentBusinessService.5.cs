@@ -20,7 +20,6 @@ using Evlelia.Common.Modules.FtpServerCommon;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Communication;
-using Evlelia.Common.Utils.Hyperlink;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.PilotDeployment.Model;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;

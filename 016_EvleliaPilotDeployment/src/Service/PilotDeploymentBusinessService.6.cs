@@ -17,7 +17,6 @@ using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.DeviceCommuniactionModule;
-using Evlelia.DeviceCommuniactionModule.Interface;
 using Evlelia.PilotDeployment.Model;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;
 using Evlelia.PilotDeployment.Model.DataGridItemUpload;
@@ -35,7 +34,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Text.RegularExpressions;
 using Evlelia.PilotDeployment.Model.Exceptions;
-using Evlelia.Common.Utils.File;
 
 using System.Xml;
 

@@ -18,7 +18,6 @@ using Evlelia.Common.Model;
 using Evlelia.Common;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Communication;
-using Evlelia.Common.DatabaseCache;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Evlelia.PilotDeployment.Model;
@@ -32,8 +31,6 @@ using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Modules.FtpServerCommon;
 using System.IO;
-using Evlelia.Common.Modules.DeviceCommunicationService;
-using Evlelia.Common.Model.LayoutData;
 using Evlelia.PilotDeployment.Model.DataGridItemUpload;
 using Evlelia.DeviceCommuniactionModule;
 

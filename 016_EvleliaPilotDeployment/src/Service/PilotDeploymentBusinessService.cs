@@ -29,7 +29,6 @@ using log4net;
 using Evlelia.Common.Utils;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.ServicesExport;
-using Evlelia.Common.Utils.NotifyService;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.Common.Modules.FtpServerCommon;
 using Evlelia.Common.Model.CustomException;

@@ -5,9 +5,7 @@
  */
 using System;
 using System.ComponentModel.Composition;
-using Evlelia.Common.Constant.ControlConstants;
 using Evlelia.Common.IFrame;
-using Evlelia.Common.Model.Factory;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
 namespace Evlelia.PilotDeployment.Util

@@ -33,8 +33,6 @@ using Evlelia.Common.Model.Job;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.Message;
 using Evlelia.Common.Model.Res;
-using Evlelia.Common.Mvvm.ExtLibs.Service;
-using Evlelia.Common.Mvvm.Service;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Communication;

@@ -17,7 +17,6 @@ using Evlelia.TroubleShooting.Service.Interface;
 using Evlelia.TroubleShooting.Model.preContidion;
 using Evlelia.TroubleShooting.Util;
 using Evlelia.Common.Model.CustomException;
-using Evlelia.Common.Util;
 using Evlelia.Common.Model.LocalResource;
 
 namespace Evlelia.TroubleShooting.Service

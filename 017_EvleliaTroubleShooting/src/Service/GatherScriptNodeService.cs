@@ -19,7 +19,6 @@ using Evlelia.TroubleShooting.Model.GatherScriptNode;
 using Evlelia.TroubleShooting.Service.Interface;
 using Evlelia.TroubleShooting.Model;
 using Evlelia.TroubleShooting.Model.GatherScript;
-using Evlelia.Common.Util;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
 

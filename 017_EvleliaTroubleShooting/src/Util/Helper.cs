@@ -3,9 +3,6 @@
  * each item's lev3Name attribute against the given display name; it also exposes a shared tag
  * object and the assembly name.
  */
-using Evlelia.Common.Device;
-using Evlelia.Common.IO;
-using Evlelia.Common.Misc;
 using System;
 using System.Windows;
 

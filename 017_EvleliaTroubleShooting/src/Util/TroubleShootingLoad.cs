@@ -11,10 +11,8 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Evlelia.Common.IFrame;
-using Evlelia.Common.Message;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.DbMap;
-using Evlelia.Common.Model.ExceptionExtensions;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.TroubleShooting.View;
 using Evlelia.TroubleShooting.Resources.Dictionary;
@@ -23,7 +21,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Evlelia.Common.Model.Message;
 using Evlelia.TroubleShooting.Controls;
 using GalaSoft.MvvmLight;
-using Evlelia.Common.Util;
 
 namespace Evlelia.TroubleShooting.Util
 {

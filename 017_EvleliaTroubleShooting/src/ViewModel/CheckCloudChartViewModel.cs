@@ -24,7 +24,6 @@ using System.IO;
 using log4net;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
-using Evlelia.Common.ServicesExport.Implement;
 
 namespace Evlelia.TroubleShooting.ViewModel
 {

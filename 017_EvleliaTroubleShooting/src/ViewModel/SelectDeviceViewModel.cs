@@ -20,7 +20,6 @@ using log4net;
 using Microsoft.Windows.Shell;
 
 using Evlelia.Helper;
-using Evlelia.Common.Helper;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.ServicesExport.Interface;

@@ -39,7 +39,6 @@ using Evlelia.DeviceCommuniactionModule;
 using Evlelia.TroubleShooting.Model.Message;
 using Evlelia.TroubleShooting.Model.PreConditionUi;
 using Evlelia.TroubleShooting.ViewModel.ConnectionViewModel;
-using Evlelia.Common.Wpf.WpfHelp;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;

@@ -4,7 +4,6 @@ using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Modules.DeviceManage.Model.ListViewItem;
-using Evlelia.Common.Modules.DeviceManage.Utils;
 using Evlelia.Common.Services;
 using Evlelia.Common.Utils;
 

@@ -5,11 +5,7 @@ using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Modules.DeviceManage.Model.ListViewItem;
-using Evlelia.Common.Utility;
 using System.ComponentModel;
-using Evlelia.Common.Model.Enum;
-using Evlelia.Common.Interfaces;
-using Evlelia.Common.Modules.EntityId;
 
 namespace Evlelia.Maintenance.Model.DataGridItem
 {

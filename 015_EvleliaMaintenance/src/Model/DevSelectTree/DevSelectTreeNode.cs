@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
-using Evlelia.Common.Model.ChangeRequest;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Maintenance.Helper;
 

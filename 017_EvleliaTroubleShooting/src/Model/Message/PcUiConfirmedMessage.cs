@@ -6,7 +6,6 @@
 
 using System.Windows;
 using Evlelia.Common.Model;
-using Evlelia.Common.Utility;
 using Evlelia.TroubleShooting.Model.PreConditionUi;
 using Evlelia.TroubleShooting.ViewModel;
 using log4net;
