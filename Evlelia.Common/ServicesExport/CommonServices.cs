@@ -32,6 +32,8 @@ namespace Evlelia.Common.ServicesExport
                 if (!ioc.IsRegistered<IShareDataService>()) ioc.Register<IShareDataService, ShareDataService>();
                 if (!ioc.IsRegistered<IConfigService>()) ioc.Register<IConfigService, ConfigService>();
                 if (!ioc.IsRegistered<IValidateService>()) ioc.Register<IValidateService, ValidateService>();
+                if (!ioc.IsRegistered<INodeService>()) ioc.Register<INodeService, NodeService>();
+                if (!ioc.IsRegistered<IPlatDataService>()) ioc.Register<IPlatDataService, PlatDataService>();
                 if (!ioc.IsRegistered<IDockingStateService>()) ioc.Register<IDockingStateService, DockingStateService>();
                 if (!ioc.IsRegistered<IAreaLayoutService>()) ioc.Register<IAreaLayoutService, AreaLayoutService>();
                 ShareDataService.TrackArea();

@@ -129,7 +129,7 @@ namespace Evlelia.DocumentSearch.Model
         /// <param name="parent">查找的起始位置</param>
         /// <param name="predicate">按参数判断一个对象是否符合要查找的条件</param>
         /// <returns>参数 predicate 判断值为 true 时的第一个UI元素</returns>
-        public static T GetVisualChildControl<T>(DependencyObject parent, Func<T, bool> predicate) where T : System.Windows.Media.Visual
+        public static T GetVisualChildControl<T>(this DependencyObject parent, Func<T, bool> predicate) where T : System.Windows.Media.Visual
         {
             // Searches depth-first in child order. A child of type T that fails the predicate is
             // not searched below; the search descends only into children of other types.

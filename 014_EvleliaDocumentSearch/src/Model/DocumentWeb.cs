@@ -1,22 +1,9 @@
 /*
- * Describes one entry of a web link list. DocumentWebType marks it as either a website with ID,
- * name and URL, or a separator.
+ * Describes one entry of a web link list: ID, name, URL and its DocumentWebType (built-in, user
+ * added, or the "add web site" entry; the enum is in WebServicesProxy.cs).
  */
 namespace Evlelia.DocumentSearch.Model
 {
-    public enum DocumentWebType
-    {
-        /// <summary>
-        /// 分隔符
-        /// </summary>
-        Separater,
-        /// <summary>
-        /// 网址
-        /// </summary>
-        Website,
-       
-    } 
-    
     public class DocumentWeb
     {
         public string ID { get; set; }

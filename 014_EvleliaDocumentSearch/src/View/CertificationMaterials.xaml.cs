@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Evlelia.Common.Constant;
 using Evlelia.Common.Model.Message;
 using Evlelia.DocumentSearch.ViewModel;
 using Microsoft.Practices.ServiceLocation;
@@ -11,7 +10,6 @@ using Evlelia.DocumentSearch.Util;
 using System.Windows;
 using Evlelia.DocumentSearch.Model;
 using System.Windows.Documents;
-using Evlelia.Common.Util;
 
 namespace Evlelia.DocumentSearch.View
 {

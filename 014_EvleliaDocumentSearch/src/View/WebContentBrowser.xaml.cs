@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using System.Threading;
 
 using Evlelia.DocumentSearch.Util;
+using Evlelia.CommonTools.CertificateQuery.Util;
 
 namespace Evlelia.DocumentSearch.View
 {

@@ -18,6 +18,8 @@ using System.IO;
 using Evlelia.Common.Utils.Credential;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.Common.Utils;
+using Constants = Evlelia.Common.Utils.Constants;
+using Evlelia.CommonTools.CertificateQuery.Util;
 using System.Diagnostics;
 using Evlelia.DocumentSearch;
 using Microsoft.Win32;

@@ -15,6 +15,10 @@ namespace Evlelia.Common.Model.CustomException
         public const int ValidateNameInvalid = 100010005;
         public const int ValidateEmailAddressInvalid = 100010006;
         public const int ValidateIpAddressInvalid = 100010007;
+        public const int ValidateDeviceNameInvalid = 100010008;
+        public const int ValidatePortInvalid = 100010009;
+        public const int ValidateComPortInvalid = 100010010;
+        public const int ValidateProxiesInvalid = 100010011;
     }
 
     /// <summary>Errors of the main application (001).</summary>
