@@ -45,6 +45,9 @@ namespace Stubs.WebServices
             var rma = RmaStore.Load(Path.Combine(dataDir, "rma.json"));
             yield return new RmaQueryHandler(rma);
             yield return new RmaQuereyServiceHandler(rma);
+            yield return new Stubs.WebServices.CloudChart.EvleliaMailHandler(dataDir);
+            foreach (var handler in Stubs.WebServices.Certificate.CertificateApiHandler.All(Path.Combine(dataDir, "certificate.json"))) yield return handler;
+            yield return new Stubs.WebServices.Maintenance.MaintenanceLoginHandler(Path.Combine(dataDir, "maintenance.json"));
         }
 
         public void Start()

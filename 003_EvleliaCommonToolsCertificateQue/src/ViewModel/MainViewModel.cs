@@ -27,12 +27,12 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Evlelia.Common;
 using Evlelia.Common.Model;
-using Evlelia.Common.Property;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.CommonTools.CertificateQuery.Model;
 using Evlelia.CommonTools.CertificateQuery.Model.ProductTree;
+using ProductTree = Evlelia.CommonTools.CertificateQuery.Model.ProductTree;
 using Evlelia.CommonTools.CertificateQuery.RegisterServiceReference;
 using Evlelia.CommonTools.CertificateQuery.Util;
 using Evlelia.CommonTools.CertificateQuery.View;
@@ -1357,7 +1357,7 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             // pass them to the fallback recorder.
             string strDomainAccount = GetAccountName();
             string strAccountType = GetAccountType();
-            string strBiaoGanVersion = Helper.GetBiaoGanVersion();
+            string strBiaoGanVersion = Util.Helper.GetBiaoGanVersion();
             try
             {
                 if (evleliaWs == null)
@@ -1646,18 +1646,11 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
         /// <returns></returns>
         private DataTable ImportExcel(string path)
         {
-            // Reads the sheet 产品高级查找视图 of the given workbook through the ACE OLEDB 12.0 provider,
-            // with the adapter opening its own connection from the connection string. Errors are
-            // logged and rethrown.
+            // Reads the sheet 产品高级查找视图 of the given workbook (EPPlus, first row = column
+            // names). Errors are logged and rethrown.
             try
             {
-                string strConn = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + path + ";Extended Properties=Excel 12.0";
-                string strExcel = "select * from [产品高级查找视图$]";
-                OleDbConnection conn = new OleDbConnection(strConn);
-                DataTable dtNew = new DataTable();
-                OleDbDataAdapter myCommand = new OleDbDataAdapter(strExcel, strConn);
-                myCommand.Fill(dtNew);
-                conn.Close();
+                DataTable dtNew = ExcelFile.Read(path, "产品高级查找视图");
                 return dtNew;
             }
             catch (Exception ex)
