@@ -8,7 +8,6 @@ using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.DevSelectTree;
 using Evlelia.Maintenance.View;
 using Evlelia.Maintenance.ViewModel;
-using Evlelia.Model;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Practices.ServiceLocation;
 using System;
@@ -128,7 +127,7 @@ namespace Evlelia.Maintenance.Manager
                          }
                      }
 
-                     Messenger.Default.Send<ModuleActivateRequestMessage>(new ModuleActivateRequestMessage(Helper.MaintenanceIdentifyTag));
+                     Messenger.Default.Send<ModuleActivateRequestMessage>(new ModuleActivateRequestMessage(Util.Helper.MaintenanceIdentifyTag));
 
                      SwitchAbnormalRebootCheckView sarcv = new SwitchAbnormalRebootCheckView();
                      notifyService.ShowPopupEx(sarcv);

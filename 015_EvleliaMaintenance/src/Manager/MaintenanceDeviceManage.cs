@@ -1,8 +1,6 @@
 using System;
-using Evlelia.Model;
 using System.Threading;
 using Evlelia.DeviceCommuniactionModule;
-using Evlelia.Maintenance.LocalResource;
 using Evlelia.Maintenance.Model;
 using Evlelia.Common.Model.CustomException;
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
 using Evlelia.Maintenance.View;
-using Evlelia.Maintenance.ViewModel.CasFaultMonitor;
 using Evlelia.Maintenance.ViewModel;
 namespace Evlelia.Maintenance.Model
 {

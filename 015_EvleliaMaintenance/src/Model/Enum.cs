@@ -16,7 +16,8 @@ namespace Evlelia.Maintenance.Model {
         Linking,
         LinkSuccess,
         LinkFailed,
-        NoLink
+        NoLink,
+        UnConnected = NoLink
     }
 
     /// <summary>加载设备的状态</summary>

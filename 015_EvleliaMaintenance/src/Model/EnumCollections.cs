@@ -2,6 +2,17 @@ namespace Evlelia.Maintenance.Model
 {
     public class EnumCollections
     {
+        /// <summary>JobBizType of the quick-collection and VCFC jobs (the other jobs set their number directly).</summary>
+        public enum JobBizTypeEnum
+        {
+            JobBizSwitchQuickCollectStart = 160,
+            JobBizSwitchQuickCollectNext = 161,
+            JobBizVCFCConnect = 170,
+            JobBizVCFCCollect = 171,
+            JobBizVCFCAnalysis = 172,
+            JobBizVCFCExport = 173,
+        }
+
         /// <summary>
         /// 设备连接状态
         /// </summary>

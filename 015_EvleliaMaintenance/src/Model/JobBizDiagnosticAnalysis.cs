@@ -1,7 +1,5 @@
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Job;
-using Evlelia.DeviceCommuniaction.Model;
-using Evlelia.DeviceCommuniaction.Model.Device;
 
 namespace Evlelia.Maintenance.Model {
     /// <summary>

@@ -1,4 +1,3 @@
-using Evlelia.Maintenance.MiddleWares;
 using Evlelia.Common.ServicesExport;
 using Evlelia.Common.ServicesExport.Interface;
 using System.Net.NetworkInformation;

@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using Evlelia.Maintenance.ViewModel;
 using GalaSoft.MvvmLight.Threading;
 using GalaSoft.MvvmLight;
-using Evlelia.Maintenance.Common;
 using GalaSoft.MvvmLight.Ioc;
 using Microsoft.Practices.ServiceLocation;
 
@@ -32,7 +31,7 @@ namespace Evlelia.Maintenance.Model
         }
 
         private bool isH3C;
-        public bool IsH3C
+        public bool IsZALMETIX
         {
             get
             {
@@ -41,7 +40,7 @@ namespace Evlelia.Maintenance.Model
             set
             {
                 this.isH3C = value;
-                this.NotifyPropertyChanged("IsH3C");
+                this.NotifyPropertyChanged("IsZALMETIX");
             }
         }
 

@@ -1,6 +1,5 @@
 using Evlelia.Common;
 using Evlelia.Common.Model.DbMap;
-using Evlelia.DeviceCommuniaction.Entity;
 using Evlelia.Maintenance.Service.Interface;
 
 namespace Evlelia.Maintenance.Service

@@ -22,6 +22,7 @@ using Evlelia.Maintenance.Model.DataGridItem;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Maintenance.ViewModel;
 using IronPython.Runtime;
+using List = IronPython.Runtime.PythonList;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 

@@ -26,7 +26,6 @@ using Evlelia.DeviceCommuniactionModule;
 using Evlelia.Maintenance.InitPythonRuntime;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.DataGridItem;
-using Evlelia.Maintenance.Model.MessageContent;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.ViewModel;

@@ -1,14 +1,10 @@
 using Evlelia.Common.Model.Job;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Utils;
-using Evlelia.DataAccess.Factory;
-using Evlelia.DataAccess.Repository;
-using Evlelia.DataAccess.Repository.Interface;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.Maintenance.InitPythonRuntime;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Service.Interface;
-using Evlelia.ServiceProxy;
 using log4net;
 using Microsoft.Scripting.Hosting;
 using Microsoft.Scripting.Hosting.Providers;

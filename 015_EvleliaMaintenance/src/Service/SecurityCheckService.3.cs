@@ -11,8 +11,6 @@ using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Maintenance.Model;
-using Log4NetHelper;
-using ICSharpCode.SharpZipLib.Checksums;
 using Aspose.Words;
 using System.Drawing;
 using Evlelia.Maintenance.View.Utils;
@@ -23,9 +21,8 @@ using Evlelia.Common.Model.Job;
 
 namespace Evlelia.Maintenance.Service
 {
-    public class SecurityCheckService : ISecurityCheckService
+    public partial class SecurityCheckService : ISecurityCheckService
     {
-        private static readonly log4net.ILog Lgr = log4net.LogManager.GetLogger(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
 
         #region 导出报告
 

@@ -5,11 +5,13 @@ using System.Text;
 using System.Xml;
 using System.Collections.Generic;
 using Evlelia.Common.Model;
+using LocalResource = Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.Maintenance.InitPythonRuntime;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Service.Interface;
 using IronPython.Runtime;
+using List = IronPython.Runtime.PythonList;
 using log4net;
 
 namespace Evlelia.Maintenance.Service

@@ -8,7 +8,6 @@ using Evlelia.DeviceCommuniactionModule;
 using System.Xml;
 using Evlelia.Maintenance.Model.preContidion;
 using Aspose.Words;
-using Evlelia.Maintenance.LocalResource;
 using Aspose.Words.Tables;
 using Aspose.Words.Drawing;
 using Evlelia.Common.Model.CustomException;

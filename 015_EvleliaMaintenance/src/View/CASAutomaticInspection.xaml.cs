@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.ViewModel;
 using Evlelia.Maintenance.Model;
-using Evlelia.Maintenance.DataModel;
 using GalaSoft.MvvmLight.Messaging;
 using System.Dynamic;
 using Microsoft.Scripting.Hosting;

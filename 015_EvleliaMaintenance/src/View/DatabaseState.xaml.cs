@@ -11,14 +11,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.ViewModel;
-using Evlelia.Maintenance.DataModel;
-using Evlelia.Maintenance.Messages;
 using GalaSoft.MvvmLight.Messaging;
 using System.Dynamic;
 using System.Windows.Threading;
 using Evlelia.Maintenance.Model;
 
-using Chartting;
 using System.Windows.Media.Effects;
 using System.Windows.Interactivity;
 

@@ -14,7 +14,7 @@ namespace Evlelia.Maintenance.View
         public DevicePropertyView()
         {
             InitializeComponent();
-            Owner = App.Current.MainWindow;
+            Owner = Application.Current.MainWindow;
         }
 
     }

@@ -10,12 +10,8 @@ using Microsoft.Win32;
 using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.ViewModel;
 using Evlelia.Maintenance.Model;
-using Evlelia.Maintenance.DataModel;
-using Evlelia.Maintenance.Messages;
 using GalaSoft.MvvmLight.Messaging;
 using System.Dynamic;
-using Evlelia.Maintenance.Util.FileRead;
-using Evlelia.Maintenance.View.Report;
 
 namespace Evlelia.Maintenance.View
 {

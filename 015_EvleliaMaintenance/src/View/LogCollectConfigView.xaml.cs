@@ -1,6 +1,5 @@
 using Evlelia.Common;
 using Evlelia.Maintenance.Model;
-using Evlelia.Maintenance.Utils;
 using System.Windows.Threading;
 using Evlelia.Maintenance.ViewModel;
 using Microsoft.Win32;

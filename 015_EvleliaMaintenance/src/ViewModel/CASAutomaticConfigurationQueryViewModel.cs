@@ -27,7 +27,6 @@ using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.DevSelectTree;
 using Evlelia.Maintenance.Service;
 using Evlelia.Maintenance.Service.Interface;
-using Evlelia.Maintenance.Utils;
 using Evlelia.Maintenance.View;
 using Evlelia.Maintenance.ViewModel.ConnectionViewModel;
 using log4net;
@@ -49,10 +48,10 @@ namespace Evlelia.Maintenance.ViewModel
 
         private static bool isAllConfigQueryFail = true;
 
-        private static INotifyService _notifyService;
+        private INotifyService _notifyService;
 
         private static IUserRecordService _userRecordService;
-        private static IShareDataService _shareDataService;
+        private IShareDataService _shareDataService;
 
         private IResService _resService;
 
@@ -1229,7 +1228,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     try
                     {
-                        if (thread != null && thread.ThreadState != ThreadState.Aborted)
+                        if (thread != null && thread.ThreadState != System.Threading.ThreadState.Aborted)
                         {
                             isStop = true;
                             StopConfigQueryEnabled = false;

@@ -922,7 +922,7 @@ namespace Evlelia.Maintenance.ViewModel
                                 deviceProxyList.Add(deviceProxy);
                             }
 
-                            tempDeviceVm.ProxiesVm = new ProxiesViewModel(deviceProxyList);
+                            tempDeviceVm.ProxiesVm = new ProxiesViewModel(deviceProxyList, null);
 
                             CleanEarlierResults();
 

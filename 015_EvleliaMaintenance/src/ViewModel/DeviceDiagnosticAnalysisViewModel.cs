@@ -27,7 +27,6 @@ using Evlelia.Maintenance.Model.DevSelectTree;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.View;
-using Evlelia.Maintenance.Util.Extensions;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;

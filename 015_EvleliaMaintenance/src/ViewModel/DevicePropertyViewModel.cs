@@ -343,10 +343,10 @@ namespace Evlelia.Maintenance.ViewModel
             _notifyService = notifyService;
             _platDataService = platDataService;
             _validateService = validateService;
-            ComVm = new ConsoleConnectionViewModel();
-            SshVm = new SshConnectionViewModel();
-            TelnetVm = new TelnetConnectionViewModel();
-            ProxiesVm = new ProxiesViewModel(Win: Win);
+            ComVm = new ConsoleConnectionViewModel(null);
+            SshVm = new SshConnectionViewModel(null);
+            TelnetVm = new TelnetConnectionViewModel(null);
+            ProxiesVm = new ProxiesViewModel(null, Win);
             AvailableComPorts = new ObservableCollection<string>(Helper.AvailableComPorts);
             DevicePort = "23";
             SshVm.UserName = "";
@@ -378,10 +378,10 @@ namespace Evlelia.Maintenance.ViewModel
                     IsProxyEnabled = false;
                     SelectedConnectionType = ConnectionType.CONNECTION_TELNET.ToStringEx();
                     //初始化composein
-                    ComVm = new ConsoleConnectionViewModel();
-                    SshVm = new SshConnectionViewModel();
-                    TelnetVm = new TelnetConnectionViewModel();
-                    ProxiesVm = new ProxiesViewModel(Win: Win);
+                    ComVm = new ConsoleConnectionViewModel(null);
+                    SshVm = new SshConnectionViewModel(null);
+                    TelnetVm = new TelnetConnectionViewModel(null);
+                    ProxiesVm = new ProxiesViewModel(null, Win);
                     AvailableComPorts = new ObservableCollection<string>(Helper.AvailableComPorts);
                     SshVm.UserName = "";
                     SshVm.Password = "";

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Evlelia.Maintenance.Model;
-using Evlelia.Maintenance.View.DeviceSecurityCheckView;
 
 namespace Evlelia.Maintenance.ViewModel
 {

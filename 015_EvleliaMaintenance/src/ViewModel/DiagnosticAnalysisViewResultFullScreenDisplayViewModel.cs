@@ -1,15 +1,11 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Evlelia.DeviceCommuniaction;
-using Evlelia.Maintenance.EvleliaCAN.Assist;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.View;
 using log4net;
 using System;
-using Evlelia.Maintenance.UserControls.DiagnosticAnalysisViewResultFullScreenDisplay;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using Evlelia.Maintenance.Constant;
 
 
 namespace Evlelia.Maintenance.ViewModel

@@ -15,7 +15,6 @@ using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Maintenance.Model;
-using Evlelia.Maintenance.UserControl;
 using Evlelia.Maintenance.View;
 using log4net;
 using Microsoft.Windows.Shell;
@@ -116,7 +115,7 @@ namespace Evlelia.Maintenance.ViewModel
                                 viewModel.IsProxyEnabled = device.IsProxyEnable;
                                 viewModel.IsAdminEnable = device.IsAdminAccessEnable;
                                 viewModel.ProxiesVm =
-                                    new ConnectionViewModel.ProxiesViewModel(device.DeviceProxies());
+                                    new ConnectionViewModel.ProxiesViewModel(device.DeviceProxies(), null);
                             }
 
                             viewModel.InitParam(devicePropertyView, false, "设备信息",true);
@@ -720,11 +719,11 @@ namespace Evlelia.Maintenance.ViewModel
         /// 设置所选设备的组合名称列表（COM设备不支持链路诊断）
         /// </summary>
         /// <param name="checkedDevChildren"></param>
-        public void SetCheckedDevChildrenCompositeNames(ObservableCollection<DevSelectTree.DevSelectTreeDev> checkedDevChildren)
+        public void SetCheckedDevChildrenCompositeNames(ObservableCollection<Model.DevSelectTree.DevSelectTreeDev> checkedDevChildren)
         {
             var comDevsStr = string.Empty;
             var noComDevsStr = string.Empty;
-            var checkedDevChildrenNoCom = new ObservableCollection<DevSelectTree.DevSelectTreeDev>();
+            var checkedDevChildrenNoCom = new ObservableCollection<Model.DevSelectTree.DevSelectTreeDev>();
             if (checkedDevChildren != null)
             {
                 foreach (var checkedDevChild in checkedDevChildren)

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using Evlelia.Maintenance.Model.EnumCollections;
+using static Evlelia.Maintenance.Model.EnumCollections;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.Common.Model.LocalResource;
 using System.Windows;
 using log4net;
-using Evlelia.Maintenance.View.Troubleshooting.LinkCheck;
 using System.Windows.Controls;
 
 namespace Evlelia.Maintenance.ViewModel

@@ -12,7 +12,7 @@ using Evlelia.Maintenance.Model;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Maintenance.View;
 using System.Windows.Threading;
-using Evlelia.Maintenance.Model.EnumCollections;
+using static Evlelia.Maintenance.Model.EnumCollections;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.DeviceCommuniactionModule;
 using log4net;

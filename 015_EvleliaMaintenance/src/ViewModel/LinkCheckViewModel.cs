@@ -27,19 +27,14 @@ using Evlelia.Maintenance.Model;
 using Microsoft.Scripting;
 using IronPython.Hosting;
 using Evlelia.Maintenance.Service.Interface;
-using Evlelia.Maintenance.Service.Impl;
 using log4net;
 using Evlelia.Maintenance.Model.DevSelectTree;
 using Microsoft.Scripting.Hosting;
 using Evlelia.Common.Model.DbMap;
-using Evlelia.Response.Std;
 using System.Net.NetworkInformation;
 using Evlelia.Maintenance.Util;
 using Evlelia.Maintenance.View;
-using RadioBoxControl;
 using ICON = System.Windows.MessageBoxImage;
-using ShowMessageBox = Evlelia.Maintenance.View.MessageBox;
-using MessageBoxResult = Evlelia.Maintenance.View.MessageBoxResult;
 using Newtonsoft.Json;
 using Aspose.Words;
 
@@ -48,7 +43,7 @@ namespace Evlelia.Maintenance.ViewModel
     public partial class LinkCheckViewModel : ViewModelBase
     {
         #region private
-        private static INotifyService _notifyService;//: 调用service ,用在弹出信息框，需要引用Microsoft.Practices.ServiceLocation
+        private INotifyService _notifyService;//: 调用service ,用在弹出信息框，需要引用Microsoft.Practices.ServiceLocation
         private static IUserRecordService _userRecordService;
         private static IAnalysisEchoService _analysisEcoService;
         private static IPreContionService _iprPreContionService;

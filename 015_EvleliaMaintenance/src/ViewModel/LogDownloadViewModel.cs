@@ -17,7 +17,6 @@ using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.DataGridItem;
-using Evlelia.Maintenance.Service.Impl;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Maintenance.ViewModel;

@@ -13,7 +13,7 @@ using Evlelia.Common.Services.Inerfaces;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Maintenance.ViewModel.ConnectionViewModel;
-using Device = Evlelia.Common.Device;
+using Device = Evlelia.Common.Model.DbMap.Device;
 namespace Evlelia.Maintenance.ViewModel
 {
     public class NewTempDeviceViewModel : ViewModelBase

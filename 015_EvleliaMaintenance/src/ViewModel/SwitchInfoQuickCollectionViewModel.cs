@@ -14,7 +14,6 @@ using Evlelia.Common.Modules.DeviceManage.ViewModel;
 using Evlelia.Common.Services.Inerfaces;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
-using Evlelia.DeviceCommuniaction;
 using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.DataGridItem;
 using Evlelia.Maintenance.Model.DevSelectTree;

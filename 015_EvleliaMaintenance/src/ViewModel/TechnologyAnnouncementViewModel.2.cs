@@ -488,7 +488,7 @@ namespace Evlelia.Maintenance.ViewModel
             _userRecordService.RecordUserData("announce_data",
                                     Constants.BiaoGanAccountName,
                                     Constants.BiaoGanAccountType,
-                                    Helper.GetAnnounceID(announceName.ToString()),
+                                    Util.Helper.GetAnnounceID(announceName.ToString()),
                                     "null",
                                     Constants.CURR_VERSION);
         }

@@ -25,9 +25,7 @@ using System.Windows.Threading;
 using Evlelia.Common.Model;
 using System.Windows.Documents;
 using Evlelia.Maintenance.ViewModel.ConnectionViewModel;
-using Evlelia.Maintenance.View.Control;
 using Evlelia.Common;
-using Evlelia.Maintenance.Helpers;
 using Evlelia.DeviceCommuniactionModule;
 using System.Diagnostics;
 
@@ -425,7 +423,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                                      Evlelia.Common.Model.DbMap.DeviceProxy dp = new Evlelia.Common.Model.DbMap.DeviceProxy(-20L, p.ProxyLevel, p.ProxyType, p.LoginMode, p.IP, p.Port, p.UserName, p.Password);
                                                                      ps.Add(dp);
                                                                  }
-                                                                 tempDeviceVm.ProxiesVm = new ProxiesViewModel(ps);
+                                                                 tempDeviceVm.ProxiesVm = new ProxiesViewModel(ps, null);
                                                                  // The Device gets -20 for both ids, its name and
                                                                  // address from tempDeviceVm, and its login mode,
                                                                  // proxy and admin flags from

@@ -30,7 +30,6 @@ using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.DeviceCommuniactionModule;
-using Evlelia.Maintenance.Util.logUtil;
 
 namespace Evlelia.Maintenance.ViewModel
 {
@@ -772,7 +771,7 @@ namespace Evlelia.Maintenance.ViewModel
         /// <param name="announceName">公告名</param>
         private void UserAnnounceDataRecordThread(object announceName)
         {
-            _userRecordService.RecordUserData("announce_data", Constants.BiaoGanAccountName, Constants.BiaoGanAccountType, Helper.GetAnnounceID(announceName.ToString()), "null", Constants.CURR_VERSION);
+            _userRecordService.RecordUserData("announce_data", Constants.BiaoGanAccountName, Constants.BiaoGanAccountType, Util.Helper.GetAnnounceID(announceName.ToString()), "null", Constants.CURR_VERSION);
         }
         /// <summary>
         /// 停止扫描

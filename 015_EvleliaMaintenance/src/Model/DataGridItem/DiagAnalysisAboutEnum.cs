@@ -34,5 +34,9 @@ namespace Evlelia.Maintenance.Model.DataGridItem {
         Stopped,
         Completed,
         Starting,
+        /// <summary>Names the jobs use for the state before the first start.</summary>
+        Ready = UnBegin,
+        NotStart = UnBegin,
+        WaitConfig = UnBegin,
     }
 }

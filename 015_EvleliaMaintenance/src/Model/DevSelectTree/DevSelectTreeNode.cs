@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 using Evlelia.Common.Model.DbMap;
-using Evlelia.Maintenance.Helper;
 
 namespace Evlelia.Maintenance.Model.DevSelectTree
 {

@@ -1,4 +1,3 @@
-using Evlelia.Maintenance.Control;
 using log4net;
 using System;
 using System.Collections.Generic;

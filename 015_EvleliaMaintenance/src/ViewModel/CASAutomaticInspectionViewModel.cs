@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using GalaSoft.MvvmLight;
+using Evlelia.Common.Model.DbMap;
+using Evlelia.Common.Model.LocalResource;
+using Evlelia.Common.ServicesExport.Interface;
+using Evlelia.Maintenance.Model;
+using Evlelia.Maintenance.Model.DevSelectTree;
+using Microsoft.Practices.ServiceLocation;
+
+namespace Evlelia.Maintenance.ViewModel
+{
+    /// <summary>
+    /// CAS automatic inspection (job 5): choose CAS hosts, inspect each (CASInspection), export.
+    /// This part holds the state the module's entry points (context menu, MaintenanceLoad, the view) read and set.
+    /// </summary>
+    public partial class CASAutomaticInspectionViewModel : ViewModelBase
+    {
+        /// <summary>True while a step of the job runs.</summary>
+        public bool isAutoInsptBusying;
+
+        private string _checkedDevChildrenCompositeNames = string.Empty;
+        public string CheckedDevChildrenCompositeNames
+        {
+            get { return _checkedDevChildrenCompositeNames; }
+            set { Set(() => CheckedDevChildrenCompositeNames, ref _checkedDevChildrenCompositeNames, value); }
+        }
+
+        private bool _stepOneEnabled;
+        public bool StepOneEnabled
+        {
+            get { return _stepOneEnabled; }
+            set { Set(() => StepOneEnabled, ref _stepOneEnabled, value); }
+        }
+
+        private bool _shallExpandStepOne;
+        public bool ShallExpandStepOne
+        {
+            get { return _shallExpandStepOne; }
+            set { Set(() => ShallExpandStepOne, ref _shallExpandStepOne, value); }
+        }
+
+        private string _stepOneSummary = string.Empty;
+        public string StepOneSummary
+        {
+            get { return _stepOneSummary; }
+            set { Set(() => StepOneSummary, ref _stepOneSummary, value); }
+        }
+
+        private string _stepOneSummaryToolTip = string.Empty;
+        public string StepOneSummaryToolTip
+        {
+            get { return _stepOneSummaryToolTip; }
+            set { Set(() => StepOneSummaryToolTip, ref _stepOneSummaryToolTip, value); }
+        }
+
+        private StepResultEnum _stepOneResult = StepResultEnum.Default;
+        public StepResultEnum StepOneResult
+        {
+            get { return _stepOneResult; }
+            set { Set(() => StepOneResult, ref _stepOneResult, value); }
+        }
+
+        public List<Device> CheckedDevices { get; private set; }
+
+        /// <summary>The devices chosen in the area tree (at most 10 are shown) as checked tree items.</summary>
+        public ObservableCollection<DevSelectTreeDev> CheckedDeviceListConvertToObservableCollection(List<Device> checkedDevicesPara)
+        {
+            ObservableCollection<DevSelectTreeDev> devs = new ObservableCollection<DevSelectTreeDev>();
+            if (checkedDevicesPara == null)
+            {
+                return devs;
+            }
+            foreach (Device device in checkedDevicesPara.Take(10))
+            {
+                devs.Add(new DevSelectTreeDev(device, true));
+            }
+            return devs;
+        }
+
+        public void SetCheckedDevChildrenCompositeNames(ObservableCollection<DevSelectTreeDev> checkedDevChildren)
+        {
+            CheckedDevChildrenCompositeNames = string.Join("  ||  ", checkedDevChildren.Select(dev => dev.TargetDevice.CompositeName));
+            CheckedDevices = checkedDevChildren.Select(dev => dev.TargetDevice).ToList();
+        }
+        public bool isTempDevice;
+
+        /// <summary>Forgets the hosts and the result of an earlier run.</summary>
+        public void CleanEarlierResults()
+        {
+            CheckedDevChildrenCompositeNames = string.Empty;
+            if (CheckedDevices != null)
+            {
+                CheckedDevices.Clear();
+            }
+            StepOneSummary = string.Empty;
+            StepOneSummaryToolTip = string.Empty;
+            StepOneResult = StepResultEnum.Default;
+        }
+
+        /// <summary>Step one's summary of the chosen hosts.</summary>
+        public void UpdateStepOneResult()
+        {
+            int count = CheckedDevices == null ? 0 : CheckedDevices.Count;
+            StepOneSummary = LocalMessageManager.Instance.GetMessage("maintenance_check_alreadyCheck") + count + LocalMessageManager.Instance.GetMessage("maintenance_check_device");
+            StepOneSummaryToolTip = CheckedDevChildrenCompositeNames;
+            StepOneResult = count > 0 ? StepResultEnum.Success : StepResultEnum.Default;
+        }
+
+        public bool GetAutoInsptStatus()
+        {
+            return isAutoInsptBusying;
+        }
+
+        /// <summary>False (with a notice) while an inspection runs, so no new one starts.</summary>
+        public bool GetCASAutoInspectionStatus()
+        {
+            if (isAutoInsptBusying)
+            {
+                ServiceLocator.Current.GetInstance<INotifyService>().ShowInfo(LocalMessageManager.Instance.GetMessage("maintenance_autoinspt_job_is_busying"), "通知");
+                return false;
+            }
+            return true;
+        }
+    }
+}

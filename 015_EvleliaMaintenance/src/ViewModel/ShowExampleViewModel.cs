@@ -1,0 +1,9 @@
+using GalaSoft.MvvmLight;
+
+namespace Evlelia.Maintenance.ViewModel
+{
+    /// <summary>Sample configuration file window of the switch common-failure analysis (job 17); registered by MaintenanceVmLocator.</summary>
+    public partial class ShowExampleViewModel : ViewModelBase
+    {
+    }
+}
