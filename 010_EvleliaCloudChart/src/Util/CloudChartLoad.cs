@@ -1,5 +1,4 @@
 using Evlelia.CloudChart.Controls;
-using Evlelia.CloudChart.Properties;
 using Evlelia.CloudChart.View;
 using Evlelia.CloudChart.ViewModel;
 using Evlelia.Common.IFrame;

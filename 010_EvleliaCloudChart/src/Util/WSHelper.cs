@@ -33,7 +33,9 @@ namespace Evlelia.CloudChart.Util
 
         public static EvleliaWSSoapClient CreateDynamicWebService()
         {
-            EvleliaWSSoapClient evleliaWSClient = new EvleliaWSSoapClient();
+            // Built from code rather than from a client endpoint in the host's config (none is shipped);
+            // address and binding are replaced below either way.
+            EvleliaWSSoapClient evleliaWSClient = new EvleliaWSSoapClient(new BasicHttpBinding(), new EndpointAddress("http://127.0.0.1/"));
             XmlDocument doc = new XmlDocument();
             Assembly assembly = Assembly.GetExecutingAssembly();
             string testWSRegisterPath = AppDomain.CurrentDomain.BaseDirectory + "\\" + testEndPointConfig;

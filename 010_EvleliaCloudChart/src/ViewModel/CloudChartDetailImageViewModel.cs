@@ -9,22 +9,12 @@
  */
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Evlelia.CloudChart.Common;
-using Evlelia.CloudChart.Common.CryptAlg;
-using Evlelia.CloudChart.Common.Enum;
-using Evlelia.CloudChart.Common.FtpNet;
-using Evlelia.CloudChart.Common.WindowUI;
 using Evlelia.CloudChart.Model;
 using Evlelia.CloudChart.Model.CloudChartTree;
-using Evlelia.CloudChart.Providers;
-using Evlelia.CloudChart.ResourceHelper;
 using Evlelia.CloudChart.View;
-using Evlelia.Common.Bom;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
-using Evlelia.Common.ServicesExport.Constants;
-using Evlelia.Common.ServicesExport.Constants.Base;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Services.Inerfaces;
 using log4net;
@@ -71,7 +61,7 @@ namespace Evlelia.CloudChart.ViewModel
         /// </summary>
         private static double MaxWidth;
 
-        private static List<CloudChartType> listCloudChartType;
+        private static List<Model.CloudChartType> listCloudChartType;
         private static ObservableCollection<CloudChartTypeViewModel> tempCloudChartTypes;
 
         /// <summary>

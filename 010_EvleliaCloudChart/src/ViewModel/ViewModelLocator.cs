@@ -7,13 +7,9 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Interop;
 using Evlelia.CloudChart.View;
-using H3C.Cloud.DataUtils;
-using H3C.Cloud.DataUtils.Entity.Common;
-using H3C.Cloud.DataUtils.Entity.Partner;
 using System.Security.Cryptography;
 using Evlelia.CloudChart.Model.CloudChartTree;
 using log4net;
-using H3C.Cloud.DataUtils.Entity.OwKnowledge;
 
 
 

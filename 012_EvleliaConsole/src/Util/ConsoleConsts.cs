@@ -14,7 +14,6 @@ using Evlelia.Common.Model;
 using Evlelia.Console.Model;
 using Evlelia.Console.Resources.VTScrollbar;
 using Evlelia.Console.ViewModel;
-using Evlelia.DeviceCommuniaction;
 
 #endregion
 

@@ -7,7 +7,6 @@ using System.Windows;
 using Evlelia.Common.ServicesExport.Interface;
 using Microsoft.Practices.ServiceLocation;
 
-using Evlelia.Console.Resources.Dictionary;
 using System.ComponentModel.Composition;
 using Evlelia.Common.IFrame;
 using GalaSoft.MvvmLight.Messaging;

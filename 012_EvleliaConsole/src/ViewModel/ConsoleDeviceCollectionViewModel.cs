@@ -505,12 +505,12 @@ namespace Evlelia.Console.ViewModel
         /// </summary>
         private void SyncModifyDeviceInfo(ConnectionType connectionType)
         {
-            Evlelia.Common.Device newDevInfo;
+            Evlelia.Common.Model.DbMap.Device newDevInfo;
             try
             {
                 if (SelectedDevice != null)
                 {
-                    newDevInfo = new Evlelia.Common.Device();
+                    newDevInfo = new Evlelia.Common.Model.DbMap.Device();
                     newDevInfo.DeviceID = SelectedDevice.DeviceId;
                     // Turns the device type into its string form, then into the short code carried
                     // by Evlelia.Common.Device.

@@ -1056,7 +1056,7 @@ namespace Evlelia.Console.ViewModel
 
                 // A new UDP socket is made on every call. ASCII encoding turns any character it
                 // cannot encode into '?'.
-                Socket tempSendSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                Socket tempSendSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
                 bufferForSend = Encoding.ASCII.GetBytes(message);
                 tempSendSocket.SendTo(bufferForSend, bufferForSend.Length, SocketFlags.None, ReceiveIp);
             }
@@ -1081,7 +1081,7 @@ namespace Evlelia.Console.ViewModel
                 // Port 0 lets the system pick a free port, which is read back after Bind.
                 IPEndPoint myAdress = new IPEndPoint(ConsoleConsts.IpAddress, 0);
 
-                newSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                newSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
                 newSocket.Bind(myAdress);
                 
                 // Published in shared state so ClientSendMsg targets this socket. A later Execute

@@ -1,5 +1,3 @@
-using H3C.Cloud.DataUtils.Entity.Common;
-using H3C.Cloud.DataUtils.Entity.Docl;
 
 
 namespace Evlelia.CloudChart.Model.CloudChartTree
