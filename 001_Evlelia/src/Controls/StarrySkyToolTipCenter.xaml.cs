@@ -160,7 +160,7 @@ namespace Evlelia.Controls
 
         private void OnToolTipHorizontalOffsetChanged(DependencyPropertyChangedEventArgs e)
         {
-            toolTip.SetValue(ToolTip.HorizontalOffsetProperty, (double) e.NewValue);
+            toolTip.SetValue(System.Windows.Controls.ToolTip.HorizontalOffsetProperty, (double) e.NewValue);
         }
 
         public static double GetToolTipVerticalOffset(DependencyObject obj)
@@ -180,7 +180,7 @@ namespace Evlelia.Controls
 
         private void OnToolTipVerticalOffsetChanged(DependencyPropertyChangedEventArgs e)
         {
-            toolTip.SetValue(ToolTip.VerticalOffsetProperty, (double) e.NewValue);
+            toolTip.SetValue(System.Windows.Controls.ToolTip.VerticalOffsetProperty, (double) e.NewValue);
         }
         private static readonly Random Ran= new Random();
         private SkinType _skinType;

@@ -10,12 +10,9 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Evlelia.Common.Localization.Model;
-using Evlelia.Common.ManagedClientExtension;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.Message;
 using Evlelia.Common.ServicesExport.Interface;
-using Evlelia.Common.Util;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 using System;

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.Message;
 using Evlelia.Common.ServicesExport.Interface;
-using Evlelia.Common.Util;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 using System;

@@ -1,0 +1,203 @@
+/*
+ * The shell's view model. LoadModules composes the IBusinessLoad exports of the Evlelia.*.dll files
+ * beside the program with MEF, starts each (Init) and lists it as a BusinessItem. A
+ * ModuleActivateRequestMessageEx (page type) or ModuleActivateRequestMessage (identify tag) shows that
+ * module's Content in place of the home view. Before the window closes every module is asked
+ * CanCloseApplication; on exit each is stopped (UnInit). The commands open the registration/activation,
+ * engineer login and about dialogs. At start IS_REGEDIT is read back from what a successful
+ * activation stored (RegisterPath: IsRegister and this machine's code as SerialNumber).
+ */
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using System.Windows.Controls;
+using Evlelia.Common.IFrame;
+using Evlelia.Common.Model.Message;
+using Evlelia.Common.ServicesExport.Interface;
+using Evlelia.Common.Utils;
+using Evlelia.Model;
+using Evlelia.View;
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+using log4net;
+
+namespace Evlelia.ViewModel
+{
+    public class MainViewModel : ViewModelBase
+    {
+        private static readonly ILog Lgr = LogManager.GetLogger(typeof(MainViewModel));
+        private readonly INotifyService _notifyService;
+        private readonly Dictionary<BusinessItem, IBusinessLoad> _loads = new Dictionary<BusinessItem, IBusinessLoad>();
+        private CompositionContainer _container;
+
+        [ImportMany(typeof(IBusinessLoad))]
+        public IEnumerable<IBusinessLoad> BusinessLoads { get; set; }
+
+        public ObservableCollection<BusinessItem> BusinessItems { get; } = new ObservableCollection<BusinessItem>();
+
+        private BusinessItem _selectedItem;
+        public BusinessItem SelectedItem
+        {
+            get { return _selectedItem; }
+            set { Set(() => SelectedItem, ref _selectedItem, value); }
+        }
+
+        private bool _isShowHomeView = true;
+        public bool IsShowHomeView
+        {
+            get { return _isShowHomeView; }
+            set
+            {
+                if (Set(() => IsShowHomeView, ref _isShowHomeView, value))
+                {
+                    Messenger.Default.Send(new IsShowHomeViewMessage(value));
+                }
+            }
+        }
+
+        public MainViewModel(INotifyService notifyService, IRegistryService registryService)
+        {
+            _notifyService = notifyService;
+            try
+            {
+                string code = registryService.GetEvleliaRegisterCode();
+                Constants.IS_REGEDIT = registryService.GetKeyValue(Constants.RegisterPath, Constants.IsRegisterKey) == "true" &&
+                                       registryService.GetKeyValue(Constants.RegisterPath, Constants.SerialNumberKey) == code;
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
+            Messenger.Default.Register<ModuleActivateRequestMessageEx>(this, m => Activate(BusinessItems.FirstOrDefault(i => i.BizPageType == m.Type)));
+            Messenger.Default.Register<ModuleActivateRequestMessage>(this, m => Activate(BusinessItems.FirstOrDefault(i => Equals(i.BizTag, m.IdentifyTag))));
+        }
+
+        /// <summary>Composes and starts the modules found in dir; a module that fails to start is logged and left out.</summary>
+        public void LoadModules(string dir)
+        {
+            _container = new CompositionContainer(new DirectoryCatalog(dir, "Evlelia.*.dll"));
+            _container.ComposeParts(this);
+            foreach (IBusinessLoad load in BusinessLoads.OrderBy(l => l.GetBusinessMeunLevel()))
+            {
+                try
+                {
+                    load.Init();
+                    var item = new BusinessItem
+                    {
+                        BizName = load.GetBusinessName(),
+                        BizIconUrl = load.GetBusinessIconUrl(),
+                        BizMenuLevel = load.GetBusinessMeunLevel(),
+                        BizIcon = load.GetBusinessIcon(),
+                        BizSelectedIcon = load.GetSelectedBusinessIcon(),
+                        BizTag = load.GetBusinessIdentifyTag(),
+                        BizPageType = load.Type,
+                    };
+                    _loads[item] = load;
+                    BusinessItems.Add(item);
+                    Lgr.Info("module loaded: " + item);
+                }
+                catch (Exception ex)
+                {
+                    Lgr.Error(ex);
+                }
+            }
+        }
+
+        private void Activate(BusinessItem item)
+        {
+            if (item == null)
+            {
+                _notifyService.ShowInfo("该模块未安装！");
+                return;
+            }
+            if (item.BizContent == null)
+            {
+                item.BizContent = _loads[item].Content;
+            }
+            SelectedItem = item;
+            IsShowHomeView = false;
+        }
+
+        /// <summary>False when a module refuses (its message is shown).</summary>
+        public bool CanCloseApplication()
+        {
+            foreach (IBusinessLoad load in _loads.Values)
+            {
+                string msg = string.Empty;
+                if (!load.CanCloseApplication(ref msg))
+                {
+                    _notifyService.ShowInfo(msg);
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public override void Cleanup()
+        {
+            foreach (IBusinessLoad load in _loads.Values)
+            {
+                try
+                {
+                    load.UnInit();
+                }
+                catch (Exception ex)
+                {
+                    Lgr.Error(ex);
+                }
+            }
+            _loads.Clear();
+            if (_container != null)
+            {
+                _container.Dispose();
+                _container = null;
+            }
+            base.Cleanup();
+        }
+
+        private RelayCommand _showHomeCommand;
+        public RelayCommand ShowHomeCommand
+        {
+            get { return _showHomeCommand ?? (_showHomeCommand = new RelayCommand(() => IsShowHomeView = true)); }
+        }
+
+        private RelayCommand _showRegisterCommand;
+        public RelayCommand ShowRegisterCommand
+        {
+            get
+            {
+                return _showRegisterCommand ?? (_showRegisterCommand = new RelayCommand(() =>
+                {
+                    var win = new EvleliaRegistersView();
+                    ((EvleliaRegistersViewModel)win.DataContext).InitParam(win);
+                    _notifyService.ShowPopupEx(win);
+                }));
+            }
+        }
+
+        private RelayCommand<int> _showLoginCommand;
+        /// <summary>Parameter: 1 star channel engineer, 2 domain-account engineer (EvleliaLoginViewModel.InitParam).</summary>
+        public RelayCommand<int> ShowLoginCommand
+        {
+            get
+            {
+                return _showLoginCommand ?? (_showLoginCommand = new RelayCommand<int>(userType =>
+                {
+                    var win = new EvleliaLoginView();
+                    ((EvleliaLoginViewModel)win.DataContext).InitParam(win, userType);
+                    _notifyService.ShowPopupEx(win);
+                }));
+            }
+        }
+
+        private RelayCommand _showAboutCommand;
+        public RelayCommand ShowAboutCommand
+        {
+            get { return _showAboutCommand ?? (_showAboutCommand = new RelayCommand(() => _notifyService.ShowPopup(new AboutView()))); }
+        }
+    }
+}
