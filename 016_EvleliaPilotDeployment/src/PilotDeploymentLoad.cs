@@ -101,7 +101,7 @@ namespace Evlelia.PilotDeployment
 
         public object GetBusinessIdentifyTag()
         {
-            return Helper.PilotDeploymentIdentifyTag;
+            return Util.Helper.PilotDeploymentIdentifyTag;
         }
 
         public int GetBusinessMeunLevel()

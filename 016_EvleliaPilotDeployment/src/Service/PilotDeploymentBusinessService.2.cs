@@ -18,7 +18,6 @@ using Evlelia.Common.Utils.Communication;
 using Evlelia.DeviceCommuniactionModule;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;
 using System.Text.RegularExpressions;
-using Evlelia.PilotDeployment.Model.Const;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.CustomException;
 namespace Evlelia.PilotDeployment.Service
@@ -89,13 +88,13 @@ namespace Evlelia.PilotDeployment.Service
                 string tempCmdResult = string.Empty;
                 // The stacking layout selects one of four branches below. A value matching none of
                 // them falls through to the final return with an empty list.
-                DataGridItemMain.DeviceStuckType deviceStuckType = GetDeviceType(device, dc);
+                Model.DataGridItemMain.DeviceStuckType deviceStuckType = GetDeviceType(device, dc);
                 // Collects entries of the form "<location>#<image>", such as "Slot1#x.bin".
                 // Callers receive it empty, not null, when nothing matched.
                 List<string> runningSoftwares = new List<string>();
                 // Single-device layout. V7 output is tried with one pattern; V5 output goes
                 // through a chain of eight forms, each run only while no entry has been found.
-                if (deviceStuckType == DataGridItemMain.DeviceStuckType.unStuck)
+                if (deviceStuckType == Model.DataGridItemMain.DeviceStuckType.unStuck)
                 {
                     //非堆叠V7华三的记录在红模型变更里
                     //"This time"
@@ -392,7 +391,7 @@ namespace Evlelia.PilotDeployment.Service
                     return runningSoftwares;
                 }
                 //集中堆叠
-                if (deviceStuckType == DataGridItemMain.DeviceStuckType.CentralizedStuck)
+                if (deviceStuckType == Model.DataGridItemMain.DeviceStuckType.CentralizedStuck)
                 {
                     //集中堆叠V7华三的记录在红模型变更里
                     //主备此        Current
@@ -624,7 +623,7 @@ namespace Evlelia.PilotDeployment.Service
                 // Software images on chassis 1 slot 1 : 
                 //  Boot image:      flash:/s5120v7-cmw710-boot-e2102p01h04.bin
                 //  System image:    flash:/s5120v7-cmw710-system-e2102p01c04.bin
-                if (deviceStuckType == DataGridItemMain.DeviceStuckType.DistributedUnstuck)
+                if (deviceStuckType == Model.DataGridItemMain.DeviceStuckType.DistributedUnstuck)
                 {
                     Regex regex = new Regex(@"\n");
                     string[] lines = regex.Split(cmdResult);
@@ -907,7 +906,7 @@ namespace Evlelia.PilotDeployment.Service
                     }
                 }
                 //分布堆叠
-                if (deviceStuckType == DataGridItemMain.DeviceStuckType.Distributedstuck)
+                if (deviceStuckType == Model.DataGridItemMain.DeviceStuckType.Distributedstuck)
                 {
                     //分布堆叠V5
                     if (IsDeviceV5(device, dc) == true)

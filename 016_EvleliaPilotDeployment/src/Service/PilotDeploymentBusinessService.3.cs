@@ -24,8 +24,6 @@ using Evlelia.DeviceCommuniactionModule;
 using log4net;
 
 using Evlelia.PilotDeployment.Service.Interface;
-using Evlelia.PilotDeployment.DAL;
-using Evlelia.PilotDeployment.DAL.Interface;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;
 
 namespace Evlelia.PilotDeployment.Service

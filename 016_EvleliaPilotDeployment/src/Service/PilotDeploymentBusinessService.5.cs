@@ -98,7 +98,7 @@ namespace Evlelia.PilotDeployment.Service
                     bw.ReportProgress(k, device);
                 }
 
-                DirectoryInfo info = jobBizCfgRecovery.device.DataDirectory();
+                DirectoryInfo info = new DirectoryInfo(jobBizCfgRecovery.device.DataDirectory());
                 string devName = jobBizCfgRecovery.device.DeviceName;
 
                 deviceBackupUpload.StepInfo += "\n"+LocalMessageManager.Instance.GetMessage("pilotdeploy_recoverycfg_step_getdeviceinfo");

@@ -20,8 +20,6 @@ using Evlelia.DeviceCommuniactionModule;
 using Evlelia.PilotDeployment.Model;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;
 using Evlelia.PilotDeployment.Model.DataGridItemUpload;
-using Evlelia.PilotDeployment.Model.ProgressControl;
-using Evlelia.PilotDeployment.Model.Search;
 using Evlelia.PilotDeployment.Service.Interface;
 using Evlelia.PilotDeployment.Util;
 using System;
@@ -33,7 +31,6 @@ using System.Timers;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Text.RegularExpressions;
-using Evlelia.PilotDeployment.Model.Exceptions;
 
 using System.Xml;
 

@@ -11,6 +11,7 @@ using Evlelia.Common.Model;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.ServicesExport.Interface;
+using Evlelia.PilotDeployment.Model.DataGridItemMain;
 using Evlelia.PilotDeployment.Service.Interface;
 using Evlelia.PilotDeployment.ViewModel;
 using GalaSoft.MvvmLight.Messaging;

@@ -2,7 +2,6 @@
  * Holds constants used across the pilot deployment module: its assembly name, one shared object
  * that serves as the MVVM message tag, and the relative path of its XML configuration file.
  */
-using Evlelia.PilotDeployment.Model.GlobalData;
 using Evlelia.Common.Utils;
 
 namespace Evlelia.PilotDeployment.Util

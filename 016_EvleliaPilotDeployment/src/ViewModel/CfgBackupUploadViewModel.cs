@@ -59,7 +59,7 @@ namespace Evlelia.PilotDeployment.ViewModel
         private static IShareDataService _shareDataService;
         private static INodeService _nodeService;
         private static IPilotDeploymentBusinessService _businessService;
-        private List<Util.XmlProperty> xmlPropertieList = new List<Util.XmlProperty>();
+        private List<Service.XmlProperty> xmlPropertieList = new List<Service.XmlProperty>();
         /// <summary>
         /// The tips window this view model opened, or null when none is tracked; TipsCommand
         /// creates a new window only while this is null and otherwise restores and activates the
@@ -1083,7 +1083,7 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// 获取xml配置属性列表
         /// </summary>
         /// <returns></returns>
-        public List<Util.XmlProperty> GetXml()
+        public List<Service.XmlProperty> GetXml()
         {
             return this.xmlPropertieList;
         }
@@ -1807,10 +1807,10 @@ namespace Evlelia.PilotDeployment.ViewModel
             try
             {
                 // Helper.PilotDeploymentConfPath is read here, not the configPath field.
-                if (File.Exists(Helper.PilotDeploymentConfPath))
+                if (File.Exists(Util.Helper.PilotDeploymentConfPath))
                 {
                     XmlDocument xmlDoc = new XmlDocument();
-                    xmlDoc.Load(Helper.PilotDeploymentConfPath);
+                    xmlDoc.Load(Util.Helper.PilotDeploymentConfPath);
                     // Looks for nodePath elements directly under the root element.
                     XmlNodeList topM = xmlDoc.DocumentElement.SelectNodes("nodePath");
 

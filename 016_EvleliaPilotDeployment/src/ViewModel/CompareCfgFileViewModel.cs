@@ -28,6 +28,7 @@ using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model.Message;
 using Evlelia.Common.Services.Inerfaces;
+using Evlelia.PilotDeployment.Service;
 using Evlelia.PilotDeployment.Service.Interface;
 using Evlelia.PilotDeployment.Util;
 using Evlelia.PilotDeployment.View;
@@ -764,6 +765,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                     // ranges.
                     var curLfLineString = "Line " + (arrDiffLineIndexList[i].CurStartLine + 1);
                     var savRiLineString = "Line " + (arrDiffLineIndexList[i].SavStartLine + 1);
+                    Paragraph leftPara, rightPara;
+                    Paragraph[] rows1;
 
                     // Row numbers shown in this view come from lineNum, not from this counter.
                     successLine = successLine + 1;

@@ -35,7 +35,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Xml.Serialization;
-using XmlUtil;
 
 namespace Evlelia.PilotDeployment.ViewModel
 {
@@ -718,7 +717,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 // The as cast yields null unless the parameter is this nested dictionary.
                 // lastCondition is therefore non-null only when a reload event's sender is such a
                 // dictionary, and it is handed to InitParam.
-                Dictionary<string, Dictionary<FileTransfer, Node>> lastCondition = node as Dictionary<string, Dictionary<FileTransfer, Node>>;
+                Dictionary<string, Dictionary<FileTransfer, Model.FileSysTree.Node>> lastCondition = node as Dictionary<string, Dictionary<FileTransfer, Model.FileSysTree.Node>>;
 
                 // The service call runs on the worker thread and uses tempDevice, isTempDevice and
                 // tempDeviceVm as they stand at that moment.

@@ -560,11 +560,11 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// Builds a new Device from the current fields on every read, with the address trimmed. The
         /// connection type is stored as the short returned by Mapper.ToShort.
         /// </summary>
-        public Evlelia.Common.Device ResultDevice
+        public Evlelia.Common.Model.DbMap.Device ResultDevice
         {
             get
             {
-                var dev = new Evlelia.Common.Device
+                var dev = new Evlelia.Common.Model.DbMap.Device
                 {
                     DeviceName = DeviceName,
                     IP = DeviceAddress.Trim(),

@@ -516,7 +516,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 JobCenter.Instance.AddJob(jobItem);
 
                                 //获取线程并存储起来
-                                var curItemInfo = new CurInitDeviceInfo();
+                                var curItemInfo = new Service.CurInitDeviceInfo();
                                 // Records the worker and job in the business service's init list
                                 // with IsControl set to true. The catch blocks of the progress
                                 // handler and of CfgRecoveryInit clear that list when its first
@@ -2160,8 +2160,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                             curBackupDevice.ErrorInfo = ((JobResult)e.Result).ErrorDesc;
                             curBackupDevice.BackupProgress = 0;
                             _backingupDevices[device.DeviceId].RunningState = DeviceBackupState.Error;
-                            string busyStatus = LocalMessageManager.Instance.GetMessage(220020001);
-                            curBackupDevice.ErrorInfo = busyStatus.Substring(busyStatus.IndexOf(",") + 1);
+                            string errorStatus = LocalMessageManager.Instance.GetMessage(220020001);
+                            curBackupDevice.ErrorInfo = errorStatus.Substring(errorStatus.IndexOf(",") + 1);
 
 
                             curBackupDevice.StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicename") +

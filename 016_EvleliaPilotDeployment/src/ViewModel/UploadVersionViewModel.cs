@@ -37,7 +37,6 @@ using Evlelia.Common.Model.Job;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.Common.Utils;
 using Evlelia.PilotDeployment.Model;
-using Evlelia.PilotDeployment.Impl;
 using log4net;
 using Evlelia.PilotDeployment.Model.DataGridItemUpload;
 using System.Diagnostics;

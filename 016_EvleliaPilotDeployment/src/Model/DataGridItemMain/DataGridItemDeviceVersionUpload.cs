@@ -11,7 +11,6 @@ using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Modules.DeviceManage.Model.ListViewItem;
 using Evlelia.Common.Utils;
-using Evlelia.PilotDeployment.Model.ListViewItem;
 using log4net;
 
 namespace Evlelia.PilotDeployment.Model.DataGridItemMain

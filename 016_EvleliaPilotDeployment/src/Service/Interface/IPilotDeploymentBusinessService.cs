@@ -65,7 +65,7 @@ namespace Evlelia.PilotDeployment.Service.Interface
         /// <summary>
         /// 获取设备类型
         /// </summary>
-        DataGridItemMain.DeviceStuckType GetDeviceType(Device device, NewDeviceCommunication dc);
+        Model.DataGridItemMain.DeviceStuckType GetDeviceType(Device device, NewDeviceCommunication dc);
 
         /// <summary>
         /// 获取集中式未卡塞设备的槽位列表

@@ -1,0 +1,8 @@
+namespace Evlelia.PilotDeployment.Model.DevSelectTree
+{
+    public enum DevSelectTreeType
+    {
+        Node,
+        Device,
+    }
+}
