@@ -57,5 +57,20 @@ namespace Evlelia.Common.Services
                 Messenger.Default.Send(new UpdateNodeChildrenMessage(curAreaNode));
             }
         }
+
+        public void DeleteDevice(Device device)
+        {
+            using (SQLiteConnection conn = PlatDatabase.Open())
+            using (SQLiteCommand cmd = PlatDatabase.Command(conn, "DELETE FROM Device WHERE DeviceID = @id", "@id", device.DeviceID))
+            {
+                cmd.ExecuteNonQuery();
+            }
+            Node parent = device.ParentNode;
+            if (parent != null)
+            {
+                parent.RemoveDevice(device);
+                Messenger.Default.Send(new UpdateNodeChildrenMessage(parent));
+            }
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace Evlelia.Common.ServicesExport
                 if (!ioc.IsRegistered<IPlatDataService>()) ioc.Register<IPlatDataService, PlatDataService>();
                 if (!ioc.IsRegistered<IDockingStateService>()) ioc.Register<IDockingStateService, DockingStateService>();
                 if (!ioc.IsRegistered<IAreaLayoutService>()) ioc.Register<IAreaLayoutService, AreaLayoutService>();
+                if (!ioc.IsRegistered<IResService>()) ioc.Register<IResService, ResService>();
                 ShareDataService.TrackArea();
             }
             Messenger.Default.Send(new ServiceRegisteredMessage(ServiceType.CommonService));

@@ -2,6 +2,8 @@
  * Small shared helpers.
  */
 using System;
+using System.IO.Ports;
+using Evlelia.Common.Model;
 
 namespace Evlelia.Common.Utils
 {
@@ -11,6 +13,23 @@ namespace Evlelia.Common.Utils
         public static string CurDir
         {
             get { return AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The skin used when the configuration cannot be read (IConfigService's default).</summary>
+        public static SkinType DefaultSkinType
+        {
+            get { return SkinType.Metal; }
+        }
+
+        /// <summary>The serial ports of this computer (COM1, COM3 ...), sorted: the choices of the device dialogs.</summary>
+        public static string[] AvailableComPorts
+        {
+            get
+            {
+                string[] ports = SerialPort.GetPortNames();
+                Array.Sort(ports, StringComparer.OrdinalIgnoreCase);
+                return ports;
+            }
         }
     }
 }

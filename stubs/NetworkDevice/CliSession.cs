@@ -1,10 +1,14 @@
 /*
  * Stand-in network device: one Telnet CLI session (login, user view, system view, super, save,
- * dir/delete, reboot, display commands, paging with "---- More ----", ftp client mode, telnet hop).
+ * dir/copy/delete, startup saved-configuration, boot-loader, reboot, display commands, paging with
+ * "---- More ----", ftp client mode, telnet hop).
  */
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
@@ -16,6 +20,7 @@ namespace NetworkDevice
         private const byte IAC = 255, WILL = 251, WONT = 252, DO = 253, DONT = 254, SB = 250, SE = 240;
         private const byte ECHO = 1, SGA = 3;
         private const int PageLines = 24;
+        private const long FlashTotalKb = 1046512, MemoryTotalKb = 1048576;
 
         private readonly StandInDevice _dev;
         private readonly Stream _s;
@@ -24,6 +29,8 @@ namespace NetworkDevice
         private int _level = 1;
         private IAsyncResult _inflight;
         private byte[] _inflightBuf;
+        /// <summary>Address the session comes from (for the log).</summary>
+        public string Peer = "";
 
         public CliSession(StandInDevice dev, Stream stream)
         {
@@ -39,12 +46,14 @@ namespace NetworkDevice
             {
                 return;
             }
+            _dev.Log("SHELL", 5, "SHELL_LOGIN", _dev.Options.User + " logged in from " + Peer + ".");
             while (true)
             {
                 Write("\r\n" + Prompt());
                 string line = ReadLine(true);
                 if (line == null || !Execute(line.Trim()))
                 {
+                    _dev.Log("SHELL", 5, "SHELL_LOGOUT", _dev.Options.User + " logged out from " + Peer + ".");
                     return;
                 }
             }
@@ -143,7 +152,7 @@ namespace NetworkDevice
             }
             else if (Is(k, "dir", 3))
             {
-                Output(Dir(), filter);
+                Output(w.Contains("?") ? DirHelp() : Dir(w.Skip(1).FirstOrDefault(a => !a.StartsWith("/"))), filter);
             }
             else if (Is(k, "delete", 3) && w.Length > 1)
             {
@@ -152,11 +161,23 @@ namespace NetworkDevice
                 {
                     Write("\r\nError: File does not exist.");
                 }
-                else if (Confirm("Delete flash:/" + Path.GetFileName(path) + "? [Y/N]:"))
+                else if (Confirm("Delete " + _dev.FlashName(path) + "? [Y/N]:"))
                 {
                     File.Delete(path);
-                    Write("\r\nDeleting file flash:/" + Path.GetFileName(path) + "... Done.");
+                    Write("\r\nDeleting file " + _dev.FlashName(path) + "... Done.");
                 }
+            }
+            else if (Is(k, "copy", 2) && w.Length > 2)
+            {
+                Copy(w[1], w[2]);
+            }
+            else if (Is(k, "startup", 3) && w.Length > 2 && Is(w[1].ToLowerInvariant(), "saved-configuration", 3))
+            {
+                SetStartup(w[2], w.Length > 3 ? w[3].ToLowerInvariant() : "main");
+            }
+            else if (Is(k, "boot-loader", 3) && w.Length > 3 && Is(w[1].ToLowerInvariant(), "file", 1))
+            {
+                SetBootLoader(w);
             }
             else if (Is(k, "reboot", 3))
             {
@@ -178,15 +199,27 @@ namespace NetworkDevice
             else if (_systemView && Is(k, "sysname", 3) && w.Length > 1)
             {
                 lock (_dev.Sync) { _dev.Name = w[1]; }
+                LogCommand(line);
             }
             else if (_systemView && k == "undo" && w.Length > 1)
             {
                 string rest = string.Join(" ", w.Skip(1));
-                lock (_dev.Sync) { _dev.RunningConfig.RemoveAll(c => c.StartsWith(rest)); }
+                lock (_dev.Sync)
+                {
+                    _dev.RunningConfig.RemoveAll(c => c.StartsWith(rest));
+                    // Log output is on by default: turning it off is a configuration line of its own.
+                    if (rest == "info-center enable") _dev.RunningConfig.Add(line);
+                }
+                LogCommand(line);
             }
             else if (_systemView)
             {
-                lock (_dev.Sync) { _dev.RunningConfig.Add(line); }
+                lock (_dev.Sync)
+                {
+                    if (line == "info-center enable") _dev.RunningConfig.Remove("undo info-center enable");
+                    else if (!_dev.RunningConfig.Contains(line)) _dev.RunningConfig.Add(line);
+                }
+                LogCommand(line);
             }
             else
             {
@@ -204,8 +237,8 @@ namespace NetworkDevice
             }
             if (Is(what, "saved-configuration", 3))
             {
-                string path = _dev.FlashPath("startup.cfg");
-                return File.Exists(path) ? File.ReadAllLines(path).ToList() : new List<string> { "The config file does not exist." };
+                string path = _dev.NextMainStartup == null ? null : _dev.FlashPath(_dev.NextMainStartup);
+                return path != null && File.Exists(path) ? File.ReadAllLines(path).ToList() : new List<string> { "The config file does not exist." };
             }
             if (Is(what, "version", 3))
             {
@@ -222,27 +255,296 @@ namespace NetworkDevice
             }
             if (Is(what, "startup", 3))
             {
-                return new List<string> { " Current startup saved-configuration file: flash:/startup.cfg", " Next main startup saved-configuration file: flash:/startup.cfg" };
+                Func<string, string> name = f => f == null ? "NULL" : "flash:/" + f;
+                return new List<string>
+                {
+                    " Current startup saved-configuration file: " + name(_dev.CurrentStartup),
+                    " Next main startup saved-configuration file: " + name(_dev.NextMainStartup),
+                    " Next backup startup saved-configuration file: " + name(_dev.NextBackupStartup)
+                };
             }
             if (Is(what, "device", 3))
             {
-                return new List<string> { "Slot Type             State    Subslot  Soft Ver             Patch Ver", "1    StandIn          Master   0        Release 0001         None" };
+                return new List<string> { "Slot 1 info:", "Slot Type             State    Subslot  Soft Ver             Patch Ver", "1    StandIn          Master   0        Release 0001         None" };
+            }
+            if (Is(what, "boot-loader", 3))
+            {
+                var lines = new List<string> { "Software images on slot 1:" };
+                foreach (var set in new[] { Tuple.Create("Current", _dev.CurrentImages), Tuple.Create("Main startup", _dev.MainImages), Tuple.Create("Backup startup", _dev.BackupImages) })
+                {
+                    lines.Add(set.Item1 + " software images:");
+                    lines.AddRange(set.Item2.Count == 0 ? new[] { "  None" } : set.Item2.Select(f => "  flash:/" + f));
+                }
+                return lines;
+            }
+            if (Is(what, "memory", 3))
+            {
+                long used = Math.Min(MemoryTotalKb, Process.GetCurrentProcess().WorkingSet64 / 1024), free = MemoryTotalKb - used;
+                return new List<string>
+                {
+                    "Memory statistics are measured in KB:",
+                    "Slot 1:",
+                    "             Total      Used      Free    Shared   Buffers    Cached   FreeRatio",
+                    string.Format(CultureInfo.InvariantCulture, "Mem:    {0,10}{1,10}{2,10}         0         0         0{3,11:0.0}%", MemoryTotalKb, used, free, free * 100.0 / MemoryTotalKb),
+                    string.Format(CultureInfo.InvariantCulture, "-/+ Buffers/Cache:{0,10}{1,10}", used, free),
+                    "Swap:            0         0         0"
+                };
+            }
+            if (Is(what, "cpu-usage", 3))
+            {
+                // The device's own CPU time since it started, as a share of all cores.
+                Process me = Process.GetCurrentProcess();
+                double wall = (DateTime.Now - _dev.Started).TotalMilliseconds * Environment.ProcessorCount;
+                int pct = (int)Math.Max(0, Math.Min(100, me.TotalProcessorTime.TotalMilliseconds * 100 / Math.Max(1, wall)));
+                return new List<string>
+                {
+                    "Slot 1 CPU 0 CPU usage:",
+                    string.Format("      {0,3}% in last 5 seconds", pct),
+                    string.Format("      {0,3}% in last 1 minute", pct),
+                    string.Format("      {0,3}% in last 5 minutes", pct)
+                };
+            }
+            if (Is(what, "logbuffer", 4))
+            {
+                lock (_dev.Sync)
+                {
+                    bool on = !_dev.RunningConfig.Contains("undo info-center enable");
+                    var lines = new List<string>
+                    {
+                        "Log buffer: " + (on ? "Enabled" : "Disabled"),
+                        "Max buffer size: 1024",
+                        "Actual buffer size: 512",
+                        "Dropped messages: 0",
+                        "Overwritten messages: 0",
+                        "Current messages: " + _dev.LogBuffer.Count
+                    };
+                    lines.AddRange(_dev.LogBuffer);
+                    return lines;
+                }
+            }
+            if (Is(what, "interface", 3) && w.Length > 2 && Is(w[2].ToLowerInvariant(), "brief", 1))
+            {
+                return InterfaceBrief();
+            }
+            if (Is(what, "diagnostic-information", 3))
+            {
+                return Diagnostic();
             }
             return new List<string> { new string(' ', Prompt().Length + 8) + "^", " % Unrecognized command found at '^' position." };
         }
 
-        private List<string> Dir()
+        private static List<string> DirHelp()
         {
-            var lines = new List<string> { "Directory of flash:" };
-            int i = 0;
-            foreach (string f in Directory.GetFiles(_dev.Options.FlashDir).OrderBy(x => x))
+            return new List<string>
             {
-                var fi = new FileInfo(f);
-                lines.Add(string.Format("{0,4} -rw- {1,12} {2:MMM dd yyyy HH:mm:ss}   {3}", i++, fi.Length, fi.LastWriteTime, fi.Name));
+                "  /all              List all files",
+                "  /all-filesystems  List files on all file systems",
+                "  STRING            [drive:][path][file name]",
+                "  flash:            Device name",
+                "  <cr>"
+            };
+        }
+
+        /// <summary>Lists a flash folder (the root when none is named), or one file.</summary>
+        private List<string> Dir(string arg)
+        {
+            string path = _dev.FlashPath(arg ?? "");
+            string folder = File.Exists(path) ? Path.GetDirectoryName(path) : path;
+            if (!Directory.Exists(folder))
+            {
+                return new List<string> { "Error: File or directory not found." };
+            }
+            var lines = new List<string> { "Directory of " + _dev.FlashName(folder).TrimEnd('/') };
+            int i = 0;
+            foreach (string f in Directory.GetFileSystemEntries(folder).OrderBy(x => x, StringComparer.Ordinal))
+            {
+                if (f.EndsWith(".part") || (File.Exists(path) && f != path)) continue;
+                bool isDir = Directory.Exists(f);
+                lines.Add(string.Format(CultureInfo.InvariantCulture, "{0,4} {1} {2,12} {3:MMM dd yyyy HH:mm:ss}   {4}",
+                    i++, isDir ? "drw-" : "-rw-", isDir ? "-" : new FileInfo(f).Length.ToString(), File.GetLastWriteTime(f), Path.GetFileName(f)));
+            }
+            long usedKb = new DirectoryInfo(_dev.Options.FlashDir).GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length) / 1024;
+            lines.Add("");
+            lines.Add(string.Format("{0} KB total ({1} KB free)", FlashTotalKb, Math.Max(0, FlashTotalKb - usedKb)));
+            return lines;
+        }
+
+        private void Copy(string from, string to)
+        {
+            string src = _dev.FlashPath(from), dst = _dev.FlashPath(to);
+            if (Directory.Exists(dst))
+            {
+                dst = Path.Combine(dst, Path.GetFileName(src));
+            }
+            if (!File.Exists(src))
+            {
+                Write("\r\nError: The source file does not exist.");
+            }
+            else if (src == dst)
+            {
+                Write("\r\nThe destination file can't be the same as the source file.");
+            }
+            else if (Confirm("Copy " + _dev.FlashName(src) + " to " + _dev.FlashName(dst) + "? [Y/N]:")
+                     && (!File.Exists(dst) || Confirm("The file " + _dev.FlashName(dst) + " exists, overwrite? [Y/N]:")))
+            {
+                File.Copy(src, dst, true);
+                Write("\r\nCopying file " + _dev.FlashName(src) + " to " + _dev.FlashName(dst) + "... Done.");
+            }
+        }
+
+        private void SetStartup(string file, string kind)
+        {
+            string path = _dev.FlashPath(file);
+            if (kind != "main" && kind != "backup")
+            {
+                Write("\r\n" + new string(' ', Prompt().Length + 31 + file.Length) + "^\r\n % Unrecognized command found at '^' position.");
+            }
+            else if (!File.Exists(path) || !path.EndsWith(".cfg", StringComparison.OrdinalIgnoreCase))
+            {
+                Write("\r\nError: The file does not exist or is not a .cfg file.");
+            }
+            else
+            {
+                lock (_dev.Sync)
+                {
+                    if (kind == "main") _dev.NextMainStartup = _dev.FlashRelative(file);
+                    else _dev.NextBackupStartup = _dev.FlashRelative(file);
+                }
+                Write("\r\nPlease wait...... Done.");
+                _dev.Log("CFGMAN", 5, "CFGMAN_CFGCHANGED", "Next " + kind + " startup configuration file set to " + _dev.FlashName(path) + ".");
+            }
+        }
+
+        /// <summary>boot-loader file &lt;file&gt; [slot N] main|backup</summary>
+        private void SetBootLoader(string[] w)
+        {
+            string kind = w[w.Length - 1].ToLowerInvariant();
+            int slot = Array.FindIndex(w, x => x.Equals("slot", StringComparison.OrdinalIgnoreCase));
+            string path = _dev.FlashPath(w[2]);
+            if (kind != "main" && kind != "backup")
+            {
+                Write("\r\n % Incomplete command found at '^' position.");
+            }
+            else if (slot > 0 && (slot + 1 >= w.Length || w[slot + 1] != "1"))
+            {
+                Write("\r\nError: The specified slot does not exist.");
+            }
+            else if (!File.Exists(path) || !(path.EndsWith(".bin", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".ipe", StringComparison.OrdinalIgnoreCase)))
+            {
+                Write("\r\nError: File " + _dev.FlashName(path) + " does not exist or is not an image file.");
+            }
+            else if (Confirm("This command will set the " + kind + " startup software images. Continue? [Y/N]:"))
+            {
+                lock (_dev.Sync)
+                {
+                    var images = new List<string> { _dev.FlashRelative(w[2]) };
+                    if (kind == "main") _dev.MainImages = images;
+                    else _dev.BackupImages = images;
+                }
+                Write("\r\nThe images that have passed all examinations will be used as the " + kind + " startup software images at the next reboot on slot 1." +
+                      "\r\nSetting the " + kind + " startup software images succeeded.");
+                _dev.Log("BOOTLOADER", 5, "BOOTLOADER_SET", "The " + kind + " startup software image was set to " + _dev.FlashName(path) + ".");
+            }
+        }
+
+        private List<string> InterfaceBrief()
+        {
+            var lines = new List<string>
+            {
+                "Brief information on interfaces in route mode:",
+                "Link: ADM - administratively down; Stby - standby",
+                "Protocol: (s) - spoofing",
+                "Interface            Link Protocol Primary IP      Description",
+                "InLoop0              UP   UP(s)    --",
+                "NULL0                UP   UP(s)    --"
+            };
+            lock (_dev.Sync)
+            {
+                // VLAN interfaces are the ones created in the running configuration.
+                foreach (string c in _dev.RunningConfig.Where(c => c.StartsWith("interface Vlan-interface")))
+                {
+                    lines.Add(string.Format("{0,-20} UP   UP       --", "Vlan" + c.Substring(24).Trim()));
+                }
             }
             lines.Add("");
-            lines.Add("1046512 KB total (1000000 KB free)");
+            lines.Add("Brief information on interfaces in bridge mode:");
+            lines.Add("Link: ADM - administratively down; Stby - standby");
+            lines.Add("Speed: (a) - auto");
+            lines.Add("Duplex: (a)/A - auto; H - half; F - full");
+            lines.Add("Type: A - access; T - trunk; H - hybrid");
+            lines.Add("Interface            Link Speed   Duplex Type PVID Description");
+            for (int port = 1; port <= 4; port++)
+            {
+                lines.Add(string.Format("GE1/0/{0,-14} UP   1G(a)   F(a)   A    1", port));
+            }
             return lines;
+        }
+
+        /// <summary>The outputs of the main display commands, one after another.</summary>
+        private List<string> DiagnosticOutput()
+        {
+            var lines = new List<string>();
+            foreach (string cmd in new[] { "version", "device", "startup", "boot-loader", "memory", "cpu-usage", "current-configuration", "logbuffer" })
+            {
+                lines.Add("=================================================");
+                lines.Add("  ===============display " + cmd + "===============");
+                lines.Add("=================================================");
+                lines.AddRange(Display(new[] { "display", cmd }));
+            }
+            return lines;
+        }
+
+        /// <summary>display diagnostic-information: saved to a .tar.gz in flash (Y) or shown (N).</summary>
+        private List<string> Diagnostic()
+        {
+            Write("\r\nSave or display diagnostic information (Y=save, N=display)? [Y/N]:");
+            string answer = ReadLine(true);
+            if (answer == null || !answer.Trim().StartsWith("y", StringComparison.OrdinalIgnoreCase))
+            {
+                return DiagnosticOutput();
+            }
+            string name = "flash:/diag_" + _dev.Name + "_" + DateTime.Now.ToString("yyyyMMdd-HHmmss", CultureInfo.InvariantCulture) + ".tar.gz";
+            Write("\r\nPlease input the file name(*.tar.gz)[" + name + "]:");
+            string input = ReadLine(true);
+            if (input == null) return new List<string>();
+            string path = _dev.FlashPath(input.Trim().Length == 0 ? name : input.Trim());
+            if (!path.EndsWith(".tar.gz", StringComparison.OrdinalIgnoreCase) || !Directory.Exists(Path.GetDirectoryName(path)))
+            {
+                return new List<string> { "Error: Invalid file name." };
+            }
+            Write("\r\nDiagnostic information is outputting to " + _dev.FlashName(path) + ".\r\nPlease wait...");
+            WriteTarGz(path, Path.GetFileName(path).Replace(".tar.gz", ".txt"), Encoding.UTF8.GetBytes(string.Join("\r\n", DiagnosticOutput()) + "\r\n"));
+            return new List<string> { "Save successfully." };
+        }
+
+        /// <summary>Writes a gzip'd tar archive holding one file.</summary>
+        private static void WriteTarGz(string path, string entry, byte[] data)
+        {
+            var header = new byte[512];
+            Action<int, string> put = (at, text) => Encoding.ASCII.GetBytes(text, 0, text.Length, header, at);
+            put(0, entry.Length > 99 ? entry.Substring(0, 99) : entry);
+            put(100, "0000644\0");
+            put(108, "0000000\0");
+            put(116, "0000000\0");
+            put(124, Convert.ToString(data.Length, 8).PadLeft(11, '0') + "\0");
+            put(136, Convert.ToString((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds, 8).PadLeft(11, '0') + "\0");
+            put(148, "        ");
+            header[156] = (byte)'0';
+            put(257, "ustar\0");
+            put(263, "00");
+            put(148, Convert.ToString(header.Sum(b => (int)b), 8).PadLeft(6, '0') + "\0 ");
+            using (var gz = new GZipStream(File.Create(path), CompressionMode.Compress))
+            {
+                gz.Write(header, 0, 512);
+                gz.Write(data, 0, data.Length);
+                gz.Write(new byte[(512 - data.Length % 512) % 512 + 1024], 0, (512 - data.Length % 512) % 512 + 1024);
+            }
+        }
+
+        /// <summary>Configuration commands are logged, as the device does for commands entered in system view.</summary>
+        private void LogCommand(string line)
+        {
+            _dev.Log("SHELL", 6, "SHELL_CMD", "-Line=vty0-IPAddr=" + Peer + "-User=" + _dev.Options.User + "; Command is " + line);
         }
 
         private bool Hop(string host, int port)

@@ -2,9 +2,10 @@
  * Stand-in for a network device (switch/router), which can't be had here. It listens for Telnet on
  * 127.0.0.1, asks for user name and password, shows a "<Name>" prompt ("[Name]" in system view)
  * and answers the CLI commands the device modules send from its own state: a running
- * configuration it holds, a folder that stands for its flash (startup.cfg and other files), a
- * super password for privilege level 3, and an FTP client that really gets/puts flash files from/to
- * an FTP server address it is given. Not a real device: the command set is the one the modules use.
+ * configuration it holds, a folder that stands for its flash (startup.cfg and other files),
+ * startup configuration and boot image settings that a reboot takes up, a log buffer sent on as
+ * syslog to the configured "info-center loghost"s, a super password for privilege level 3, and an
+ * FTP client that really gets/puts flash files from/to an FTP server address it is given. Not a real device: the command set is the one the modules use.
  *
  * Start: mono NetworkDevice.exe [--port 2323] [--name Device] [--user admin] [--password admin]
  *        [--super super] [--flash DIR]          (prints "TELNET <port>" once listening)

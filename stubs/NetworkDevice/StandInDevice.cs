@@ -1,12 +1,16 @@
 /*
  * Stand-in network device: the Telnet listener and the state all sessions share (name, running
- * configuration, flash folder). Each connection gets its own CliSession.
+ * configuration, flash folder, startup configuration and boot images, log buffer sent on to the
+ * configured log hosts). Each connection gets its own CliSession.
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace NetworkDevice
@@ -22,12 +26,27 @@ namespace NetworkDevice
         public readonly List<string> RunningConfig = new List<string>();
         public readonly object Sync = new object();
         public int TelnetPort { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
+        /// <summary>Startup configuration files (paths inside flash, null when none): used at the last boot, next main, next backup.</summary>
+        public string CurrentStartup, NextMainStartup, NextBackupStartup;
+        /// <summary>Boot images (paths inside flash): running now, main and backup for the next boot.</summary>
+        public List<string> CurrentImages, MainImages, BackupImages = new List<string>();
+        /// <summary>Log messages since the last boot, as "display logbuffer" prints them.</summary>
+        public readonly List<string> LogBuffer = new List<string>();
+        public readonly DateTime Started = DateTime.Now;
 
         public StandInDevice(DeviceOptions options)
         {
             Options = options;
             Name = options.Name;
             Directory.CreateDirectory(options.FlashDir);
+            if (File.Exists(FlashPath("startup.cfg")))
+            {
+                NextMainStartup = "startup.cfg";
+            }
+            // The images in the flash root are the ones the device booted from.
+            MainImages = Directory.GetFiles(options.FlashDir).Select(Path.GetFileName)
+                .Where(f => f.EndsWith(".bin", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".ipe", StringComparison.OrdinalIgnoreCase))
+                .OrderBy(f => f, StringComparer.Ordinal).ToList();
             LoadStartupConfig();
             _listener = new TcpListener(IPAddress.Loopback, options.TelnetPort);
         }
@@ -57,7 +76,7 @@ namespace NetworkDevice
                 {
                     try
                     {
-                        new CliSession(this, client.GetStream()).Run();
+                        new CliSession(this, client.GetStream()) { Peer = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString() }.Run();
                     }
                     catch (Exception)
                     {
@@ -73,13 +92,32 @@ namespace NetworkDevice
             }
         }
 
+        /// <summary>Local path of a flash file: "name", "flash:/dir/name" or "slot1#flash:/name" (one slot, one flash).</summary>
         public string FlashPath(string name)
         {
-            if (name.StartsWith("flash:/", StringComparison.OrdinalIgnoreCase))
+            name = name.Substring(name.LastIndexOf('#') + 1);
+            if (name.StartsWith("flash:", StringComparison.OrdinalIgnoreCase))
             {
-                name = name.Substring(7);
+                name = name.Substring(6);
             }
-            return Path.Combine(Options.FlashDir, Path.GetFileName(name));
+            string root = Path.GetFullPath(Options.FlashDir).TrimEnd(Path.DirectorySeparatorChar);
+            string full = Path.GetFullPath(Path.Combine(root, name.Replace('\\', '/').TrimStart('/')));
+            // Nothing outside the flash folder can be reached.
+            return full == root || full.StartsWith(root + Path.DirectorySeparatorChar) ? full : Path.Combine(root, Path.GetFileName(name));
+        }
+
+        /// <summary>The device's name of a flash path ("flash:/dir/name").</summary>
+        public string FlashName(string path)
+        {
+            string root = Path.GetFullPath(Options.FlashDir).TrimEnd(Path.DirectorySeparatorChar);
+            string rel = path.Length > root.Length ? path.Substring(root.Length + 1) : "";
+            return "flash:/" + rel.Replace(Path.DirectorySeparatorChar, '/');
+        }
+
+        /// <summary>Path inside flash as kept in the startup/boot settings.</summary>
+        public string FlashRelative(string name)
+        {
+            return FlashName(FlashPath(name)).Substring(7);
         }
 
         /// <summary>The running configuration as "display current-configuration" prints it.</summary>
@@ -98,22 +136,31 @@ namespace NetworkDevice
             return lines;
         }
 
+        /// <summary>Writes the running configuration to the next main startup file (startup.cfg when none is set).</summary>
         public void SaveConfig()
         {
-            File.WriteAllLines(FlashPath("startup.cfg"), CurrentConfiguration());
+            lock (Sync)
+            {
+                if (NextMainStartup == null) NextMainStartup = "startup.cfg";
+            }
+            File.WriteAllLines(FlashPath(NextMainStartup), CurrentConfiguration());
+            Log("CFGMAN", 5, "CFGMAN_CFGCHANGED", "Configuration saved to flash:/" + NextMainStartup + ".");
         }
 
-        /// <summary>Takes name and settings from flash:/startup.cfg, as a reboot does.</summary>
+        /// <summary>Boots: takes name and settings from the next main startup file (else the backup one), runs the main images, clears the log buffer.</summary>
         public void LoadStartupConfig()
         {
-            string path = FlashPath("startup.cfg");
             lock (Sync)
             {
                 RunningConfig.Clear();
-                if (!File.Exists(path))
+                LogBuffer.Clear();
+                CurrentImages = MainImages.ToList();
+                CurrentStartup = new[] { NextMainStartup, NextBackupStartup }.FirstOrDefault(f => f != null && File.Exists(FlashPath(f)));
+                if (CurrentStartup == null)
                 {
                     return;
                 }
+                string path = FlashPath(CurrentStartup);
                 foreach (string raw in File.ReadAllLines(path))
                 {
                     string line = raw.Trim();
@@ -129,6 +176,37 @@ namespace NetworkDevice
                     {
                         RunningConfig.Add(line);
                     }
+                }
+            }
+        }
+
+        /// <summary>Unless "undo info-center enable" is set: adds a message to the log buffer and sends it as syslog to each "info-center loghost".</summary>
+        public void Log(string module, int level, string mnemonic, string text)
+        {
+            DateTime now = DateTime.Now;
+            List<string> hosts;
+            lock (Sync)
+            {
+                if (RunningConfig.Contains("undo info-center enable")) return;
+                LogBuffer.Add(string.Format(CultureInfo.InvariantCulture, "%{0:MMM dd HH:mm:ss:fff yyyy} {1} {2}/{3}/{4}: {5}", now, Name, module, level, mnemonic, text));
+                hosts = RunningConfig.Where(l => l.StartsWith("info-center loghost ") && !l.StartsWith("info-center loghost source")).ToList();
+            }
+            byte[] msg = Encoding.UTF8.GetBytes(string.Format(CultureInfo.InvariantCulture, "<{0}>{1:MMM dd HH:mm:ss yyyy} {2} %%10{3}/{4}/{5}: {6}", 23 * 8 + level, now, Name, module, level, mnemonic, text));
+            foreach (string host in hosts)
+            {
+                // info-center loghost <ip> [port <p>] ...
+                string[] w = host.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                int p = Array.IndexOf(w, "port");
+                try
+                {
+                    using (var udp = new UdpClient())
+                    {
+                        udp.Send(msg, msg.Length, w[2], p > 0 && p + 1 < w.Length ? int.Parse(w[p + 1]) : 514);
+                    }
+                }
+                catch (Exception)
+                {
+                    // an unreachable log host loses the message, as on a device
                 }
             }
         }

@@ -49,6 +49,7 @@ namespace Stubs.WebServices
             yield return new Stubs.WebServices.Register.EvleliaRegisterHandler(dataDir); // same path: serves the register operations, hands the rest to the mail handler
             foreach (var handler in Stubs.WebServices.Certificate.CertificateApiHandler.All(Path.Combine(dataDir, "certificate.json"))) yield return handler;
             yield return new Stubs.WebServices.Maintenance.MaintenanceLoginHandler(Path.Combine(dataDir, "maintenance.json"));
+            yield return new Stubs.WebServices.CloudSync.CloudSyncHandler(dataDir);
         }
 
         public void Start()

@@ -6,6 +6,7 @@
  * CanCloseApplication; on exit each is stopped (UnInit). The commands open the registration/activation,
  * engineer login and about dialogs. At start IS_REGEDIT is read back from what a successful
  * activation stored (RegisterPath: IsRegister and this machine's code as SerialNumber).
+ * ModulePageType.CloudSync opens the shell's own cloud-sync page (CloudSyncView).
  */
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Windows.Controls;
 using Evlelia.Common.IFrame;
+using Evlelia.Common.Model;
 using Evlelia.Common.Model.Message;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
@@ -72,7 +74,7 @@ namespace Evlelia.ViewModel
             {
                 Lgr.Error(ex);
             }
-            Messenger.Default.Register<ModuleActivateRequestMessageEx>(this, m => Activate(BusinessItems.FirstOrDefault(i => i.BizPageType == m.Type)));
+            Messenger.Default.Register<ModuleActivateRequestMessageEx>(this, m => Activate(m.Type == ModulePageType.CloudSync ? CloudSyncItem : BusinessItems.FirstOrDefault(i => i.BizPageType == m.Type)));
             Messenger.Default.Register<ModuleActivateRequestMessage>(this, m => Activate(BusinessItems.FirstOrDefault(i => Equals(i.BizTag, m.IdentifyTag))));
         }
 
@@ -105,6 +107,13 @@ namespace Evlelia.ViewModel
                     Lgr.Error(ex);
                 }
             }
+        }
+
+        private BusinessItem _cloudSyncItem;
+        /// <summary>The shell's own cloud-sync page, shown like a module's content.</summary>
+        private BusinessItem CloudSyncItem
+        {
+            get { return _cloudSyncItem ?? (_cloudSyncItem = new BusinessItem { BizName = "云同步", BizPageType = ModulePageType.CloudSync, BizContent = new CloudSyncView() }); }
         }
 
         private void Activate(BusinessItem item)

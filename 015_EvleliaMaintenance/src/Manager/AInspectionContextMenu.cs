@@ -32,7 +32,7 @@ namespace Evlelia.Maintenance.Manager
 
         public string GetBusinessContentMenuIconUrl()
         {
-            string iconUrl = string.Format("pack://application:,,,/{0};component/Resources/Images/ico_dsmain.png", Helper.MaintenanceIdentifyTag);
+            string iconUrl = string.Format("pack://application:,,,/{0};component/Resources/Images/ico_dsmain.png", "Evlelia.Maintenance");
             return iconUrl;
         }
 
@@ -51,7 +51,7 @@ namespace Evlelia.Maintenance.Manager
             DeviceContextMenuAction action = new DeviceContextMenuAction(
                 (devs =>
                  {
-                     string maIdentifyTags = Helper.MaintenanceIdentifyTag;
+                     object maIdentifyTags = Util.Helper.MaintenanceIdentifyTag;
                      string maTabItemName = Evlelia.Common.Utils.Constants.SwitchDeviceRoutineInspectionTabItemName;
 
                      INotifyService notifyService = ServiceLocator.Current.GetInstance<INotifyService>();
@@ -129,10 +129,10 @@ namespace Evlelia.Maintenance.Manager
                          }
                      }
 
-                     Messenger.Default.Send<ModuleActivateRequestMessage>(new ModuleActivateRequestMessage(Helper.MaintenanceIdentifyTag));
+                     Messenger.Default.Send<ModuleActivateRequestMessage>(new ModuleActivateRequestMessage(Util.Helper.MaintenanceIdentifyTag));
 
                      SwitchRoutineInspectionView srcv = new SwitchRoutineInspectionView();
-                     builder.Instance.CreatePopup(DockingMode.MoveUpDown, (new SwitchRoutineInspectionView()) as UserControl, false, maIdentifyTags, maTabItemName);
+                     notifyService.ShowPopup(new Window { Title = maTabItemName, Tag = maIdentifyTags, Content = srcv });
 
                  }));
             return action;
@@ -159,7 +159,7 @@ namespace Evlelia.Maintenance.Manager
 
         public string GetBusinessGroupName()
         {
-            return Helper.MaintenanceIdentifyTag;
+            return "Maintenance";
         }
 
         public bool GetBusinessApplyToIsGeneral()

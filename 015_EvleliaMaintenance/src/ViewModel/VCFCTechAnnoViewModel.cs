@@ -2010,7 +2010,7 @@ namespace Evlelia.Maintenance.ViewModel
         /// </summary>
         /// <param name="deviceCommuniactionPara">设备的登陆的对象</param>
         /// <param name="obj">设备</param>
-        private bool GetTypeAndVersionForVCFC(NewDeviceCommunication deviceCommuniactionPara, object obj)
+        internal static bool GetTypeAndVersionForVCFC(NewDeviceCommunication deviceCommuniactionPara, object obj)
         {
             try
             {
@@ -2853,7 +2853,7 @@ namespace Evlelia.Maintenance.ViewModel
         /// </summary>
         /// <param name="returnContent">回显信息</param>
         /// <returns>回显正确为true，错误为false</returns>
-        private bool CmdRecongnized(string returnContent)
+        private static bool CmdRecongnized(string returnContent)
         {
             string[] outInfos = returnContent.Split(new char[] { '\n' });
             foreach (string outInfo in outInfos)
@@ -2871,7 +2871,7 @@ namespace Evlelia.Maintenance.ViewModel
         /// </summary>
         /// <param name="strEcho">回显信息</param>
         /// <returns>VCFC设备技术公告例E0510P08</returns>
-        private string getVCFCVersionNumber(string strEcho)
+        private static string getVCFCVersionNumber(string strEcho)
         {
             string[] sArray = strEcho.Split(new char[] { '\n' });
             foreach (string s in sArray)

@@ -65,10 +65,11 @@ namespace Evlelia.TroubleShooting.Service
                 Boolean isPreItem = false;
                 Boolean isPostItme = false;
                 int group = 0;
-                // A path with a backslash is treated as a file system path; any other value is
-                // taken as a script name and opened through InitScripts.instance.GetFileStream.
+                // A path with a backslash, or an existing file (a Unix path), is treated as a file
+                // system path; any other value is taken as a script name and opened through
+                // InitScripts.instance.GetFileStream.
                 // For example "C:\s\a.txt" is read from disk, while "a.txt" goes to InitScripts.
-                if (preConditonPath.Contains("\\"))
+                if (preConditonPath.Contains("\\") || File.Exists(preConditonPath))
                 {
                     fStream = new FileStream(preConditonPath, FileMode.Open, FileAccess.Read);
                     reader = new StreamReader(fStream, Encoding.UTF8);
@@ -176,7 +177,7 @@ namespace Evlelia.TroubleShooting.Service
             {
                 Boolean isStart = false;
                 int group = 0;
-                if (gatherPath.Contains("\\"))
+                if (gatherPath.Contains("\\") || File.Exists(gatherPath))
                 {
                     fStream = new FileStream(gatherPath, FileMode.Open, FileAccess.Read);
                     reader = new StreamReader(fStream, Encoding.UTF8);

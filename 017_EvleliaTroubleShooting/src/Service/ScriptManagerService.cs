@@ -755,6 +755,10 @@ namespace Evlelia.TroubleShooting.Service
                     EvleliaExceptionThrowHelper.Throw(CustomMessageCodeDefine.LogicMessage200020035, _objArgs);//UTF-7 or ANSI
                 }
             }
+            catch (EvleliaException he)
+            {
+                throw he;
+            }
             catch (Exception ex)
             {
                 // Open or read failures are logged and reported as 200020036 with the file name.

@@ -19,11 +19,9 @@ using log4net;
 
 using Microsoft.Windows.Shell;
 
-using Evlelia.Helper;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.ServicesExport.Interface;
-using Evlelia.DeviceCommuniaction.Devices.Unit;
 using Evlelia.TroubleShooting.Model.DevSelectTree;
 
 

@@ -18,7 +18,6 @@ using log4net;
 using Microsoft.Windows.Shell;
 
 using Evlelia.Common.Model.CustomException;
-using Evlelia.Helper;
 using Evlelia.TroubleShooting.Model.GatherScript;
 using Evlelia.TroubleShooting.Model.ScriptSelectTreeItem;
 using Evlelia.TroubleShooting.Service.Interface;

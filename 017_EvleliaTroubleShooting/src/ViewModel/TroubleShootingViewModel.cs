@@ -798,7 +798,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // example "Stage2". CheckProcessStageCanClick allows only stages before the
                 // current one, and clicks are ignored while a gather or analysis thread runs.
                 var ccc = p.OriginalSource as System.Windows.DependencyObject;
-                var c = ccc.FindAncestor<ContentControl>();
+                var c = UiTools.FindAncestor<ContentControl>(ccc, null);
                 if (c == null || !CheckProcessStageCanClick(cs, c.Name))
                 {
                     return;
@@ -886,7 +886,7 @@ namespace Evlelia.TroubleShooting.ViewModel
         private void UserScriptDataRecordThread(object scriptName)
         {
             /*用户使用脚本数据*/
-            _userRecordService.RecordUserData("script_data", Constants.BiaoGanAccountName, Constants.BiaoGanAccountType, Helper.GetScriptID(scriptName.ToString()), "null", Constants.CURR_VERSION);
+            _userRecordService.RecordUserData("script_data", Constants.BiaoGanAccountName, Constants.BiaoGanAccountType, Util.Helper.GetScriptID(scriptName.ToString()), "null", Constants.CURR_VERSION);
 
         }
         

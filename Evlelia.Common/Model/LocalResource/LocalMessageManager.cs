@@ -61,9 +61,19 @@ namespace Evlelia.Common.Model.LocalResource
             return GetMessage(code, new object[] { arg });
         }
 
+        /// <summary>The text of the key with arg in its {0}.</summary>
+        public string GetMessage(string key, string arg)
+        {
+            return Format(GetMessage(key), new object[] { arg });
+        }
+
         internal string GetMessage(int code, object[] args)
         {
-            string text = GetMessage(code);
+            return Format(GetMessage(code), args);
+        }
+
+        private static string Format(string text, object[] args)
+        {
             if (args == null || args.Length == 0)
             {
                 return text;

@@ -11,5 +11,8 @@ namespace Evlelia.Common.Services.Inerfaces
 
         /// <summary>Stores the batch over the device batch.Device.DeviceID, which stays under parentNode.</summary>
         void UpdateDeviceBatch(Node parentNode, AddUpdateItemBatch batch, Node curAreaNode);
+
+        /// <summary>Removes the device with its settings (device manager).</summary>
+        void DeleteDevice(Device device);
     }
 }

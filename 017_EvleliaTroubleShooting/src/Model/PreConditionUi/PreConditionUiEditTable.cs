@@ -173,8 +173,7 @@ namespace Evlelia.TroubleShooting.Model.PreConditionUi
             var stringBuilder = new System.Text.StringBuilder();
             stringBuilder.Append("<DataTemplate ");
             stringBuilder.Append(" xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
-            stringBuilder.Append(" xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
-            stringBuilder.Append(" xmlns:grid='clr-namespace:Telerik.Windows.Controls;assembly=Telerik.Windows.Controls.GridView'>");
+            stringBuilder.Append(" xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'>");
             stringBuilder.Append(element);
             stringBuilder.Append("</DataTemplate>");
 

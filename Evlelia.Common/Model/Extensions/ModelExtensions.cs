@@ -1,13 +1,14 @@
 /*
- * The list-row kind of a device type (the device-manage lists show switches, routers, wireless and
- * security devices each with their own kind; the other types as Other).
+ * Helpers on the device model: the list-row kind of a device type (the device-manage lists show
+ * switches, routers, wireless and security devices each with their own kind; the other types as
+ * Other), and the area questions the context-menu handlers ask of a device.
  */
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Modules.DeviceManage.Model.ListViewItem;
 
 namespace Evlelia.Common.Model.Extensions
 {
-    public static class DeviceModelExtensions
+    public static class ModelExtensions
     {
         public static NodeDeviceType ToNodeDeviceType(this DeviceType type)
         {
@@ -24,6 +25,16 @@ namespace Evlelia.Common.Model.Extensions
                 default:
                     return NodeDeviceType.Other;
             }
+        }
+
+        public static bool IsChildOfCurArea(Device device)
+        {
+            return device.IsChildOfCurArea();
+        }
+
+        public static Node ParentAreaNode(Device device)
+        {
+            return device.ParentAreaNode();
         }
     }
 }

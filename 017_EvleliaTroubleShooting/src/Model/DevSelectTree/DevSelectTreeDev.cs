@@ -1,0 +1,35 @@
+/*
+ * A device leaf of the device-selection tree; a search shows it when its address or name contains
+ * the text (case-insensitive).
+ */
+using Evlelia.Common.Model.DbMap;
+
+namespace Evlelia.TroubleShooting.Model.DevSelectTree
+{
+    public class DevSelectTreeDev : DevSelectTreeBase
+    {
+        public DevSelectTreeDev(Device device)
+        {
+            ItemType = DevSelectTreeType.Device;
+            ItemName = device.CompositeName;
+            TargetDevice = device;
+        }
+
+        public Device TargetDevice { get; private set; }
+
+        private bool _isSelected;
+        public bool IsSelected
+        {
+            get { return _isSelected; }
+            set { Set("IsSelected", ref _isSelected, value); }
+        }
+
+        public bool UpdateVisibility(string text)
+        {
+            var text1 = text.ToLower();
+            ShallVisible = TargetDevice.DeviceAddress.ToLower().Contains(text1) ||
+                           TargetDevice.DeviceName.ToLower().Contains(text1);
+            return ShallVisible;
+        }
+    }
+}

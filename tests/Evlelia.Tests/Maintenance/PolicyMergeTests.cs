@@ -1,0 +1,51 @@
+// Module 015: firewall domain-policy merge (PolicyMergeViewModel's job without its WPF view model):
+// AnalysisFile reads the configuration's object groups and policy, Handle merges the rules of a condition.
+using System;
+using System.IO;
+using System.Linq;
+using Evlelia.Maintenance.Model.DomainPolicy;
+using Xunit;
+
+namespace Evlelia.Tests.Maintenance
+{
+    public class PolicyMergeTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "evl-policy-" + Guid.NewGuid().ToString("N") + ".cfg");
+
+        [Fact]
+        public void SourceOnlyRules_MergeIntoOneRuleWithOneNewAddressGroup_OtherRulesStay()
+        {
+            File.WriteAllText(_file, string.Join("\n",
+                "object-group ip address a", " 0 network host address 10.0.0.1", "#",
+                "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", " 10 network group-object a", "#",
+                "object-group service web", " 0 service tcp destination eq 80", "#",
+                "object-policy ip Trust-Untrust",
+                " rule 0 pass source-ip a", " rule 5 pass source-ip b", " rule 10 pass destination-ip a service web", "#"));
+            DomainProlicyConstant.addGroupList.Clear();
+            DomainProlicyConstant.serviceGroupList.Clear();
+            DomainProlicyConstant.policyObjectList.Clear();
+            DomainProlicyConstant.objectGroupNameDic.Clear();
+            DomainProlicyConstant.policyMergeDetailsConstant = new PolicyMergeDetails();
+
+            var file = new AnalysisFile();
+            file.GetFileUserfullInfo(_file);
+            Assert.Equal(2, DomainProlicyConstant.addGroupList.Count);
+            Assert.Single(DomainProlicyConstant.policyObjectList);
+
+            file.analysis(DomainProlicyConstant.policyObjectList[0].ToList(), RuleConEnum.CON1);
+            new Handle().handle(RuleConEnum.CON1);
+
+            var res = DomainProlicyConstant.oriPolicy.resRules;
+            Assert.Equal(new[] { "rule 1 pass source-ip any_source_1", "rule 10 pass destination-ip a service web" },
+                res.Select(r => r.content).OrderBy(c => c).ToArray());
+            var merged = res.Single(r => r.content.StartsWith("rule 1 "));
+            Assert.Equal(new[] { "0 network host address 10.0.0.1", "0 network subnet 10.0.1.0 255.255.255.0" },
+                merged.sourceIp.addressObjects.Select(o => o.content).OrderBy(c => c).ToArray());
+        }
+
+        public void Dispose()
+        {
+            File.Delete(_file);
+        }
+    }
+}
