@@ -66,7 +66,7 @@ namespace Evlelia.Tests.PilotDeployment
         {
             // As the host and the module's Init do: Common's services, then the module's locator.
             // The notification service (WPF dialogs) is not needed by these jobs.
-            CommonServices.Register();
+            Evlelia.Common.ServicesExport.CommonServices.Register();
             SimpleIoc.Default.Unregister<INotifyService>();
             SimpleIoc.Default.Register<INotifyService>(() => null);
             PilotDeploymentVmLocator.RegestPilotDeploymentVmLocator();
