@@ -49,7 +49,7 @@ namespace Evlelia.Common.Utils.Communication
             @"(^|[\r\n])[ \t]*(<[^<>\r\n]{1,80}>|\[[^\[\]\r\n]{1,80}\]|[^\r\n]*\S[#$])[ \t]*$");
         private static readonly Regex FtpPromptAtEnd = new Regex(@"(^|[\r\n])ftp>[ \t]*$");
         private static readonly Regex QuestionAtEnd = new Regex(
-            @"(\[Y/N\]:?|\(Y/N\):?|\(yes/no[^)\r\n]*\)\??|[Pp]assword:|[Uu]sername:|[Ll]ogin:)[ \t]*$");
+            @"(\[Y/N\]:?|\(Y/N\):?|\(yes/no[^)\r\n]*\)\??|[Pp]assword:|[Uu]sername:|[Ll]ogin:|\]:)[ \t]*$");
         private static readonly Regex YesNoAtEnd = new Regex(@"\(yes/no[^)\r\n]*\)\??[ \t]*$");
         private static readonly Regex ConfirmAtEnd = new Regex(@"(\[Y/N\]|\(Y/N\)):?[ \t]*$", RegexOptions.IgnoreCase);
         private static readonly Regex UserAtEnd = new Regex(@"([Uu]ser ?name|[Ll]ogin|[Uu]ser)[^\r\n:]*:[ \t]*$");
