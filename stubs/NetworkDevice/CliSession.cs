@@ -245,6 +245,7 @@ namespace NetworkDevice
                 return new List<string>
                 {
                     "Stand-in Comware Software, Version 7.1.064, Release 0001",
+                    "Copyright (c) 2004-2026 Stand-in. All rights reserved.",
                     _dev.Name + " uptime is 0 weeks, 0 days, 1 hour, 0 minutes",
                     "Last reboot reason : User reboot"
                 };

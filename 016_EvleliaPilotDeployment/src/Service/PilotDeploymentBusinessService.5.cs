@@ -273,7 +273,7 @@ namespace Evlelia.PilotDeployment.Service
                 if (dc.FTP_GetFileState() == NewDeviceCommunication.DeviceCommunicationEnum.Error || isSuccess == NewDeviceCommunication.DeviceCommunicationEnum.Failed)
                 {
                     dc.FTP_Logout();
-                    DelCommon("delete", "", cfgFileToUpload, dc);
+                    DelCommon("delete", "CentralizedUnstuck", cfgFileToUpload, dc);
                     Lgr.Error(LocalMessageManager.Instance.GetMessage(220010004));
                     EvleliaExceptionThrowHelper.Throw(220010004);
                     return false;

@@ -475,9 +475,9 @@ namespace Evlelia.PilotDeployment.Service
                         // delete the partial file before returning false.
                         dc.FTP_Logout();
 
-                        // The mode string "delete" selects removal in DelCommon, with an empty
-                        // second argument.
-                        DelCommon("delete", "", upLoadedFile, dc);
+                        // The mode string "delete" selects removal in DelCommon; the file was
+                        // fetched into the current folder, so the plain delete entry serves.
+                        DelCommon("delete", "CentralizedUnstuck", upLoadedFile, dc);
 
                         Lgr.Error("ftp上传失败！");
                         return false;

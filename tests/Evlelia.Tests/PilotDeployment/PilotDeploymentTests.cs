@@ -1,14 +1,15 @@
-// 016 PilotDeployment: the configuration backup and save jobs of PilotDeploymentBusinessService
-// (the save one with the OperateCommand.xml dialogue table) against the stand-in device on
-// 127.0.0.1.
-// Pending until 016 builds in the repo (Evlelia.Common still lacks TipsView/TipsViewModel,
-// ModelExtensions, UiTools, Helper.AvailableComPorts): rename to .cs and add the ProjectReference
-// to 016 then.
-// Not testable here (WPF-bound): the configuration compare (CompareCfgFileViewModel builds WPF
-// Paragraph/Table rows from the diff hunks), the reboot (RebootDevice's body calls
-// Application.Current, so Mono cannot compile it; the upgrade ends with that reboot), the tab
-// titles of the file-system page (SessionItem holds a WPF UserControl) and every view.
+// 016 PilotDeployment against the stand-in device on 127.0.0.1 and Common's FtpServerCommon:
+// the backup and save jobs of PilotDeploymentBusinessService; the restore and upgrade device steps
+// (RecoveryFile, DeviceUpdateOpearate, the free-space reading of the upgrade init); the file-system
+// jobs of FileSysManagementService (list to XML, download, upload).
+// Not runnable under Mono (WPF-bound): BackupRecovery and DeviceUpdate (the restore and upgrade
+// jobs as a whole) call INotifyService.ShowInfo, whose signature holds a WPF Window; the reboot
+// (RebootDevice's body calls Application.Current); the free-space refusal (UploadVersionViewModel);
+// the configuration compare (CompareCfgFileViewModel holds WPF FlowDocument/Paragraph fields); the
+// tab titles of the file-system page (SessionItem holds a WPF UserControl) and every view.
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data.SQLite;
 using System.IO;
@@ -22,6 +23,8 @@ using Evlelia.Common.ServicesExport;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.PilotDeployment.Model;
 using Evlelia.PilotDeployment.Model.DataGridItemMain;
+using Evlelia.PilotDeployment.Model.DataGridItemUpload;
+using Evlelia.PilotDeployment.Service;
 using Evlelia.PilotDeployment.Resources.Dictionary;
 using Evlelia.PilotDeployment.Service.Interface;
 using GalaSoft.MvvmLight.Ioc;
@@ -113,6 +116,111 @@ namespace Evlelia.Tests.PilotDeployment
 
                 Assert.True(result.ErrorCode == 0, result.ErrorDesc);
                 Assert.Contains("sysname Lab", File.ReadAllText(Path.Combine(flash, "startup.cfg")));
+            }
+        }
+
+        // The restore and upgrade jobs (BackupRecovery, DeviceUpdate) call INotifyService.ShowInfo,
+        // whose signature holds a WPF Window: Mono can't compile them. Their device steps run here.
+        [Fact]
+        public void RestoreStep_SetsTheGivenFileAsNextMainAndBackupStartupFile()
+        {
+            string flash = Path.Combine(_dir, "flash");
+            using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = flash }))
+            {
+                standIn.Start();
+                Device device = AddTelnetDevice(standIn.TelnetPort);
+                File.WriteAllText(Path.Combine(flash, "restore.cfg"), "#\r\n sysname Restored\r\n#\r\nreturn\r\n");
+                var service = Service();
+                bool isGet3;
+                var dc = service.LoginDevice(device, false, false, out isGet3);
+
+                Assert.True(service.RecoveryFile("restore.cfg", "recovery", "CentralizedUnstuck", dc, true));
+                dc.Logout();
+                Assert.Equal("restore.cfg", standIn.NextMainStartup);
+                Assert.Equal("restore.cfg", standIn.NextBackupStartup);
+            }
+        }
+
+        [Fact]
+        public void UpgradeStep_SetsTheImageAsMainBootImage()
+        {
+            string flash = Path.Combine(_dir, "flash");
+            using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = flash }))
+            {
+                standIn.Start();
+                Device device = AddTelnetDevice(standIn.TelnetPort);
+                File.WriteAllBytes(Path.Combine(flash, "lab-R0002.bin"), new byte[1024]);
+                var service = Service();
+                bool isGet3;
+                var dc = service.LoginDevice(device, false, false, out isGet3);
+                var job = new JobBizVersionUpload { device = device };
+
+                // As DeviceUpdate calls it: the slot rows' names and their chosen flash.
+                bool ok = service.DeviceUpdateOpearate(job, new List<string> { "slot1" }, new List<string> { "flash:/" }, "update", "CentralizedUnstuck",
+                    dc, "lab-R0002.bin", device, new BackgroundWorker(), null, new DataGridItemDeviceVersionUpload(device));
+                dc.Logout();
+
+                Assert.True(ok);
+                Assert.Equal(new[] { "lab-R0002.bin" }, standIn.MainImages);
+                Assert.Contains("Continue?", job.commandMainReturn);
+            }
+        }
+
+        [Fact]
+        public void UpgradeInit_ReadsTheFlashFreeSpaceThatTheImageSizeIsCheckedAgainst()
+        {
+            string flash = Path.Combine(_dir, "flash");
+            Directory.CreateDirectory(flash);
+            File.WriteAllBytes(Path.Combine(flash, "old.bin"), new byte[10 * 1024 * 1024]);
+            using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = flash }))
+            {
+                standIn.Start();
+                Device device = AddTelnetDevice(standIn.TelnetPort);
+                var service = Service();
+                bool isGet3;
+                var dc = service.LoginDevice(device, false, false, out isGet3);
+
+                var space = service.GetSpaceForChassisOrSlotList(device, dc, isGet3);
+                dc.Logout();
+
+                // 1046512 KB total, 10240 KB used: (1046512 - 10240) / 1024 MB free, as UploadVersionViewModel reads it.
+                Assert.Equal("flash:/ (剩余" + Math.Round(1036272 / 1024D, 2) + "M)", space.Values.Single().Single());
+            }
+        }
+
+        [Fact]
+        public void FileSystemJobs_ListTheFlashToXml_DownloadAndUploadFilesIntact()
+        {
+            string flash = Path.Combine(_dir, "flash");
+            Directory.CreateDirectory(Path.Combine(flash, "logs"));
+            File.WriteAllText(Path.Combine(flash, "logs", "a.log"), "line 1\r\nline 2\r\n");
+            using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = flash }))
+            {
+                standIn.Start();
+                Device device = AddTelnetDevice(standIn.TelnetPort);
+                Service();
+                var service = new FileSysManagementService();
+
+                var list = service.FileSysGetFilesList(device, false, null);
+
+                Assert.True(list.IsSuccess, list.FailReason);
+                var xml = System.Xml.Linq.XDocument.Load(AppDomain.CurrentDomain.BaseDirectory + "TempData\\FileSysListed\\" + list.XmlName);
+                var file = xml.Descendants("directory").Single(d => (string)d.Attribute("name") == "logs").Element("file");
+                Assert.Equal("a.log", (string)file.Attribute("name"));
+                Assert.Equal("16", (string)file.Attribute("size"));
+
+                string dest = Path.Combine(_dir, "a.log");
+                var got = service.DownloadTranslateFile(new FileSysTranslateInfo { DeviceInfo = device, FileName = "flash:/logs/a.log", DestFileName = dest }, false, null);
+
+                Assert.True(got.IsSuccess, got.ErrorDec);
+                Assert.Equal(File.ReadAllText(Path.Combine(flash, "logs", "a.log")), File.ReadAllText(dest));
+
+                // Upload: the file dialogue gives a Windows path; the device fetches it into the flash.
+                File.WriteAllText(Path.Combine(_dir, "b.txt"), "upload me");
+                var put = service.UploadTranslateFile(new FileSysTranslateInfo { DeviceInfo = device, FileName = _dir + "\\b.txt", DestFileName = "flash:/logs/b.txt" }, false, null);
+
+                Assert.True(put.IsSuccess && string.IsNullOrEmpty(put.ErrorDec), put.ErrorDec);
+                Assert.Equal("upload me", File.ReadAllText(Path.Combine(flash, "logs", "b.txt")));
             }
         }
     }
