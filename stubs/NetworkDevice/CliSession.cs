@@ -12,6 +12,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 
 namespace NetworkDevice
 {
@@ -20,7 +21,7 @@ namespace NetworkDevice
         private const byte IAC = 255, WILL = 251, WONT = 252, DO = 253, DONT = 254, SB = 250, SE = 240;
         private const byte ECHO = 1, SGA = 3;
         private const int PageLines = 24;
-        private const long FlashTotalKb = 1046512, MemoryTotalKb = 1048576;
+        private const long FlashTotalKb = 1046512, MemoryTotalKb = 1048576, MemoryBaseKb = 262144;
 
         private readonly StandInDevice _dev;
         private readonly Stream _s;
@@ -51,7 +52,10 @@ namespace NetworkDevice
             {
                 Write("\r\n" + Prompt());
                 string line = ReadLine(true);
-                if (line == null || !Execute(line.Trim()))
+                Stopwatch busy = Stopwatch.StartNew();
+                bool goOn = line != null && Execute(line.Trim());
+                Interlocked.Add(ref _dev.BusyTicks, busy.Elapsed.Ticks);
+                if (!goOn)
                 {
                     _dev.Log("SHELL", 5, "SHELL_LOGOUT", _dev.Options.User + " logged out from " + Peer + ".");
                     return;
@@ -280,7 +284,14 @@ namespace NetworkDevice
             }
             if (Is(what, "memory", 3))
             {
-                long used = Math.Min(MemoryTotalKb, Process.GetCurrentProcess().WorkingSet64 / 1024), free = MemoryTotalKb - used;
+                // The system's fixed share plus what the device holds in logs and configuration
+                // (the test host's own memory is not the device's).
+                long used;
+                lock (_dev.Sync)
+                {
+                    used = MemoryBaseKb + (_dev.LogBuffer.Sum(l => l.Length) + _dev.RunningConfig.Sum(l => l.Length)) / 1024;
+                }
+                long free = MemoryTotalKb - used;
                 return new List<string>
                 {
                     "Memory statistics are measured in KB:",
@@ -293,10 +304,10 @@ namespace NetworkDevice
             }
             if (Is(what, "cpu-usage", 3))
             {
-                // The device's own CPU time since it started, as a share of all cores.
-                Process me = Process.GetCurrentProcess();
-                double wall = (DateTime.Now - _dev.Started).TotalMilliseconds * Environment.ProcessorCount;
-                int pct = (int)Math.Max(0, Math.Min(100, me.TotalProcessorTime.TotalMilliseconds * 100 / Math.Max(1, wall)));
+                // The share of time since the device started that its sessions spent running commands
+                // (the test host's own load is not the device's).
+                double wall = (DateTime.Now - _dev.Started).Ticks * Environment.ProcessorCount;
+                int pct = (int)Math.Max(0, Math.Min(100, Interlocked.Read(ref _dev.BusyTicks) * 100 / Math.Max(1, wall)));
                 return new List<string>
                 {
                     "Slot 1 CPU 0 CPU usage:",

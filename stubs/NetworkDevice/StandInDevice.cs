@@ -33,6 +33,8 @@ namespace NetworkDevice
         /// <summary>Log messages since the last boot, as "display logbuffer" prints them.</summary>
         public readonly List<string> LogBuffer = new List<string>();
         public readonly DateTime Started = DateTime.Now;
+        /// <summary>Time the sessions spent running commands, in ticks (the "display cpu-usage" reading).</summary>
+        public long BusyTicks;
 
         public StandInDevice(DeviceOptions options)
         {
