@@ -25,6 +25,8 @@ namespace NetworkDevice
 
         private readonly StandInDevice _dev;
         private readonly Stream _s;
+        // Over SSH the login is done by the SSH server and there is no Telnet negotiation.
+        private readonly bool _loggedIn;
         private bool _systemView;
         private bool _paging = true;
         private int _level = 1;
@@ -33,17 +35,18 @@ namespace NetworkDevice
         /// <summary>Address the session comes from (for the log).</summary>
         public string Peer = "";
 
-        public CliSession(StandInDevice dev, Stream stream)
+        public CliSession(StandInDevice dev, Stream stream, bool loggedIn = false)
         {
             _dev = dev;
             _s = stream;
+            _loggedIn = loggedIn;
         }
 
         public void Run()
         {
             // The device echoes (the client's local echo is off) and does not send go-aheads.
-            _s.Write(new byte[] { IAC, WILL, ECHO, IAC, WILL, SGA }, 0, 6);
-            if (!Authenticate())
+            if (!_loggedIn) _s.Write(new byte[] { IAC, WILL, ECHO, IAC, WILL, SGA }, 0, 6);
+            if (!_loggedIn && !Authenticate())
             {
                 return;
             }

@@ -1,5 +1,5 @@
 /*
- * Stand-in network device: the Telnet listener and the state all sessions share (name, running
+ * Stand-in network device: the Telnet and SSH listeners and the state all sessions share (name, running
  * configuration, flash folder, startup configuration and boot images, log buffer sent on to the
  * configured log hosts). Each connection gets its own CliSession.
  */
@@ -18,6 +18,7 @@ namespace NetworkDevice
     public class StandInDevice : IDisposable
     {
         private readonly TcpListener _listener;
+        private readonly SshListener _ssh;
         private readonly List<TcpClient> _clients = new List<TcpClient>();
 
         public DeviceOptions Options { get; private set; }
@@ -26,6 +27,7 @@ namespace NetworkDevice
         public readonly List<string> RunningConfig = new List<string>();
         public readonly object Sync = new object();
         public int TelnetPort { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
+        public int SshPort { get { return _ssh.Port; } }
         /// <summary>Startup configuration files (paths inside flash, null when none): used at the last boot, next main, next backup.</summary>
         public string CurrentStartup, NextMainStartup, NextBackupStartup;
         /// <summary>Boot images (paths inside flash): running now, main and backup for the next boot.</summary>
@@ -51,11 +53,13 @@ namespace NetworkDevice
                 .OrderBy(f => f, StringComparer.Ordinal).ToList();
             LoadStartupConfig();
             _listener = new TcpListener(IPAddress.Loopback, options.TelnetPort);
+            _ssh = new SshListener(this, options.SshPort);
         }
 
         public void Start()
         {
             _listener.Start();
+            _ssh.Start();
             var t = new Thread(AcceptLoop) { IsBackground = true, Name = "telnet-accept" };
             t.Start();
         }
@@ -73,7 +77,7 @@ namespace NetworkDevice
                 {
                     return;
                 }
-                lock (_clients) { _clients.Add(client); }
+                Track(client);
                 var t = new Thread(() =>
                 {
                     try
@@ -87,7 +91,7 @@ namespace NetworkDevice
                     finally
                     {
                         client.Close();
-                        lock (_clients) { _clients.Remove(client); }
+                        Untrack(client);
                     }
                 }) { IsBackground = true, Name = "telnet-session" };
                 t.Start();
@@ -213,9 +217,21 @@ namespace NetworkDevice
             }
         }
 
+        /// <summary>Connections open now, closed when the device stops.</summary>
+        internal void Track(TcpClient client)
+        {
+            lock (_clients) { _clients.Add(client); }
+        }
+
+        internal void Untrack(TcpClient client)
+        {
+            lock (_clients) { _clients.Remove(client); }
+        }
+
         public void Dispose()
         {
             _listener.Stop();
+            _ssh.Stop();
             lock (_clients)
             {
                 foreach (TcpClient c in _clients)

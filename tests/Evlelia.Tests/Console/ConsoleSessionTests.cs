@@ -1,7 +1,6 @@
 // Console module (012): sessions through TelnetModel / SshSftpModel (the WPF-free classes the
-// console's main page drives) against the stand-in device (stubs/NetworkDevice, Telnet only: it
-// has no SSH server, so SSH is tested only on its failure path), and a Tcl script's commands
-// reaching a session through CommonUtils.RegCommands.
+// console's main page drives) against the stand-in device (stubs/NetworkDevice), and a Tcl
+// script's commands reaching a session through CommonUtils.RegCommands.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -84,6 +83,27 @@ namespace Evlelia.Tests.Console
             var model = Open(out status, "wrong");
             Assert.Equal(ConsoleLoginStatus.LoginFailed, status);
             model.Close();
+        }
+
+        [Fact]
+        public void SshSession_LogsInAndShellOutputIsMarshalled()
+        {
+            var ssh = new SshSftpModel();
+            ssh.Initialize(new Ssh());
+            ssh.LoginData.HostNameOrAddress = "127.0.0.1";
+            ssh.LoginData.Port = _device.SshPort;
+            ssh.LoginData.Username = "admin";
+            ssh.LoginData.Password = "admin";
+            ssh.Connect(null);
+            Assert.True(ssh.IsConnected);
+            var output = new StringBuilder();
+            ssh.ssh.DataReceived += (s, e) => { lock (output) output.Append(e.Data.ToString()); };
+            SessionStream session = ssh.StartSession;
+            new Thread(ssh.Read) { IsBackground = true }.Start(session);
+            session.Write("display version\r");
+            Assert.Contains("Version 7.1.064", WaitFor(output, "Version 7.1.064"));
+            ssh.Close();
+            Assert.False(ssh.IsConnected);
         }
 
         [Fact]

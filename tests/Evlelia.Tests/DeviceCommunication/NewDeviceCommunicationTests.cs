@@ -1,6 +1,6 @@
-// Evlelia.Common's NewDeviceCommunication (the device session of 015/016/017) over Telnet against
-// the stand-in device (stubs/NetworkDevice), started here on 127.0.0.1; FTP through the device's
-// ftp client to FtpServerCommon. The stand-in has no SSH server, so SSH is not tested here.
+// Evlelia.Common's NewDeviceCommunication (the device session of 015/016/017) over Telnet and SSH
+// against the stand-in device (stubs/NetworkDevice), started here on 127.0.0.1; FTP through the
+// device's ftp client to FtpServerCommon.
 using System;
 using System.IO;
 using System.Linq;
@@ -35,10 +35,10 @@ namespace Evlelia.Tests.DeviceCommunication
             Directory.Delete(_dir, true);
         }
 
-        private NewDeviceCommunication Session(string password, string ftpIp = null, string ftpPort = null, DeviceCommunicationProxyConfiguration proxies = null)
+        private NewDeviceCommunication Session(string password, string ftpIp = null, string ftpPort = null, DeviceCommunicationProxyConfiguration proxies = null, bool ssh = false)
         {
             var cfg = new DeviceCommunicationConfiguration();
-            cfg.SetLoginDeviceConfig(_device.TelnetPort.ToString(), "telnet", "127.0.0.1", "admin", password, ftpIp, ftpPort);
+            cfg.SetLoginDeviceConfig((ssh ? _device.SshPort : _device.TelnetPort).ToString(), ssh ? "ssh" : "telnet", "127.0.0.1", "admin", password, ftpIp, ftpPort);
             return new NewDeviceCommunication(cfg, proxies);
         }
 
@@ -67,6 +67,16 @@ namespace Evlelia.Tests.DeviceCommunication
             var dc = Session("wrong");
             Assert.Equal(R.失败, dc.Login());
             Assert.False(dc.GetConnectionState());
+        }
+
+        [Fact]
+        public void Ssh_LoginRunsCommand_WrongPasswordFails()
+        {
+            var dc = Session("admin", ssh: true);
+            Assert.Equal(R.成功, dc.Login());
+            Assert.Contains("Version 7.1.064", dc.ExecCmd("display version"));
+            dc.Logout();
+            Assert.Equal(R.失败, Session("wrong", ssh: true).Login());
         }
 
         [Fact]
