@@ -21,11 +21,11 @@ namespace Evlelia.Tests.DeviceCommuniaction
             _device.Start();
         }
 
-        private DC Connect(string password, int ftpPort = 0)
+        private DC Connect(string password, int ftpPort = 0, bool ssh = false)
         {
             var cfg = new DeviceCommuniactionConfig
             {
-                Mode = "telnet", Ip = "127.0.0.1", Port = _device.TelnetPort.ToString(), Username = "admin", Password = password,
+                Mode = ssh ? "ssh" : "telnet", Ip = "127.0.0.1", Port = (ssh ? _device.SshPort : _device.TelnetPort).ToString(), Username = "admin", Password = password,
                 FtpIp = "127.0.0.1", FtpPort = ftpPort.ToString(), FtpUser = "ftpuser", FtpPassword = "ftppass"
             };
             var dc = new DC();
@@ -43,6 +43,15 @@ namespace Evlelia.Tests.DeviceCommuniaction
             Assert.EndsWith("<Lab>", output);
             dc.Logout();
             Assert.False(dc.GetConnectionState());
+        }
+
+        [Fact]
+        public void Login_OverSsh_ExecCmdReturnsOutput()
+        {
+            var dc = Connect("admin", ssh: true);
+            Assert.Equal(DC.DeviceCommuniactionEnum.EXECUTION_SUCCEED, dc.Login());
+            Assert.Contains("Version 7.1.064", dc.ExecCmd("display version"));
+            dc.Logout();
         }
 
         [Fact]
