@@ -68,14 +68,18 @@ namespace FtpClientNative
             {
                 return 0;
             }
-            var client = new FluentFTP.FtpClient(_host, user, pass, _port);
+            FluentFTP.FtpClient client = null;
             try
             {
+                client = new FluentFTP.FtpClient(_host, user, pass, _port);
                 client.Connect();
             }
             catch (Exception)
             {
-                client.Dispose();
+                if (client != null)
+                {
+                    client.Dispose();
+                }
                 return 0;
             }
             int count = Interlocked.Increment(ref _lastSession);
@@ -91,6 +95,11 @@ namespace FtpClientNative
                 foreach (FtpListItem item in s.Client.GetListing(path, FtpListOption.ForceList))
                 {
                     lines.AppendLine(item.Input);
+                }
+                // FluentFTP takes a refused LIST (550) for an empty folder; the native call fails.
+                if (!s.Client.LastReply.Success)
+                {
+                    return false;
                 }
                 File.WriteAllText(outputfile, lines.ToString(), Encoding.Default);
                 return true;

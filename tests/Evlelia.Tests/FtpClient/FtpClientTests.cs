@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Evlelia.Common.Modules.FtpServerCommon;
 using Evlelia.Tests.DeviceCommuniaction;
 using Xunit;
 using Client = Evlelia.CommonTools.FtpClientMvvm.FtpClient;
@@ -62,6 +63,23 @@ namespace Evlelia.Tests.FtpClient
             var client = new Client();
             Assert.Equal(1, client.FtpClientConnect("127.0.0.1:" + _server.Port));
             Assert.Equal(0, client.FtpClientLogin("user", "wrong"));
+        }
+
+        [Fact]
+        public void ListingAFolderTheServerRefusesFails()
+        {
+            // DataService.GetRemoteFileList shows its listing-failed message only on 0.
+            using (var server = new FtpServerEngine("127.0.0.1", 0, _root, "user", "secret"))
+            {
+                Assert.True(server.Start());
+                var client = new Client();
+                Assert.Equal(1, client.FtpClientConnect("127.0.0.1:" + server.ListenPort));
+                int count = client.FtpClientLogin("user", "secret");
+                Assert.True(count >= 1);
+                Assert.Equal(0, client.FtpClientList(count, Path.Combine(_dir, "list.txt"), "/missing"));
+                Assert.Equal(1, client.FtpClientList(count, Path.Combine(_dir, "list.txt"), "/"));
+                client.FtpClientQuit(count);
+            }
         }
     }
 }
