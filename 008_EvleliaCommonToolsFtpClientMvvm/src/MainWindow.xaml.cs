@@ -3,7 +3,8 @@
  * handle, the Win32 system menu is removed, and the buttons in the XAML minimize, maximize,
  * restore and close it. Closing checks the shared MainViewModel's transfer list and asks the user
  * to confirm while a file is still moving, and every close then cleans up the view-model locator.
- * The info list is kept scrolled to its newest entry.
+ * The info list is kept scrolled to its newest entry, and the password box, which can't be bound,
+ * is kept equal to the view model's Password both ways.
  */
 using System;
     using System.Windows;
@@ -47,6 +48,25 @@ using Evlelia.CommonTools.FtpClientMvvm.Util;
                             infoListBox.ScrollIntoView(infoListBox.Items[infoListBox.Items.Count - 1]);
                         }
                     };
+                }
+
+                // A PasswordBox can't be bound: the password goes both ways here.
+                var main = ServiceLocator.Current.GetInstance<MainViewModel>();
+                main.PropertyChanged += (sender, args) => {
+                    if (args.PropertyName == "Password" && password.Password != (main.Password ?? ""))
+                    {
+                        password.Password = main.Password ?? "";
+                    }
+                };
+            }
+
+            private void password_PasswordChanged(object sender, RoutedEventArgs e)
+            {
+                var main = ServiceLocator.Current.GetInstance<MainViewModel>();
+                if (main.Password != password.Password)
+                {
+                    main.Password = password.Password;
+                    main.PasswordChangedCommand.Execute(null);
                 }
             }
 
