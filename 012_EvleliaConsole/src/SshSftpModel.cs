@@ -6,6 +6,8 @@
  * Close at the end.
  */
 using System;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Dart.Ssh;
 using log4net;
@@ -76,6 +78,37 @@ public class SshSftpModel
             catch
             {
                 return null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Raises the privilege of a started shell as TelnetModel.Login does: "super" once the device
+    /// prompt shows, the super password at the password prompt, and back when the prompt shows
+    /// again. Everything the device sent meanwhile is appended to transcript.
+    /// </summary>
+    public void Super(SessionStream session, string superPassword, StringBuilder transcript)
+    {
+        bool superSent = false;
+        var pending = new StringBuilder();
+        byte[] buffer = new byte[4096];
+        Data data;
+        while ((data = session.Read(buffer)).Count != 0)
+        {
+            string text = data.ToString();
+            transcript.Append(text);
+            pending.Append(text);
+            if (superSent && Regex.IsMatch(pending.ToString(), @"password\s*:\s*$", RegexOptions.IgnoreCase))
+            {
+                session.Write(superPassword + "\r");
+                pending.Clear();
+            }
+            else if (Regex.IsMatch(pending.ToString(), @"(<[^<>\r\n]+>|\[[^\[\]\r\n]+\])\s*$"))
+            {
+                if (superSent) return;
+                session.Write("super\r");
+                superSent = true;
+                pending.Clear();
             }
         }
     }

@@ -52,9 +52,10 @@ proc zx_hop_command {mode ip port user type} {
     return [string trim "telnet $ip $port"]
 }
 
+# the device name of the last prompt: <name> whole, [name-view] without its view suffix
 proc zx_prompt_name {text} {
-    if {[regexp {[<\[]([^\r\n<>\[\]]+)[>\]]\s*$} $text -> name]} {
-        regsub -- {-.*$} $name "" name
+    if {[regexp {([<\[])([^\r\n<>\[\]]+)[>\]]\s*$} $text -> open name]} {
+        if {$open eq "\["} { regsub -- {-.*$} $name "" name }
         return $name
     }
     return ""

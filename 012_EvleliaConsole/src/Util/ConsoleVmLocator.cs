@@ -24,7 +24,9 @@ namespace Evlelia.Console.Util
                 SimpleIoc.Default.Register<ConsoleDeviceCollectionViewModel>();
                 SimpleIoc.Default.Register<ConsoleScriptInfoViewModel>();
                 SimpleIoc.Default.Register<ConsoleVTViewModel>();
-                SimpleIoc.Default.Register<ConsoleMainPageViewModel>();
+                // Created now: its constructor listens for the device manager's connect requests,
+                // which can come before the console page is first shown.
+                SimpleIoc.Default.Register<ConsoleMainPageViewModel>(true);
             }
         }
     }

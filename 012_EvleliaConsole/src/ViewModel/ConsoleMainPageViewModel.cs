@@ -325,6 +325,13 @@ namespace Evlelia.Console.ViewModel
                         session.IsConnect = true;
                         session.IsLogin = true;
                         session.LoginStatus = ConsoleLoginStatus.LoginSuccess;
+                        if (session.IsSupportThreeLevelPrivilege)
+                        {
+                            var transcript = new StringBuilder();
+                            sshModel.Super(stream, session.ThreeLevelPrivilegePassword, transcript);
+                            ShowOnTerminal(session, transcript.ToString());
+                            session.IsLoginAdminSuccess = true;
+                        }
                         sshModel.Read(stream);
                         break;
 
@@ -363,6 +370,34 @@ namespace Evlelia.Console.ViewModel
         {
             session.SessionBufferData.Append(text);
             session.VT.Write(text);
+            if (session.IsRecordLog)
+            {
+                WriteLog(session, text);
+            }
+        }
+
+        /// <summary>
+        /// Appends to the session's log file under ConsoleConsts.VTLogDir while that file is below
+        /// the size set in the terminal properties (MB).
+        /// </summary>
+        private static void WriteLog(SessionItem session, string text)
+        {
+            try
+            {
+                lock (session.LockLog)
+                {
+                    var file = new FileInfo(Path.Combine(ConsoleConsts.VTLogDir, session.Name + "_" + session.StartRecordLogTimeStr + ".log"));
+                    long max = long.Parse(ConsolePropertyViewModel.GetXmlLogConfigNum(ConsolePropertyViewModel.LogConfigXmlPath)) * 1024 * 1024;
+                    if (!file.Exists || file.Length < max)
+                    {
+                        File.AppendAllText(file.FullName, text);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex.Message);
+            }
         }
 
         /// <summary>Sends typed or scripted text to the session's device.</summary>

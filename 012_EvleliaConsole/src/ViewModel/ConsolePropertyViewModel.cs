@@ -64,7 +64,7 @@ namespace Evlelia.Console.ViewModel
         /// 控制台日志配置文件,如果在初始化Vm表达式时，放在静态构造函数中，会引起异常，报找不到CvgGate.exe.config文件
         /// 这里放在AppDomian初始化后调用即可。
         /// </summary>
-        private static string LogConfigXmlPath = AppDomain.CurrentDomain.BaseDirectory + @"Conf\ConsoleLogConfig.xml";
+        internal static string LogConfigXmlPath = AppDomain.CurrentDomain.BaseDirectory + @"Conf\ConsoleLogConfig.xml";
 
         /// <summary>
         /// 默认日志大小
@@ -1404,6 +1404,13 @@ namespace Evlelia.Console.ViewModel
                                 // size. For example, 35 rows and 72 buffer rows give 35 + 72 - 1 =
                                 // 106.
                                 Session.VT.AutoScrollRowPosition = Session.VT.Rows + Session.VT.BufferRows - 1;
+
+                                // Turning recording on starts a new log file for the session.
+                                if (RecordLog && !Session.IsRecordLog)
+                                {
+                                    Session.StartRecordLogTimeStr = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                }
+                                Session.IsRecordLog = RecordLog;
                             }
 
                             // The window is closed before the success message, so the message is

@@ -85,8 +85,7 @@ namespace Evlelia.Tests.Console
             model.Close();
         }
 
-        [Fact]
-        public void SshSession_LogsInAndShellOutputIsMarshalled()
+        private SshSftpModel OpenSsh()
         {
             var ssh = new SshSftpModel();
             ssh.Initialize(new Ssh());
@@ -96,6 +95,13 @@ namespace Evlelia.Tests.Console
             ssh.LoginData.Password = "admin";
             ssh.Connect(null);
             Assert.True(ssh.IsConnected);
+            return ssh;
+        }
+
+        [Fact]
+        public void SshSession_LogsInAndShellOutputIsMarshalled()
+        {
+            var ssh = OpenSsh();
             var output = new StringBuilder();
             ssh.ssh.DataReceived += (s, e) => { lock (output) output.Append(e.Data.ToString()); };
             SessionStream session = ssh.StartSession;
@@ -104,6 +110,18 @@ namespace Evlelia.Tests.Console
             Assert.Contains("Version 7.1.064", WaitFor(output, "Version 7.1.064"));
             ssh.Close();
             Assert.False(ssh.IsConnected);
+        }
+
+        [Fact]
+        public void SshSession_SuperRaisesPrivilege()
+        {
+            var ssh = OpenSsh();
+            SessionStream session = ssh.StartSession;
+            var transcript = new StringBuilder();
+            ssh.Super(session, "super", transcript);
+            Assert.Contains("User privilege level is 3", transcript.ToString());
+            Assert.EndsWith("<Lab>", transcript.ToString());
+            ssh.Close();
         }
 
         [Fact]

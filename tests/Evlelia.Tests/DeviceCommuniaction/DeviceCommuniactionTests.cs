@@ -46,6 +46,16 @@ namespace Evlelia.Tests.DeviceCommuniaction
         }
 
         [Fact]
+        public void GetDeviceName_KeepsNameWithDash()
+        {
+            lock (_device.Sync) { _device.Name = "M13-telnet"; }
+            var dc = Connect("admin");
+            dc.Login();
+            Assert.Equal("M13-telnet", dc.GetDeviceName());
+            dc.Logout();
+        }
+
+        [Fact]
         public void Login_OverSsh_ExecCmdReturnsOutput()
         {
             var dc = Connect("admin", ssh: true);
