@@ -30,20 +30,30 @@ namespace Evlelia.Common.Services
             return bool.TryParse(ReadValue("IsAudioEnabled"), out enabled) ? enabled : true;
         }
 
+        public void SetSkinType(SkinType skin)
+        {
+            WriteValue("SkinInfo", skin.ToString());
+        }
+
         public void SetIsAudioDefault(bool isDefault)
         {
-            lock (FileLock)
-            {
-                XElement root = File.Exists(ConfigFilePath) ? XElement.Load(ConfigFilePath) : new XElement("Config");
-                root.SetElementValue("IsAudioDefault", isDefault.ToString().ToLowerInvariant());
-                Directory.CreateDirectory(Path.GetDirectoryName(ConfigFilePath));
-                root.Save(ConfigFilePath);
-            }
+            WriteValue("IsAudioDefault", isDefault.ToString().ToLowerInvariant());
         }
 
         public string GetUserAudioPath()
         {
             return ReadValue("UserAudioPath") ?? string.Empty;
+        }
+
+        private static void WriteValue(string element, string value)
+        {
+            lock (FileLock)
+            {
+                XElement root = File.Exists(ConfigFilePath) ? XElement.Load(ConfigFilePath) : new XElement("Config");
+                root.SetElementValue(element, value);
+                Directory.CreateDirectory(Path.GetDirectoryName(ConfigFilePath));
+                root.Save(ConfigFilePath);
+            }
         }
 
         private static string ReadValue(string element)

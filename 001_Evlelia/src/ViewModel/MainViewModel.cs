@@ -6,7 +6,9 @@
  * CanCloseApplication; on exit each is stopped (UnInit). The commands open the registration/activation,
  * engineer login and about dialogs. At start IS_REGEDIT is read back from what a successful
  * activation stored (RegisterPath: IsRegister and this machine's code as SerialNumber).
- * ModulePageType.CloudSync opens the shell's own cloud-sync page (CloudSyncView).
+ * ModulePageType.CloudSync opens the shell's own cloud-sync page (CloudSyncView). A home tile whose
+ * module's Type is a layout kind finds it by its identify tag (TileIdentifyTags). The title bar's skin
+ * entry lists the skins (SelectSkinView); a chosen one is previewed, stored and sent (SwitchSkinMessage).
  */
 using System;
 using System.Collections.Generic;
@@ -14,10 +16,12 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using Evlelia.Common.IFrame;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.Message;
+using Evlelia.Common.Services.Inerfaces;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Model;
@@ -33,6 +37,7 @@ namespace Evlelia.ViewModel
     {
         private static readonly ILog Lgr = LogManager.GetLogger(typeof(MainViewModel));
         private readonly INotifyService _notifyService;
+        private readonly IConfigService _configService;
         private readonly Dictionary<BusinessItem, IBusinessLoad> _loads = new Dictionary<BusinessItem, IBusinessLoad>();
         private CompositionContainer _container;
 
@@ -61,9 +66,10 @@ namespace Evlelia.ViewModel
             }
         }
 
-        public MainViewModel(INotifyService notifyService, IRegistryService registryService)
+        public MainViewModel(INotifyService notifyService, IRegistryService registryService, IConfigService configService)
         {
             _notifyService = notifyService;
+            _configService = configService;
             try
             {
                 string code = registryService.GetEvleliaRegisterCode();
@@ -74,7 +80,7 @@ namespace Evlelia.ViewModel
             {
                 Lgr.Error(ex);
             }
-            Messenger.Default.Register<ModuleActivateRequestMessageEx>(this, m => Activate(m.Type == ModulePageType.CloudSync ? CloudSyncItem : BusinessItems.FirstOrDefault(i => i.BizPageType == m.Type)));
+            Messenger.Default.Register<ModuleActivateRequestMessageEx>(this, m => Activate(m.Type == ModulePageType.CloudSync ? CloudSyncItem : TileItem(m.Type)));
             Messenger.Default.Register<ModuleActivateRequestMessage>(this, m => Activate(BusinessItems.FirstOrDefault(i => Equals(i.BizTag, m.IdentifyTag))));
         }
 
@@ -107,6 +113,34 @@ namespace Evlelia.ViewModel
                     Lgr.Error(ex);
                 }
             }
+        }
+
+        /// <summary>
+        /// Home tiles whose module's Type is a layout kind (017 DataCollector, 012 CommonPage, 016 ContentFrame,
+        /// 015 SubPageData): the module's field that its GetBusinessIdentifyTag() returns.
+        /// </summary>
+        private static readonly Dictionary<ModulePageType, string> TileIdentifyTags = new Dictionary<ModulePageType, string>
+        {
+            { ModulePageType.TroubleShooting, "Evlelia.TroubleShooting.Util.Helper.TroubleShootingIdentifyTag" },
+            { ModulePageType.Console, "Evlelia.Console.Util.Helper.ConsoleIdentifyTag" },
+            { ModulePageType.PilotDeployment, "Evlelia.PilotDeployment.Util.Helper.PilotDeploymentIdentifyTag" },
+            { ModulePageType.Maintenance, "Evlelia.Maintenance.Util.Helper.MaintenanceIdentifyTag" },
+        };
+
+        /// <summary>The module a home tile opens: by its identify tag where TileIdentifyTags names it, else by page type.</summary>
+        private BusinessItem TileItem(ModulePageType type)
+        {
+            string tag;
+            if (!TileIdentifyTags.TryGetValue(type, out tag))
+            {
+                return BusinessItems.FirstOrDefault(i => i.BizPageType == type);
+            }
+            int dot = tag.LastIndexOf('.');
+            return BusinessItems.FirstOrDefault(i =>
+            {
+                Type helper = _loads[i].GetType().Assembly.GetType(tag.Substring(0, dot));
+                return helper != null && Equals(i.BizTag, helper.GetField(tag.Substring(dot + 1)).GetValue(null));
+            });
         }
 
         private BusinessItem _cloudSyncItem;
@@ -199,6 +233,34 @@ namespace Evlelia.ViewModel
                     var win = new EvleliaLoginView();
                     ((EvleliaLoginViewModel)win.DataContext).InitParam(win, userType);
                     _notifyService.ShowPopupEx(win);
+                }));
+            }
+        }
+
+        private RelayCommand _showSelectSkinCommand;
+        /// <summary>The title bar's skin entry: the skins (SelectSkinView) in a dialog.</summary>
+        public RelayCommand ShowSelectSkinCommand
+        {
+            get
+            {
+                return _showSelectSkinCommand ?? (_showSelectSkinCommand = new RelayCommand(() =>
+                    _notifyService.ShowPopup(new Window { Title = "选择皮肤", Content = new SelectSkinView(), SizeToContent = SizeToContent.WidthAndHeight, ResizeMode = ResizeMode.NoResize })));
+            }
+        }
+
+        private RelayCommand<SkinType> _selectSkinCommand;
+        /// <summary>A skin chosen in SelectSkinView: previewed (PrevSkinView), stored for the next start and sent to the views.</summary>
+        public RelayCommand<SkinType> SelectSkinCommand
+        {
+            get
+            {
+                return _selectSkinCommand ?? (_selectSkinCommand = new RelayCommand<SkinType>(skin =>
+                {
+                    var win = new PrevSkinView();
+                    ((PrevSkinViewModel)win.DataContext).InitParam(win, skin);
+                    _notifyService.ShowPopupEx(win);
+                    _configService.SetSkinType(skin);
+                    Messenger.Default.Send(new SwitchSkinMessage(skin));
                 }));
             }
         }

@@ -119,15 +119,12 @@ namespace Evlelia.ViewModel
                                                   Win.DialogResult = true;
                                               }
 
-                                              // The timer is stopped before the reference is
-                                              // dropped because the dispatcher keeps an enabled
-                                              // timer alive, and it would otherwise still tick
-                                              // after the field is cleared.
+                                              // The timer is stopped and kept: the shell's one
+                                              // instance starts it again for the next preview.
                                               if (_tmr.IsEnabled)
                                               {
                                                   _tmr.Stop();
                                               }
-                                              _tmr=null;
                                           }));
             }
         }

@@ -299,6 +299,7 @@ namespace Evlelia.TroubleShooting.Util
                     tableInfo.tableHead = tableHead;
 
                     XmlNode dataNode = tableNode.SelectSingleNode("tableDate");
+                    tableInfo.isSuccess = true;
                     foreach (XmlNode rowNode in dataNode.ChildNodes)
                     {
                         List<CellInfo> rowData = new List<CellInfo>();
@@ -309,6 +310,8 @@ namespace Evlelia.TroubleShooting.Util
 
                         int curNumber = rowData.Count;
                         int conDitionNumber = tableHead.Count;
+                        // A table is analysed successfully when each of its rows fills the head's columns.
+                        tableInfo.isSuccess &= curNumber == conDitionNumber;
                         tableData.Add(rowData);
                     }
                     tableInfo.tableData = tableData;

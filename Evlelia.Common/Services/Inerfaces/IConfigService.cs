@@ -6,6 +6,8 @@ namespace Evlelia.Common.Services.Inerfaces
     public interface IConfigService
     {
         SkinType GetSkinType();
+        /// <summary>Stores the skin the shell starts with (SkinInfo).</summary>
+        void SetSkinType(SkinType skin);
         bool GetIsAudioEnabled();
         /// <summary>True: the skin's own music; false: the user's audio file.</summary>
         void SetIsAudioDefault(bool isDefault);

@@ -67,5 +67,24 @@ namespace Evlelia.Tests.DeviceManage
                 Assert.Equal(0L, (long)new SQLiteCommand("SELECT COUNT(*) FROM Device", conn).ExecuteScalar());
             }
         }
+
+        /// <summary>
+        /// What DeviceManageViewModel's AddArea/RenameArea/SaveDevice call, in its order: names like "Area-2" and
+        /// "Core-SW-01" pass the device checks (ValidateBatch) and are stored. The view model's own methods run
+        /// through Try, which calls INotifyService.ShowError (a WPF Window in its signature): Mono can't compile it.
+        /// </summary>
+        [Fact]
+        public void OrdinaryAreaAndDeviceNamesPassThePageChecksAndAreStored()
+        {
+            var nodes = new NodeService();
+            Node area = nodes.AddArea("Area-2");
+            nodes.RenameArea(area, "Area-3");
+            var batch = new DeviceEditViewModel { DeviceName = "Core-SW-01", IP = "127.0.0.7", UserName = "ops", Password = "pw" }.ToBatch();
+            new ValidateService().ValidateBatch(batch);
+            new PlatDataService().AddDeviceBatch(area, batch);
+
+            Node stored = Reload().ChildNodesReadonly.Single(n => n.NodeName == "Area-3");
+            Assert.Equal("Core-SW-01", stored.ChildDevicesReadonly.Single().DeviceName);
+        }
     }
 }

@@ -4,6 +4,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Xml;
+using System.Xml.Linq;
+using Evlelia.Common.Model;
+using Evlelia.Common.Services;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.RegisterServiceReference;
@@ -61,6 +64,28 @@ namespace Evlelia.Tests.Shell
             string id = SecretHelper.EncryptPasswordStr("star_engineer", false);
             Assert.True(client.AgentEngineerLogin(header, id, SecretHelper.EncryptPasswordStr("Star#2024", false)));
             Assert.False(client.AgentEngineerLogin(header, id, SecretHelper.EncryptPasswordStr("wrong", false)));
+        }
+
+        /// <summary>The skin chosen in SelectSkinView (MainViewModel.SelectSkinCommand) is stored where the shell and the tools read it at start.</summary>
+        [Fact]
+        public void ChosenSkinIsReadAtTheNextStart()
+        {
+            string path = ConfigService.ConfigFilePath;
+            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllText(path, "<Config><SkinInfo>Watch</SkinInfo><IsAudioEnabled>false</IsAudioEnabled></Config>");
+                new ConfigService().SetSkinType(SkinType.Purple);
+                var atStart = new ConfigService();
+                Assert.Equal(SkinType.Purple, atStart.GetSkinType());
+                Assert.False(atStart.GetIsAudioEnabled());
+                Assert.Equal("Purple", XElement.Load(path).Element("SkinInfo").Value);
+            }
+            finally
+            {
+                if (saved == null) File.Delete(path); else File.WriteAllText(path, saved);
+            }
         }
 
         [Fact]

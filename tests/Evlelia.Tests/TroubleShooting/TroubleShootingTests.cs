@@ -154,6 +154,9 @@ namespace Evlelia.Tests.TroubleShooting
             Assert.Equal("version", table.tableName);
             Assert.Equal(new[] { "item", "state" }, table.tableHead.Select(c => c.content));
             Assert.Equal(new[] { "software", "OK" }, table.tableData.Single().Select(c => c.content));
+            Assert.True(table.isSuccess);
+            // A row that misses a column of the head: the table's analysis failed (stage five fails).
+            Assert.False(new CommandUtil().parseAnalysisResult(xml.Replace("<td value=\"software\"/>", "")).Single().isSuccess);
         }
 
         [Fact]

@@ -100,7 +100,6 @@ namespace Evlelia.Common.Modules.DeviceManage.ViewModel
         {
             Try(() =>
             {
-                _validateService.ValidateName(name);
                 SelectedItem = _nodeService.AddArea(name.Trim());
             });
         }
@@ -111,7 +110,6 @@ namespace Evlelia.Common.Modules.DeviceManage.ViewModel
             if (area == null) return;
             Try(() =>
             {
-                _validateService.ValidateName(name);
                 _nodeService.RenameArea(area, name.Trim());
             });
         }
@@ -135,7 +133,6 @@ namespace Evlelia.Common.Modules.DeviceManage.ViewModel
             return Try(() =>
             {
                 var batch = edit.ToBatch();
-                _validateService.ValidateName(batch.Device.DeviceName);
                 _validateService.ValidateBatch(batch);
                 if (edit.DeviceId == 0)
                 {
