@@ -1868,7 +1868,7 @@ namespace Evlelia.Maintenance.ViewModel
             return str;
         }
 
-        private ObservableCollection<CASInspectionResultItem> analysisXML(XmlNode node)
+        public ObservableCollection<CASInspectionResultItem> analysisXML(XmlNode node)
         {
             if (node.Name == "CASCheck")
             {
@@ -2685,7 +2685,19 @@ namespace Evlelia.Maintenance.ViewModel
                     AddMsgToDataTextBox(configQuery, configQuery.ConfigQueryResultDecription);
                     continue;
                 }
-                if (!this.startFtp(configQuery.ConfigQueryDeviceIp.ToString(),"22"))
+                bool ftpStarted;
+                try
+                {
+                    ftpStarted = this.startFtp(configQuery.ConfigQueryDeviceIp.ToString(), "22");
+                }
+                catch (IOException ex)
+                {
+                    // CAS-getConf.pyc missing beside the program: File.Copy's message names it.
+                    Lgr.Error(ex);
+                    AddMsgToDataTextBox(configQuery, ex.Message);
+                    ftpStarted = false;
+                }
+                if (!ftpStarted)
                 {
                     configQuery.ConfigQueryState = 2;
                     configQuery.ConfigQueryResultDecription = string.Format("设备名:{0}CAS自动化配置查询失败，原因:无法开启FTP，请查看联机帮助！", configQuery.ConfigQueryDeviceName);

@@ -106,6 +106,7 @@ namespace Evlelia.Maintenance.ViewModel
             StepOneSummary = LocalMessageManager.Instance.GetMessage("maintenance_check_alreadyCheck") + count + LocalMessageManager.Instance.GetMessage("maintenance_check_device");
             StepOneSummaryToolTip = CheckedDevChildrenCompositeNames;
             StepOneResult = count > 0 ? StepResultEnum.Success : StepResultEnum.Default;
+            IsNextStepEnabled = count > 0;
         }
 
         public bool GetAutoInsptStatus()

@@ -43,6 +43,7 @@ namespace Evlelia.Maintenance.Resources.Dictionary
             SimpleIoc.Default.Register<IVCFCAnalysisService, VCFCAnalysisService>();
             SimpleIoc.Default.Register<ITrackTrafficAnalysisService, TrackTrafficAnalysisService>();
             SimpleIoc.Default.Register<IRebootCheckService, RebootCheckService>();
+            SimpleIoc.Default.Register<ICASInspectionService, CASInspectionService>();
 
             //主界面
             SimpleIoc.Default.Register<MaintenanceMainPageViewModel>();
