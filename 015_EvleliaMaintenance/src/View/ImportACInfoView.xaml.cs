@@ -2,6 +2,8 @@
  * Code-behind for a window whose only content is one multiline box for pasted text.
  */
 using System.Windows;
+using Evlelia.Maintenance.ViewModel;
+using Microsoft.Practices.ServiceLocation;
 
 namespace Evlelia.Maintenance.View
 {
@@ -13,6 +15,7 @@ namespace Evlelia.Maintenance.View
         public ImportACInfoView()
         {
             InitializeComponent();
+            DataContext = ServiceLocator.Current.GetInstance<ImportACInfoViewModel>();
         }
     }
 }

@@ -2,6 +2,8 @@
  * Code-behind for a window of six tabs, each a multiline box for pasted information.
  */
 using System.Windows;
+using Evlelia.Maintenance.ViewModel;
+using Microsoft.Practices.ServiceLocation;
 
 namespace Evlelia.Maintenance.View
 {
@@ -13,6 +15,7 @@ namespace Evlelia.Maintenance.View
         public ImportMRInfoView()
         {
             InitializeComponent();
+            DataContext = ServiceLocator.Current.GetInstance<ImportMRInfoViewModel>();
         }
     }
 }
