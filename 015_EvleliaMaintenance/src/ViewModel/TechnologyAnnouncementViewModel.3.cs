@@ -44,9 +44,9 @@ namespace Evlelia.Maintenance.ViewModel
         private NewCasDeviceView casDeviceWin;
         /// <summary>The temporary device built from the dialog (id -20, not stored).</summary>
         private Device tempDevice;
-        /// <summary>Devices chosen with SelectDeviceListView.</summary>
+        /// <summary>Devices of step one: chosen with SelectDeviceListView, or the temporary device / CAS host.</summary>
         private List<Device> checkedDevices;
-        public List<Device> CheckedDevices { get; private set; }
+        public List<Device> CheckedDevices { get { return checkedDevices; } }
 
         public bool isTempDevice;
         public bool isTempCas;
@@ -314,8 +314,7 @@ namespace Evlelia.Maintenance.ViewModel
         public void SetCheckedDevChildrenCompositeNames(ObservableCollection<DevSelectTreeDev> checkedDevChildren)
         {
             CheckedDevChildrenCompositeNames = string.Join("  ||  ", checkedDevChildren.Select(dev => dev.TargetDevice.CompositeName));
-            CheckedDevices = checkedDevChildren.Select(dev => dev.TargetDevice).ToList();
-            checkedDevices = CheckedDevices;
+            checkedDevices = checkedDevChildren.Select(dev => dev.TargetDevice).ToList();
         }
 
         /// <summary>Opened from the device tree's context menu: forget the earlier devices and results.</summary>
@@ -361,6 +360,16 @@ namespace Evlelia.Maintenance.ViewModel
 
         private void InitDataForStartCheckCommand()
         {
+            foreach (TechAnnounce techAnnounce in TechAnnounceList)
+            {
+                techAnnounce.TechAnnoCheckState = 3;
+                techAnnounce.TechAnnoContentList.Clear();
+                techAnnounce.TechAnnoCheckResultDecription = "未扫描";
+            }
+            IsNextStepEnabled = false;
+            StartCheckEnabled = false;
+            StopEnabled = true;
+            ReviewResultEnabled = false;
             ClearTechAnnoListContetn(TechAnnoCheckedList);
             Application.Current.Dispatcher.Invoke(new Action(() => TechAnnoCheckedObserList.Clear()));
             StepThreeOperateString = string.Empty;
@@ -380,6 +389,11 @@ namespace Evlelia.Maintenance.ViewModel
                 ExecuteNextStep(device);
                 devNum++;
             }
+            StepTwoOperateString = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_stepTwoOperateStringPreComplteteTip");
+            StepTwoResult = StepTwoResultEnum.Success;
+            IsNextStepEnabled = true;
+            StartCheckEnabled = true;
+            isNextStep = false;
         }
 
         private void ModifyControlsStatus()

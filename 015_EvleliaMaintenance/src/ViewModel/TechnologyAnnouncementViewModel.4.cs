@@ -409,6 +409,8 @@ namespace Evlelia.Maintenance.ViewModel
                 else if (device.DeviceLinkState == 1 && ofDevice.Count > 0)
                 {
                     result = ofDevice[0];
+                    // A scan that failed before it had a content leaves a null entry (ExecuteStartCheck's catches).
+                    result.TechAnnoContentList.Remove(null);
                     if (result.TechAnnoContentList.Count == 0)
                     {
                         string text = result.TechAnnoCheckState == 2 ? result.TechAnnoCheckResultDecription
