@@ -152,10 +152,10 @@ namespace Evlelia.Maintenance.ViewModel
 
                                                                  }
                                                              }
-                                                             // Unlike the guards above, this one shows the full
-                                                             // localized message without cutting off the part
-                                                             // before the comma.
-                                                             if (StepThreeResult == StepThreeResultEnum.Default)
+                                                             // A report export still running (step three Running)
+                                                             // also blocks; unlike the guards above, this one shows
+                                                             // the full localized message.
+                                                             if (StepThreeResult == StepThreeResultEnum.Running)
                                                              {
                                                                  string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
                                                                  _notifyService.ShowInfo(exportingStr, "通知");
@@ -312,7 +312,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                                                                  }
                                                              }
-                                                             if (StepThreeResult == StepThreeResultEnum.Default)
+                                                             if (StepThreeResult == StepThreeResultEnum.Running)
                                                              {
                                                                  string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
                                                                  _notifyService.ShowInfo(exportingStr, "通知");
@@ -528,7 +528,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                                      }
                                                                  }
                                                              }
-                                                             if (StepThreeResult == StepThreeResultEnum.Default)
+                                                             if (StepThreeResult == StepThreeResultEnum.Running)
                                                              {
                                                                  string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
                                                                  _notifyService.ShowInfo(exportingStr, "通知");
@@ -875,9 +875,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                              // dispatcher delegate.
                                                              SetStartCheckDisabled();
 
-                                                             // Step three goes back to Default here. While it
-                                                             // stays Default, the three step-one commands refuse
-                                                             // to change the selection.
+                                                             // Step three goes back to Default here.
                                                              StepThreeOperateString = "";
                                                              StepThreeResult = StepThreeResultEnum.Default;
                                                              // The checked state of every checked device is reset
