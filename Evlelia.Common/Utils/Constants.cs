@@ -61,8 +61,8 @@ namespace Evlelia.Common.Utils
         }
 
         /// <summary>Tab names of the maintenance module that the context menus look for.</summary>
-        public static readonly string SwitchDeviceAnalysis = "Switch Device Analysis";
-        public static readonly string SwitchDeviceRoutineInspectionTabItemName = "Switch Device Routine Inspection";
+        public static readonly string SwitchDeviceAnalysis = "交换机设备分析";
+        public static readonly string SwitchDeviceRoutineInspectionTabItemName = "交换机日常巡检";
 
         /// <summary>Message keys (Messages.xml) of the routine inspection.</summary>
         public static class MessageRoutineInspection

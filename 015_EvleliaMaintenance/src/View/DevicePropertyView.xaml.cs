@@ -3,6 +3,8 @@
  */
 using System.Windows;
 using System.Windows.Controls;
+using Evlelia.Maintenance.ViewModel;
+using Microsoft.Practices.ServiceLocation;
 
 namespace Evlelia.Maintenance.View
 {
@@ -14,6 +16,7 @@ namespace Evlelia.Maintenance.View
         public DevicePropertyView()
         {
             InitializeComponent();
+            DataContext = ServiceLocator.Current.GetInstance<DevicePropertyViewModel>();
             Owner = Application.Current.MainWindow;
         }
 

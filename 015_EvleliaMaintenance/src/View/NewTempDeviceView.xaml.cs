@@ -5,6 +5,8 @@
  */
 using System.Windows;
 using System.Windows.Controls;
+using Evlelia.Maintenance.ViewModel;
+using Microsoft.Practices.ServiceLocation;
 
 namespace Evlelia.Maintenance.View
 {
@@ -16,6 +18,7 @@ namespace Evlelia.Maintenance.View
         public NewTempDeviceView()
         {
             this.InitializeComponent();
+            DataContext = ServiceLocator.Current.GetInstance<NewTempDeviceViewModel>();
             this.Owner = Application.Current.MainWindow;
         }
 

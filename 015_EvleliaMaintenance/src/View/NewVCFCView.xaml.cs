@@ -4,6 +4,8 @@
  */
 using System.Windows;
 using System.Windows.Controls;
+using Evlelia.Maintenance.ViewModel;
+using Microsoft.Practices.ServiceLocation;
 
 namespace Evlelia.Maintenance.View
 {
@@ -15,6 +17,7 @@ namespace Evlelia.Maintenance.View
         public NewVCFCView()
         {
             this.InitializeComponent();
+            DataContext = ServiceLocator.Current.GetInstance<NewVCFCViewModel>();
             this.Owner = Application.Current.MainWindow;
         }
     }
