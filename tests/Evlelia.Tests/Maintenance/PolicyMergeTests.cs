@@ -1,9 +1,16 @@
 // Module 015: firewall domain-policy merge (PolicyMergeViewModel's job without its WPF view model):
 // AnalysisFile reads the configuration's object groups and policy, Handle merges the rules of a condition.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Reflection;
+using Evlelia.Common.ServicesExport;
+using Evlelia.Maintenance.Model.DataGridItem;
 using Evlelia.Maintenance.Model.DomainPolicy;
+using Evlelia.Maintenance.ViewModel;
+using GalaSoft.MvvmLight.Messaging;
 using Xunit;
 
 namespace Evlelia.Tests.Maintenance
@@ -41,6 +48,47 @@ namespace Evlelia.Tests.Maintenance
             var merged = res.Single(r => r.content.StartsWith("rule 1 "));
             Assert.Equal(new[] { "0 network host address 10.0.0.1", "0 network subnet 10.0.1.0 255.255.255.0" },
                 merged.sourceIp.addressObjects.Select(o => o.content).OrderBy(c => c).ToArray());
+        }
+
+        [Fact]
+        public void StartMerge_AConditionWithNothingToMerge_TheFileIsStillMerged()
+        {
+            // Source-only rules 0 and 5 merge (CON1); the one destination-only rule has nothing to merge under CON2.
+            File.WriteAllText(_file, string.Join("\n",
+                "object-group ip address a", " 0 network host address 10.0.0.1", "#",
+                "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", "#",
+                "object-policy ip Trust-Untrust",
+                " rule 0 pass source-ip a", " rule 5 pass source-ip b", " rule 10 pass destination-ip a", "#"));
+            string cwd = Environment.CurrentDirectory;
+            string work = Path.Combine(Path.GetTempPath(), "evl-merge-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(work);
+            var item = new DataGridItemDomainPolicyMerge { FileName = _file, SafeFileName = "fw.cfg" };
+            try
+            {
+                Environment.CurrentDirectory = work;
+                var vm = new PolicyMergeViewModel(null, new UserRecordService());
+                // What the view sends when the user ticks the conditions (service-group merge: CON1 and CON2).
+                Messenger.Default.Send(new List<string[]> { new[] { "只含源地址对象组", "只含目的地址对象组" }, new[] { "请选择一个或多个策略" } }, "StartMessageUnion");
+                vm.DomainPolicyMergeList.Add(item);
+                // StartMergeCommand's lambda also holds INotifyService calls (WPF Window in their signatures): its
+                // merge thread's body is run here directly.
+                typeof(PolicyMergeViewModel).GetMethod("ExecuteStartMergeCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
+                Messenger.Default.Unregister(vm);
+
+                Assert.Equal("合并成功", item.MergeStateDesc);
+                string result = File.ReadAllText(item.MergeFileResultTxt, Encoding.Default);
+                Assert.Contains("rule 0 pass source-ip any_source_1", result);
+                Assert.Contains("pass destination-ip a", result);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                if (!string.IsNullOrEmpty(item.MergeFileResultTxt))
+                {
+                    Directory.Delete(Path.GetDirectoryName(item.MergeFileResultTxt), true);
+                }
+                Directory.Delete(work, true);
+            }
         }
 
         public void Dispose()

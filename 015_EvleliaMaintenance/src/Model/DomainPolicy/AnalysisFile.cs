@@ -94,7 +94,9 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                     policy.canNotMerge.AddRange(pair.Value);
                 }
             }
-            DomainProlicyConstant.oriPolicy = policy.canMerge.Count > 0 ? policy : null;
+            // null only for a policy without rules (the caller then goes on with the next policy); a condition with
+            // nothing to merge keeps its rules in canNotMerge, which the callers of every condition read.
+            DomainProlicyConstant.oriPolicy = policy.canMerge.Count > 0 || policy.canNotMerge.Count > 0 ? policy : null;
         }
 
         /// <summary>CON1..CON7: which of source-ip, destination-ip and service a rule sets (other than any).</summary>
