@@ -26,6 +26,21 @@ namespace Evlelia.Maintenance.Util
             dp.SetValue(PasswordProperty, value);
         }
 
+        public static string GetPassword(DependencyObject dp)
+        {
+            return (string)dp.GetValue(PasswordProperty);
+        }
+
+        public static void SetAttach(DependencyObject dp, bool value)
+        {
+            dp.SetValue(AttachProperty, value);
+        }
+
+        public static bool GetAttach(DependencyObject dp)
+        {
+            return (bool)dp.GetValue(AttachProperty);
+        }
+
         public static bool GetIsUpdating(DependencyObject dp)
         {
             return (bool)dp.GetValue(IsUpdatingProperty);
