@@ -1,13 +1,19 @@
 // Module 015, jobs of issues 23-25 that run without WPF: the security check and diagnostic collection read the
-// device's model and version (SecurityCheckService against the stand-in device, DiagAnalysisService's parser), the link
+// device's model and version (SecurityCheckService against the stand-in device, DiagAnalysisService's parser), the
+// security check runs its shipped check item and CPU/memory gate on the device's output, the link
 // check reads the device's interfaces (AnalysisEchoService),
 // and the rail-traffic analysis reads the switch-over times from the gathered log (TrackTrafficAnalysisService, internal).
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 using Evlelia.Common.Model.CustomException;
+using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Utils.Communication;
+using Evlelia.Maintenance.InitPythonRuntime;
+using Evlelia.Maintenance.Model;
 using Evlelia.Maintenance.Model.GatherCommand;
 using Evlelia.Maintenance.Service;
 using NetworkDevice;
@@ -30,11 +36,47 @@ namespace Evlelia.Tests.Maintenance
                 Assert.Equal(NewDeviceCommunication.DeviceCommunicationEnum.Success, dc.Login());
 
                 Assert.Equal("H3C S5130", new SecurityCheckService().GetDeviceType(dc));
+                Assert.Equal(new[] { "不合格", "合格" }, RunSecurityCheckItem(dc));
                 Assert.Equal(new[] { "GigabitEthernet 1/0/1", "GigabitEthernet 1/0/2", "GigabitEthernet 1/0/3", "GigabitEthernet 1/0/4" },
                     new AnalysisEchoService().GetDeviceInterfaceBrief(dc.ExecCmd("display interface brief", 20)));
                 dc.Logout();
             }
             Directory.Delete(dir, true);
+        }
+
+        /// <summary>
+        /// Runs the shipped check item of the security check (SecurityCheck.xml) the way SecurityCheckResult does, after its
+        /// CPU/memory gate (the cputPath script), before and after the device is given an NTP server.
+        /// </summary>
+        private static string[] RunSecurityCheckItem(NewDeviceCommunication dc)
+        {
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            try
+            {
+                var gate = new InitRuntime();
+                gate.loadPythonFileNoEncrypted(LocalMessageManager.Instance.GetMessage("maintenance_check_cputPath"));
+                dynamic py = gate.GetDPython();
+                Assert.Equal("1", (string)py.analysisCpuEcho(dc.ExecCmd("display cpu-usage", 20)));
+                Assert.Equal("1", (string)py.analysisMemoryEcho(dc.ExecCmd("display memory", 20)));
+
+                var xml = new XmlDocument();
+                xml.Load(InitScripts.instance.GetFileStream(LocalMessageManager.Instance.GetMessage("maintenance_check_getSecurityCheckXml")));
+                var item = (XmlElement)xml.SelectSingleNode("/SecurityCheck/CheckItem");
+                string gather = ((XmlElement)item.SelectSingleNode("GatherPath")).GetAttribute("value");
+                string analysis = ((XmlElement)item.SelectSingleNode("AnalysisPath")).GetAttribute("value");
+                var service = new SecurityCheckService();
+                string before = service.ExecuteGatherAndPy("NTP时钟同步", gather, analysis, dc, new Dictionary<string, string>()).CheckResult;
+                dc.ExecCmd("system-view", 20);
+                dc.ExecCmd("ntp-service unicast-server 127.0.0.1", 20);
+                dc.ExecCmd("return", 20);
+                string after = service.ExecuteGatherAndPy("NTP时钟同步", gather, analysis, dc, new Dictionary<string, string>()).CheckResult;
+                return new[] { before, after };
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
         }
 
         [Fact]
