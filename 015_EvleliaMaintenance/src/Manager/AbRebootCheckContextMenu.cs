@@ -130,6 +130,7 @@ namespace Evlelia.Maintenance.Manager
                      Messenger.Default.Send<ModuleActivateRequestMessage>(new ModuleActivateRequestMessage(Util.Helper.MaintenanceIdentifyTag));
 
                      SwitchAbnormalRebootCheckView sarcv = new SwitchAbnormalRebootCheckView();
+                     sarcv.DataContext = sarv;
                      notifyService.ShowPopupEx(sarcv);
                  }));
             return action;
