@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Evlelia.Common.ServicesExport;
 using Evlelia.Maintenance.Service;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Maintenance.ViewModel;
@@ -79,6 +80,10 @@ namespace Evlelia.Maintenance.Resources.Dictionary
             SimpleIoc.Default.Register<IQuickCollectionService, QuickCollectionService>();
             //交换机异常重启检查
             SimpleIoc.Default.Register<SwitchAbnormalRebootCheckViewModel>();
+            //交换机日常巡检
+            SimpleIoc.Default.Register<SwitchRoutineInspectionViewModel>();
+            //日常巡检菜单取用的使用记录服务
+            SimpleIoc.Default.Register<UserRecordService>();
             //芯片工具之全屏显示
             SimpleIoc.Default.Register<ChipAnalysisFullScreenDisplayViewModel>();
             //IMC巡检
