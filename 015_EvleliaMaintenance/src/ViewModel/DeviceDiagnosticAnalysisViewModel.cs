@@ -1988,7 +1988,7 @@ namespace Evlelia.Maintenance.ViewModel
         private SupportCheckResult SupportDeviceCheck(string deviceModel)
         {
 
-            string compareStr = deviceModel.Remove(deviceModel.IndexOf(" CMW")).Substring(4).Trim().ToLower();
+            string compareStr = deviceModel.Remove(deviceModel.IndexOf(" CMW")).Substring(9).Trim().ToLower();
             Assembly assembly = Assembly.GetExecutingAssembly();
             //打开xml文件
             XmlDocument m_xmlDoc = new XmlDocument();

@@ -328,11 +328,12 @@ namespace Evlelia.Maintenance.ViewModel
                     worker.DoWork += (s, e) =>
                     {
                         var sessions = new ObservableCollection<SessionItem>();
-                        foreach (SecurityCheck item in items)
+                        for (int i = 0; i < items.Count; i++)
                         {
+                            SecurityCheck item = items[i];
                             item.SecurityCheckState = 0;
                             JobResult result = files
-                                ? _securityCheckService.DoWork_securityFileCheck(new JobBizSecurityFileCheck { fileName = item.SecurityCheckResultDecription }, worker, e, securityCheckResultList, sessions)
+                                ? _securityCheckService.DoWork_securityFileCheck(new JobBizSecurityFileCheck { fileName = securityFiles[i] }, worker, e, securityCheckResultList, sessions)
                                 : _securityCheckService.DoWork_securityCheck(new JobBizSecurityCheckResult { device = item.TargetDevice }, worker, e, securityCheckResultList, sessions, isTempDevice, tempDeviceVm, item);
                             item.SecurityCheckState = result.ErrorCode == 0 ? 1 : 2;
                             if (result.ErrorCode != 0)
