@@ -83,8 +83,8 @@ namespace Evlelia.Maintenance.Resources.Dictionary
             SimpleIoc.Default.Register<SwitchAbnormalRebootCheckViewModel>();
             //交换机日常巡检
             SimpleIoc.Default.Register<SwitchRoutineInspectionViewModel>();
-            //日常巡检菜单取用的使用记录服务
-            SimpleIoc.Default.Register<UserRecordService>();
+            //日常巡检菜单取用的使用记录服务（Common 注册的同一实例）
+            SimpleIoc.Default.Register(() => (UserRecordService)SimpleIoc.Default.GetInstance<Evlelia.Common.ServicesExport.Interface.IUserRecordService>());
             //芯片工具之全屏显示
             SimpleIoc.Default.Register<ChipAnalysisFullScreenDisplayViewModel>();
             //IMC巡检
