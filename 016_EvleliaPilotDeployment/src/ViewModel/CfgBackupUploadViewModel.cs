@@ -535,7 +535,7 @@ namespace Evlelia.PilotDeployment.ViewModel
         {
             foreach (DataGridItemDeviceBackupUpload item in curDeviceItems)
             {
-                item.IsSelected = true;
+                item.IsSelectedDevice = true;
             }
         }
 
