@@ -7,9 +7,10 @@ namespace Evlelia.Common.Modules.DeviceManage.Model.ListViewItem
     public enum NodeDeviceType
     {
         Folder,
-        文件夹,
-        Dir,
-        Vf,
+        // the same folder row under the names 015 and 016 compare with
+        文件夹 = Folder,
+        Dir = Folder,
+        Vf = 3,
         Custom,
         Switch,
         Route,
