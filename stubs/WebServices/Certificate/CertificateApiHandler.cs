@@ -1,5 +1,5 @@
 // Stand-in for the certificate web API (not the real server): HTTP GET under /CertificateWebAPI/api/,
-// JSON answers from CertificateStore. One handler per operation path; the three operations 003 calls.
+// JSON answers from CertificateStore. One handler per operation path; the operations 003 and 014 call.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,8 @@ namespace Stubs.WebServices.Certificate
             yield return new CertificateApiHandler("GetAllProducts", q => store.Products());
             yield return new CertificateApiHandler("GetAllCertificateByDept", q => store.CertificatesByDept(Arg(q, "team"), Arg(q, "line"), Arg(q, "series")));
             yield return new CertificateApiHandler("GetCertInfoByLoginid", q => store.PersonalInfo(Arg(q, "loginId")));
+            yield return new CertificateApiHandler("GetCertInfoByNameLikely", q => store.CertificatesByName(Arg(q, "name")));
+            yield return new CertificateApiHandler("certificate/getAllCourse", q => store.Courses());
         }
 
         public void Handle(HttpListenerContext context)

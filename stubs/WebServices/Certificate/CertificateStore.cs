@@ -35,6 +35,17 @@ namespace Stubs.WebServices.Certificate
             return new JArray(list).ToString(Formatting.None);
         }
 
+        /// <summary>Catalogue certificates whose name contains the text (all for an empty text).</summary>
+        public string CertificatesByName(string name)
+            => new JArray(certificates.OfType<JObject>().Where(c => ((string)c["CertificateName"] ?? "").Contains(name.Trim()))).ToString(Formatting.None);
+
+        /// <summary>The courses (lessons) of all catalogue certificates, each once by name.</summary>
+        public string Courses()
+        {
+            var lessons = certificates.OfType<JObject>().SelectMany(c => (c["LessonList"] as JArray ?? new JArray()).OfType<JObject>());
+            return new JArray(lessons.GroupBy(l => (string)l["LessonName"]).Select(g => g.First())).ToString(Formatting.None);
+        }
+
         /// <summary>The user's profile and personal lists; an unknown user gets empty ones.</summary>
         public string PersonalInfo(string loginId)
         {

@@ -5,8 +5,10 @@
 // false, AddUserRegisterInfo and AddActivateInfo answer a SOAP fault. AgentEngineerLogin checks the
 // engineer id and password (sent SecretHelper-encrypted: AES-256-CBC, key and IV from SHA-256 of fixed
 // texts, Base64) against the engineers in data/register.json. SendEmailWithAttachments (the feedback
-// mail) writes an .eml with the uploaded attachments to <data>/evleliaws/outbox.
+// mail) and SendEmailToSbWithAtt (003's suggestion mail, one .eml per receiver) write an .eml with the
+// uploaded attachments to <data>/evleliaws/outbox. GetSqlData (usage records) goes to UsageTables.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Mail;
@@ -24,6 +26,7 @@ namespace Stubs.WebServices.Register
         private readonly JArray engineers;
         private readonly string attachmentDir;
         private readonly string outboxDir;
+        private readonly UsageTables usage;
 
         public EvleliaRegisterHandler(string dataDir) : base(dataDir)
         {
@@ -31,6 +34,7 @@ namespace Stubs.WebServices.Register
             engineers = File.Exists(file) ? (JArray)JObject.Parse(File.ReadAllText(file))["engineers"] ?? new JArray() : new JArray();
             attachmentDir = System.IO.Path.GetFullPath(System.IO.Path.Combine(dataDir, "evleliaws", "attachments"));
             outboxDir = System.IO.Path.GetFullPath(System.IO.Path.Combine(dataDir, "evleliaws", "outbox"));
+            usage = new UsageTables(dataDir);
         }
 
         protected override XElement Invoke(string soapAction, XElement operation, XElement header)
@@ -52,24 +56,39 @@ namespace Stubs.WebServices.Register
                     return Response(op, ok);
                 }
                 case "SendEmailWithAttachments":
-                {
-                    string[] files = (operation.Element(Ns + "list")?.Elements() ?? Enumerable.Empty<XElement>())
-                        .Select(e => System.IO.Path.GetFullPath(e.Value)).ToArray();
-                    if (files.Any(f => !f.StartsWith(attachmentDir + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal) || !File.Exists(f)))
-                        return Response(op, false);
-                    Directory.CreateDirectory(outboxDir);
-                    using (var mail = new MailMessage((string)operation.Element(Ns + "senderEmailAddress"), "feedback@mail.example",
-                               (string)operation.Element(Ns + "emailTitle"), (string)operation.Element(Ns + "emailBody") ?? ""))
-                    using (var smtp = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = outboxDir })
-                    {
-                        foreach (string f in files) mail.Attachments.Add(new Attachment(f));
-                        smtp.Send(mail);
-                    }
-                    return Response(op, true);
-                }
+                    return Response(op, Send(operation, new[] { "feedback@mail.example" }));
+                case "SendEmailToSbWithAtt":
+                    return Response(op, Send(operation, Strings(operation, "receiverList").ToArray()));
+                case "GetSqlData":
+                    return new XElement(Ns + "GetSqlDataResponse", new XElement(Ns + "GetSqlDataResult", usage.Execute((string)operation.Element(Ns + "sqlCmd"))));
                 default:
                     return base.Invoke(soapAction, operation, header);
             }
+        }
+
+        /// <summary>Writes one .eml per receiver with the listed attachments; false when an attachment is not one this service stored.</summary>
+        private bool Send(XElement operation, string[] receivers)
+        {
+            string[] files = Strings(operation, "list").Select(System.IO.Path.GetFullPath).ToArray();
+            if (receivers.Length == 0 || files.Any(f => !f.StartsWith(attachmentDir + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal) || !File.Exists(f)))
+                return false;
+            Directory.CreateDirectory(outboxDir);
+            foreach (string receiver in receivers)
+            {
+                using (var mail = new MailMessage((string)operation.Element(Ns + "senderEmailAddress"), receiver,
+                           (string)operation.Element(Ns + "emailTitle"), (string)operation.Element(Ns + "emailBody") ?? ""))
+                using (var smtp = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = outboxDir })
+                {
+                    foreach (string f in files) mail.Attachments.Add(new Attachment(f));
+                    smtp.Send(mail);
+                }
+            }
+            return true;
+        }
+
+        private static IEnumerable<string> Strings(XElement operation, string name)
+        {
+            return (operation.Element(Ns + name)?.Elements() ?? Enumerable.Empty<XElement>()).Select(e => e.Value);
         }
 
         private static XElement Response(string op, bool result)

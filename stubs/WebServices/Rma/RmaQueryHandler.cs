@@ -1,5 +1,6 @@
 // Stand-in for the older RMA query service (Axis style, SOAP RPC/encoded) that 023's RmaQuereyServiceService
-// calls (not the real server): the login, count and query operations, answered from RmaStore.
+// calls (not the real server): its fifteen operations (login, counts, queries, user, warehouse, transport,
+// inventory and agreement reads), answered from RmaStore.
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -32,6 +33,13 @@ namespace Stubs.WebServices.Rma
                 case "queryRmaDetailByLineIdWithTransportInfo": result = store.Detail("line_id", arg("line_id"), true); break;
                 case "queryRmaDetailByReqCode": result = store.Detail("req_code", arg("req_code"), false); break;
                 case "queryRmaDetailByReqCodeWithTransportInfo": result = store.Detail("req_code", arg("req_code"), true); break;
+                case "getUserName": result = store.UserName(arg("loginName")); break;
+                case "getWarehouseByUserName": result = store.Warehouse(arg("loginName")); break;
+                case "getTransportInfo": result = store.Transport(arg("param")); break;
+                case "getInventorypre": result = store.Inventory(arg("param")); break;
+                case "getInventorypreCount": result = store.InventoryCount(arg("param")); break;
+                case "getLocalAgreement": result = store.Agreements(arg("param")); break;
+                case "getLocalAgreementCount": result = store.AgreementCount(arg("param")); break;
                 default: throw new SoapFaultException("operation not served by the stand-in: " + op);
             }
             string type = result is int ? "xsd:int" : "xsd:string";

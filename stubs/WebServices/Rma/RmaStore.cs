@@ -1,5 +1,8 @@
-// Stand-in for the RMA (spare-part return) query service's data (not the real server): users and RMA
-// records from data/rma.json. Parameters and answers are JSON strings, as the RMA clients (021, 023) use them.
+// Stand-in for the RMA (spare-part return) query service's data (not the real server): users, RMA
+// records, warehouse inventory and local service agreements from data/rma.json. Parameters and answers
+// are JSON strings, as the RMA clients (021, 023) use them; a login name is passed and answered plain.
+// Inventory and agreement lists are paged by the param's "pageNo" (from 1) and "pageSize" when given.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,11 +15,15 @@ namespace Stubs.WebServices.Rma
     {
         private readonly JArray users;
         private readonly JArray records;
+        private readonly JArray inventory;
+        private readonly JArray agreements;
 
         private RmaStore(JObject data)
         {
             users = (JArray)data["users"] ?? new JArray();
             records = (JArray)data["records"] ?? new JArray();
+            inventory = (JArray)data["inventory"] ?? new JArray();
+            agreements = (JArray)data["agreements"] ?? new JArray();
         }
 
         public static RmaStore Load(string file) => new RmaStore(JObject.Parse(File.ReadAllText(file)));
@@ -31,11 +38,37 @@ namespace Stubs.WebServices.Rma
             return Json(new JObject { ["status"] = "true", ["type"] = user["type"], ["message"] = "" });
         }
 
+        /// <summary>The user's display name ("" for an unknown login name).</summary>
+        public string UserName(string loginName) => User(loginName, "name");
+
+        /// <summary>The user's warehouse ("" for an unknown login name).</summary>
+        public string Warehouse(string loginName) => User(loginName, "warehouse");
+
         /// <summary>Number of records matching the param's fields.</summary>
-        public int Count(string param) => Match(param).Count();
+        public int Count(string param) => Match(records, param).Count();
+
+        /// <summary>JSON array of the transport (express name and id) of each record matching the param's fields, with the record's keys.</summary>
+        public string Transport(string param) => Json(new JArray(Match(records, param).Select(r =>
+        {
+            var transport = (JObject)(r["transport"] ?? new JObject()).DeepClone();
+            transport.AddFirst(new JProperty("rma_no", r["rma_no"]));
+            transport.AddFirst(new JProperty("req_code", r["req_code"]));
+            transport.AddFirst(new JProperty("line_id", r["line_id"]));
+            return transport;
+        })));
+
+        /// <summary>One page of the inventory rows matching the param's fields.</summary>
+        public string Inventory(string param) => Json(new JArray(Page(Match(inventory, param), param)));
+
+        public int InventoryCount(string param) => Match(inventory, param).Count();
+
+        /// <summary>One page of the local agreements matching the param's fields.</summary>
+        public string Agreements(string param) => Json(new JArray(Page(Match(agreements, param), param)));
+
+        public int AgreementCount(string param) => Match(agreements, param).Count();
 
         /// <summary>JSON array of the records matching the param's fields.</summary>
-        public string List(string param, bool withTransport) => Json(new JArray(Match(param).Select(r => Shape(r, withTransport))));
+        public string List(string param, bool withTransport) => Json(new JArray(Match(records, param).Select(r => Shape(r, withTransport))));
 
         /// <summary>The record whose field key has the value, as a JSON object ({} when there is none).</summary>
         public string Detail(string key, string value, bool withTransport)
@@ -44,11 +77,25 @@ namespace Stubs.WebServices.Rma
             return record == null ? "{}" : Json(Shape(record, withTransport));
         }
 
-        /// <summary>Records whose fields equal each field of the param that a record has.</summary>
-        private IEnumerable<JObject> Match(string param)
+        private string User(string loginName, string field)
+        {
+            var user = users.OfType<JObject>().FirstOrDefault(u => (string)u["username"] == loginName);
+            return user == null ? "" : (string)user[field] ?? "";
+        }
+
+        /// <summary>Rows whose fields equal each field of the param that a row has.</summary>
+        private static IEnumerable<JObject> Match(JArray rows, string param)
         {
             JObject p = Parse(param);
-            return records.OfType<JObject>().Where(r => p.Properties().All(f => r[f.Name] == null || (string)r[f.Name] == (string)f.Value));
+            return rows.OfType<JObject>().Where(r => p.Properties().All(f => r[f.Name] == null || (string)r[f.Name] == (string)f.Value));
+        }
+
+        private static IEnumerable<JObject> Page(IEnumerable<JObject> rows, string param)
+        {
+            JObject p = Parse(param);
+            int size = (int?)p["pageSize"] ?? 0;
+            int page = Math.Max((int?)p["pageNo"] ?? 1, 1);
+            return size > 0 ? rows.Skip((page - 1) * size).Take(size) : rows;
         }
 
         private static JObject Shape(JObject record, bool withTransport)

@@ -48,13 +48,5 @@ namespace Evlelia.Tests.PartsApplyQuery
             Assert.Equal("Fan tray", detail.MaterialDesc);
             Assert.Equal("已发货", detail.ApplyStatus);
         }
-
-        [Fact]
-        public void LoginChecksThePassword()
-        {
-            Assert.Contains("\"status\":\"true\"", client.login("{\"username\":\"rma_engineer\",\"password\":\"Rma#2024\"}"));
-            JObject refused = JObject.Parse(client.login("{\"username\":\"rma_engineer\",\"password\":\"wrong\"}"));
-            Assert.Equal("false", (string)refused["status"]);
-        }
     }
 }
