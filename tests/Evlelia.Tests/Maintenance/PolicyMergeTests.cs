@@ -59,6 +59,37 @@ namespace Evlelia.Tests.Maintenance
                 "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", "#",
                 "object-policy ip Trust-Untrust",
                 " rule 0 pass source-ip a", " rule 5 pass source-ip b", " rule 10 pass destination-ip a", "#"));
+            // What the view sends when the user ticks the conditions (service-group merge: CON1 and CON2).
+            string result = Merge(new[] { "只含源地址对象组", "只含目的地址对象组" });
+            Assert.Contains("rule 0 pass source-ip any_source_1", result);
+            Assert.Contains("pass destination-ip a", result);
+        }
+
+        [Fact]
+        public void StartMerge_TwoConditionsTicked_EachRuleOnceInTheResultFile()
+        {
+            // CON1 merges rules 0 and 5, CON2 rules 10 and 15; rule 20 has nothing to merge. The service-only rules 25
+            // and 30 could merge under CON3, which is not ticked.
+            File.WriteAllText(_file, string.Join("\n",
+                "object-group ip address a", " 0 network host address 10.0.0.1", "#",
+                "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", "#",
+                "object-group service web", " 0 service tcp destination eq 80", "#",
+                "object-group service mail", " 0 service tcp destination eq 25", "#",
+                "object-policy ip Trust-Untrust",
+                " rule 0 pass source-ip a", " rule 5 pass source-ip b", " rule 10 pass destination-ip a",
+                " rule 15 pass destination-ip b", " rule 20 drop source-ip a destination-ip b",
+                " rule 25 pass service web", " rule 30 pass service mail", "#"));
+            string result = Merge(new[] { "只含源地址对象组", "只含目的地址对象组" });
+
+            string[] rules = result.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("rule "))
+                .Select(l => l.Substring(l.IndexOf(' ', 5) + 1)).OrderBy(l => l).ToArray();
+            Assert.Equal(new[] { "drop source-ip a destination-ip b", "pass destination-ip any_destination_1",
+                "pass service mail", "pass service web", "pass source-ip any_source_1" }, rules);
+        }
+
+        /// <summary>Runs StartMergeCommand's merge thread on _file with the given service-group conditions ticked; returns the result file.</summary>
+        private string Merge(string[] conditions)
+        {
             string cwd = Environment.CurrentDirectory;
             string work = Path.Combine(Path.GetTempPath(), "evl-merge-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(work);
@@ -67,18 +98,14 @@ namespace Evlelia.Tests.Maintenance
             {
                 Environment.CurrentDirectory = work;
                 var vm = new PolicyMergeViewModel(null, new UserRecordService());
-                // What the view sends when the user ticks the conditions (service-group merge: CON1 and CON2).
-                Messenger.Default.Send(new List<string[]> { new[] { "只含源地址对象组", "只含目的地址对象组" }, new[] { "请选择一个或多个策略" } }, "StartMessageUnion");
+                Messenger.Default.Send(new List<string[]> { conditions, new[] { "请选择一个或多个策略" } }, "StartMessageUnion");
                 vm.DomainPolicyMergeList.Add(item);
                 // StartMergeCommand's lambda also holds INotifyService calls (WPF Window in their signatures): its
                 // merge thread's body is run here directly.
                 typeof(PolicyMergeViewModel).GetMethod("ExecuteStartMergeCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
                 Messenger.Default.Unregister(vm);
-
                 Assert.Equal("合并成功", item.MergeStateDesc);
-                string result = File.ReadAllText(item.MergeFileResultTxt, Encoding.Default);
-                Assert.Contains("rule 0 pass source-ip any_source_1", result);
-                Assert.Contains("pass destination-ip a", result);
+                return File.ReadAllText(item.MergeFileResultTxt, Encoding.Default);
             }
             finally
             {

@@ -12,15 +12,21 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
     /// GetFileUserfullInfo keeps the "object-group ip address", "object-group service" and
     /// "object-policy ip" blocks in DomainProlicyConstant; analysis parses the groups and one
     /// policy's rules and sorts the rules of the chosen condition into DomainProlicyConstant.oriPolicy
-    /// (canMerge by action/vrf/time-range, the rest canNotMerge) for Handle.
+    /// (canMerge by action/vrf/time-range) for Handle; the rules with nothing to merge go to canNotMerge, and the
+    /// rules of a condition that is not read to NotMergeGroupList (the result file's not-merged part).
     /// </summary>
     public class AnalysisFile
     {
         private readonly MergeService service = new MergeService();
 
+        // The policy the last call read, and its rules waiting in NotMergeGroupList by the condition that can merge them.
+        private List<string> policyRules;
+        private Dictionary<RuleConEnum, List<string>> waiting;
+
         /// <summary>Splits the file into its address-group, service-group and policy blocks (each block's lines, header first).</summary>
         public void GetFileUserfullInfo(string fileName)
         {
+            DomainProlicyConstant.NotMergeGroupList.Clear();
             List<string> block = null;
             List<string[]> target = null;
             foreach (string raw in File.ReadAllLines(fileName))
@@ -49,7 +55,7 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             }
         }
 
-        /// <summary>Parses the groups and the policy's rules; the rules that match the condition go to canMerge.</summary>
+        /// <summary>Parses the groups and the policy's rules; the rules that match the condition and can merge go to canMerge.</summary>
         public void analysis(List<string> orgRuleList, RuleConEnum condition)
         {
             DomainProlicyConstant.oriAddGroupList = DomainProlicyConstant.addGroupList.Select(ParseAddGroup).ToList();
@@ -65,55 +71,62 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
 
             string name = Regex.Replace(orgRuleList[0], @"^object-policy ip\s+", "").Trim();
             Policy policy = new Policy(name, orgRuleList[0]);
-            Dictionary<string, List<Rule>> candidates = new Dictionary<string, List<Rule>>();
-            foreach (string line in orgRuleList.Skip(1).Where(l => l.StartsWith("rule ")))
+            // The view model reads each ticked condition of one policy in a row, on the same rule list, and writes every
+            // condition's merged rules and canNotMerge: the rules with nothing to merge go out once, with the first
+            // condition read; those another condition can merge wait in NotMergeGroupList until that condition is read.
+            bool first = !ReferenceEquals(orgRuleList, policyRules);
+            if (first)
             {
-                Rule rule = ParseRule(line);
-                if (rule != null && Matches(rule, condition))
+                policyRules = orgRuleList;
+                waiting = new Dictionary<RuleConEnum, List<string>>();
+            }
+            List<Rule> rules = orgRuleList.Skip(1).Where(l => l.StartsWith("rule ")).Select(ParseRule).Where(r => r != null).ToList();
+            foreach (Rule rule in rules)
+            {
+                RuleConEnum? con = Condition(rule);
+                string key = rule.action + "|" + rule.vrf + "|" + rule.timeRange;
+                if (con == null || rules.Count(r => Condition(r) == con && r.action + "|" + r.vrf + "|" + r.timeRange == key) == 1)
                 {
-                    string key = rule.action + "|" + rule.vrf + "|" + rule.timeRange;
-                    if (!candidates.ContainsKey(key))
+                    if (first)
                     {
-                        candidates.Add(key, new List<Rule>());
+                        policy.canNotMerge.Add(rule);
                     }
-                    candidates[key].Add(rule);
                 }
-                else if (rule != null)
+                else if (con == condition)
                 {
-                    policy.canNotMerge.Add(rule);
+                    if (!policy.canMerge.ContainsKey(key))
+                    {
+                        policy.canMerge.Add(key, new List<Rule>());
+                    }
+                    policy.canMerge[key].Add(rule);
+                }
+                else if (first)
+                {
+                    if (!waiting.ContainsKey(con.Value))
+                    {
+                        waiting.Add(con.Value, new List<string>());
+                    }
+                    waiting[con.Value].Add(rule.content);
+                    DomainProlicyConstant.NotMergeGroupList.Add(rule.content);
                 }
             }
-            foreach (KeyValuePair<string, List<Rule>> pair in candidates)
+            if (waiting.ContainsKey(condition))
             {
-                if (pair.Value.Count > 1)
+                foreach (string content in waiting[condition])
                 {
-                    policy.canMerge.Add(pair.Key, pair.Value);
+                    DomainProlicyConstant.NotMergeGroupList.RemoveAt(DomainProlicyConstant.NotMergeGroupList.LastIndexOf(content));
                 }
-                else
-                {
-                    policy.canNotMerge.AddRange(pair.Value);
-                }
+                waiting.Remove(condition);
             }
-            // null only for a policy without rules (the caller then goes on with the next policy); a condition with
-            // nothing to merge keeps its rules in canNotMerge, which the callers of every condition read.
-            DomainProlicyConstant.oriPolicy = policy.canMerge.Count > 0 || policy.canNotMerge.Count > 0 ? policy : null;
+            // null only for a policy without rules (the caller then goes on with the next policy).
+            DomainProlicyConstant.oriPolicy = rules.Count > 0 ? policy : null;
         }
 
-        /// <summary>CON1..CON7: which of source-ip, destination-ip and service a rule sets (other than any).</summary>
-        private static bool Matches(Rule rule, RuleConEnum condition)
+        /// <summary>CON1..CON7: which of source-ip, destination-ip and service a rule sets (other than any); null for none.</summary>
+        private static RuleConEnum? Condition(Rule rule)
         {
-            bool s = rule.sourceIp != null, d = rule.destinationIp != null, v = rule.service != null;
-            switch (condition)
-            {
-                case RuleConEnum.CON1: return s && !d && !v;
-                case RuleConEnum.CON2: return !s && d && !v;
-                case RuleConEnum.CON3: return !s && !d && v;
-                case RuleConEnum.CON4: return s && !d && v;
-                case RuleConEnum.CON5: return !s && d && v;
-                case RuleConEnum.CON6: return s && d && !v;
-                case RuleConEnum.CON7: return s && d && v;
-                default: return false;
-            }
+            int set = (rule.sourceIp != null ? 1 : 0) | (rule.destinationIp != null ? 2 : 0) | (rule.service != null ? 4 : 0);
+            return new RuleConEnum?[] { null, RuleConEnum.CON1, RuleConEnum.CON2, RuleConEnum.CON6, RuleConEnum.CON3, RuleConEnum.CON4, RuleConEnum.CON5, RuleConEnum.CON7 }[set];
         }
 
         private Rule ParseRule(string line)
