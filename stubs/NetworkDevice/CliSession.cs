@@ -1,7 +1,7 @@
 /*
  * Stand-in network device: one Telnet CLI session (login, user view, system view, super, save,
- * dir/copy/delete, startup saved-configuration, boot-loader, reboot, display commands, paging with
- * "---- More ----", ftp client mode, telnet hop).
+ * logfile save, dir/copy/delete, startup saved-configuration, boot-loader, reboot, display commands,
+ * paging with "---- More ----", ftp client mode, telnet hop).
  */
 using System;
 using System.Collections.Generic;
@@ -156,6 +156,10 @@ namespace NetworkDevice
                 }
                 _dev.SaveConfig();
                 Write("\r\nSaved the current configuration to mainboard device successfully.");
+            }
+            else if (Is(k, "logfile", 4) && w.Length > 1 && Is(w[1].ToLowerInvariant(), "save", 1))
+            {
+                Write("\r\nThe contents in the log file buffer have been saved to the file " + _dev.SaveLogFile() + ".");
             }
             else if (Is(k, "dir", 3))
             {
@@ -337,6 +341,12 @@ namespace NetworkDevice
                     return lines;
                 }
             }
+            if (Is(what, "logfile", 4) && w.Length > 2 && Is(w[2].ToLowerInvariant(), "summary", 1))
+            {
+                bool on;
+                lock (_dev.Sync) { on = !_dev.RunningConfig.Contains("undo info-center enable"); }
+                return new List<string> { " Log file is " + (on ? "enabled." : "disabled."), " Log file directory : " + StandInDevice.LogFileDirectory };
+            }
             if (Is(what, "interface", 3) && w.Length > 2 && Is(w[2].ToLowerInvariant(), "brief", 1))
             {
                 return InterfaceBrief();
@@ -367,7 +377,7 @@ namespace NetworkDevice
             string folder = File.Exists(path) ? Path.GetDirectoryName(path) : path;
             if (!Directory.Exists(folder))
             {
-                return new List<string> { "Error: File or directory not found." };
+                return new List<string> { "The file or directory doesn't exist." };
             }
             var lines = new List<string> { "Directory of " + _dev.FlashName(folder).TrimEnd('/') };
             int i = 0;

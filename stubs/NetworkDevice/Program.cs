@@ -4,7 +4,8 @@
  * and answers the CLI commands the device modules send from its own state: a running
  * configuration it holds, a folder that stands for its flash (startup.cfg and other files),
  * startup configuration and boot image settings that a reboot takes up, a log buffer sent on as
- * syslog to the configured "info-center loghost"s, a super password for privilege level 3, and an
+ * syslog to the configured "info-center loghost"s and written to flash:/logfile/logfile.log by
+ * "logfile save", a super password for privilege level 3, and an
  * FTP client that really gets/puts flash files from/to an FTP server address it is given. Not a real device: the command set is the one the modules use.
  *
  * Start: mono NetworkDevice.exe [--port 2323] [--ssh-port 2222] [--name Device] [--user admin] [--password admin]

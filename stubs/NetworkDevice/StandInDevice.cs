@@ -1,7 +1,7 @@
 /*
  * Stand-in network device: the Telnet and SSH listeners and the state all sessions share (name, running
  * configuration, flash folder, startup configuration and boot images, log buffer sent on to the
- * configured log hosts). Each connection gets its own CliSession.
+ * configured log hosts and kept for the log file in flash). Each connection gets its own CliSession.
  */
 using System;
 using System.Collections.Generic;
@@ -32,8 +32,12 @@ namespace NetworkDevice
         public string CurrentStartup, NextMainStartup, NextBackupStartup;
         /// <summary>Boot images (paths inside flash): running now, main and backup for the next boot.</summary>
         public List<string> CurrentImages, MainImages, BackupImages = new List<string>();
+        /// <summary>Flash folder of the log file (logfile.log), as "display logfile summary" prints it.</summary>
+        public const string LogFileDirectory = "flash:/logfile";
         /// <summary>Log messages since the last boot, as "display logbuffer" prints them.</summary>
         public readonly List<string> LogBuffer = new List<string>();
+        /// <summary>Log messages not yet written to the log file ("logfile save" writes them).</summary>
+        public readonly List<string> LogFileBuffer = new List<string>();
         public readonly DateTime Started = DateTime.Now;
         /// <summary>Time the sessions spent running commands, in ticks (the "display cpu-usage" reading).</summary>
         public long BusyTicks;
@@ -186,7 +190,7 @@ namespace NetworkDevice
             }
         }
 
-        /// <summary>Unless "undo info-center enable" is set: adds a message to the log buffer and sends it as syslog to each "info-center loghost".</summary>
+        /// <summary>Unless "undo info-center enable" is set: adds a message to the log buffer and the log file buffer and sends it as syslog to each "info-center loghost".</summary>
         public void Log(string module, int level, string mnemonic, string text)
         {
             DateTime now = DateTime.Now;
@@ -194,7 +198,9 @@ namespace NetworkDevice
             lock (Sync)
             {
                 if (RunningConfig.Contains("undo info-center enable")) return;
-                LogBuffer.Add(string.Format(CultureInfo.InvariantCulture, "%{0:MMM dd HH:mm:ss:fff yyyy} {1} {2}/{3}/{4}: {5}", now, Name, module, level, mnemonic, text));
+                string entry = string.Format(CultureInfo.InvariantCulture, "%{0:MMM dd HH:mm:ss:fff yyyy} {1} {2}/{3}/{4}: {5}", now, Name, module, level, mnemonic, text);
+                LogBuffer.Add(entry);
+                LogFileBuffer.Add(entry);
                 hosts = RunningConfig.Where(l => l.StartsWith("info-center loghost ") && !l.StartsWith("info-center loghost source")).ToList();
             }
             byte[] msg = Encoding.UTF8.GetBytes(string.Format(CultureInfo.InvariantCulture, "<{0}>{1:MMM dd HH:mm:ss yyyy} {2} %%10{3}/{4}/{5}: {6}", 23 * 8 + level, now, Name, module, level, mnemonic, text));
@@ -215,6 +221,19 @@ namespace NetworkDevice
                     // an unreachable log host loses the message, as on a device
                 }
             }
+        }
+
+        /// <summary>"logfile save": appends the log file buffer to logfile.log in the log file directory; returns its name.</summary>
+        public string SaveLogFile()
+        {
+            string file = FlashPath(LogFileDirectory + "/logfile.log");
+            lock (Sync)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.AppendAllText(file, string.Concat(LogFileBuffer.Select(l => l + "\r\n")));
+                LogFileBuffer.Clear();
+            }
+            return FlashName(file);
         }
 
         /// <summary>Connections open now, closed when the device stops.</summary>
