@@ -8,7 +8,8 @@ namespace Evlelia.Common.Model.PublicProcess
         NotCheck = 0,
         Check_Success = 1,
         Check_Fail = 2,
-        Check_Error = 3,
-        Check_NoChipAnalysisInfo = 4
+        // 015 sets 4 when a device shows the analysed problem and reads 3 as not checked
+        Check_NoChipAnalysisInfo = 3,
+        Check_Error = 4
     }
 }
