@@ -48,6 +48,9 @@ namespace Evlelia
             base.OnStartup(e);
             var splash = new SplashView();
             splash.Show();
+            // A window makes itself MainWindow as it is created while none is set: the main window's views
+            // (home view, title-bar buttons) hook Application.Current.MainWindow while they are built.
+            MainWindow = null;
             var main = new MainWindow();
             MainWindow = main;
             main.Show();

@@ -52,10 +52,14 @@ proc zx_hop_command {mode ip port user type} {
     return [string trim "telnet $ip $port"]
 }
 
-# the device name of the last prompt: <name> whole, [name-view] without its view suffix
-proc zx_prompt_name {text} {
+# the device name of the last prompt: <name> whole; [name-view] gives the known name (from the
+# <name> prompt) when the bracket text is it or starts with it and '-', else the text before its first '-'
+proc zx_prompt_name {text {known ""}} {
     if {[regexp {([<\[])([^\r\n<>\[\]]+)[>\]]\s*$} $text -> open name]} {
-        if {$open eq "\["} { regsub -- {-.*$} $name "" name }
+        if {$open eq "\["} {
+            if {$name eq $known || [string first "$known-" $name] == 0} { return $known }
+            regsub -- {-.*$} $name "" name
+        }
         return $name
     }
     return ""
@@ -161,7 +165,7 @@ proc ZALMETIX_CONN_GetDeviceName {h} {
     if {[zx_expect $h [list $ZX(re_prompt)] $ZX(cmd_timeout)] < 0} {
         return [zx_fail -1 [zx_msg timeout] [zx_take $h]]
     }
-    set ZX($h,name) [zx_prompt_name [zx_take $h]]
+    set ZX($h,name) [zx_prompt_name [zx_take $h] $ZX($h,name)]
     return [zx_ok $ZX($h,name)]
 }
 

@@ -6,6 +6,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.Data.SQLite;
 using System.Linq;
+using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Message;
 using Evlelia.Common.Services.Inerfaces;
@@ -44,6 +45,7 @@ namespace Evlelia.Common.Services
 
         public Node AddArea(string name)
         {
+            ValidateAreaName(name);
             Node global = GlobalNode;
             DateTime now = DateTime.Now;
             long id;
@@ -65,6 +67,7 @@ namespace Evlelia.Common.Services
 
         public void RenameArea(Node area, string name)
         {
+            ValidateAreaName(name);
             using (SQLiteConnection conn = PlatDatabase.Open())
             using (SQLiteCommand cmd = PlatDatabase.Command(conn, "UPDATE Node SET NodeName = @name, ModifyTime = @time WHERE NodeID = @id",
                 "@name", name, "@time", PlatDatabase.ToDbTime(DateTime.Now), "@id", area.NodeId))
@@ -75,6 +78,15 @@ namespace Evlelia.Common.Services
             if (area.ParentNode != null)
             {
                 Messenger.Default.Send(new UpdateNodeChildrenMessage(area.ParentNode));
+            }
+        }
+
+        /// <summary>A blank area name is refused with the device manager's error message (as a blank device name is).</summary>
+        private static void ValidateAreaName(string name)
+        {
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                EvleliaExceptionThrowHelper.Throw(EvleliaCommonErrorCode.ValidateAreaNameInvalid);
             }
         }
 

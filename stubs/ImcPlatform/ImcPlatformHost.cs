@@ -137,9 +137,22 @@ namespace Stubs.ImcPlatform
         private IEnumerable<object> Processes()
         {
             var list = new List<object>();
-            foreach (var p in Process.GetProcesses().OrderBy(p => p.ProcessName).Take(50))
+            var named = new List<KeyValuePair<string, Process>>();
+            foreach (var p in Process.GetProcesses())
             {
-                string startTime = "", cpu = "", name = p.ProcessName;
+                try
+                {
+                    named.Add(new KeyValuePair<string, Process>(p.ProcessName, p));
+                }
+                catch (Exception)
+                {
+                    // ended while it was listed
+                }
+            }
+            foreach (var entry in named.OrderBy(e => e.Key).Take(50))
+            {
+                Process p = entry.Value;
+                string startTime = "", cpu = "", name = entry.Key;
                 long memory = 0;
                 try
                 {

@@ -19,6 +19,7 @@ namespace Evlelia.Common.Model.CustomException
         public const int ValidatePortInvalid = 100010009;
         public const int ValidateComPortInvalid = 100010010;
         public const int ValidateProxiesInvalid = 100010011;
+        public const int ValidateAreaNameInvalid = 100010012;
     }
 
     /// <summary>Errors of the main application (001).</summary>

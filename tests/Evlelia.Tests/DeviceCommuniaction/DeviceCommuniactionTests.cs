@@ -52,6 +52,8 @@ namespace Evlelia.Tests.DeviceCommuniaction
             var dc = Connect("admin");
             dc.Login();
             Assert.Equal("M13-telnet", dc.GetDeviceName());
+            Assert.EndsWith("[M13-telnet]", dc.ExecCmd("system-view"));
+            Assert.Equal("M13-telnet", dc.GetDeviceName());
             dc.Logout();
         }
 

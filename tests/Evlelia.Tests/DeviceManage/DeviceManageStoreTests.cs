@@ -2,6 +2,7 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Modules.DeviceManage.ViewModel;
@@ -85,6 +86,19 @@ namespace Evlelia.Tests.DeviceManage
 
             Node stored = Reload().ChildNodesReadonly.Single(n => n.NodeName == "Area-3");
             Assert.Equal("Core-SW-01", stored.ChildDevicesReadonly.Single().DeviceName);
+        }
+
+        /// <summary>A blank area name, new or renamed, is refused with the page's error message and not stored.</summary>
+        [Fact]
+        public void BlankAreaNamesAreRefused()
+        {
+            var nodes = new NodeService();
+            Node area = nodes.AddArea("机房 B2");
+            Assert.Equal("局点名称不能为空！", Assert.Throws<EvleliaException>(() => nodes.AddArea("")).Message);
+            Assert.Throws<EvleliaException>(() => nodes.RenameArea(area, "   "));
+
+            Assert.Equal("机房 B2", area.NodeName);
+            Assert.DoesNotContain(Reload().ChildNodesReadonly, n => n.NodeName.Trim() == "");
         }
     }
 }

@@ -87,6 +87,20 @@ namespace Evlelia.Tests.Maintenance
                 "pass service mail", "pass service web", "pass source-ip any_source_1" }, rules);
         }
 
+        [Fact]
+        public void StartMerge_APolicyWithoutRules_TheOtherPolicyStillMerges()
+        {
+            // Only CON2 is ticked: the policy without rules goes on to the next, whose destination-only rules merge.
+            File.WriteAllText(_file, string.Join("\n",
+                "object-group ip address a", " 0 network host address 10.0.0.1", "#",
+                "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", "#",
+                "object-policy ip Empty", "#",
+                "object-policy ip Trust-Untrust", " rule 0 pass destination-ip a", " rule 5 pass destination-ip b", "#"));
+            string result = Merge(new[] { "只含目的地址对象组" });
+            Assert.Contains("object-policy ip Empty", result);
+            Assert.Contains("pass destination-ip any_destination_1", result);
+        }
+
         /// <summary>Runs StartMergeCommand's merge thread on _file with the given service-group conditions ticked; returns the result file.</summary>
         private string Merge(string[] conditions)
         {

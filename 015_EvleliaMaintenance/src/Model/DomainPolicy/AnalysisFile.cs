@@ -13,7 +13,8 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
     /// "object-policy ip" blocks in DomainProlicyConstant; analysis parses the groups and one
     /// policy's rules and sorts the rules of the chosen condition into DomainProlicyConstant.oriPolicy
     /// (canMerge by action/vrf/time-range) for Handle; the rules with nothing to merge go to canNotMerge, and the
-    /// rules of a condition that is not read to NotMergeGroupList (the result file's not-merged part).
+    /// rules of a condition that is not read to NotMergeGroupList (the result file's not-merged part). A policy
+    /// without rules is null for the first condition (CON1) and an empty policy for the others.
     /// </summary>
     public class AnalysisFile
     {
@@ -118,8 +119,9 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                 }
                 waiting.Remove(condition);
             }
-            // null only for a policy without rules (the caller then goes on with the next policy).
-            DomainProlicyConstant.oriPolicy = rules.Count > 0 ? policy : null;
+            // null only for a policy without rules read for CON1, the first condition (the caller then goes on with the
+            // next policy); the other conditions read such a policy as it is, with nothing to merge.
+            DomainProlicyConstant.oriPolicy = rules.Count > 0 || condition != RuleConEnum.CON1 ? policy : null;
         }
 
         /// <summary>CON1..CON7: which of source-ip, destination-ip and service a rule sets (other than any); null for none.</summary>
