@@ -1,8 +1,9 @@
 /*
  * The tool's view-model locator (App.xaml resource "Locator"): registers the data service and
  * MainViewModel with SimpleIoc behind ServiceLocator, which MainWindow asks for MainViewModel;
- * Cleanup runs when the window closes.
+ * Cleanup runs when the window closes and ends the process, with the transfer-queue thread.
  */
+using System;
 using GalaSoft.MvvmLight.Ioc;
 using Microsoft.Practices.ServiceLocation;
 using Evlelia.CommonTools.FtpClientMvvm.Model;
@@ -26,6 +27,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         public static void Cleanup()
         {
             SimpleIoc.Default.GetInstance<MainViewModel>().Cleanup();
+            Environment.Exit(0);
         }
     }
 }

@@ -43,6 +43,7 @@ namespace Evlelia.Console.ViewModel
         private bool _dialogEventsWired;
         private Visibility _tableControlVisibility = Visibility.Visible;
         private SessionItem _selectedSession;
+        private ConsoleScriptView _scriptWindow;
 
         public ConsoleMainPageViewModel()
         {
@@ -107,9 +108,18 @@ namespace Evlelia.Console.ViewModel
                 return _scriptCommand ?? (_scriptCommand = new RelayCommand(() =>
                 {
                     WireDialogEvents();
+                    // One script window: its view model's editor and result controls can sit in one window only.
+                    if (_scriptWindow != null)
+                    {
+                        if (_scriptWindow.WindowState == WindowState.Minimized) _scriptWindow.WindowState = WindowState.Normal;
+                        _scriptWindow.Activate();
+                        return;
+                    }
                     var window = new ConsoleScriptView { DataContext = ServiceLocator.Current.GetInstance<ConsoleScriptInfoViewModel>() };
                     window.Owner = Application.Current == null ? null : Application.Current.MainWindow;
+                    window.Closed += (s, e) => _scriptWindow = null;
                     window.Show();
+                    _scriptWindow = window;
                 }));
             }
         }

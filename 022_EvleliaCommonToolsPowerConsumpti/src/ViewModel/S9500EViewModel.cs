@@ -170,23 +170,29 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
             {
                 return _textBox_LostFocusCommand ?? (_textBox_LostFocusCommand = new RelayCommand(() =>
                 {
-                    bool b = Helper.ValidationIsPureNumbers(TotalPowerModuleCount);
-                    bool r = Helper.ValidationIsPureNumbers(PowerModuleRedundancyCount);
-                    if (!b)
+                    try
                     {
-                        TotalPowerModuleCount = "0";
+                        bool b = Helper.ValidationIsPureNumbers(TotalPowerModuleCount);
+                        bool r = Helper.ValidationIsPureNumbers(PowerModuleRedundancyCount);
+                        if (!b)
+                        {
+                            TotalPowerModuleCount = "0";
+                        }
+                        if (!r)
+                        {
+                            PowerModuleRedundancyCount = "0";
+                        }
+                        if (b && r)
+                        {
+                            int xm = Convert.ToInt32(TotalPowerModuleCount);
+                            int xn = Convert.ToInt32(PowerModuleRedundancyCount);
+                            EffectiveModuleCount = xm > xn ? (xm - xn).ToString() : "0";
+                        }
+                        SetPowerConfigResult();
                     }
-                    if (!r)
+                    catch (Exception)
                     {
-                        PowerModuleRedundancyCount = "0";
                     }
-                    if (b && r)
-                    {
-                        int xm = Convert.ToInt32(TotalPowerModuleCount);
-                        int xn = Convert.ToInt32(PowerModuleRedundancyCount);
-                        EffectiveModuleCount = xm > xn ? (xm - xn).ToString() : "0";
-                    }
-                    SetPowerConfigResult();
                 }));
             }
         }

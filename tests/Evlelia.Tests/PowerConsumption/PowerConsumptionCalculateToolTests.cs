@@ -78,5 +78,22 @@ namespace Evlelia.Tests.PowerConsumption
             Assert.Equal("主控板至少要配置1块!", vm.ConfigurationConclusion);
             Assert.Equal(32.5 + 1.96 * 4, Num(vm.TotalWeight), 6);
         }
+
+        [Fact]
+        public void EmptiedOrOverlongPowerModuleCount_LeavesTheEffectiveCount()
+        {
+            var vm = new S9500EViewModel();
+            vm.SelectChangedParam("S9508E");
+            vm.TotalPowerModuleCount = "4";
+            vm.PowerModuleRedundancyCount = "1";
+            vm.TextBox_LostFocusCommand.Execute(null);
+            Assert.Equal("3", vm.EffectiveModuleCount);
+
+            vm.TotalPowerModuleCount = "";
+            vm.TextBox_LostFocusCommand.Execute(null);
+            vm.TotalPowerModuleCount = "99999999999";
+            vm.TextBox_LostFocusCommand.Execute(null);
+            Assert.Equal("3", vm.EffectiveModuleCount);
+        }
     }
 }
