@@ -1,10 +1,11 @@
 /*
  * Holds the list of work sites under the global node and guards every change of the selected site
- * with a resource probe. Sites are loaded when a node-children update targets the global node. A
- * selection change, whether made by the user or by a switch request message, is checked by
- * CanSwitchArea and then either rolled back with an error or announced as a SwitchAreaMessage. The
- * resource and notify services are shared statics, filled in only once a common-service
- * registration message arrives.
+ * with a resource probe. Sites are loaded from the node service's tree when the view is built (the
+ * tree may have been loaded before, and its loading sends no message) and again whenever a
+ * node-children update targets the global node. A selection change, whether made by the user or by
+ * a switch request message, is checked by CanSwitchArea and then either rolled back with an error
+ * or announced as a SwitchAreaMessage. The resource and notify services are shared statics, filled
+ * in only once a common-service registration message arrives.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -13,6 +14,7 @@ using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.Extensions;
 using Evlelia.Common.Model.Message;
+using Evlelia.Common.Services.Inerfaces;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 
@@ -89,6 +91,7 @@ namespace Evlelia.View
             InitializeComponent();
 
             _areasComboBox.SelectionChanged += AreasComboBoxOnSelectionChanged;
+            ReloadArea(ServiceLocator.Current.GetInstance<INodeService>().GlobalNode);
         }
 
         private void AreasComboBoxOnSelectionChanged(object sender, SelectionChangedEventArgs e)
