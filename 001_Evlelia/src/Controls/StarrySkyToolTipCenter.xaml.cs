@@ -184,6 +184,7 @@ namespace Evlelia.Controls
         }
         private static readonly Random Ran= new Random();
         private SkinType _skinType;
+        private bool _enterFlipRunning;
         /// <summary>
         /// One MediaPlayer shared by all instances; the static constructor attaches debug logging
         /// to its open, end and fail events and sets the volume to the maximum of 1.
@@ -223,6 +224,7 @@ namespace Evlelia.Controls
         {
             ChangeSize(_skinType);
             level1Transform.BeginAnimation(ScaleTransform.ScaleXProperty, Level1Ani);
+            _enterFlipRunning = true;
             switch (_skinType)
             {
                 case SkinType.Exploral:
@@ -235,13 +237,18 @@ namespace Evlelia.Controls
         }
 
         /// <summary>
-        /// Repeats ChangeSize and restarts the flip on every call, without the Exploral override
-        /// that mouse enter applies.
+        /// Repeats ChangeSize except for Exploral, whose fixed offsets from mouse enter are kept,
+        /// and starts the flip only if it is not already running from mouse enter.
         /// </summary>
         public void Bk_OnMouseMove(object sender, MouseEventArgs e)
         {
-            ChangeSize(_skinType);
-            level1Transform.BeginAnimation(ScaleTransform.ScaleXProperty, Level1Ani);
+            if (_skinType != SkinType.Exploral)
+                ChangeSize(_skinType);
+            if (!_enterFlipRunning)
+            {
+                level1Transform.BeginAnimation(ScaleTransform.ScaleXProperty, Level1Ani);
+                _enterFlipRunning = true;
+            }
         }
         /// <summary>
         /// Starts from the Watch offsets, left (-85, 11) and right (100, 11). Skins other than
@@ -301,6 +308,7 @@ namespace Evlelia.Controls
         public void Bk_OnMouseLeave(object sender, MouseEventArgs e)
         {
             level1Transform.BeginAnimation(ScaleTransform.ScaleXProperty, Level1AniCenter);
+            _enterFlipRunning = false;
         }
         /// <summary>
         /// A new animation is built on each read. ScaleX goes 1 → -1 → 1 over 2 s, which mirrors
