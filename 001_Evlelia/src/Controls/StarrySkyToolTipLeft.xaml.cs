@@ -63,6 +63,7 @@ namespace Evlelia.Controls
         private Brush _highlightellipseBrush;
 
         private object tagStr;
+        private bool _isMoveAnimating;
         //皮肤类型：
         private SkinType _skinType;
 
@@ -321,11 +322,13 @@ namespace Evlelia.Controls
         //设置 左侧菜单圆的mouseMove 时的动画
         public void Bk_OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (_isMoveAnimating) return;
             ChangeSize(_skinType);
             switch (_skinType)
             {
                 case SkinType.Color:
                 case SkinType.nonColor:
+                    _isMoveAnimating = true;
                     level1Transform.BeginAnimation(ScaleTransform.ScaleXProperty, Level1AniCenter);
                     break;
                 case SkinType.guoManYingXiao:
@@ -389,6 +392,7 @@ namespace Evlelia.Controls
 
         public void Bk_OnMouseLeave(object sender, MouseEventArgs e)
         {
+            _isMoveAnimating = false;
             switch (_skinType)
             {
                 case SkinType.Color:
@@ -402,6 +406,7 @@ namespace Evlelia.Controls
                     break;
                 case SkinType.OriginalColor:
                     innerEllipse.Fill = _ellipseBrush;
+                    innerEllipse.Width = innerEllipse.Width / 1.2;
                     break;
             }
         }
