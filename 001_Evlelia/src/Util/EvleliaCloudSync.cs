@@ -29,7 +29,10 @@ namespace Evlelia.Util
                 XmlDocument xmlDocument = new XmlDocument();
                 // A missing resource name yields a null stream, so loading fails and falls into
                 // the catch below.
-                xmlDocument.Load(currentAssembly.GetManifestResourceStream("Evlelia.EvleliaCloudSync.xml"));
+                using (var resourceStream = currentAssembly.GetManifestResourceStream("Evlelia.EvleliaCloudSync.xml"))
+                {
+                    xmlDocument.Load(resourceStream);
+                }
                 return xmlDocument;
             }
             catch (Exception ex)
