@@ -69,7 +69,7 @@ namespace Evlelia.View
                     }
                     return;
                 }
-                if (_notifyService.ShowConfirm("该操作需要在工作局点下才能生效，是否将当前局点切换为工作局点？",
+                if (_notifyService != null && _notifyService.ShowConfirm("该操作需要在工作局点下才能生效，是否将当前局点切换为工作局点？",
                     "请确认"))
                 {
                     // 判断能否切换
