@@ -25,6 +25,7 @@ namespace Evlelia.View
 		public PromotionWindowOnStart()
 		{
 			InitializeComponent();
+			Closed += delegate { timer.Dispose(); };
 			web.ScriptErrorsSuppressed = true;
 			try
 			{
