@@ -416,13 +416,14 @@ namespace Evlelia.ViewModel
         /// <param name="obj"></param>
         private void ChannelLogin(object obj)
         {
+            EvleliaWSSoapClient client = null;
             try
             {
                 // obj is the two-element array built by RegisterCommand: [0] is the account and
                 // [1] is the password.
                 string[] para = (string[])obj;
                 //登录必须用动态地址，不然生产服务器升级了，只能人工到每个客户PC端修改WS引用的地址配置
-                EvleliaWSSoapClient client = WSHelper.CreateDynamicWebService();
+                client = WSHelper.CreateDynamicWebService();
                 // Throwing here sends the message to the outer catch, which shows it to the user.
                 // The finally block still restores the UI.
                 if (client == null)
@@ -517,6 +518,10 @@ namespace Evlelia.ViewModel
             }
             finally
             {
+                if (client != null)
+                {
+                    try { client.Close(); } catch { client.Abort(); }
+                }
                 // Runs on every path, including the early return and a re-thrown exception, so the
                 // dialog never stays locked behind the busy overlay.
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -584,6 +589,7 @@ namespace Evlelia.ViewModel
                 {
                     Lgr.Error(ex);
                     Lgr.Error("e.Message: " + ex.Message);
+                    client.Abort();
                     // The exception text is matched in this order, and the first match wins. A
                     // message containing both "407" (the HTTP status for proxy authentication
                     // required) and "login" gets the proxy message. "LOGIN failed" matches
@@ -632,9 +638,10 @@ namespace Evlelia.ViewModel
                 }
                 else
                 {
+                    EvleliaWSSoapClient soapClient = null;
                     try
                     {
-                        EvleliaWSSoapClient soapClient = WSHelper.CreateDynamicWebService();
+                        soapClient = WSHelper.CreateDynamicWebService();
                         // The second service is created independently of the first, so it can be
                         // unavailable even after a successful check.
                         if (soapClient == null)
@@ -669,6 +676,10 @@ namespace Evlelia.ViewModel
                     }
                     catch (Exception ex)
                     {
+                        if (soapClient != null)
+                        {
+                            soapClient.Abort();
+                        }
                         // If recording fails, the error is shown and the method returns before any
                         // session field is written. The account is then treated as not logged in,
                         // even though the credentials were valid.
