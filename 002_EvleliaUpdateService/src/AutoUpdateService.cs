@@ -277,9 +277,9 @@ namespace Evlelia.Update.Service
                     XmlNodeList newClildNodeList = newConfigXmlRootNode.ChildNodes;
                     CopyXmlNode(oldClildNodeList, newClildNodeList, newConfigXmlRootNode, newConfigXml);
                     Lgr.Debug("loadConfigInfo succeed");
-                    //保存XML
-                    newConfigXml.Save(newConfigFile);
                 }
+                //保存XML
+                newConfigXml.Save(newConfigFile);
             }
             catch (EvleliaUpdateException ex)
             {
@@ -596,6 +596,22 @@ namespace Evlelia.Update.Service
             return fullPath;
         }
 
+        private static int CompareVersion(string left, string right)
+        {
+            string[] l = left.Split('.');
+            string[] r = right.Split('.');
+            for (int i = 0; i < Math.Max(l.Length, r.Length); i++)
+            {
+                int a = i < l.Length ? int.Parse(l[i]) : 0;
+                int b = i < r.Length ? int.Parse(r[i]) : 0;
+                if (a != b)
+                {
+                    return a.CompareTo(b);
+                }
+            }
+            return 0;
+        }
+
         private void FileCopy(string fileName, string sourceDirName, string destDirName, bool ignoreUsing)
         {
             try
@@ -741,7 +757,7 @@ namespace Evlelia.Update.Service
                 xmlDocVersion.Load(Path.Combine(backPath, "Conf\\EvleliaVersionConfig.xml"));
                 string tempVersion = xmlDocVersion.SelectSingleNode("VersionConfigDetail/VersionInfo").InnerText;
                 //旧UpdateVer
-                int oldver = int.Parse(tempVersion.Replace(".", ""));
+                string oldver = tempVersion;
                 //获取数据库中更新版本的SQL语句
                 List<String> versionUpdateList = new List<string>();
                 
@@ -756,8 +772,8 @@ namespace Evlelia.Update.Service
                 foreach (XmlNode tempNode in tempNodeList)
                 {
                     //当前SQL的全局变量UpdateVer
-                    int currentgbver = int.Parse(tempNode.Attributes["ver"].Value.ToString().Replace(".", ""));
-                    if (currentgbver > oldver)
+                    string currentgbver = tempNode.Attributes["ver"].Value.ToString();
+                    if (CompareVersion(currentgbver, oldver) > 0)
                     {
                         versionUpdateList.Add(tempNode.SelectSingleNode("UpdateSql").InnerText);
                     }

@@ -77,6 +77,40 @@ namespace Evlelia.Tests.Update
         }
 
         [Fact]
+        public void UserDataLoad_KeepsOldRootAttributesOfConfigWithoutChildNodes()
+        {
+            File.WriteAllText(Path.Combine(backup, "Conf", "User.xml"), "<Config lang=\"en\" />");
+            File.WriteAllText(Path.Combine(root, "Conf", "User.xml"), "<Config lang=\"zh\" />");
+
+            service.UserDataLoad(root, backup, new[] { "Conf/User.xml" }, @"Conf\UpdateSql.xml");
+
+            var merged = new XmlDocument();
+            merged.Load(Path.Combine(root, "Conf", "User.xml"));
+            Assert.Equal("en", merged.DocumentElement.GetAttribute("lang"));
+        }
+
+        [Fact]
+        public void UserDataLoad_ComparesVersionsByComponentNotByDigits()
+        {
+            File.WriteAllText(Path.Combine(backup, "Conf", "EvleliaVersionConfig.xml"), "<VersionConfigDetail><VersionInfo>1.2.10</VersionInfo></VersionConfigDetail>");
+            File.WriteAllText(Path.Combine(root, "Conf", "UpdateSql.xml"),
+                "<Versions><Evlelia>" +
+                "<Version ver=\"1.2.10\"><UpdateSql>create table old_only (id int)</UpdateSql></Version>" +
+                "<Version ver=\"1.3.0\"><UpdateSql>alter table device add column ip varchar(32) </UpdateSql></Version>" +
+                "</Evlelia></Versions>");
+            CreateDb(backup);
+
+            service.UserDataLoad(root, backup, new[] { "Evlelia.db" }, @"Conf\UpdateSql.xml");
+
+            using (var con = new SQLiteConnection("Data Source=" + Path.Combine(root, "Evlelia.db")))
+            {
+                con.Open();
+                Assert.Equal("sw1", new SQLiteCommand("select name from device where ip is null", con).ExecuteScalar());
+                Assert.Equal(0L, new SQLiteCommand("select count(*) from sqlite_master where name='old_only'", con).ExecuteScalar());
+            }
+        }
+
+        [Fact]
         public void UserDataLoad_FailingUpdateSqlRaisesDatabaseErrorCode()
         {
             CreateDb(backup);
