@@ -48,7 +48,7 @@ namespace Evlelia.CommonTools.CertificateQuery
         /// Width of column 0 in the third tab, saved when its tree expander collapses and written
         /// back when it expands.
         /// </summary>
-        private GridLength _col0GridLength;
+        private GridLength _col0GridLength = ExpanderMinGridLength;
 
         private static readonly GridLength ZeroGridLength = new GridLength(0);
         private const double GridSpliterZeroLength = 0;
@@ -58,11 +58,11 @@ namespace Evlelia.CommonTools.CertificateQuery
         /// One saved width per tab, so collapsing one tab's tree never overwrites another tab's
         /// stored width.
         /// </summary>
-        private GridLength _col0GridLengthObtainedCerts;
-        private GridLength _col0GridLengthLearningCerts;
+        private GridLength _col0GridLengthObtainedCerts = ExpanderMinGridLength;
+        private GridLength _col0GridLengthLearningCerts = ExpanderMinGridLength;
 
         /// <summary>
-        /// Receives the exceptions that the expander handlers catch and swallow at Debug level.
+        /// Receives the exceptions that the expander handlers and the catalogue query catch and swallow.
         /// </summary>
         private static readonly ILog Lgr = LogManager.GetLogger(typeof(MainWindow));
 
@@ -224,8 +224,8 @@ namespace Evlelia.CommonTools.CertificateQuery
 
         /// <summary>
         /// Restores the saved width and the 10-unit margin. The first call happens in the
-        /// constructor, before any collapse, so it writes the field's default GridLength, which is
-        /// Auto with value 0, in place of the XAML width of 250.
+        /// constructor, before any collapse, so it writes the field's initial value, the designed
+        /// width of 250.
         /// </summary>
         private void NodeTreeExpander_Expanded(object sender, RoutedEventArgs e)
         {
@@ -386,21 +386,31 @@ namespace Evlelia.CommonTools.CertificateQuery
                     vm._notifyService.ShowBusy(this, true, "请稍等...");
                     t = new Thread(delegate()
                     {
-                        // For the root node, all three filters are empty strings, so no group,
-                        // line or series is given.
-                        string str = WebApiHelper.GetCertLib("", "", "");
-                        // Replaces the whole collection with the deserialized JSON. The allCerts
-                        // grid binds its ItemsSource to CertificateItems.
-                        vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
-                        // Called after the new items are assigned, so it works on the freshly
-                        // loaded certificates.
-                        vm.GetCertificateStatus();
-                        // The worker is not the UI thread, so hiding the busy indicator goes
-                        // through the application dispatcher.
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        try
                         {
-                            vm._notifyService.ShowBusy(this, false, "请稍等...");
-                        }));
+                            // For the root node, all three filters are empty strings, so no group,
+                            // line or series is given.
+                            string str = WebApiHelper.GetCertLib("", "", "");
+                            // Replaces the whole collection with the deserialized JSON. The allCerts
+                            // grid binds its ItemsSource to CertificateItems.
+                            vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
+                            // Called after the new items are assigned, so it works on the freshly
+                            // loaded certificates.
+                            vm.GetCertificateStatus();
+                        }
+                        catch (Exception ex)
+                        {
+                            Lgr.Error(ex);
+                        }
+                        finally
+                        {
+                            // The worker is not the UI thread, so hiding the busy indicator goes
+                            // through the application dispatcher.
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                vm._notifyService.ShowBusy(this, false, "请稍等...");
+                            }));
+                        }
                     });
                     t.Start();
                 }
@@ -412,16 +422,26 @@ namespace Evlelia.CommonTools.CertificateQuery
                     vm._notifyService.ShowBusy(this, true, "请稍等...");
                     t = new Thread(delegate()
                     {
-                        string groupName = (o as ProductGroupModel).Name;
-                        // For a group node, only the group filter is set, and the line and series
-                        // are empty.
-                        string str = WebApiHelper.GetCertLib(groupName, "", "");
-                        vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
-                        vm.GetCertificateStatus();
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        try
                         {
-                            vm._notifyService.ShowBusy(this, false, "请稍等...");
-                        }));
+                            string groupName = (o as ProductGroupModel).Name;
+                            // For a group node, only the group filter is set, and the line and series
+                            // are empty.
+                            string str = WebApiHelper.GetCertLib(groupName, "", "");
+                            vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
+                            vm.GetCertificateStatus();
+                        }
+                        catch (Exception ex)
+                        {
+                            Lgr.Error(ex);
+                        }
+                        finally
+                        {
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                vm._notifyService.ShowBusy(this, false, "请稍等...");
+                            }));
+                        }
                     });
                     t.Start();
                 }
@@ -433,17 +453,27 @@ namespace Evlelia.CommonTools.CertificateQuery
                     vm._notifyService.ShowBusy(this, true, "请稍等...");
                     t = new Thread(delegate()
                     {
-                        // A line's parent is its group. Walking up one level gives the group name
-                        // sent together with the line name.
-                        string groupName = ((o as ProductLineModel).GetParent() as ProductGroupModel).Name;
-                        string prdLine = (o as ProductLineModel).Name;
-                        string str = WebApiHelper.GetCertLib(groupName, prdLine, "");
-                        vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
-                        vm.GetCertificateStatus();
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        try
                         {
-                            vm._notifyService.ShowBusy(this, false, "请稍等...");
-                        }));
+                            // A line's parent is its group. Walking up one level gives the group name
+                            // sent together with the line name.
+                            string groupName = ((o as ProductLineModel).GetParent() as ProductGroupModel).Name;
+                            string prdLine = (o as ProductLineModel).Name;
+                            string str = WebApiHelper.GetCertLib(groupName, prdLine, "");
+                            vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
+                            vm.GetCertificateStatus();
+                        }
+                        catch (Exception ex)
+                        {
+                            Lgr.Error(ex);
+                        }
+                        finally
+                        {
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                vm._notifyService.ShowBusy(this, false, "请稍等...");
+                            }));
+                        }
                     });
                     t.Start();
                 }
@@ -455,18 +485,28 @@ namespace Evlelia.CommonTools.CertificateQuery
                     vm._notifyService.ShowBusy(this, true, "请稍等...");
                     t = new Thread(delegate()
                     {
-                        // A series sits two levels below its group. For series S1 under line L1 in
-                        // group G1, the call is GetCertLib("G1", "L1", "S1").
-                        string groupName = (((o as ProductSeriesModel).GetParent() as ProductLineModel).GetParent() as ProductGroupModel).Name;
-                        string prdLine = ((o as ProductSeriesModel).GetParent() as ProductLineModel).Name;
-                        string series = (o as ProductSeriesModel).Name;
-                        string str = WebApiHelper.GetCertLib(groupName, prdLine, series);
-                        vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
-                        vm.GetCertificateStatus();
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        try
                         {
-                            vm._notifyService.ShowBusy(this, false, "请稍等...");
-                        }));
+                            // A series sits two levels below its group. For series S1 under line L1 in
+                            // group G1, the call is GetCertLib("G1", "L1", "S1").
+                            string groupName = (((o as ProductSeriesModel).GetParent() as ProductLineModel).GetParent() as ProductGroupModel).Name;
+                            string prdLine = ((o as ProductSeriesModel).GetParent() as ProductLineModel).Name;
+                            string series = (o as ProductSeriesModel).Name;
+                            string str = WebApiHelper.GetCertLib(groupName, prdLine, series);
+                            vm.CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(str);
+                            vm.GetCertificateStatus();
+                        }
+                        catch (Exception ex)
+                        {
+                            Lgr.Error(ex);
+                        }
+                        finally
+                        {
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                vm._notifyService.ShowBusy(this, false, "请稍等...");
+                            }));
+                        }
                     });
                     t.Start();
                 }
