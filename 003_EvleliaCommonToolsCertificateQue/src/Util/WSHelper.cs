@@ -153,7 +153,8 @@ namespace Evlelia.CommonTools.CertificateQuery.Util
         {
           return false;
         }
-        Ping pingSender = new Ping();
+        using (Ping pingSender = new Ping())
+        {
 
         PingOptions options = new PingOptions();
 
@@ -170,6 +171,7 @@ namespace Evlelia.CommonTools.CertificateQuery.Util
         // Any reply status other than Success returns false. Exceptions are logged and also return
         // false.
         return reply.Status == IPStatus.Success;
+        }
       }
       catch (Exception ex)
       {
