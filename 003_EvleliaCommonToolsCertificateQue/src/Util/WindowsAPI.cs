@@ -49,6 +49,9 @@ namespace Evlelia.CommonTools.CertificateQuery.Util
       Marshal.StructureToPtr(struct_IPI, intptrStruct, true);
       // Internet Option Set Proxy;
       InternetSetOption(IntPtr.Zero, 38, intptrStruct, Marshal.SizeOf(struct_IPI));
+      Marshal.FreeCoTaskMem(intptrStruct);
+      Marshal.FreeHGlobal(struct_IPI.proxy);
+      Marshal.FreeHGlobal(struct_IPI.proxyBypass);
     }
   }
 }
