@@ -128,17 +128,24 @@ namespace Evlelia.CommonTools.CertificateQuery.View
                 };
                 // Returns a bool that decides success; a service or network error throws instead
                 // and reaches the outer catch.
-                var resultMsg = client.Login(hs, userName, password);
-                // Errors while closing the client are swallowed so they cannot turn an already
-                // received result into a failure.
+                bool resultMsg;
                 try
                 {
-                    //关闭服务
-                    if (client != null)
-                    { client.Close(); }
+                    resultMsg = client.Login(hs, userName, password);
                 }
-                catch
+                finally
                 {
+                    // Errors while closing the client are swallowed so they cannot turn an already
+                    // received result into a failure.
+                    try
+                    {
+                        //关闭服务
+                        if (client != null)
+                        { client.Close(); }
+                    }
+                    catch
+                    {
+                    }
                 }
 
                 if (!resultMsg)
