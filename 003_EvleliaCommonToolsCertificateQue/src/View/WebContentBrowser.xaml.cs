@@ -138,7 +138,11 @@ namespace Evlelia.CommonTools.CertificateQuery.View
                 Lgr.Debug("触发事件WebBrowserWatch_NewWindow");
                 var webBrowser = (WebBrowser)sender;
                 var html = webBrowser.Document.ActiveElement.OuterHtml;//这个是WebBrowser传过来的网页内容
-                var urlNew = webBrowser.Url.ToString();
+                var urlNew = webBrowser.Document.ActiveElement.GetAttribute("href");
+                if (string.IsNullOrEmpty(urlNew))
+                {
+                    urlNew = webBrowser.Url.ToString();
+                }
                 Lgr.Debug("WebBrowserWatch_NewWindow重定位到url：" + urlNew);
                 WebBrowserWatch.Navigate(urlNew);
                 e.Cancel = true;
@@ -176,7 +180,7 @@ namespace Evlelia.CommonTools.CertificateQuery.View
                         Uri uriLogin = new Uri("http://lms.example/ssoserver/sso_server.jsp");
                         //刷新浏览器缓存
                         WindowsAPI.RefreshIESettings("");
-                        WebBrowserWatch.Navigate(uriLogin, null, bytesRequestData, header);
+                        Dispatcher.Invoke(new Action(() => WebBrowserWatch.Navigate(uriLogin, null, bytesRequestData, header)));
                     }
                     catch (Exception ex)
                     {
