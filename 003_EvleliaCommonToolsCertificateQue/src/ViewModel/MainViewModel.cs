@@ -504,7 +504,14 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
                         _notifyService.ShowBusy(Win, true, "请稍等...");
                         Thread getPersonalRecordDataThread = new Thread(() =>
                         {
-                            ResetPersonInfoLearning();
+                            try
+                            {
+                                ResetPersonInfoLearning();
+                            }
+                            catch (Exception ex)
+                            {
+                                Lgr.Error(ex);
+                            }
                             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 _notifyService.ShowBusy(Win, false, "请稍等...");
@@ -548,7 +555,14 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
                         _notifyService.ShowBusy(Win, true, "请稍等...");
                         Thread getPersonalRecordDataThread = new Thread(() =>
                         {
-                            ResetPersonInfoObtained();
+                            try
+                            {
+                                ResetPersonInfoObtained();
+                            }
+                            catch (Exception ex)
+                            {
+                                Lgr.Error(ex);
+                            }
                             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 _notifyService.ShowBusy(Win, false, "请稍等...");
@@ -753,6 +767,8 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             productSeriesRecord = string.Empty;
             Thread getCertDetailsThread = new Thread(() =>
             {
+              try
+              {
                 // The root passes empty strings for every level; the initial load uses the same
                 // call to get the whole catalogue.
                 if (((TreeViewItemModel)p.NewValue).ProductTreeType == ProductTree.ProductTreeType.RootNode)
@@ -784,6 +800,11 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
                 // Runs after every branch, so rows the user is studying or holds show their
                 // personal status.
                 GetCertificateStatus();
+              }
+              catch (Exception ex)
+              {
+                  Lgr.Error(ex);
+              }
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     _notifyService.ShowBusy(Win, false, "请稍等...");
@@ -846,9 +867,9 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
         /// </summary>
         private void SearchMethod()
         {
-            string strCertLib = WebApiHelper.GetCertLib(productGroupRecord, productLineRecord, productSeriesRecord);
             try
             {
+                string strCertLib = WebApiHelper.GetCertLib(productGroupRecord, productLineRecord, productSeriesRecord);
                 List<CertificateInfo> listCertificateInfoAll = JsonConvert.DeserializeObject<List<CertificateInfo>>(strCertLib);
                 ObservableCollection<CertificateInfo> listCertificateInfoSearch = new ObservableCollection<CertificateInfo>();
                 if (listCertificateInfoAll != null && listCertificateInfoAll.Count != 0)
@@ -960,22 +981,29 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             {
                 return;
             }
-            //重置个人上岗证信息，与本地之前保持一致
-            string persionalInfo = WebApiHelper.GetPersionalCert(lgCfg.UserName);
-            PersonalInfo persInfoLrn = JsonConvert.DeserializeObject<PersonalInfo>(persionalInfo);
-            // Each level matches when it equals the certificate's value, or when the argument is
-            // empty or 所有 (all), so an empty argument disables that level. The keyword must be a
-            // case-insensitive substring of the name. Example: keyword x, group G and the other
-            // levels empty keeps studying certificates in group G whose name contains x or X.
-            IEnumerable<CertificateInfo> list = from p in persInfoLrn.LearningCert where (p.ProdInfo.ProductGroup == productGroup || productGroup == "" || productGroup == "所有") && (p.ProdInfo.ProductLine == productLine || productLine == "" || productLine == "所有") && (p.ProdInfo.ProductSeries == productSeries || productSeries == "" || productSeries == "所有") && p.CertificateName.ToLower().Contains(keyword.ToLower()) select p;
-            ObservableCollection<CertificateInfo> listQueryed = new ObservableCollection<CertificateInfo>();
-            foreach (CertificateInfo item in list)
+            try
             {
-                listQueryed.Add(item);
+                //重置个人上岗证信息，与本地之前保持一致
+                string persionalInfo = WebApiHelper.GetPersionalCert(lgCfg.UserName);
+                PersonalInfo persInfoLrn = JsonConvert.DeserializeObject<PersonalInfo>(persionalInfo);
+                // Each level matches when it equals the certificate's value, or when the argument is
+                // empty or 所有 (all), so an empty argument disables that level. The keyword must be a
+                // case-insensitive substring of the name. Example: keyword x, group G and the other
+                // levels empty keeps studying certificates in group G whose name contains x or X.
+                IEnumerable<CertificateInfo> list = from p in persInfoLrn.LearningCert where (p.ProdInfo.ProductGroup == productGroup || productGroup == "" || productGroup == "所有") && (p.ProdInfo.ProductLine == productLine || productLine == "" || productLine == "所有") && (p.ProdInfo.ProductSeries == productSeries || productSeries == "" || productSeries == "所有") && p.CertificateName.ToLower().Contains(keyword.ToLower()) select p;
+                ObservableCollection<CertificateInfo> listQueryed = new ObservableCollection<CertificateInfo>();
+                foreach (CertificateInfo item in list)
+                {
+                    listQueryed.Add(item);
+                }
+                // Only LearningCert is replaced; the profile and the held list stay as they were from
+                // the earlier load.
+                PersInfo.LearningCert = listQueryed;            
             }
-            // Only LearningCert is replaced; the profile and the held list stay as they were from
-            // the earlier load.
-            PersInfo.LearningCert = listQueryed;            
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
         }
 
         /// <summary>
@@ -993,16 +1021,23 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             {
                 return;
             }
-            //重置个人上岗证信息，与本地之前保持一致
-            string persionalInfo = WebApiHelper.GetPersionalCert(lgCfg.UserName);
-            PersonalInfo persInfoObtained = JsonConvert.DeserializeObject<PersonalInfo>(persionalInfo);
-            IEnumerable<CertificateInfo> list = from p in persInfoObtained.ObtainedCert where (p.ProdInfo.ProductGroup == productGroup || productGroup == "" || productGroup == "所有") && (p.ProdInfo.ProductLine == productLine || productLine == "" || productLine == "所有") && (p.ProdInfo.ProductSeries == productSeries || productSeries == "" || productSeries == "所有") && p.CertificateName.ToLower().Contains(keyword.ToLower()) select p;
-            ObservableCollection<CertificateInfo> listQueryed = new ObservableCollection<CertificateInfo>();
-            foreach (CertificateInfo item in list)
+            try
             {
-                listQueryed.Add(item);
+                //重置个人上岗证信息，与本地之前保持一致
+                string persionalInfo = WebApiHelper.GetPersionalCert(lgCfg.UserName);
+                PersonalInfo persInfoObtained = JsonConvert.DeserializeObject<PersonalInfo>(persionalInfo);
+                IEnumerable<CertificateInfo> list = from p in persInfoObtained.ObtainedCert where (p.ProdInfo.ProductGroup == productGroup || productGroup == "" || productGroup == "所有") && (p.ProdInfo.ProductLine == productLine || productLine == "" || productLine == "所有") && (p.ProdInfo.ProductSeries == productSeries || productSeries == "" || productSeries == "所有") && p.CertificateName.ToLower().Contains(keyword.ToLower()) select p;
+                ObservableCollection<CertificateInfo> listQueryed = new ObservableCollection<CertificateInfo>();
+                foreach (CertificateInfo item in list)
+                {
+                    listQueryed.Add(item);
+                }
+                PersInfo.ObtainedCert = listQueryed; 
             }
-            PersInfo.ObtainedCert = listQueryed; 
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
         }
 
         /// <summary>
@@ -1673,7 +1708,14 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             LoginCfg loginInfo = obj as LoginCfg;
             if (ZALMETIXLogin(loginInfo.UserName, loginInfo.Password))
             {
-                GetPersonalCertificate(loginInfo.UserName);
+                try
+                {
+                    GetPersonalCertificate(loginInfo.UserName);
+                }
+                catch (Exception ex)
+                {
+                    Lgr.Error(ex);
+                }
                 loginInfo.IsLogin = true;
 
             }
@@ -1809,6 +1851,7 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
                 catch (Exception err)
                 {
                     Lgr.Error(err);
+                    evleliaWs.Abort();
                     // The message checks run in order: 407 (proxy authentication) first, then the
                     // server's failed-verification text or the word login, then sendtimeout.
                     // Anything else gets the general failure text.
