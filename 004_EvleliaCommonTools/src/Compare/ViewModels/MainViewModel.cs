@@ -783,6 +783,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                         // Brushes are chosen before validation, so even a compare rejected for an
                         // empty path picks up the current skin's colours.
                         ChangeColor();
+                        Process p = null;
                         try
                         {
                             // Both checks show their own notice, so the command just returns on
@@ -860,7 +861,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                             // find it through its normal executable search (application folder,
                             // current folder, system folders, PATH). If it is not found, Start
                             // throws and the catch at the end reports a failed compare.
-                            Process p = new Process();
+                            p = new Process();
                             p.StartInfo.UseShellExecute = false;
                             p.StartInfo.RedirectStandardOutput = true;
                             p.StartInfo.RedirectStandardInput = true;
@@ -1156,13 +1157,13 @@ namespace Evlelia.CommonTools.Compare.ViewModels
 
 
 
+                                            okParagraphList.Add(_para);
+                                            AddTableRow(inputTable, _para);
                                             lINdex++;
                                             if (index == astDiffLine[k].SavEndLine)
                                             {
                                                 lINdex = InsertBelowPara(astDiffLine[k], beforeCompareStrings, afterCompareStrings, lINdex, inputTable);
                                             }
-                                            okParagraphList.Add(_para);
-                                            AddTableRow(inputTable, _para);
 
                                         }
                                     }
@@ -1266,7 +1267,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                             // left block.
                                             for (int index = astDiffLine[k].SavStartLine; index <= astDiffLine[k].SavEndLine; index++)//遍历文件
                                             {
-                                                if (index == astDiffLine[k].SavEndLine)
+                                                if (index == astDiffLine[k].SavStartLine)
                                                 {
                                                     lINdex = InsertAbovePara(astDiffLine[k], beforeCompareStrings, afterCompareStrings, lINdex, inputTable);
                                                 }
@@ -1288,7 +1289,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 _para = new Paragraph[2];
                                                 _para[0] = paragraph1;
                                                 _para[1] = paragraph2;
-                                                if (!afterCompareStrings[index].Trim().StartsWith("#"))
+                                                if ((!afterCompareStrings[index].Trim().StartsWith("#")) && (afterCompareStrings[index].Trim() != string.Empty))
                                                 {
                                                     paragraph2.Background = this.diffLine;//将行标记
                                                 }
@@ -1544,7 +1545,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                         {
                                             for (int index = astDiffLine[indexDiff].SavStartLine; index <= astDiffLine[indexDiff].SavEndLine; index++)//遍历文件
                                             {
-                                                if (index == astDiffLine[indexDiff].SavEndLine)
+                                                if (index == astDiffLine[indexDiff].SavStartLine)
                                                 {
                                                     sameLineNumber = InsertSuccessAbovePara(astDiffLine[indexDiff], beforeCompareStrings, afterCompareStrings, lINdex, outputTable, sameLineNumber, preInfo);
                                                 }
@@ -1568,7 +1569,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
 
                                                 _para[0] = paragraph1;
                                                 _para[1] = paragraph2;
-                                                if (!afterCompareStrings[index].Trim().StartsWith("#"))
+                                                if ((!afterCompareStrings[index].Trim().StartsWith("#")) && (afterCompareStrings[index].Trim() != string.Empty))
                                                 {
                                                     paragraph2.Background = this.diffLine;//将行标记
                                                 }
@@ -1672,6 +1673,13 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                             Lgr.Error("对比失败！"+e.ToString());
                             IsSpliterVisibled = Visibility.Visible;
                             _notifyService.ShowError("对比失败！", "错误", null);
+                        }
+                        finally
+                        {
+                            if (p != null)
+                            {
+                                p.Close();
+                            }
                         }
                     }));
             }
