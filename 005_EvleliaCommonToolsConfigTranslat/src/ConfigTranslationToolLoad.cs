@@ -51,7 +51,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool
             XmlDocument updateInf = new XmlDocument();
             // The name must match the embedded XML's full manifest resource name, including its
             // namespace prefix.
-            updateInf.Load(asm.GetManifestResourceStream("Evlelia.CommonTools.ConfigTranslationTool.ConfigTranslationToolCloudSync.xml"));
+            using (Stream stream = asm.GetManifestResourceStream("Evlelia.CommonTools.ConfigTranslationTool.ConfigTranslationToolCloudSync.xml"))
+            {
+                updateInf.Load(stream);
+            }
             return updateInf;
         }
     }
