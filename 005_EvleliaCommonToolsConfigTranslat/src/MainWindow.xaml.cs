@@ -123,9 +123,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool
 				(this.DataContext as MainViewModel).TargetLinesDic[fileID] = targetLines;
 
 				// 保存到文件
-				this.SaveTranslatedFile(targetFile, targetLines);
-
-				(this.DataContext as MainViewModel)._notifyService.ShowSuccess("保存成功！", null, "成功");
+				if (this.SaveTranslatedFile(targetFile, targetLines))
+				{
+					(this.DataContext as MainViewModel)._notifyService.ShowSuccess("保存成功！", null, "成功");
+				}
 			}
 			catch (Exception ex)
 			{
