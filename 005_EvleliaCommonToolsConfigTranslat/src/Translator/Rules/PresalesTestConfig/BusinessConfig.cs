@@ -213,18 +213,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                         string tmpStr1 = m.Groups[1].ToString();
                         int tempCount = Convert.ToInt32(m.Groups[6].ToString());
                         // Each pass appends seven prefixed numbers and then starts a new line
-                        // beginning with forbidden-ip, taking 8 from count. The closing loop then
-                        // appends the remaining count numbers, starting from tempCount + 1.
+                        // beginning with forbidden-ip and the next number, taking 8 from count.
+                        // The closing loop then appends count - 1 numbers, starting from
+                        // tempCount + 1.
                         for (; count > 8; count = count - 8)
                         {
                             for (int j = 1; j < 8; j++)
                             {
-                                tmpStr1 = tmpStr1 + " " + m.Groups[2].ToString() + (Convert.ToInt32(m.Groups[6].ToString()) + j).ToString();
-                                tempCount = Convert.ToInt32(m.Groups[6].ToString()) + j;
+                                tmpStr1 = tmpStr1 + " " + m.Groups[2].ToString() + (tempCount + 1).ToString();
+                                tempCount = tempCount + 1;
                             }
-                            tmpStr1 += "\r\nforbidden-ip";
+                            tmpStr1 += "\r\nforbidden-ip " + m.Groups[2].ToString() + (tempCount + 1).ToString();
+                            tempCount = tempCount + 1;
                         }
-                        for (int i = 1; i <= count; i++)
+                        for (int i = 1; i < count; i++)
                         {
                             tmpStr1 = tmpStr1 + " " + m.Groups[2].ToString() + (tempCount + i).ToString();
                         }
