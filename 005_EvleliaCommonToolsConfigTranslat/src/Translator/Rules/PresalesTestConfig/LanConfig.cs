@@ -80,22 +80,22 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
             switch (cisco)
             {
                 case "src-ip":
-                    h3c = "Source - ip";
+                    h3c = "Source-ip";
                     break;
                 case "dst-ip":
-                    h3c = "Destnation - ip";                 
+                    h3c = "Destination-ip";                 
                     break;
                 case "src-dst-ip":
-                    h3c = "Source-ip Destnation-ip";
+                    h3c = "Source-ip Destination-ip";
                     break;
                 case "src-mac":
                     h3c = "Source-mac";
                     break;
                 case "dst-mac":
-                    h3c = "Destnation-mac";
+                    h3c = "Destination-mac";
                     break;
                 case "src-dst-mac":
-                    h3c = "Source-mac Destnation-mac";
+                    h3c = "Source-mac Destination-mac";
                     break;
                 default:
                     break;
@@ -120,7 +120,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                     string replace = string.Empty;
                     // The template gets a single argument: groups 1 and 2 joined by one space.
                     var m = reg.Match(cmd_Proto);
-                    if (m.Groups[1].ToString() != null)
+                    if (m.Groups[1].Success)
                     {
                         // For example, groups "a" and "b" give "a b", which then fills slot {0} of
                         // the template.
@@ -351,10 +351,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                     if (m[0].Groups[1].ToString() == "mst")
                     {
                         string instance = string.Format("stp instance {0} root {1}", m[0].Groups[2].ToString(), m[0].Groups[3].ToString());
-                        string instance1 = string.Format("stp instance {0} root {1}", m[1].Groups[2].ToString(), m[1].Groups[3].ToString());
                         // String.Replace swaps every occurrence of each match's text, so duplicate
                         // text in the line is rewritten more than once.
-                        dest = cmd_Proto.Replace(m[0].Value.ToString(), instance).Replace(m[1].Value.ToString(), instance1);
+                        dest = cmd_Proto.Replace(m[0].Value.ToString(), instance);
+                        if (m.Count > 1)
+                        {
+                            string instance1 = string.Format("stp instance {0} root {1}", m[1].Groups[2].ToString(), m[1].Groups[3].ToString());
+                            dest = dest.Replace(m[1].Value.ToString(), instance1);
+                        }
                     }
                     else
                     {
