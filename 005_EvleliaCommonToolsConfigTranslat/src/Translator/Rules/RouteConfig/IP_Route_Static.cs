@@ -52,10 +52,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                     string src = gcol[0].ToString();
 
                     //字符处理
-                    translatorResult.DestPiece = regex.Replace(cmd_Proto, dest);
+                    translatorResult.DestPiece = regex.Replace(cmd_Proto, m => dest);
                     // The source side is the first matched text, and both sides replace every
                     // match in cmd_Proto.
-                    translatorResult.SourcePiece = regex.Replace(cmd_Proto, src);
+                    translatorResult.SourcePiece = regex.Replace(cmd_Proto, m => src);
                     translatorResult.IsChange = true;
                 }
                 else
