@@ -439,12 +439,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
         }
 
         /// <summary>
-        /// Fills h3c from all capture groups and turns route-map into route-policy. IsChange and
-        /// SourcePiece are never assigned in this method, on either branch.
+        /// Fills h3c from all capture groups and turns route-map into route-policy. IsChange is
+        /// set only on a match.
         /// </summary>
         public TranslatorResult ISISTranslate53(string cmd_Proto, string cisco, string h3c)
         {
             TranslatorResult result = new TranslatorResult();
+            result.SourcePiece = cmd_Proto;
             try
             {
                 Regex regEx = null;
@@ -464,6 +465,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                     translateCmd = reg.Replace(translateCmd, "route-policy");
                     Lgr.DebugFormat("翻译后的命令：{0}", translateCmd);
                     result.DestPiece = regEx.Replace(cmd_Proto, translateCmd);
+                    result.IsChange = true;
                 }
                 else
                 {

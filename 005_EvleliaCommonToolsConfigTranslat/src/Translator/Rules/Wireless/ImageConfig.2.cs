@@ -37,9 +37,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 //因为"no ip route 128.107.87.0 255.255.255.0 Serial1//3 128.107.87.10"的“interfaceNumber”就在数字串"128.107.87.10"的部分上
                 if (interfaceNumber.Equals("")||interfaceNumber.Equals(""))
                 {
-                    // The default constructor leaves IsChange false and both pieces null, unlike
-                    // the other rules, which copy the source line into both pieces.
-                    return new TranslatorResult();
+                    // As in the other rules, the source line goes into both pieces.
+                    return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
                 h3c = h3c.Replace("1", interfaceNumber);
