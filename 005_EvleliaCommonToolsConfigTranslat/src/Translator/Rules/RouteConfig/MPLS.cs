@@ -140,7 +140,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
 
                     // Regex.Replace swaps the matched span for the formatted text, so any words
                     // outside the match stay in the output.
-                    tr.DestPiece = regex.Replace(cmd_Proto, cmd_h3c);
+                    tr.DestPiece = regex.Replace(cmd_Proto, m => cmd_h3c);
                     tr.SourcePiece = cmd_Proto;
                     tr.IsChange = true;//表示是否替换
                 }
