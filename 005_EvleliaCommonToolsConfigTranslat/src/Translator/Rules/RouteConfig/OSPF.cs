@@ -282,6 +282,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
         public TranslatorResult OSPFTranslate236(string cmd_Proto, string cisco, string h3c)
         {
             TranslatorResult tr = new TranslatorResult();
+            tr.SourcePiece = cmd_Proto;
             try
             {
                 Regex regex = null;
@@ -315,6 +316,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                     // The rewritten text replaces the matched span, and any text outside that span
                     // is left in place.
                     tr.DestPiece = regex.Replace(cmd_Proto, replace);
+                    tr.IsChange = true;//表示是否替换
                 }
                 else
                 {
