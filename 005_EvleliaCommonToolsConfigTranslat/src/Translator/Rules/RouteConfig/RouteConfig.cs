@@ -87,9 +87,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                     }
 
                     // dest replaces every match in cmd_Proto while text outside the match is kept,
-                    // and a '$' in it is read by Regex.Replace as a substitution token.
-                    translatorResult.DestPiece =  regex.Replace(cmd_Proto, dest);
-                    translatorResult.SourcePiece = regex.Replace(cmd_Proto, src);
+                    // and its text is inserted as is, so a '$' in it stays a literal character.
+                    translatorResult.DestPiece =  regex.Replace(cmd_Proto, m => dest);
+                    translatorResult.SourcePiece = regex.Replace(cmd_Proto, m => src);
                     translatorResult.IsChange = true;
                 }
                 else
