@@ -305,9 +305,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                             {
                                 result += "if-match community name " + datalist[i];
                             }
-                            // Separators are chosen by array position, so no '\n' follows the
-                            // token at the last index.
-                            if (i != datalist.Length - 1)
+                            // A '\n' follows a token only when a non-empty token comes after
+                            // it.
+                            if (datalist.Skip(i + 1).Any(s => !String.IsNullOrEmpty(s)))
                             {
                                 result += "\n";
                             }
@@ -346,15 +346,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                 if (this.isMatch(cmd_Proto, cisco, out regex))
                 {
                     GroupCollection gc = regex.Match(cmd_Proto).Groups;
-                    // This follows the same expansion as rule 259 with two differences. Tokens are
-                    // not checked for emptiness, so a doubled space yields a line 'if-match
-                    // community name ' with nothing after it. Lines are also joined with '\r\n'
-                    // instead of '\n'.
+                    // This follows the same expansion as rule 259 with one difference. Empty
+                    // tokens from doubled spaces are skipped as there, but lines are joined with
+                    // '\r\n' instead of '\n'.
                     String[] datalist = gc[1].ToString().Split(' ');
                     String result = "";
                     for (int i = 0; i < datalist.Length; i++)
                     {
                         int num = 0;//看是否为联想名称的地方，带数字的联想名称是不会翻译
+                        if (String.IsNullOrEmpty(datalist[i])) continue;
                         // For example, a capture of '7764 abc' gives 'if-match community 7764',
                         // then CRLF, then 'if-match community name abc'.
                         if (int.TryParse(datalist[i], out num))//如果是数字，则不需要配置联想名称
@@ -365,7 +365,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                         {
                             result += "if-match community name " + datalist[i];
                         }
-                        if (i != datalist.Length - 1)
+                        if (datalist.Skip(i + 1).Any(s => !String.IsNullOrEmpty(s)))
                         {
                             result += "\r\n";
                         }
@@ -409,6 +409,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                     for (int i = 0; i < datalist.Length; i++)
                     {
                         int num = 0;//看是否为联想名称的地方，带数字的联想名称是不会翻译
+                        if (String.IsNullOrEmpty(datalist[i])) continue;
                         if (int.TryParse(datalist[i], out num))//如果是数字，则不需要配置联想名称
                         {
                             result += "if-match community " + datalist[i];
@@ -417,7 +418,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                         {
                             result += "if-match community name " + datalist[i];
                         }
-                        if (i != datalist.Length - 1)
+                        if (datalist.Skip(i + 1).Any(s => !String.IsNullOrEmpty(s)))
                         {
                             result += "\r\n";
                         }
@@ -465,7 +466,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                             // 'bj-as-path-filter' yields 'if-match as-path bj-as-path-filter', and
                             // two tokens give two lines joined by '\n'.
                             result += "if-match as-path " + datalist[i];//不用判断是否数字，只要输入有效值就一定是已经配置名称的
-                            if (i != datalist.Length - 1)
+                            if (datalist.Skip(i + 1).Any(s => !String.IsNullOrEmpty(s)))
                             {
                                 result += "\n";
                             }
