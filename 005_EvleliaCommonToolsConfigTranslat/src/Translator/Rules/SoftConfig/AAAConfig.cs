@@ -56,7 +56,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // Every character 1 anywhere in the template is replaced, not just a marked token,
                 // so the template must contain that digit only where the value goes. Example:
                 // template 'aaa 1,quit' with group 1 = 'radius' becomes 'aaa radius,quit'.
-                h3c = h3c.Replace("1", secondstr);
+                h3c = h3c.Replace("1", secondstr.Replace("$", "$$"));
                 // Commas are the only line separator, so a template piece cannot itself contain a
                 // comma. A template with no comma gives a single piece.
                 string[] h3cstr = h3c.Split(',');
@@ -68,14 +68,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 // Trim drops only the first line's leading space and the final break, giving 'aaa
                 // radius\n quit', so later lines keep their one-space indent. The text is used as
-                // a .NET replacement string, so any $ in the template or in the captured value is
-                // read as a substitution token, and every match in the line is replaced.
+                // a .NET replacement string, so any $ in the template is read as a substitution
+                // token while a $ in the captured value was doubled above and stays literal, and
+                // every match in the line is replaced.
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
                 // The original side puts the first match's text plus a line break in place of
-                // every match, and text outside the matches is kept on both sides. The matched
-                // text is also read as a replacement string, so a $ in it is subject to
-                // substitution.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\n");
+                // every match, and text outside the matches is kept on both sides. Any $ in the
+                // matched text is doubled so that it is reproduced literally.
+                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString().Replace("$", "$$") + "\n");
                 // The success flag is true, the original-side text comes second and the converted
                 // text third.
                 return new TranslatorResult(true, replaceall, replace);
@@ -261,10 +261,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The passes run in order, so the second pass also rewrites any 2 carried in by
-                // the group 1 value. Example: template 'k 1 2' with groups 'a' and 'b' becomes 'k
+                // Both placeholders are filled in one pass, so a 2 carried in by the group 1 value
+                // is kept. Example: template 'k 1 2' with groups 'a' and 'b' becomes 'k
                 // a b'.
-                h3c = h3c.Replace("1", secondstr).Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -336,10 +336,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The two separate statements act exactly like a chained call: the second pass
-                // rewrites every 2 left in the template, including one inside the first value.
-                h3c = h3c.Replace("1", secondstr);
-                h3c = h3c.Replace("2", thirdstr);
+                // Both placeholders are filled in one pass, so a 2 inside the first value is
+                // left as it is.
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -360,8 +359,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         }
 
         /// <summary>
-        /// Same steps as AAATranslate6 (groups 1 and 3, with group 2 ignored), written as two
-        /// separate Replace statements. The original side gets one \r\n.
+        /// Same steps as AAATranslate6 (groups 1 and 3, with group 2 ignored). The original side
+        /// gets one \r\n.
         /// </summary>
         public TranslatorResult AAATranslate9(string cmd_Proto, string cisco, string h3c)
         {
@@ -375,8 +374,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", secondstr);
-                h3c = h3c.Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -447,8 +445,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", secondstr);
-                h3c = h3c.Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -938,7 +935,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         }
 
         /// <summary>
-        /// Reads groups 1 and 2, both required, into placeholders 1 and 2 with a chained Replace.
+        /// Reads groups 1 and 2, both required, into placeholders 1 and 2 in a single pass.
         /// Lines are not indented and are joined by \r\n.
         /// </summary>
         public TranslatorResult AAATranslate26(string cmd_Proto, string cisco, string h3c)
@@ -955,7 +952,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 // Example: template 'a 1,b 2' with groups 'x' and 'y' gives 'a x,b y', which
                 // becomes 'a x\r\nb y' after joining and Trim.
-                h3c = h3c.Replace("1", secondstr).Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -989,7 +986,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", secondstr).Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -1023,7 +1020,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", secondstr).Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
@@ -1205,7 +1202,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", secondstr).Replace("2", thirdstr);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? secondstr : thirdstr);
                 string[] h3cstr = h3c.Split(',');
                 string replacestr = string.Empty;
                 foreach (string s in h3cstr)
