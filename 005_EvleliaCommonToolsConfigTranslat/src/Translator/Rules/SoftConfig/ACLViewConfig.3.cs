@@ -18,6 +18,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 {
     partial class ACLViewConfig :RuleService
     {
+        private static string EscapeCapture(string value)
+        {
+            return value.Replace("$", "$$");
+        }
         /// <summary>
         /// Seven-capture rule returning TranslatorResult(success flag, original line, output line).
         /// Example: pattern "^p (\w+) (\w+) (\w+) (\w+) (\w+) (\w+) (\w+)$", line "P a b c d e f g"
@@ -58,10 +62,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     // "Member1" in a template stays literal. A placeholder may appear several
                     // times or not at all, and every occurrence gets the same captured text. h3c
                     // is only a local parameter, so the caller's template string is unchanged.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5).Replace("member6",
-                        member6).Replace("member7", member7);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5)).Replace("member6",
+                        EscapeCapture(member6)).Replace("member7", EscapeCapture(member7));
                     // Only the matched text is replaced, so anything before or after the match
                     // survives. If the pattern matches more than once, each match receives the
                     // same text rendered from the first match's captures. h3c is read as a Regex
@@ -110,9 +114,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // Only member1 to member4 are substituted, so a member5 left in this rule's
                     // template reaches the output as literal text.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -150,9 +154,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     // Without RegexOptions.Multiline, ^ anchors only at the very start of
                     // cmd_Proto, so a multi-line input can match only where the pattern allows it
                     // across the whole string.
@@ -195,9 +199,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     // Example: pattern "^(\w+)-(\w+) (\d+) (\d+) (\w+)$" on "in-out 3 7 eth"
                     // captures "in", "out", "3", "7" and "eth". The template "member5 member3 to
                     // member4" then renders "eth 3 to 7".
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -235,10 +239,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // A member7 in this rule's template is never replaced and is copied to the
                     // output unchanged.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5).Replace("member6",
-                        member6);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5)).Replace("member6",
+                        EscapeCapture(member6));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -272,9 +276,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     // Replace searches the line a second time instead of reusing match, with the
                     // same options, so it finds the same first match and any later ones.
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
@@ -312,9 +316,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // A template without any placeholder is still applied after a successful
                     // check, so every match is replaced by that fixed text.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -347,9 +351,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     // An empty h3c removes the matched text. If the pattern covers the whole line,
                     // the output is "" while the flag is still true.
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
@@ -391,10 +395,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     // member1 is replaced first, but none of the seven placeholder names contains
                     // another, so the order of the chain does not change which placeholders are
                     // filled.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5).Replace("member6",
-                        member6).Replace("member7", member7);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5)).Replace("member6",
+                        EscapeCapture(member6)).Replace("member7", EscapeCapture(member7));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -428,9 +432,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     // The output is not trimmed or otherwise normalised; spacing comes from the
                     // template and from the unmatched parts of the line.
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
@@ -467,9 +471,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // A null h3c is reached only after a successful match. It throws
                     // NullReferenceException here, which is then logged and rethrown.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -503,9 +507,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -539,9 +543,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -575,9 +579,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -614,9 +618,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4).Replace("member5", member5);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4)).Replace("member5", EscapeCapture(member5));
                     // Every matching line is rewritten with the template rendered from the first
                     // match's captures, while non-matching lines keep their text.
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
@@ -650,9 +654,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4",
-                        member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",
+                        EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -686,8 +690,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // Continuing the example, the template "member3 member2" renders "up 20",
                     // which replaces the whole line because the pattern matched all of it.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -720,8 +724,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4", member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -753,8 +757,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // A member4 left in this template is not filled and appears literally in the
                     // output.
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -786,8 +790,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4", member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -818,8 +822,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4", member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                     // When the pattern matches only part of the line, for example without ^ and $,
                     // the prefix and suffix stay around the rendered template.
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
@@ -853,8 +857,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -887,8 +891,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 else
                 {
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4", member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
@@ -921,8 +925,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     // Every occurrence of each placeholder is replaced, so "member1/member1" with
                     // capture "5" renders "5/5".
-                    h3c = h3c.Replace("member1", member1).Replace("member2",
-                        member2).Replace("member3", member3).Replace("member4", member4);
+                    h3c = h3c.Replace("member1", EscapeCapture(member1)).Replace("member2",
+                        EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                     var new_cmd_Proto = regex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, new_cmd_Proto);
                 }
