@@ -561,8 +561,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 string member2 = m.Groups[2].ToString();
                 string member3 = m.Groups[3].ToString();
                 string member4 = m.Groups[4].ToString();
-                string member5 = m.Groups[3].ToString();
-                string member6 = m.Groups[4].ToString();
+                string member5 = m.Groups[5].ToString();
+                string member6 = m.Groups[6].ToString();
                 if (member1 == "" || member2 == "" || member3 == "" || member4 == "" || member5 == "" || member6 == "")
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
