@@ -50,8 +50,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // Placeholders are plain text, not regex. Every occurrence of member1 in the
                 // template is swapped for the captured value, so a template may use the same value
                 // twice.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 // regex.Replace rewrites the match in cmd_Proto and keeps the text outside it, so
                 // an unanchored pattern leaves the surrounding words in place. The template also
                 // acts as a replacement pattern, so $1-style references and $$ in it are expanded.
@@ -94,8 +94,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 
                 // If the template lacks one of the placeholders, that captured value is dropped
                 // from the output and the result is still reported as a success.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 // Only the first match's groups fill the template. If the pattern matches more
                 // than once in the command, every match is replaced by that same filled text.
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
@@ -128,8 +128,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false,cmd_Proto,cmd_Proto);
                 }
 
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4",member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4",EscapeCapture(member4));
                 // Success here means only that all four groups were non-empty. The output can
                 // still equal the input if the template rebuilds the same text.
                 return new TranslatorResult(true,cmd_Proto,regex.Replace(cmd_Proto,h3c));
@@ -162,8 +162,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 
                 // Strings are immutable and h3c is a by-value parameter, so reassigning it changes
                 // only the local copy. The caller's template stays intact for the next command.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -196,8 +196,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // String.Replace compares ordinally and is case-sensitive, even though the pattern
                 // ignores case. A template spelling Member1 with a capital letter is therefore
                 // left as written.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -227,9 +227,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3)
-                    .Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3))
+                    .Replace("member4", EscapeCapture(member4));
                 // Trace: pattern (\S+) (\S+) (\S+) (\S+) on "a b c d" with template "member4
                 // member3 member2 member1" yields "d c b a", so a template can reorder values
                 // freely.
@@ -264,9 +264,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3)
-                    .Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3))
+                    .Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -299,8 +299,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -330,8 +330,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -359,8 +359,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 // When execution gets here the pattern has matched, because a failed match leaves
                 // every group empty and returns above. This Replace therefore always finds at
                 // least one match to rewrite.
@@ -391,8 +391,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 // No captured value reaching this step is empty, so every placeholder present in
                 // the template is replaced by at least one character.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -420,8 +420,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -447,8 +447,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 // The filled template replaces only the matched span. A command with trailing text
                 // after an unanchored match keeps that text after the converted part.
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
@@ -484,10 +484,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // The single-digit names member1 to member6 are not prefixes of one another, so
                 // each Replace touches only its own placeholder. A name such as member10 would be
                 // hit first by the member1 step.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).
-                    Replace("member4", member4).Replace("member5", member5)
-                    .Replace("member6", member6);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).
+                    Replace("member4", EscapeCapture(member4)).Replace("member5", EscapeCapture(member5))
+                    .Replace("member6", EscapeCapture(member6));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -514,8 +514,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -540,8 +540,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 // A template containing text like $2 also receives the second group through regex
                 // substitution, alongside any member2 placeholder filled above.
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
@@ -568,8 +568,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -601,9 +601,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 // The five placeholders are filled in order from member1 to member5 within one
                 // expression, and the result is assigned back to the local template.
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4).
-                    Replace("member5", member5);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4)).
+                    Replace("member5", EscapeCapture(member5));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -629,8 +629,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -656,8 +656,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -683,8 +683,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 // The result pairs the untouched command with the rewritten one, so the caller has
                 // both the source line and its converted form.
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
@@ -714,9 +714,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4).
-                    Replace("member5", member5).Replace("member6", member6);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4)).
+                    Replace("member5", EscapeCapture(member5)).Replace("member6", EscapeCapture(member6));
                 // Trace: six captures "1" to "6" with template "member6 member1" give "6 1" in
                 // place of the match; the other four values are dropped because the template does
                 // not name them.
@@ -745,8 +745,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -773,8 +773,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -801,9 +801,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("member1", member1)
-                    .Replace("member2", member2).Replace("member3", member3).Replace("member4", member4).
-                    Replace("member5", member5);
+                h3c = h3c.Replace("member1", EscapeCapture(member1))
+                    .Replace("member2", EscapeCapture(member2)).Replace("member3", EscapeCapture(member3)).Replace("member4", EscapeCapture(member4)).
+                    Replace("member5", EscapeCapture(member5));
                 return new TranslatorResult(true, cmd_Proto, regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
