@@ -39,7 +39,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 
                 // Placeholders are swapped in order from member1 to member4. The filled template
                 // then replaces only the matched span, so text outside the match stays as it was.
-                h3c = h3c.Replace("member1", member1).Replace("member2", member2).Replace("member3", member3).Replace("member4", member4);
+                h3c = h3c.Replace("member1", member1.Replace("$", "$$")).Replace("member2", member2.Replace("$", "$$")).Replace("member3", member3.Replace("$", "$$")).Replace("member4", member4.Replace("$", "$$"));
                 return new TranslatorResult(true, cmd_Proto, reg_cisco.Replace(cmd_Proto, h3c));
 
 
