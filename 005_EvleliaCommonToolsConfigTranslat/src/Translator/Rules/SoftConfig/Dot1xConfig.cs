@@ -73,7 +73,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // Each 1 in the template becomes the captured value; for example, template "auth
                 // 1" with capture "chap" gives "auth chap". The filled template then replaces just
                 // the matched span of the command.
-                h3c = h3c.Replace("1", member1);
+                h3c = Regex.Replace(h3c, @"\b1\b", m => member1);
                 return new TranslatorResult(true, cmd_Proto, reg_cisco.Replace(cmd_Proto, h3c));
 
 
@@ -102,7 +102,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
 
 
-                h3c = h3c.Replace("1", member1);
+                h3c = Regex.Replace(h3c, @"\b1\b", m => member1);
                 return new TranslatorResult(true, cmd_Proto, reg_cisco.Replace(cmd_Proto, h3c));
 
 
