@@ -189,7 +189,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
 
 
-                h3c = h3c.Replace("1", member1).Replace("2", member2);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? member1 : member2);
                 return new TranslatorResult(true, cmd_Proto, reg_cisco.Replace(cmd_Proto, h3c));
 
 
@@ -288,7 +288,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 
                 // Placeholders 1, 2 and 3 in the template take groups 1, 2 and 3, and the filled
                 // template replaces the matched span.
-                h3c = h3c.Replace("1", member0).Replace("2", member1).Replace("3", member2);
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? member0 : m.Value == "2" ? member1 : member2);
                 return new TranslatorResult(true, cmd_Proto, reg_cisco.Replace(cmd_Proto, h3c));
 
 
@@ -351,7 +351,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
 
                 // Identical to MPLSVPNConfig13 from here: the three digit placeholders are filled
                 // in order, then the matched span is replaced.
-                h3c = h3c.Replace("1", member0).Replace("2", member1).Replace("3", member2);
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? member0 : m.Value == "2" ? member1 : member2);
                 return new TranslatorResult(true, cmd_Proto, reg_cisco.Replace(cmd_Proto, h3c));
 
 
