@@ -534,9 +534,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
                 // The digits "1" and "2" in the template act as placeholders: every "1" becomes
-                // the first value, then every "2" becomes the second, e.g. template "x 1 y 2" with
+                // the first value and every "2" the second, in one pass, e.g. template "x 1 y 2" with
                 // captures "a" and "b" gives "x a y b".
-                h3c = h3c.Replace("1", slot).Replace("2", status);
+                h3c = Regex.Replace(h3c, "[12]", mt => mt.Value == "1" ? slot : status);
                 return new TranslatorResult(true, cmd_Proto, reg.Replace(cmd_Proto, h3c));
             }
             catch (Exception ex)
@@ -560,7 +560,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", slot).Replace("2", status);
+                h3c = Regex.Replace(h3c, "[12]", mt => mt.Value == "1" ? slot : status);
                 // Same as NETSTREAMConfigRule18, except that \r\n is appended, so the destination
                 // always ends with a line break.
                 return new TranslatorResult(true, cmd_Proto, reg.Replace(cmd_Proto, h3c)+"\r\n");
