@@ -44,9 +44,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // Every "1" in the template becomes the captured value.
-                h3c = h3c.Replace("1", status);
-                return new TranslatorResult(true, cmd_Proto, reg.Replace(cmd_Proto, h3c));
+                // Every "1" in the template becomes the value captured by each match.
+                return new TranslatorResult(true, cmd_Proto, reg.Replace(cmd_Proto, mm => h3c.Replace("1", mm.Groups[1].ToString())));
             }
             catch (Exception ex)
             {
@@ -74,7 +73,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
                 // Every "1" becomes group 1, then every "2" becomes group 2.
-                h3c = h3c.Replace("1", slot).Replace("2", status);
+                h3c = Regex.Replace(h3c, "[12]", t => t.Value == "1" ? slot : status);
 
                 //这里需要替换的为多行且有换行
 
@@ -176,7 +175,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                
                 // The source gets two line breaks after each match, while the destination has each
                 // match replaced by the template.
-                string result = reg.Replace(cmd_Proto, m.Groups[0].ToString() + "\n\n");
+                string result = reg.Replace(cmd_Proto, "$0\n\n");
 
                 return new TranslatorResult(true, result, reg.Replace(cmd_Proto, h3c));
   
