@@ -109,11 +109,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // Placeholders are replaced in the order member1, member2, member3 by plain text
                 // search. Example: with captures ljjjlj111, ro and test, a template 'community
                 // member1 member2 acl member3' becomes 'community ljjjlj111 ro acl test'.
-                h3c = h3c.Replace("member1", member1).Replace("member2", member2).Replace("member3", member3);
+                h3c = h3c.Replace("member1", member1.Replace("$", "$$")).Replace("member2", member2.Replace("$", "$$")).Replace("member3", member3.Replace("$", "$$"));
                 // Every match of the pattern in the command is replaced by the filled template,
                 // and text outside the matches is kept. Because the template is a .NET replacement
-                // string, any $ sequence in it, including one brought in by a capture, is read as
-                // a group reference.
+                // string, any $ sequence written in it is read as a group reference; a $ brought
+                // in by a capture is doubled so that it stays literal.
                 return new TranslatorResult(true, cmd_Proto, r.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -152,10 +152,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
 
                 // Here the placeholders are the bare digits 1 and 2, so every such digit in the
-                // template is replaced. Because the passes run in order, a 2 inside the first
-                // capture is rewritten by the second pass. Example: template 'usm-user v3 1 acl 2'
+                // template is replaced. Both digits are replaced in a single pass, so a 2 inside
+                // the first capture is kept. Example: template 'usm-user v3 1 acl 2'
                 // with captures local and 3000 gives 'usm-user v3 local acl 3000'.
-                h3c = h3c.Replace("1", member1).Replace("2", member2);
+                h3c = Regex.Replace(h3c, "[12]", d => d.Value == "1" ? member1 : member2);
                 return new TranslatorResult(true, cmd_Proto, r.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
@@ -183,18 +183,17 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                h3c = h3c.Replace("1", member1);
                 // With no second capture, the 2 placeholder is dropped, and Trim strips whitespace
                 // left at the ends of the template but not any left in the middle. With a second
                 // capture, the placeholder becomes 'acl ' plus the value; for example, capture
                 // 2000 gives 'acl 2000'.
                 if (member2 == "")
                 {
-                    h3c = h3c.Replace("2", "").Trim();
+                    h3c = Regex.Replace(h3c, "[12]", d => d.Value == "1" ? member1 : "").Trim();
                 }
                 else
                 {
-                    h3c = h3c.Replace("2", "acl " + member2).Trim();
+                    h3c = Regex.Replace(h3c, "[12]", d => d.Value == "1" ? member1 : "acl " + member2).Trim();
                 }
                 return new TranslatorResult(true, cmd_Proto, r.Replace(cmd_Proto, h3c));
             }
@@ -223,14 +222,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                h3c = h3c.Replace("1", member1);
                 if (member2 == "")
                 {
-                    h3c = h3c.Replace("2", "").Trim();
+                    h3c = Regex.Replace(h3c, "[12]", d => d.Value == "1" ? member1 : "").Trim();
                 }
                 else
                 {
-                    h3c = h3c.Replace("2", "acl " + member2).Trim();
+                    h3c = Regex.Replace(h3c, "[12]", d => d.Value == "1" ? member1 : "acl " + member2).Trim();
                 }
                 return new TranslatorResult(true, cmd_Proto, r.Replace(cmd_Proto, h3c));
             }
@@ -505,8 +503,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
 
                 // Both captures are required; then the digits 1 and 2 in the template are replaced
-                // in that order, as in SNMPTranslate10.
-                h3c = h3c.Replace("1", member1).Replace("2", member2);
+                // in a single pass, as in SNMPTranslate10.
+                h3c = Regex.Replace(h3c, "[12]", d => d.Value == "1" ? member1 : member2);
                 return new TranslatorResult(true, cmd_Proto, r.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
