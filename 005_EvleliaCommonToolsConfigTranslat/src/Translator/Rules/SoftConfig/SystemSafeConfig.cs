@@ -132,10 +132,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The 1 pass runs first, so a 2 inside the first capture is rewritten by the
-                // second pass.
-                h3c = h3c.Replace("1", member1);
-                h3c = h3c.Replace("2", member2);
+                // Both placeholders are filled in a single pass, so captured text is not
+                // rewritten afterwards.
+                h3c = Regex.Replace(h3c, "[12]", x => x.Value == "1" ? member1 : member2);
 
                 return new TranslatorResult(true, cmd_Proto, r.Replace(cmd_Proto, h3c));
             }
