@@ -35,7 +35,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 // {1} is a literal token for String.Replace here, not a format placeholder. For
                 // example, the template "key {1}" with the capture "abc" gives "key abc".
-                h3c = h3c.Replace("{1}", strPassword);
+                h3c = h3c.Replace("{1}", strPassword.Replace("$", "$$"));
                 // Every match of the source pattern in cmd_Proto is replaced by the same filled
                 // template.
                 string converted = regPattern.Replace(cmd_Proto, h3c);
