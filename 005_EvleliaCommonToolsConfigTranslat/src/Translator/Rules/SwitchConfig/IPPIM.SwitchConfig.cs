@@ -51,9 +51,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                     }
                     // The placeholder is filled before the template is used as a replacement
-                    // pattern, so the captured text becomes part of that pattern; $-style
-                    // substitutions written directly in the template are still applied per match.
-                    h3c = h3c.Replace("{1}", group1);
+                    // pattern, so the captured text, with its $ signs doubled to stay literal,
+                    // becomes part of that pattern; $-style substitutions written directly in the
+                    // template are still applied per match.
+                    h3c = h3c.Replace("{1}", group1.Replace("$", "$$"));
                     // Regex.Replace rewrites every match in the command, not only the first, yet
                     // each rewrite carries the group 1 value of the first match; text outside the
                     // matches is copied unchanged into the result.
@@ -140,7 +141,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                     {
                         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                     }
-                    h3c = h3c.Replace("{1}", group1);
+                    h3c = h3c.Replace("{1}", group1.Replace("$", "$$"));
                     string h3c_Result = cisco_Temp_Rex.Replace(cmd_Proto, h3c);
                     return new TranslatorResult(true, cmd_Proto, h3c_Result);
                 }
