@@ -86,21 +86,21 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 if (password.Contains(" "))//如果加密密码
                 {
                     h3c = h3c.Replace("{2}", "cipher");
-                    h3c = h3c.Replace("{3}", Regex.Split(password, " ")[1]);
+                    h3c = h3c.Replace("{3}", Regex.Split(password, " ")[1].Replace("$", "$$"));
                 }
                 else//简单密码
                 {
                     // Without a space the whole captured password is written as it stands, in
                     // simple mode.
                     h3c = h3c.Replace("{2}", "simple");
-                    h3c = h3c.Replace("{3}", password);
+                    h3c = h3c.Replace("{3}", password.Replace("$", "$$"));
                 }
 
 
                 // The filled template is used as a Regex.Replace replacement string, so every
                 // match in the command is replaced, text outside the matches is kept, and any $
-                // sequence in the template or in a written value is read as a substitution such as
-                // $1 rather than as literal text.
+                // sequence in the template is read as a substitution such as $1 rather than as
+                // literal text; the password is written with each $ doubled so it stays literal.
                 string cmd_proto_log_translate = regex.Replace(cmd_Proto, h3c);
                 return new TranslatorResult(true, cmd_Proto, cmd_proto_log_translate);
             }
@@ -153,7 +153,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 {
                     h3c = h3c.Replace("{1}", "cipher");
                 }
-                h3c = h3c.Replace("{2}", password);
+                h3c = h3c.Replace("{2}", password.Replace("$", "$$"));
                 string cmd_proto_log_translate = regex.Replace(cmd_Proto, h3c);
 
                 // Unlike the translation, the returned source text gets \r\n after every
