@@ -177,8 +177,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // A capture outside the six listed values leaves "{1}" unfilled, yet the result is
-                // still marked successful with that literal placeholder in the output.
+                // A capture outside the six listed values gives an unsuccessful result, as an
+                // empty capture does.
                 if (intfs == "src-mac")
                 {
                     h3c = h3c.Replace("{1}", "source-mac");
@@ -202,6 +202,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 else if (intfs == "dst-src-ip")
                 {
                     h3c = h3c.Replace("{1}", "source-ip destination-ip");
+                }
+                else
+                {
+                    return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
                 // Both keyword lists contain spaces, so one captured value can expand into two
                 // target keywords.
