@@ -131,9 +131,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 string span1 = match.Groups[1].ToString();
                 string span2 = match.Groups[2].ToString();
 
-                // Both groups must be non-empty before anything is rewritten. If either one is
-                // empty, the piece is returned unchanged.
-                if (span1 == "" || span2 == "")
+                // Both groups must be non-empty before anything is rewritten, group 2 only when
+                // the pattern has one. If either one is empty, the piece is returned unchanged.
+                if (span1 == "" || (span2 == "" && match.Groups.Count > 2))
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
@@ -168,7 +168,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 string span1 = match.Groups[1].ToString();
                 string span2 = match.Groups[2].ToString();
 
-                if (span1 == "" || span2 == "")
+                if (span1 == "" || (span2 == "" && match.Groups.Count > 2))
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
@@ -336,7 +336,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 Match match = regex.Match(cmd_Proto);
                 string span1 = match.Groups[1].ToString();
 
-                if (span1 == "")
+                if (!match.Success || (span1 == "" && match.Groups.Count > 1))
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
