@@ -251,7 +251,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     // {0} is the target level and {1} is the password argument. The password is
                     // built before the level check, but an unmapped level still returns the piece
                     // unchanged.
-                    string repStr = string.Format(h3c, level_Huaiwei, pwd);
+                    string repStr = string.Format(h3c, level_Huaiwei, pwd.Replace("$", "$$"));
                     changeStr = regex.Replace(cmd_Proto, repStr);
                     result.IsChange = true;
                     result.SourcePiece = cmd_Proto;
@@ -309,7 +309,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
 
                 if (level_Huaiwei > -1)
                 {
-                    string repStr = string.Format(h3c, level_Huaiwei, pwd);
+                    string repStr = string.Format(h3c, level_Huaiwei, pwd.Replace("$", "$$"));
                     changeStr = regex.Replace(cmd_Proto, repStr);
                     result.IsChange = true;
                     result.SourcePiece = cmd_Proto;
