@@ -61,7 +61,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     // example, 'snmp-agent community write {0}' with group 1 'public' gives
                     // 'snmp-agent community write public'. Braces in the template that are not
                     // format items make String.Format throw, which ends in the catch below.
-                    string base_wav_file = String.Format(h3c, reservationIP);
+                    string base_wav_file = String.Format(h3c, reservationIP.Replace("$", "$$"));
 
 
 
@@ -226,9 +226,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The '1' pass runs first, so any '2' brought in by the first captured value is
-                // also rewritten by the '2' pass.
-                h3c = h3c.Replace("1", one).Replace("2", two);
+                // Both placeholders are filled in one pass, so digits brought in by a captured
+                // value are kept as they are.
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 string destResult = re.Replace(cmd_Proto, h3c);
 
 
@@ -342,9 +342,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The placeholders are filled in the order 1, 2, 3, so a later pass also rewrites
-                // matching digits that an earlier captured value brought in.
-                h3c = h3c.Replace("1", one).Replace("2", two).Replace("3", three);
+                // The placeholders 1, 2 and 3 are filled in one pass, so digits that a captured
+                // value brings in are kept as they are.
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? one : m.Value == "2" ? two : three);
                 string destResult = re.Replace(cmd_Proto, h3c);
 
 
@@ -488,11 +488,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                    // The keyword goes in first. Neither 'simple' nor 'cipher' contains a '2', so
                    // the second pass touches only the template's own placeholder and what group 2
                    // supplies.
-                   h3c= h3c.Replace("1", "simple" ).Replace("2", two);
+                   h3c= h3c.Replace("1", "simple" ).Replace("2", two.Replace("$", "$$"));
                 }
                 else if (one == "7")
                 {
-                    h3c = h3c.Replace("1", "cipher").Replace("2", two);
+                    h3c = h3c.Replace("1", "cipher").Replace("2", two.Replace("$", "$$"));
                 }
                 else
                 {
