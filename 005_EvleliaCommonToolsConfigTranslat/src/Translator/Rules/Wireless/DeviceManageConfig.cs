@@ -231,12 +231,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // A hyphen anywhere switches to a removal clause: every hyphen is stripped and the
+                // A leading hyphen switches to a removal clause: that hyphen is stripped and the
                 // rest follows 'minus'. For example, '-20' puts 'minus 20' in place of member1,
                 // and '10' puts 'add 10'.
-                if (one.Contains("-"))
+                if (one.StartsWith("-"))
                 {
-                    h3c = h3c.Replace("member1", "minus " + one.Replace("-", ""));
+                    h3c = h3c.Replace("member1", "minus " + one.Substring(1));
                 }
                 else
                 {
