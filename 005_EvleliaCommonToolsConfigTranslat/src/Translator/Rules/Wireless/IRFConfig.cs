@@ -43,11 +43,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                // Replacements run 1 then 2 across the whole template, so the member value must
-                // not contain a 2. For example, template 'm 1 p 2' with member 3 and priority 10
-                // gives 'm 3 p 2', then 'm 3 p 10'.
-                h3c = h3c.Replace("1", member);
-                h3c = h3c.Replace("2", priority);
+                // Placeholders 1 and 2 are replaced in one pass across the whole template, so
+                // inserted values are not scanned again. For example, template 'm 1 p 2' with
+                // member 3 and priority 10 gives 'm 3 p 10'.
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? member : priority);
                 string destCmd = regex.Replace(cmd_Proto, h3c);
                 return new TranslatorResult(true, cmd_Proto, destCmd);
             }
