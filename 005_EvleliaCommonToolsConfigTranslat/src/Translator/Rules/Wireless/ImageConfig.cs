@@ -2,7 +2,7 @@
  * Turns a matched source command into one or more target lines by filling captured groups into a
  * comma-separated template. Each method compiles the given pattern and takes groups 1 and 2 from
  * the first match; methods 3, 7 and 8 also take group 3. If any of those groups is empty, the
- * piece is returned unchanged. The digits 1, 2 and 3 in the template are replaced in that order,
+ * piece is returned unchanged. The digits 1, 2 and 3 in the template are replaced in one pass,
  * commas become CRLF line breaks, and every match in the piece is replaced by the result. The
  * source piece is also returned rewritten, with the first match's text plus a line break in place
  * of each match.
@@ -52,12 +52,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // Every '1' is replaced, and then every '2', including any '2' that the first
-                // capture brought in. For example, groups '100' and '300' with 'port trunk permit
-                // vlan 1,port trunk permit vlan 2' give 'port trunk permit vlan 100,port trunk
-                // permit vlan 300'.
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                // Every '1' and every '2' is replaced in one pass, so a '2' that the first capture
+                // brings in stays as it is. For example, groups '100' and '300' with 'port trunk
+                // permit vlan 1,port trunk permit vlan 2' give 'port trunk permit vlan 100,port
+                // trunk permit vlan 300'.
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 // Each comma-separated part becomes its own line ending in CRLF. A comma inside a
                 // captured value splits that value across lines as well.
                 string[] list = h3c.Split(',');
@@ -123,8 +122,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 string[] list = h3c.Split(',');
                 string aa = string.Empty;
                 foreach (string item in list)
@@ -187,26 +185,26 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The 1 and 2 passes run before the group 3 mapping, so a '3' brought in by group
-                // 1 or 2 is replaced by the direction word too.
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                // The digits 1, 2 and 3 are filled in one pass, so a '3' brought in by group 1 or
+                // 2 stays as it is.
+                string word = "3";
                 // Group 3 is mapped: 'both' stays 'both', 'rx' becomes 'inbound' and 'tx' becomes
                 // 'outbound'. Any other value leaves the template's '3' as it is, and the result
                 // is still marked changed. For example, groups 'x', 'y' and 'rx' with 'a 1 b 2 c
                 // 3' give 'a x b y c inbound'.
                 if (three == "both")
                 {
-                    h3c = h3c.Replace("3", "both");
+                    word = "both";
                 }
                 if (three == "rx")
                 {
-                    h3c = h3c.Replace("3", "inbound");
+                    word = "inbound";
                 }
                 if (three == "tx")
                 {
-                    h3c = h3c.Replace("3", "outbound");
+                    word = "outbound";
                 }
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? one : (m.Value == "2" ? two : word));
                 // Commas in the filled template become CRLF line breaks, so one source command can
                 // yield several target lines.
                 string[] list = h3c.Split(',');
@@ -263,8 +261,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 string[] list = h3c.Split(',');
                 string aa = string.Empty;
                 foreach (string item in list)
@@ -325,8 +322,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 // For example, a template with four comma-separated commands becomes four
                 // CRLF-separated lines in the destination piece.
                 string[] list = h3c.Split(',');
@@ -378,8 +374,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 string[] list = h3c.Split(',');
                 string aa = string.Empty;
                 foreach (string item in list)
@@ -441,22 +436,22 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                string word = "3";
                 // Only 'both', 'rx' and 'tx' are mapped. Any other group 3 keeps the template's
                 // '3' as it is.
                 if (three == "both")
                 {
-                    h3c = h3c.Replace("3", "both");
+                    word = "both";
                 }
                 if (three == "rx")
                 {
-                    h3c = h3c.Replace("3", "inbound");
+                    word = "inbound";
                 }
                 if (three == "tx")
                 {
-                    h3c = h3c.Replace("3", "outbound");
+                    word = "outbound";
                 }
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? one : (m.Value == "2" ? two : word));
                 string[] list = h3c.Split(',');
                 string aa = string.Empty;
                 foreach (string item in list)
@@ -513,22 +508,22 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
-                // The mapping runs after the 1 and 2 passes, so a '3' brought in by those captures
-                // is mapped as well.
+                // The digits 1, 2 and 3 are filled in one pass, so a '3' brought in by group 1 or
+                // 2 stays as it is.
+                string word = "3";
                 if (three == "both")
                 {
-                    h3c = h3c.Replace("3", "both");
+                    word = "both";
                 }
                 if (three == "rx")
                 {
-                    h3c = h3c.Replace("3", "inbound");
+                    word = "inbound";
                 }
                 if (three == "tx")
                 {
-                    h3c = h3c.Replace("3", "outbound");
+                    word = "outbound";
                 }
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? one : (m.Value == "2" ? two : word));
                 string[] list = h3c.Split(',');
                 string aa = string.Empty;
                 foreach (string item in list)
@@ -576,10 +571,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The '1' pass runs before the '2' pass, so the second pass also rewrites any '2'
-                // that group 1 brought in.
-                h3c = h3c.Replace("1", one);
-                h3c = h3c.Replace("2", two);
+                // The '1' and '2' placeholders are filled in one pass, so a '2' that group 1
+                // brings in stays as it is.
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? one : two);
                 string[] list = h3c.Split(',');
                 string aa = string.Empty;
                 foreach (string item in list)
