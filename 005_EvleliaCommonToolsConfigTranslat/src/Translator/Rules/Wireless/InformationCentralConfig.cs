@@ -383,9 +383,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The 2 replacement runs after group 3 has been inserted, so a 2 inside that value
-                // is replaced as well.
-                h3c = h3c.Replace("1", dname).Replace("2", deviceid);
+                // Placeholders 1 and 2 are filled in one pass, so a 2 inside group 3's value stays
+                // as it is.
+                h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? dname : deviceid);
                 //修改后的值
                 string destCmd = regex.Replace(cmd_Proto, h3c);
                 return new TranslatorResult(true, cmd_Proto, destCmd);
@@ -418,16 +418,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // Only notifications is shortened; other severities are copied as captured, unlike
-                // the full mapping table in rules 1, 8 and 16.
-                if (severity == "notifications")
+                // Plural severity names become singular, as in rules 1, 8 and 16; other severities
+                // are copied as captured.
+                if (severity == "notifications" || severity == "emergencies" || severity == "alerts" || severity == "errors" || severity == "warnings")
                 {
-                    h3c = h3c.Replace("1", "notification").Replace("2", deviceid);
+                    h3c = h3c.Replace("1", severity == "emergencies" ? "emergency" : severity.TrimEnd('s')).Replace("2", deviceid);
                     
                 }
                 else
                 {
-                    h3c = h3c.Replace("1", severity).Replace("2", deviceid);
+                    h3c = Regex.Replace(h3c, "[12]", m => m.Value == "1" ? severity : deviceid);
                 }
 
                 //修改后的值
