@@ -16,7 +16,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
         /// <summary>
         /// 初始化各种变量
         /// </summary>
-        private readonly static ILog Lgr = LogManager.GetLogger(typeof(ImageConfig));
+        private readonly static ILog Lgr = LogManager.GetLogger(typeof(PoEConfig));
 
         /// <summary>
         /// 将Cisco的命令转成H3C的命令
