@@ -40,10 +40,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
 
-                // Replacements run in the order 1, 2, 3 over the whole string, so an inserted
-                // value must not contain a later placeholder digit; a start time containing 3
-                // would itself be rewritten by the third Replace.
-                h3c = h3c.Replace("1", timerange_name).Replace("2", periodic_start).Replace("3", periodic_end);
+                // Placeholders 1, 2 and 3 are replaced in a single pass over the template, so
+                // digits inside an inserted value are not rewritten again.
+                h3c = Regex.Replace(h3c, "[123]", m => m.Value == "1" ? timerange_name : (m.Value == "2" ? periodic_start : periodic_end));
                 string destCmd = regex.Replace(cmd_Proto, h3c);
                 return new TranslatorResult(true, cmd_Proto, destCmd);
             }
