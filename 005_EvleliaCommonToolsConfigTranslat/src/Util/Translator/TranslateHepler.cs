@@ -33,16 +33,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Util.Translator
         /// <returns></returns>
         private string ReadFromFile(string filePath)
         {
-            // On any read error the exception is logged and whatever text was gathered before it
-            // is returned, so a missing file yields an empty string.
+            // On any read error the exception is logged and rethrown to the caller.
             string srcFileStr = string.Empty;
+            StreamReader sr = null;
             try
             {
                 string word;
 
                 // Encoding.Default is the system's ANSI code page, so the file is decoded with the
                 // machine's locale settings.
-                StreamReader sr = new StreamReader(filePath, Encoding.Default);        //读取文档
+                sr = new StreamReader(filePath, Encoding.Default);        //读取文档
                 while ((word = sr.ReadLine()) != null)                                 //按行读取文档
                 {
                     if (!string.IsNullOrWhiteSpace(word))                              //读取的行为非空
@@ -57,6 +57,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Util.Translator
             catch (Exception ex)
             {
                 Lgr.Error(ex);
+                throw;
+            }
+            finally
+            {
+                if (sr != null)
+                {
+                    sr.Close();
+                }
             }
             return srcFileStr;
         }
@@ -174,7 +182,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Util.Translator
             try
             {
                 // Each piece starts at a line containing "!" and, except the last, keeps its
-                // trailing "\n". The result is null if splitting failed.
+                // trailing "\n". The result is null if reading or splitting failed.
                 string srcFileStr = ReadFromFile(filePath);
                 var output = SplitList(srcFileStr, @"!", "first");
                 return output;
@@ -295,9 +303,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Util.Translator
                     // A missing RulesLoad setting makes ToString throw, so Translate returns
                     // false.
                     string loadPath = ConfigurationManager.AppSettings["RulesLoad"].ToString(); //读取lib路径
-                    // Loading happens only while the shared list is empty, so a list partly filled
-                    // by an earlier failed load is kept and never reloaded.
-                    LoadRulesLib(loadPath, TranslateConstant.tServices);
+                    // Loading happens only while the shared list is empty, so a failed load clears
+                    // the list and is tried again on the next call.
+                    if (!LoadRulesLib(loadPath, TranslateConstant.tServices))
+                    {
+                        TranslateConstant.tServices.Clear();
+                        return false;
+                    }
                 }
 
                 int lineNum = 1;
@@ -317,10 +329,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Util.Translator
                             break;
                         }
                     }
-                    // Every "!" in the translated text becomes "#". SourceCompareToTaget treats
+                    // A "!" that begins a line of the translated text becomes "#". SourceCompareToTaget treats
                     // lines starting with "#" as unmodified, so separator lines are never
                     // highlighted.
-                    translatorResult.DestPiece = Regex.Replace(translatorResult.DestPiece, "!", "#");
+                    translatorResult.DestPiece = Regex.Replace(translatorResult.DestPiece, @"^([ \t]*)!", "$1#", RegexOptions.Multiline);
                     //调用数据对比方法，将改变数据绑定到界面
                     lineNum = SourceCompareToTaget(lineNum, translatorResult.SourcePiece, translatorResult.DestPiece, sourceLinesCol, targetLinesCol);
                 }
