@@ -656,8 +656,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
         {
             // Runs on the background thread started by the constructor and uses the services
             // composed just before it.
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(),
-                _toolRecordService.GetToolID("配置迁移"), "null", Helper.GetBiaoGanVersion());
+            try
+            {
+                _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(),
+                    _toolRecordService.GetToolID("配置迁移"), "null", Helper.GetBiaoGanVersion());
+            }
+            catch (Exception e)
+            {
+                Lgr.Error(e);
+            }
 
         }
 
