@@ -109,8 +109,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
                 return _selectedItemChangedCommand ?? (_selectedItemChangedCommand =
                     new RelayCommand<RoutedPropertyChangedEventArgs<object>>(p =>
                         {
-                            // Enabled for any new selection, including a manufacturer node.
-                            IsConfirmButtonEnabled = true;
+                            // Enabled only when the new selection is a product node.
+                            IsConfirmButtonEnabled = p.NewValue is ProductInfo;
                             try
                             {
                                 // For a manufacturer node the cast gives null and the thrown
