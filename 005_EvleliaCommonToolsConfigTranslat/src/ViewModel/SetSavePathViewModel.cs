@@ -84,12 +84,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
             {
                 return _browsePathCommand ?? (_browsePathCommand = new RelayCommand(() =>
                 {
-                    var fbd = new FolderBrowserDialog();
-
-                    // If the user cancels the browser, the current path is kept.
-                    if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    using (var fbd = new FolderBrowserDialog())
                     {
-                        SavePath = fbd.SelectedPath;
+                        // If the user cancels the browser, the current path is kept.
+                        if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                        {
+                            SavePath = fbd.SelectedPath;
+                        }
                     }
                 }));
             }
