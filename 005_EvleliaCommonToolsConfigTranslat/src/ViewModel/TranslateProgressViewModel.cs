@@ -279,14 +279,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
                 if (isTranslated)
                 {
                     //合成新的文件名称
-                    string sourceFileName = fileName.Substring(fileName.LastIndexOf("\\") + 1, fileName.LastIndexOf(".") - fileName.LastIndexOf("\\") - 1);
-                    // The extension is everything after the last dot. The base name above is the
-                    // text between the last backslash and that dot.
-                    string extName = fileName.Substring(fileName.LastIndexOf(".") + 1);
+                    string sourceFileName = Path.GetFileNameWithoutExtension(fileName);
+                    // The extension includes its leading dot and is empty when the file name has
+                    // none. The base name above is the file name without that extension.
+                    string extName = Path.GetExtension(fileName);
                     // The output name is base name, underscore, time of day and original
                     // extension. For example, C:\cfg\sw1.txt converted at 14:05:09 becomes
                     // sw1_14_05_09.txt inside SavePath.
-                    string outFileName = Path.Combine(SavePath, sourceFileName + "_" + DateTime.Now.ToString("HH_mm_ss") + "." + extName);
+                    string outFileName = Path.Combine(SavePath, sourceFileName + "_" + DateTime.Now.ToString("HH_mm_ss") + extName);
                     //开始保存转化后的文件到配置文件输出目录
                     if (!Directory.Exists(SavePath))
                     {
@@ -974,8 +974,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
                 // Placeholders {0} to {3} are filled in order from groups 1 to 4 below. The
                 // template always yields seven lines, and an absent optional command leaves an
                 // empty line that SaveTranslatedFile later skips.
-                string template = "telnet server acl {0}\r\n" +
-                                  "line vty{1}\r\n" +
+                string template = "telnet server acl {1}\r\n" +
+                                  "line vty{0}\r\n" +
                                   "authentication-mode scheme\r\n" +
                                   "user-role network-admin\r\n" +
                                   "user-role network-operator\r\n" +
@@ -1054,10 +1054,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
         private string ReadFromFile(string filePath)
         {
             string fileText = string.Empty;
+            StreamReader file = null;
             try
             {
                 string strLine;
-                StreamReader file =
+                file =
                     new StreamReader(filePath, Encoding.Default);
 
                 while ((strLine = file.ReadLine()) != null)
@@ -1073,6 +1074,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
+            }
+            finally
+            {
+                if (file != null)
+                {
+                    file.Close();
+                }
             }
             return fileText;
         }
