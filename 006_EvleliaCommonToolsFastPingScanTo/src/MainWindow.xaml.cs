@@ -213,8 +213,15 @@ namespace Evlelia.CommonTools.FastPingScanTool
         /// </summary>
         private void UserDataRecordThread()
         {
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("Ping扫描"),
-                         "null", Util.Helper.GetBiaoGanVersion());
+            try
+            {
+                _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("Ping扫描"),
+                             "null", Util.Helper.GetBiaoGanVersion());
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
         }
 
         /// <summary>
@@ -755,8 +762,12 @@ namespace Evlelia.CommonTools.FastPingScanTool
             {
                 Priority = ThreadPriority.Normal
             };
+            lock (this.threadList)
+            {
+                this.threadList.Clear();
+                this.threadList.Add(thread);
+            }
             thread.Start();
-            this.threadList.Add(thread);
             // Start, filter, save and close stay disabled and Stop stays enabled until pingLoop or
             // stopPing changes them back.
             this.BeginPing.IsEnabled = false;
@@ -791,10 +802,9 @@ namespace Evlelia.CommonTools.FastPingScanTool
                 {
                     return;
                 }
-                // Starts a worker while addresses remain and the running count is at most
-                // progressNum. Because the test is <=, with progressNum 3 a fourth worker can
-                // start while three are running.
-                if (this.curTextBlackNum <= this.actionLastIpNum && this.curActionProgressNum <= this.progressNum)
+                // Starts a worker while addresses remain and the running count is below
+                // progressNum.
+                if (this.curTextBlackNum <= this.actionLastIpNum && this.curActionProgressNum < this.progressNum)
                 {
                     Thread thread = new Thread(new ParameterizedThreadStart(this.pingAction))
                     {
@@ -804,7 +814,10 @@ namespace Evlelia.CommonTools.FastPingScanTool
                     // and moves on to the next one.
                     thread.Start(this.curTextBlackNum++);
                     Interlocked.Increment(ref this.curActionProgressNum);
-                    this.threadList.Add(thread);
+                    lock (this.threadList)
+                    {
+                        this.threadList.Add(thread);
+                    }
                 }
                 else if (this.curTextBlackNum > this.actionLastIpNum && this.curActionProgressNum == 0)
                 {
@@ -1015,7 +1028,8 @@ namespace Evlelia.CommonTools.FastPingScanTool
                 {
                     return false;
                 }
-                Ping ping = new Ping();
+                using (Ping ping = new Ping())
+                {
                 PingOptions pingOption = new PingOptions();
                 pingOption.DontFragment = true;
                 // These 32 ASCII characters give a 32-byte echo payload.
@@ -1024,6 +1038,7 @@ namespace Evlelia.CommonTools.FastPingScanTool
                 int timerOut = timeOut;
                 PingReply pingReply = ping.Send(strIP, timerOut, buffers, pingOption);
                 return pingReply.Status == IPStatus.Success;
+                }
             }
             catch (Exception ex)
             {
