@@ -40,7 +40,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
         private List<string> _dirList = null;
 
         /// <summary>
-        /// Raw listing lines classed as files, meaning every line not recognised as a folder;
+        /// Raw listing lines classed as files, meaning every kept line not recognised as a folder;
         /// consumed by GetFileList.
         /// </summary>
         private List<string> _fileList = null;
@@ -647,7 +647,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
         private void GetDirAndFileList()
         {
             // Sorts each raw line by its form: Unix-style lines starting with "d" or "-", and
-            // DOS-style lines containing "<DIR>"; any other non-null line goes to the file list.
+            // DOS-style lines containing "<DIR>"; blank lines, Unix "total" summary lines and
+            // symbolic link lines are skipped, and any other non-null line goes to the file list.
             _dirList = new List<string>();
             _fileList = new List<string>();
             while (true)
@@ -655,6 +656,10 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
                 string x = _reader.ReadLine();
                 if (x != null)
                 {
+                    if (x.Trim() == "" || x.StartsWith("total") || x.StartsWith("l"))
+                    {
+                        continue;
+                    }
                     if (x.StartsWith("d"))//如果是文件夹
                     {
                         _dirList.Add(x);
@@ -850,8 +855,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
                 // and 1025 gives 2.
                 long tempSizes = fi.Length % 1024 == 0 ? fi.Length / 1024 : fi.Length / 1024 + 1;
                 fileInformation.FileSize = tempSizes.ToString();
-                // JudgeType receives the full path here, not just the name.
-                fileInformation.FileType = JudgeType(file);
+                // JudgeType receives just the name here, not the full path.
+                fileInformation.FileType = JudgeType(fileInformation.FileName);
             }
             else
             {
