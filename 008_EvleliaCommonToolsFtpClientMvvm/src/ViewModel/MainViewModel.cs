@@ -366,6 +366,11 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         /// disconnect and a reconnect never overlap.
         /// </summary>
         private static readonly object _reConnectLock = new object();
+        /// <summary>
+        /// Held while the wait queue is dequeued by HandleNextWork or replaced by
+        /// DeleteRunningFileCommand.
+        /// </summary>
+        private static readonly object _waitWorkLock = new object();
 
         /// <summary>
         /// 快捷上传的记录数
@@ -457,7 +462,14 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         /// </summary>
         private void UserDataRecordThread()
         {
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("FTP客户端"), "null", Util.Helper.GetBiaoGanVersion());
+            try
+            {
+                _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(), _toolRecordService.GetToolID("FTP客户端"), "null", Util.Helper.GetBiaoGanVersion());
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
         }
 
         /// <summary>
@@ -1983,6 +1995,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                         CollectInfo ci = new CollectInfo();
                         ci.UpOrLoadInfo = info;
                         ci.LocalPath = _localPath;
+                        ci.ServerPath = _serverPath;
                         // Keyed by the new thread so UpLoadDirectoryThread can find its row
                         // through Thread.CurrentThread.
                         _directoryTask.Add(thread1, ci);
@@ -1994,7 +2007,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                         ServerEnable = true;
                         // A refused upload removes its row and moves on, leaving no failed entry
                         // behind.
-                        UpOrDownInfoList.Remove(info);
+                        Application.Current.Dispatcher.Invoke(new Action(() => UpOrDownInfoList.Remove(info)));
                         HandleNextWork();
                     }
                 }
@@ -2037,7 +2050,10 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                 if (_waitWorkDictionary.Count > 0)
                 {
                     UpOrDownWork work;
-                    _waitWorkDictionary.TryDequeue(out work);
+                    lock (_waitWorkLock)
+                    {
+                        _waitWorkDictionary.TryDequeue(out work);
+                    }
                     if (work != null)
                     {
                         if (work.FileInformation.UpOrDownload == HandleType.Upload)
@@ -2195,9 +2211,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                     _currentThread = Thread.CurrentThread;
                     info = _directoryTask[_currentThread].UpOrLoadInfo;
                     UpdateUpDirectory(info, 1);
-                    // Reads the shared path fields DealUpload set just before starting this
-                    // thread, not the copy stored in _directoryTask.
-                    UploadDirectory(_localPath, _serverPath);
+                    // Reads the paths DealUpload stored in _directoryTask for this thread.
+                    UploadDirectory(_directoryTask[_currentThread].LocalPath, _directoryTask[_currentThread].ServerPath);
                     if (_isDeleteRunningFile)
                     {
                         UpdateUpDirectory(info, 4);
@@ -2300,9 +2315,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
             info.FileName = fileInfo.FileName;
             info.HostIp = NewIpItem;
             string tempStr = tempPath;
-            // The trailing-backslash test looks at _localTempPath, while the text joined is the
-            // tempPath argument.
-            if (_localTempPath.EndsWith("\\"))
+            // The trailing-backslash test looks at the same tempPath argument that is joined.
+            if (tempStr.EndsWith("\\"))
             {
                 _localPath = tempStr.Replace("\\", "/") + fileInfo.FileName;
             }
@@ -2332,9 +2346,9 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                 FileInfo tempFileInfo = new FileInfo(localPath);
                 if (!tempFileInfo.Exists)
                 {
-                    // Returns without HandleNextWork, so a file that vanished since queuing leaves
-                    // the client marked busy.
+                    // A file that vanished since queuing is skipped and the next work starts.
                     _notifyService.ShowInfo("文件不存在！", "通知");
+                    HandleNextWork();
                     return;
                 }
 
@@ -2361,7 +2375,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                 {
                     LocalEnable = true;
                     ServerEnable = true;
-                    UpOrDownInfoList.Remove(info);//移除之前添加的文件显示列表
+                    Application.Current.Dispatcher.Invoke(new Action(() => UpOrDownInfoList.Remove(info)));//移除之前添加的文件显示列表
                     HandleNextWork();
                 }
             }
@@ -4560,17 +4574,20 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                             }
                             else if (UpOrDownInfo.Status == "等待处理" || UpOrDownInfo.Status == "等待下载")
                             {
-                                foreach (var t in _waitWorkDictionary)
+                                lock (_waitWorkLock)
                                 {
-                                    if (t.FileUpOrLoadInfo == UpOrDownInfo)
+                                    foreach (var t in _waitWorkDictionary)
                                     {
-                                        var target = t;
-                                        // ConcurrentQueue cannot remove from the middle, so a
-                                        // filtered copy replaces the field and the foreach ends at
-                                        // once with break.
-                                        _waitWorkDictionary = new ConcurrentQueue<UpOrDownWork>(_waitWorkDictionary.Where(w => w != target));
-                                        UpOrDownInfoList.Remove(UpOrDownInfo);
-                                        break;
+                                        if (t.FileUpOrLoadInfo == UpOrDownInfo)
+                                        {
+                                            var target = t;
+                                            // ConcurrentQueue cannot remove from the middle, so a
+                                            // filtered copy replaces the field and the foreach ends at
+                                            // once with break.
+                                            _waitWorkDictionary = new ConcurrentQueue<UpOrDownWork>(_waitWorkDictionary.Where(w => w != target));
+                                            UpOrDownInfoList.Remove(UpOrDownInfo);
+                                            break;
+                                        }
                                     }
                                 }
                             }
