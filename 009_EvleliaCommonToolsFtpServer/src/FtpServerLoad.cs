@@ -61,7 +61,10 @@ namespace Evlelia.CommonTools.FtpServer
             var xmldoc = new XmlDocument();
             // GetManifestResourceStream returns null unless an embedded resource has exactly this
             // namespace-qualified name. A new document is loaded on every call.
-            xmldoc.Load(assembly.GetManifestResourceStream("Evlelia.CommonTools.FtpServer.FtpServerCloudSync.xml"));
+            using (var stream = assembly.GetManifestResourceStream("Evlelia.CommonTools.FtpServer.FtpServerCloudSync.xml"))
+            {
+                xmldoc.Load(stream);
+            }
             return xmldoc;
         }
 
