@@ -159,8 +159,15 @@ namespace Evlelia.CommonTools.FtpServer
             // Records one usage entry with the account name and type from the registry, the tool
             // id looked up by this tool's display name, and the value from
             // Helper.GetBiaoGanVersion.
-            _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(),
-                _toolRecordService.GetToolID("FTP服务器"), "null", Helper.GetBiaoGanVersion());
+            try
+            {
+                _userRecordService.RecordUserData("tool_data", GetAccountName(), GetAccountType(),
+                    _toolRecordService.GetToolID("FTP服务器"), "null", Helper.GetBiaoGanVersion());
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
         }
 
         /// <summary>
@@ -492,6 +499,8 @@ namespace Evlelia.CommonTools.FtpServer
                                         // add element is matched by its first attribute and
                                         // updated through its second, so every entry must keep key
                                         // before value.
+                                        try
+                                        {
                                         XmlDocument document = new XmlDocument();
                                         document.Load(@"Conf\FtpServerToolConfig.xml");
                                         //列表
@@ -531,6 +540,11 @@ namespace Evlelia.CommonTools.FtpServer
                                         document.WriteTo(xw);
                                         xw.Close();
                                         sw1.Close();
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            Lgr.Error(ex);
+                                        }
 
 
                                         _date = System.DateTime.Now;
@@ -629,7 +643,7 @@ namespace Evlelia.CommonTools.FtpServer
                                 catch (Exception )
                                 {
                                     // This catch covers everything after the FtpServer is
-                                    // constructed, including the config save and the timer setup,
+                                    // constructed, including the timer setup,
                                     // so a throw in any of them shows the start-failure error.
                                     _notifyService.ShowError("启动FtpServer失败！", "错误");
                                     return;
@@ -833,12 +847,17 @@ namespace Evlelia.CommonTools.FtpServer
 
                             // The permanent log gets the same timestamped text as the list,
                             // written in the system default encoding and ended with CRLF.
-                            byte[] data = Encoding.Default.GetBytes(textBlock.Text + "\r\n");
-                            _writeStream.Write(data, 0, data.Length);
-
-                            lock (locker)
+                            try
                             {
-                                _timeOutTimer.Enabled = true;
+                                byte[] data = Encoding.Default.GetBytes(textBlock.Text + "\r\n");
+                                _writeStream.Write(data, 0, data.Length);
+                            }
+                            finally
+                            {
+                                lock (locker)
+                                {
+                                    _timeOutTimer.Enabled = true;
+                                }
                             }
                         }
                     }
