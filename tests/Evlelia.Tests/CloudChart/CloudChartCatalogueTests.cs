@@ -25,6 +25,22 @@ namespace Evlelia.Tests.CloudChart
         }
 
         [Fact]
+        public void ExpandingASubcategoryExpandsItsOwnCategoryAndDiagramsShowNoExpander()
+        {
+            var root = new CloudChartTypeViewModel(DataBase.ConvertCloudChartType()[0]);
+            root.IsExpanded = false; // the first assignment loads the subcategories, root stays collapsed
+            var sub = root.Children.Cast<CloudChartSubTypeViewModel>().First();
+
+            sub.IsExpanded = true;
+
+            Assert.True(root.IsExpanded);
+            var leaf = sub.Children.Cast<CloudChartDetailViewModel>().First();
+            Assert.Same(sub, leaf._parent);
+            Assert.False(leaf.HasDummyChild);
+            Assert.Empty(leaf.Children);
+        }
+
+        [Fact]
         public void HitTestReturnsTheNoteUnderThePointAndNoneOutside()
         {
             CloudChartDetail chart = DataBase.ConvertCloudChart(1, 11).Single(c => c.Chart_Id == 101);

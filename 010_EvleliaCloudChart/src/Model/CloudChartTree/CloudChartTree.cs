@@ -239,13 +239,12 @@ namespace Evlelia.CloudChart.Model.CloudChartTree
         public CloudChartSubType _cloudChartSubType { get; set; }
         public CloudChartType _cloudChartType { get; set; }
         /// <summary>
-        /// Leaf node for one diagram. The parent given to the base is a new
-        /// CloudChartSubTypeViewModel built from the same data, a separate instance from the node
-        /// whose LoadChildren created this one. LoadChildren is not overridden, so expanding this
-        /// node only removes its placeholder.
+        /// Leaf node for one diagram. Its parent is the CloudChartSubTypeViewModel whose
+        /// LoadChildren created this one, assigned there after construction. It starts with no
+        /// placeholder and LoadChildren is not overridden, so it shows no expander.
         /// </summary>
         public CloudChartDetailViewModel(CloudChartDetail cloudChartDetail, CloudChartSubType cloudChartSubType, CloudChartType cloudChartType)
-            : base(new CloudChartSubTypeViewModel(cloudChartSubType,cloudChartType),true)
+            : base(null,false)
         {
             _cloudChartDetail = cloudChartDetail;
             _cloudChartSubType = cloudChartSubType;
@@ -272,11 +271,11 @@ namespace Evlelia.CloudChart.Model.CloudChartTree
         public CloudChartSubType _cloudChartSubType;
         public CloudChartType _cloudChartType;
         /// <summary>
-        /// Middle node; like the leaf, it hands the base a new CloudChartTypeViewModel as its
-        /// parent rather than the node that loaded it.
+        /// Middle node; like the leaf, its parent is the node that loaded it, assigned there
+        /// after construction.
         /// </summary>
         public CloudChartSubTypeViewModel(CloudChartSubType cloudChartSubType, CloudChartType cloudChartType)
-            : base(new CloudChartTypeViewModel(cloudChartType),true)
+            : base(null,true)
         {
             _cloudChartSubType = cloudChartSubType;
             _cloudChartType = cloudChartType;
@@ -306,7 +305,7 @@ namespace Evlelia.CloudChart.Model.CloudChartTree
             List<CloudChartDetail>  cloudChartDetailList = DataBase.ConvertCloudChart(_cloudChartType.Type1_Id, _cloudChartSubType.Type2_Id);
             foreach (CloudChartDetail cloudChartDetail in cloudChartDetailList)
             {
-                this.Children.Add(new CloudChartDetailViewModel(cloudChartDetail, _cloudChartSubType,_cloudChartType));
+                this.Children.Add(new CloudChartDetailViewModel(cloudChartDetail, _cloudChartSubType,_cloudChartType) { _parent = this });
             }
         }
     }
@@ -362,7 +361,7 @@ namespace Evlelia.CloudChart.Model.CloudChartTree
             List<CloudChartSubType> cloudChartSubTypeList = DataBase.ConvertCloudChartSubType(_cloudChartType.Type1_Id);
             foreach (CloudChartSubType cloudChartSubType in cloudChartSubTypeList)
             {
-                this.Children.Add(new CloudChartSubTypeViewModel(cloudChartSubType, _cloudChartType));
+                this.Children.Add(new CloudChartSubTypeViewModel(cloudChartSubType, _cloudChartType) { _parent = this });
             }
         }
     }
