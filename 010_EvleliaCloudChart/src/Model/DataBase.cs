@@ -504,7 +504,7 @@ namespace Evlelia.CloudChart.Model
             string filePath = path + "\\chart\\" + imageUrl;
 
             //剪切图片
-            return new CroppedBitmap(BitmapFrame.Create(new Uri(filePath, UriKind.Relative)), new Int32Rect(XCoordinate, YCoordinate, width, height));
+            return new CroppedBitmap(BitmapFrame.Create(new Uri(filePath, UriKind.Absolute)), new Int32Rect(XCoordinate, YCoordinate, width, height));
         }
     }
 }
