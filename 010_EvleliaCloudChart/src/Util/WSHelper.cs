@@ -142,19 +142,21 @@ namespace Evlelia.CloudChart.Util
                     return false;
                 }
 
-                Ping p = new Ping();
-                PingOptions op = new PingOptions();
-                ///Use the default Ttl value which is 128,
-                ///but change the fragmentation behavior.
-                op.DontFragment = true;
-                ///Create a buffer of 32 bytes of data to be transmitted.
-                string data = "create32bytesdatastotesttransmit";
-                byte[] buffer = Encoding.ASCII.GetBytes(data);
-                int timeout = 288;
-                // Each attempt waits at most 288 ms. A thrown exception is logged below and
-                // reported as unreachable.
-                PingReply reply = p.Send(strIP, timeout, buffer, op);
-                return (reply.Status == IPStatus.Success);
+                using (Ping p = new Ping())
+                {
+                    PingOptions op = new PingOptions();
+                    ///Use the default Ttl value which is 128,
+                    ///but change the fragmentation behavior.
+                    op.DontFragment = true;
+                    ///Create a buffer of 32 bytes of data to be transmitted.
+                    string data = "create32bytesdatastotesttransmit";
+                    byte[] buffer = Encoding.ASCII.GetBytes(data);
+                    int timeout = 288;
+                    // Each attempt waits at most 288 ms. A thrown exception is logged below and
+                    // reported as unreachable.
+                    PingReply reply = p.Send(strIP, timeout, buffer, op);
+                    return (reply.Status == IPStatus.Success);
+                }
             }
             catch (Exception e)
             {
