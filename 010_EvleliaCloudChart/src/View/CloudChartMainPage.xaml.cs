@@ -51,7 +51,14 @@ namespace Evlelia.CloudChart.View
                 doc.XmlResolver = null;
                 if (System.IO.File.Exists("CloudChartPreference.xml"))
                 {
-                    doc.Load("CloudChartPreference.xml");
+                    try
+                    {
+                        doc.Load("CloudChartPreference.xml");
+                    }
+                    catch (Exception ex)
+                    {
+                        Lgr.Error(ex);
+                    }
                     XmlNode lv1Node = doc.SelectSingleNode("CloudChartPreference/MigniferStyle");
                     if (lv1Node != null)
                     {
