@@ -23,7 +23,7 @@ namespace Evlelia.CloudChart.View
             }
             set
             {
-                Image = value;
+                Image.Source = value.Source;
             }
         }
         
