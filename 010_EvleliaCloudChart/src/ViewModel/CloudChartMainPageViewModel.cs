@@ -144,10 +144,10 @@ namespace Evlelia.CloudChart.ViewModel
         private string strBlockName;
 
         /// <summary>
-        /// Busy flag shared by exports and e-mail sending. While it is true, the single-chart,
-        /// sub-node and node export commands refuse to start, note clicks show a notice, and
+        /// Busy flag shared by exports and e-mail sending. While it is true, the export commands
+        /// refuse to start, note clicks show a notice, and
         /// mouse-move hit testing is skipped. The workers' finally blocks clear it, as do
-        /// CloseCommand, CloseShareViewCommand and SendEmail.
+        /// CloseShareViewCommand and SendEmail.
         /// </summary>
         private bool IsExportWord = false;
 
@@ -1407,8 +1407,7 @@ namespace Evlelia.CloudChart.ViewModel
                         {
 
                             // This busy check comes before any state is touched. The sub-node and
-                            // node commands reset JobContent and the stop flag before their own
-                            // check.
+                            // node commands reset JobContent before their own check.
                             if (IsExportWord)
                             {
                                 _notifyService.ShowInfo("正在导出中,请稍候", "通知");
@@ -1486,16 +1485,16 @@ namespace Evlelia.CloudChart.ViewModel
                    try
                    {
                        JobContent = "导出云图中…";
-                       isStopExportChart = false;
 
-                       // JobContent and isStopExportChart are reset above the busy check, so these
-                       // two assignments also happen when the click is refused.
+                       // JobContent is reset above the busy check, so this assignment also
+                       // happens when the click is refused.
                        if (IsExportWord)
                        {
                            _notifyService.ShowInfo("正在导出中,请稍候", "通知");
                            return;
                        }                       
 
+                       isStopExportChart = false;
                        CloudChartSubTypeViewModel selectTemp = p;
                        Microsoft.Win32.SaveFileDialog ofd = new Microsoft.Win32.SaveFileDialog();
                        ofd.AddExtension = true;
@@ -1555,7 +1554,6 @@ namespace Evlelia.CloudChart.ViewModel
                     try
                     {
                         JobContent = "导出云图中…";
-                        isStopExportChart = false;
 
                         if (IsExportWord)
                         {
@@ -1563,6 +1561,7 @@ namespace Evlelia.CloudChart.ViewModel
                             return;
                         }                        
 
+                        isStopExportChart = false;
                         CloudChartTypeViewModel selectTemp = p;
                         Microsoft.Win32.SaveFileDialog ofd = new Microsoft.Win32.SaveFileDialog();
                         ofd.AddExtension = true;
@@ -1613,6 +1612,11 @@ namespace Evlelia.CloudChart.ViewModel
                 {
                     try
                     {
+                        if (IsExportWord)
+                        {
+                            _notifyService.ShowInfo("正在导出中,请稍候", "通知");
+                            return;
+                        }
                         JobContent = "导出云图中…";
                         isStopExportChart = false;
 
@@ -1790,6 +1794,8 @@ namespace Evlelia.CloudChart.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
+                Application.Current.Dispatcher.Invoke(new Action(delegate { ProgressVisible = Visibility.Hidden; }));
+                _notifyService.ShowError("导出云图失败！", "错误");
             }
             finally
             {
@@ -1816,14 +1822,14 @@ namespace Evlelia.CloudChart.ViewModel
 
                 String str = obj as string;
                 string[] subobjarr = str.Split(new Char[] { ',' });
-                string attachPath = subobjarr[0];
+                string attachPath = string.Join(",", subobjarr, 0, subobjarr.Length - 2);
                 // An existing folder is reused as it is.
                 if (!System.IO.Directory.Exists(attachPath))
                 {
                     System.IO.Directory.CreateDirectory(attachPath);
                 }
-                string Type1_Id = subobjarr[1];
-                string Type2_Id = subobjarr[2];
+                string Type1_Id = subobjarr[subobjarr.Length - 2];
+                string Type2_Id = subobjarr[subobjarr.Length - 1];
 
 
                 // The total comes from a separate count query. Progress is rowIndex divided by
@@ -1899,7 +1905,8 @@ namespace Evlelia.CloudChart.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-
+                Application.Current.Dispatcher.Invoke(new Action(delegate { ProgressVisible = Visibility.Hidden; }));
+                _notifyService.ShowError("导出云图失败！", "错误");
             }
             finally
             {
@@ -1928,8 +1935,8 @@ namespace Evlelia.CloudChart.ViewModel
 
                 String str = obj as string;
                 string[] subobjarr = str.Split(new Char[] { ',' });
-                string attachPath = subobjarr[0];
-                string Type1_Id = subobjarr[1];
+                string attachPath = string.Join(",", subobjarr, 0, subobjarr.Length - 1);
+                string Type1_Id = subobjarr[subobjarr.Length - 1];
 
                 int totalTemCount = DataBase.GetSubChartCount(Int32.Parse(Type1_Id));
                 //二级目录列表
@@ -2019,7 +2026,8 @@ namespace Evlelia.CloudChart.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-
+                Application.Current.Dispatcher.Invoke(new Action(delegate { ProgressVisible = Visibility.Hidden; }));
+                _notifyService.ShowError("导出云图失败！", "错误");
             }
             finally
             {
@@ -2140,7 +2148,8 @@ namespace Evlelia.CloudChart.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-
+                Application.Current.Dispatcher.Invoke(new Action(delegate { ProgressVisible = Visibility.Hidden; }));
+                _notifyService.ShowError("导出云图失败！", "错误");
             }
             finally
             {
@@ -2495,10 +2504,10 @@ namespace Evlelia.CloudChart.ViewModel
                             if (ProgressVisible==Visibility.Visible)
                             {
                                 // Cancels the running export from the progress view. The worker
-                                // sees isStopExportChart at its next check, while the busy flag,
-                                // the cancel button and the bar are reset immediately.
+                                // sees isStopExportChart at its next check and clears the busy
+                                // flag when it ends, while the cancel button and the bar are
+                                // reset immediately.
                                 isStopExportChart = true;
-                                IsExportWord = false;
                                 IsCancelButtonEnabled = false;
                                 ProgressVisible = Visibility.Hidden;
                             }
