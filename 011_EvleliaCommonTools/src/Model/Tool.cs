@@ -28,7 +28,7 @@ namespace Evlelia.CommonTools.Model
         public Visibility IsVisibility
         {
             get { return _isVisibility; }
-            set { Set("Tools", ref _isVisibility, value); }
+            set { Set("IsVisibility", ref _isVisibility, value); }
         }
 
         public Image ToolIcon { get; set; }
