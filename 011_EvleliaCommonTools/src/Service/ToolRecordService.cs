@@ -24,7 +24,10 @@ namespace Evlelia.CommonTools.Service
                 string id = string.Empty;
                 Assembly ME = Assembly.GetExecutingAssembly();
                 XmlDocument doc = new XmlDocument();
-                doc.Load(ME.GetManifestResourceStream("Evlelia.CommonTools.Conf.tool_dic.xml"));
+                using (System.IO.Stream stream = ME.GetManifestResourceStream("Evlelia.CommonTools.Conf.tool_dic.xml"))
+                {
+                    doc.Load(stream);
+                }
                 XmlNodeList xnl = doc.SelectNodes("toolDic/toolDicItem");
                 foreach (XmlNode xn in xnl)
                 {
