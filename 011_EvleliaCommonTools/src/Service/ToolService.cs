@@ -38,6 +38,10 @@ namespace Evlelia.CommonTools.Service
 
         public bool AddTool(Tool t)
         {
+            if (AllTools.Contains(t))
+            {
+                return false;
+            }
             AllTools.Add(t);
             return true;
         }
