@@ -30,7 +30,10 @@ namespace Evlelia.CommonTools.Util
             {
                 Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
                 XmlDocument doc = new XmlDocument();
-                doc.Load(asm.GetManifestResourceStream("Evlelia.CommonTools.CommonToolsCloudSync.xml"));
+                using (var stream = asm.GetManifestResourceStream("Evlelia.CommonTools.CommonToolsCloudSync.xml"))
+                {
+                    doc.Load(stream);
+                }
 
                 var codeBase = asm.CodeBase;
                 codeBase = codeBase.Substring(8, codeBase.LastIndexOf("/") - 8 + 1);
@@ -49,6 +52,8 @@ namespace Evlelia.CommonTools.Util
                     var node = doc.ImportNode(toolDoc.SelectSingleNode("Program/Modules/Module"), true);
                     doc.SelectSingleNode("Program/Modules").AppendChild(node);
                 }
+                container.Dispose();
+                catalogs.Dispose();
 
                 return doc;
             }
