@@ -292,7 +292,7 @@ namespace Evlelia.CommonTools.Util
             // Resolved from the locator, this is the list that every tool below is added to, in
             // the order built-in, embedded, then custom.
             IToolService tool = ServiceLocator.Current.GetInstance<IToolService>();
-            foreach (var t in ImportedTools)
+            foreach (var t in ImportedTools ?? Enumerable.Empty<IToolFrame>())
             {
                 // A try per tool, so one tool throwing from its getters does not stop the
                 // remaining tools from being added.
@@ -439,16 +439,17 @@ namespace Evlelia.CommonTools.Util
             {
                 // For an executable this yields its embedded icon; a missing path throws and lands
                 // in the catch.
-                Icon mysIcon = Icon.ExtractAssociatedIcon(fileName);
+                using (Icon mysIcon = Icon.ExtractAssociatedIcon(fileName))
+                {
+                    // Copies the icon into a WPF bitmap at its native size, using a rectangle that
+                    // covers the whole icon.
+                    ImageSource icSource = Imaging.CreateBitmapSourceFromHIcon(
+                    mysIcon.Handle,
+                    new System.Windows.Int32Rect(0, 0, mysIcon.Width, mysIcon.Height),
+                    BitmapSizeOptions.FromEmptyOptions());
 
-                // Copies the icon into a WPF bitmap at its native size, using a rectangle that
-                // covers the whole icon.
-                ImageSource icSource = Imaging.CreateBitmapSourceFromHIcon(
-                mysIcon.Handle,
-                new System.Windows.Int32Rect(0, 0, mysIcon.Width, mysIcon.Height),
-                BitmapSizeOptions.FromEmptyOptions());
-
-                return icSource;
+                    return icSource;
+                }
             }
             catch (Exception ex)
             {
