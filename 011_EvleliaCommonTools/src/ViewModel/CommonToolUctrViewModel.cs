@@ -70,7 +70,7 @@ namespace Evlelia.CommonTools.ViewModel
         private CommonToolMessageService MessageService = new CommonToolMessageService();
 
         /// <summary>
-        /// Filled by ToolRdData(), which appends to this same collection on every call and returns
+        /// Filled by ToolRdData(), which refills this same collection on every call and returns
         /// it; the grid handlers use its Count as the number of row indices to repaint.
         /// </summary>
         private ObservableCollection<ToolRdData> listtoolrd = new ObservableCollection<ToolRdData>();
@@ -202,9 +202,8 @@ namespace Evlelia.CommonTools.ViewModel
         /// /UCTR/Tool element into a ToolRdData row in document order. Each element needs the
         /// IsDownload, ToolRecommend, ID, ToolName, FullToolName, ToolLink and ToolTipRd
         /// attributes. If one is missing, the load throws, the message goes to a MessageBox and the
-        /// rows already added stay. The collection is not cleared first, so a later call appends
-        /// the file's rows after the earlier ones, and indices 0 to n-1 still refer to the first
-        /// load.
+        /// rows already added stay. The collection is cleared once the file has loaded, so a later
+        /// call replaces the earlier rows instead of appending to them.
         /// </summary>
         public ObservableCollection<ToolRdData> ToolRdData()
         {
@@ -212,6 +211,7 @@ namespace Evlelia.CommonTools.ViewModel
             {
                 XmlDocument doc = new XmlDocument();
                 doc.Load("UCTRData.xml");
+                this.listtoolrd.Clear();
                 string xpath = string.Format("/UCTR/Tool");
                 XmlNodeList nodeList = doc.SelectNodes(xpath);
                 bool isd = false;
