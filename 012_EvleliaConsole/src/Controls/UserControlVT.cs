@@ -160,7 +160,7 @@ namespace Evlelia.Console.Controls
             // 
             AutoScaleDimensions = new SizeF(6F, 12F);
             AutoScaleMode = AutoScaleMode.Font;
-            AutoSize = true;
+            AutoSize = false;
             Controls.Add(customScrollbar);
             Controls.Add(ctlScrollBarH);
             Controls.Add(vt);
