@@ -344,6 +344,7 @@ namespace Evlelia.Console.ViewModel
                     catch (System.Exception ex)
                     {
                         Lgr.Error(ex.Message);
+                        MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010029), "通知", null);//提示信息
 
                     }
                 }));
