@@ -73,9 +73,8 @@ namespace Evlelia.Console.ViewModel
 
 
         /// <summary>
-        /// Field initializers run before this body, so the log-size lookup from the XML file and
-        /// the service locator lookup have already happened. A failure in either escapes the
-        /// constructor instead of reaching the catch below.
+        /// Field initializers run before this body, so the service locator lookup has already
+        /// happened. A failure there escapes the constructor instead of reaching the catch below.
         /// </summary>
         public ConsolePropertyViewModel(SessionItem session)
         {
@@ -99,6 +98,9 @@ namespace Evlelia.Console.ViewModel
                 {
                     Directory.CreateDirectory(ConsoleConsts.VTLogDir);
                 }
+
+                // Reads the saved log size; the field keeps the default when the read fails.
+                _maxFileSize = GetXmlLogConfigNum(LogConfigXmlPath);
 
             }
             catch (Exception ex)
@@ -461,15 +463,15 @@ namespace Evlelia.Console.ViewModel
         /// <summary>
         /// 日志大小
         /// </summary>
-        private string _maxFileSize = GetXmlLogConfigNum(LogConfigXmlPath);
+        private string _maxFileSize = LOGSIZE_DEFAULT_VALUE;
 
         /// <summary>
         /// 日志大小
         /// </summary>
         public string MaxLogFileSize
         {
-            // The backing field is filled by a field initializer that reads the XML log
-            // configuration when the object is created. The value is kept as the raw string from
+            // The backing field starts at the default and is filled from the XML log
+            // configuration by the constructor. The value is kept as the raw string from
             // the file or the text box and is written back unchanged on OK.
             get
             {
@@ -1027,7 +1029,7 @@ namespace Evlelia.Console.ViewModel
             }
             set
             {
-                Set(" ScrollTypeList", ref _scrollTypeList, value);
+                Set("ScrollTypeList", ref _scrollTypeList, value);
             }
         }
 
@@ -1075,7 +1077,7 @@ namespace Evlelia.Console.ViewModel
             }
             set
             {
-                Set(" KeyPadList", ref _keyPadList, value);
+                Set("KeyPadList", ref _keyPadList, value);
             }
         }
 
@@ -1220,17 +1222,19 @@ namespace Evlelia.Console.ViewModel
                                 return;
                             }
 
-                            // Looks up the installed family whose Name equals the selected list
-                            // entry. The loop does not break, so if several match, the last one
-                            // wins.
+                            // Looks up the installed family whose Name or zh-cn name equals the
+                            // selected list entry. The loop does not break, so if several match,
+                            // the last one wins.
                             System.Drawing.FontFamily fm = null;
                             //字体               
-                            foreach (System.Drawing.FontFamily item in new System.Drawing.Text.InstalledFontCollection().Families)
+                            using (System.Drawing.Text.InstalledFontCollection installedFonts = new System.Drawing.Text.InstalledFontCollection())
+                            foreach (System.Drawing.FontFamily item in installedFonts.Families)
                             {
                                 // If no installed name matches, fm stays null. The Font
                                 // constructor then throws ArgumentNullException, which the general
                                 // catch below turns into the save-failed message.
-                                if (item.Name == FontFamilyList[FontFamilyIndex])
+                                if (item.Name == FontFamilyList[FontFamilyIndex]
+                                    || item.GetName(new System.Globalization.CultureInfo("zh-cn").LCID) == FontFamilyList[FontFamilyIndex])
                                 {
                                     fm = item;
                                 }
@@ -1324,6 +1328,9 @@ namespace Evlelia.Console.ViewModel
                             //键盘样式
                             vt.KeyPad = KeyPadList[KeyPadIndex];
 
+                            //字符集
+                            vt.NationalCharSet = CharSetList[CharSetIndex];
+
                             //编码设置
                             switch (EncodingList[EncodingIndex])
                             {
@@ -1397,6 +1404,8 @@ namespace Evlelia.Console.ViewModel
                                 Session.VT.ScrollType = vt.ScrollType;
 
                                 Session.VT.KeyPad = vt.KeyPad;
+
+                                Session.VT.NationalCharSet = vt.NationalCharSet;
 
                                 Session.VT.Encoding = vt.Encoding;
 
@@ -1736,10 +1745,10 @@ namespace Evlelia.Console.ViewModel
                         //加载字体
                         for (int i = 0; i < FontFamilyList.Count; i++)
                         {
-                            // Matches the saved family name against the display names. A family
-                            // that was added under its localized zh-cn name may not match, and
-                            // then the index stays at 0.
-                            if (FontFamilyList[i] == vt.Font.FontFamily.Name)
+                            // Matches the saved family name or its zh-cn name against the display
+                            // names; with no match the index stays at 0.
+                            if (FontFamilyList[i] == vt.Font.FontFamily.Name
+                                || FontFamilyList[i] == vt.Font.FontFamily.GetName(new System.Globalization.CultureInfo("zh-cn").LCID))
                             {
                                 FontFamilyIndex = i;
                                 break;
@@ -2035,8 +2044,8 @@ namespace Evlelia.Console.ViewModel
             }
             catch (Exception ex)
             {
-                // Rethrown so callers see the failure. The field initializer for the log size
-                // therefore makes construction fail when this read fails.
+                // Rethrown so callers see the failure. The constructor's read of the log size
+                // therefore falls to its catch when this read fails.
                 Lgr.Error(ex.Message);
                 throw ex;
             }
@@ -2068,9 +2077,9 @@ namespace Evlelia.Console.ViewModel
             }
             catch (Exception ex)
             {
-                // Errors are logged and not rethrown, so the caller continues as if the write had
-                // succeeded.
+                // Errors are logged and rethrown, so the caller can handle a failed write.
                 Lgr.Error(ex.Message);
+                throw;
             }
         }
 
