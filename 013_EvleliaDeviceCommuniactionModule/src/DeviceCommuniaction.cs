@@ -522,7 +522,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 Lgr.ErrorFormat("执行设备通信模块失败，原因：{0}", result + " 位置：GetLevel3Privilege()");
                 // The message comes from the last reply received; it is cut the same way as in the
                 // single-shot methods.
-                int last = result.Substring(2).LastIndexOf("{");
+                int last = result.Length >= 2 ? result.Substring(2).LastIndexOf("{") : -1;
                 String printExecResult = "";
                 if (last > 2)
                 {
@@ -530,7 +530,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 }
                 else
                 {
-                    printExecResult = result.Substring(2);
+                    printExecResult = result.Length >= 2 ? result.Substring(2) : result;
                 }
                 throw new EvleliaDeviceConnException((int)DeviceCommuniactionException.DEVIICECOMUNIACTION_MODULE_EXEC_FAILD, printExecResult.Trim());
                 #endregion
@@ -1157,7 +1157,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 Lgr.ErrorFormat("执行设备通信模块失败，原因：{0}", result + " 位置：ExecCmdForTclBug() 命令：" + cmd);
                 // The exception message is the last reply without its status code, with no further
                 // cutting.
-                throw new EvleliaDeviceConnException((int)DeviceCommuniactionException.DEVIICECOMUNIACTION_MODULE_EXEC_FAILD, result.Substring(2));
+                throw new EvleliaDeviceConnException((int)DeviceCommuniactionException.DEVIICECOMUNIACTION_MODULE_EXEC_FAILD, result.Length >= 2 ? result.Substring(2) : result);
 
             }
             else
@@ -1259,7 +1259,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 Lgr.ErrorFormat("执行设备通信模块失败，原因：{0}", result + " 位置：ExecCmd() 命令：" + cmd);
                 // The exception message is cut from the last failed reply in the same way as in
                 // the single-shot methods.
-                int last = result.Substring(2).LastIndexOf("{");
+                int last = result.Length >= 2 ? result.Substring(2).LastIndexOf("{") : -1;
                 String printExecResult = "";
                 if (last > 2)
                 {
@@ -1267,7 +1267,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 }
                 else
                 {
-                    printExecResult = result.Substring(2);
+                    printExecResult = result.Length >= 2 ? result.Substring(2) : result;
                 }
                 throw new EvleliaDeviceConnException((int)DeviceCommuniactionException.DEVIICECOMUNIACTION_MODULE_EXEC_FAILD, printExecResult.Trim());
             }
@@ -1750,7 +1750,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 // logged in, then the last reply's message is thrown.
                 Login();
                 Lgr.ErrorFormat("执行设备通信模块失败，原因：{0}", result + " 位置：ExecCmdWaitTimeout() 命令：" + cmd);
-                int last = result.Substring(2).LastIndexOf("{");
+                int last = result.Length >= 2 ? result.Substring(2).LastIndexOf("{") : -1;
                 String printExecResult = "";
                 if (last > 2)
                 {
@@ -1758,7 +1758,7 @@ namespace Evlelia.DeviceCommuniactionModule
                 }
                 else
                 {
-                    printExecResult = result.Substring(2);
+                    printExecResult = result.Length >= 2 ? result.Substring(2) : result;
                 }
                 throw new EvleliaDeviceConnException((int)DeviceCommuniactionException.DEVIICECOMUNIACTION_MODULE_EXEC_FAILD, printExecResult.Trim());
             }
