@@ -30,7 +30,7 @@ namespace Evlelia.DocumentSearch.Model
             {
                 System.Text.RegularExpressions.Regex reg =
                     new System.Text.RegularExpressions.Regex("<[\\s\\S]+?>");
-                _hitHighlightedSummary = reg.Replace(HttpUtility.UrlDecode(value), string.Empty);
+                _hitHighlightedSummary = value == null ? null : reg.Replace(HttpUtility.UrlDecode(value), string.Empty);
             }
         }
 
