@@ -35,7 +35,7 @@ namespace Evlelia.DocumentSearch.Util
 
         /// <summary>
         /// {0} takes the cached server address. The later placeholders take query values inserted
-        /// as given, without URL encoding.
+        /// as given, without URL encoding, except the name that GetCertByName encodes.
         /// </summary>
         static string PRODUCTAPI = "http://{0}/CertificateWebAPI/api/GetAllProducts";
         static string CERTIFICATELIBAPI = "http://{0}/CertificateWebAPI/api/GetAllCertificateByDept?team={1}&line={2}&series={3}";
@@ -129,7 +129,7 @@ namespace Evlelia.DocumentSearch.Util
         {
             try
             {
-                string url = string.Format(CERTNAMEAPI, GetServerIpPort(), certName);
+                string url = string.Format(CERTNAMEAPI, GetServerIpPort(), Uri.EscapeDataString(certName ?? string.Empty));
                 string result = string.Empty;
                 result = HttpGet(url);
 
