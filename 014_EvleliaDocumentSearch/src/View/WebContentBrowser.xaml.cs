@@ -93,7 +93,7 @@ namespace Evlelia.DocumentSearch.View
                 if (e.Url.LocalPath == "/lds/portal_toMid.do")
                 {
                     string header = "Content-Type:application/x-www-form-urlencoded";
-                    byte[] postData = Encoding.UTF8.GetBytes("offeringType=1&orderBy.name=co.publish_time&orderBy.type=DESC&pageBean.pageNumber=1&pageBean.pageSize=500&paramId=001011&searchJson=" + HttpUtility.UrlEncode("[{\"type\":\"LIKE\",\"paramName\":\"courseName\",\"colName\":\"course_name\",\"tableAlias\":\"ci\",\"values\":[\"" + strKeyword + "\"]}]"));
+                    byte[] postData = Encoding.UTF8.GetBytes("offeringType=1&orderBy.name=co.publish_time&orderBy.type=DESC&pageBean.pageNumber=1&pageBean.pageSize=500&paramId=001011&searchJson=" + HttpUtility.UrlEncode("[{\"type\":\"LIKE\",\"paramName\":\"courseName\",\"colName\":\"course_name\",\"tableAlias\":\"ci\",\"values\":[\"" + strKeyword.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"]}]"));
                     Lgr.Debug(postData);
                     Uri resource = new Uri("http://learning.example/lds/course/courseNavigation_search.do");
                     this.WebBrowserWatch.Navigate(resource, null, postData, header);
@@ -186,7 +186,7 @@ namespace Evlelia.DocumentSearch.View
                         byte[] postData = Encoding.UTF8.GetBytes(strPostData);
                         Uri resource = new Uri("http://learning.example/ssoserver/sso_server.jsp");
                         WindowsAPI.RefreshIESettings("");
-                        this.WebBrowserWatch.Navigate(resource, null, postData, header);
+                        this.Dispatcher.Invoke(new Action(() => this.WebBrowserWatch.Navigate(resource, null, postData, header)));
                     }
                     catch (Exception ex)
                     {
@@ -210,7 +210,7 @@ namespace Evlelia.DocumentSearch.View
             {
                 Uri resource = new Uri("http://learning.example/ssoserver/login_out.jsp");
                 WindowsAPI.RefreshIESettings("");
-                this.WebBrowserWatch.Navigate(resource);
+                this.Dispatcher.Invoke(new Action(() => this.WebBrowserWatch.Navigate(resource)));
             }
             catch (Exception ex)
             {
