@@ -463,6 +463,10 @@ namespace Evlelia.DocumentSearch.ViewModel
                             WindowsAPI.RefreshIESettings(dmpUrlStr);
                             Process.Start(item.URL);
                         }
+                        else
+                        {
+                            Lgr.Error("添加凭据失败！");
+                        }
                     }
 
                     else
@@ -921,7 +925,14 @@ namespace Evlelia.DocumentSearch.ViewModel
         #region 模块使用情况数据收集
         private void UserDataRecordThread()
         {
-            _userRecordService.RecordUserData("module_data", Constants.BiaoGanAccountName, Constants.BiaoGanAccountType, _userRecordService.GetModuleID("一锤定音"), "null", Constants.CURR_VERSION);
+            try
+            {
+                _userRecordService.RecordUserData("module_data", Constants.BiaoGanAccountName, Constants.BiaoGanAccountType, _userRecordService.GetModuleID("一锤定音"), "null", Constants.CURR_VERSION);
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex);
+            }
         }
         #endregion
 
@@ -932,11 +943,14 @@ namespace Evlelia.DocumentSearch.ViewModel
         /// </summary>
         private void UpdateRegister()
         {
+            RegistryKey traceroot = null;
+            RegistryKey traceroot2 = null;
+            RegistryKey contentTypeRoot = null;
             try
             {
                 //1
                 //注册表位置HKEY_CURRENT_USER,“Software\Microsoft\Windows\CurrentVersion\Internet Settings”
-                RegistryKey traceroot = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
+                traceroot = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
                 string traceregvalue = string.Empty;
                 try
                 {
@@ -995,8 +1009,8 @@ namespace Evlelia.DocumentSearch.ViewModel
                 //2
                 //SB6000指定GET方式访问，register写入注册表HKEY_CLASSES_ROOT
                 //HKEY_CLASSES_ROOT\MIME\Database\Content Type\application/json的Value，分别对应内容：CLSID,Encoding修改取值
-                RegistryKey traceroot2 = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type", true);
-                traceroot2 = traceroot2.CreateSubKey("application/json");
+                contentTypeRoot = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type", true);
+                traceroot2 = contentTypeRoot.CreateSubKey("application/json");
                 traceroot2.SetValue("CLSID", "{25336920-03F9-11cf-8FD0-00AA00686F13}");
                 traceroot2.SetValue("Encoding", 524288);
                 traceroot2.Flush();
@@ -1005,6 +1019,21 @@ namespace Evlelia.DocumentSearch.ViewModel
             catch (System.Exception ex)
             {
                 Lgr.Error("更新注册表异常：" + ex.ToString());
+            }
+            finally
+            {
+                if (traceroot2 != null)
+                {
+                    traceroot2.Close();
+                }
+                if (contentTypeRoot != null)
+                {
+                    contentTypeRoot.Close();
+                }
+                if (traceroot != null)
+                {
+                    traceroot.Close();
+                }
             }
         }
         #endregion 
