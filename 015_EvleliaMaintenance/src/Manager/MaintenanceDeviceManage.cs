@@ -70,12 +70,15 @@ namespace Evlelia.Maintenance.Manager
                 {
                     device.connResult = errMessage + Thread.CurrentThread.ManagedThreadId + "\r\n" + "," + e.ToString(); ;
                 }
+                finally
+                {
+                    mgntDevService.CloseConnection();
+                }
 
-                mgntDevService.CloseConnection();
                 return true;
             }
             throw new MaintenanceEvleliaException( Helper.MaintenanceLogModuleName, ExceptionCodeConstants.MAINTENANCE_GATHER_DEVICE_GET_DEVICES_FAILED, 
-                new LogReplace("objectName", device.devIP, 0), new LogReplace("result", "IP" + LocalVarParameters.Instance.sessionOutPut, 1));
+                new LogReplace("objectName", string.Empty, 0), new LogReplace("result", "IP" + LocalVarParameters.Instance.sessionOutPut, 1));
         }
     }
 }
