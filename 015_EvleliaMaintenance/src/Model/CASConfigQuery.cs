@@ -226,6 +226,7 @@ namespace Evlelia.Maintenance.Model
                     if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         if ((myStream = saveFileDialog1.OpenFile()) != null)
+                        using (myStream)
                         {
                             var sb = new StringBuilder();
                             using (var sr = new StreamReader(txtPath))

@@ -280,6 +280,7 @@ namespace Evlelia.Maintenance.Model
                       if (fileDialog.ShowDialog() == DialogResult.OK)
                       {
                           if ((stream = fileDialog.OpenFile()) != null)
+                          using (stream)
                           {
                               StringBuilder sb = new StringBuilder();
                               using (StreamReader sr = new StreamReader(htmlPath, Encoding.GetEncoding("GB2312")))
