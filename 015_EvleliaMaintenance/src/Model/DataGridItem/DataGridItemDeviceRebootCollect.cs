@@ -245,11 +245,11 @@ namespace Evlelia.Maintenance.Model.DataGridItem
         #region 清理资源
         public void ClearEarlyResult()
         {
-            _analysisResult = AnalysisResult.NonS5820V2;
-            _deviceVersion = "—";
-            _processTime = "—";
-            _deviceTime = "—";
-            _suggestion = string.Empty;
+            AnalysisResult = AnalysisResult.NonS5820V2;
+            DeviceVersion = "—";
+            ProcessTime = "—";
+            DeviceTime = "—";
+            Suggestion = string.Empty;
         }
         public override void Cleanup()
         {
