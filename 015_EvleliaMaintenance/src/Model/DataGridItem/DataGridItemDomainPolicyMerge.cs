@@ -161,7 +161,7 @@ namespace Evlelia.Maintenance.Model.DataGridItem
                                                                     }
                                                                     var thread = new Thread(() =>
                                                                                             {
-                                                                                                System.Diagnostics.Process.Start(MergeFileResultTxt);
+                                                                                                try { System.Diagnostics.Process.Start(MergeFileResultTxt); } catch (Exception threadEx) { Lgr.Error(threadEx); }
                                                                                             });
                                                                     thread.Start();
                                                                     Thread.Sleep(1000);
@@ -191,7 +191,7 @@ namespace Evlelia.Maintenance.Model.DataGridItem
                                                                     }
                                                                     var thread = new Thread(() =>
                                                                     {
-                                                                        System.Diagnostics.Process.Start(MergeFileDetailDoc);
+                                                                        try { System.Diagnostics.Process.Start(MergeFileDetailDoc); } catch (Exception threadEx) { Lgr.Error(threadEx); }
                                                                     });
                                                                     thread.Start();
                                                                     Thread.Sleep(1000);
