@@ -14,6 +14,7 @@ using Evlelia.Common.Services;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.Maintenance.Model.DataGridItem;
+using Evlelia.Maintenance.Model.DevSelectTree;
 using Evlelia.Maintenance.Service;
 using GalaSoft.MvvmLight.Ioc;
 using NetworkDevice;
@@ -64,6 +65,24 @@ namespace Evlelia.Tests.Maintenance
                 Assert.NotEqual(0, service.GetDeviceVersion(down, new BackgroundWorker(), new DoWorkEventArgs(null), false, null).ErrorCode);
                 Assert.True(string.IsNullOrEmpty(down.DeviceModel));
             }
+        }
+
+        [Fact]
+        public void SelectDevices_CheckingTheAreaOfOneDevice_SelectsIt_BeforeAndAfterTheAreaIsExpanded()
+        {
+            // The devices the reboot check runs on are the checked devices of the select-devices tree.
+            Node area = new NodeService().DefaultAreaNode;
+            var dev = new Device { DeviceName = "Lab", IP = "127.0.0.1", LoginMode = Mapper.ToShort(ConnectionType.Telnet), DeviceType = DeviceType.Switch };
+            var telnet = new DeviceTelnetCfg { UserName = "admin", Port = 23, Password = SecretHelper.EncryptPasswordStr("admin", false) };
+            new PlatDataService().AddDeviceBatch(area, new AddUpdateItemBatch(string.Empty, dev, null, null, telnet, null, null));
+
+            var notExpanded = new DevSelectTreeNode(area);
+            notExpanded.IsChecked = true;
+            Assert.Equal("Lab", notExpanded.GetCheckedDevChildren().Single().TargetDevice.DeviceName);
+
+            var expanded = new DevSelectTreeNode(area) { IsExpanded = true };
+            expanded.IsChecked = true;
+            Assert.Equal("Lab", expanded.GetCheckedDevChildren().Single().TargetDevice.DeviceName);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Evlelia.Maintenance.Model.DevSelectTree
                 {
                     return false;
                 }
-                if (_children.Count > 1)
+                if (_children.Count > 0)
                 {
                     return true;
                 }
@@ -148,11 +148,11 @@ namespace Evlelia.Maintenance.Model.DevSelectTree
         {
             foreach (var node in TargetNode.ChildNodesReadonly)
             {
-                _children.Add(new DevSelectTreeNode(node));
+                _children.Add(new DevSelectTreeNode(node, IsChecked));
             }
             foreach (var dev in TargetNode.ChildDevicesReadonly)
             {
-                _children.Add(new DevSelectTreeDev(dev));
+                _children.Add(new DevSelectTreeDev(dev) { IsChecked = IsChecked });
             }
         }
 
@@ -175,7 +175,7 @@ namespace Evlelia.Maintenance.Model.DevSelectTree
             {
                 var thisTemp = device;
 
-                var tempDev = _children.FirstOrDefault(child => child.ItemName == thisTemp.DeviceName);
+                var tempDev = _children.FirstOrDefault(child => child.ItemName == thisTemp.CompositeName);
                 if (tempDev != null)
                 {
                     ((DevSelectTreeDev)tempDev).IsChecked = isCheckedPara;
