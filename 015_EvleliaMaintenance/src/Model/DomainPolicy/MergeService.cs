@@ -787,9 +787,9 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             } else {
                 subList2 = new List<AddressObject>(){add2};
             }
-            // Only containment of the first side in the second is checked. A range covering more
-            // hosts than the second side can still match whenever all of its hosts appear there.
-            return isSameHostOrSubnetList(subList1, subList2);
+            // Containment is checked in both directions, so both sides must cover the same hosts
+            // and subnets.
+            return isSameHostOrSubnetList(subList1, subList2) && isSameHostOrSubnetList(subList2, subList1);
         }
 
 
