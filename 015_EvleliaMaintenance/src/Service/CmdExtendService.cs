@@ -112,6 +112,7 @@ namespace Evlelia.Maintenance.Service
                             EvleliaExceptionThrowHelper.Throw(230030007);
                         }
                         subSysTempList.Clear();
+                        variableValues.Clear();
                         subSysTitle = "";
 
                         continue;
