@@ -150,7 +150,23 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (device.IsAdminAccessEnable)
                 {
-                    var level = dc.GetLevel3Privilege(adminPassword);
+                    var level = NewDeviceCommunication.DeviceCommunicationEnum.失败;
+                    try
+                    {
+                        level = dc.GetLevel3Privilege(adminPassword);
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            dc.Logout();
+                        }
+                        catch (Exception le)
+                        {
+                            Lgr.Debug(le);
+                        }
+                        throw;
+                    }
                     if (level != NewDeviceCommunication.DeviceCommunicationEnum.成功)
                     {
                         is3PreSuccess = false;
@@ -273,7 +289,23 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (vm.IsAdminEnable)
                 {
-                    var level = dc.GetLevel3Privilege(adminPassword);
+                    var level = NewDeviceCommunication.DeviceCommunicationEnum.失败;
+                    try
+                    {
+                        level = dc.GetLevel3Privilege(adminPassword);
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            dc.Logout();
+                        }
+                        catch (Exception le)
+                        {
+                            Lgr.Debug(le);
+                        }
+                        throw;
+                    }
                     if (level != NewDeviceCommunication.DeviceCommunicationEnum.成功)
                     {
                         is3PreSuccess = false;
@@ -390,7 +422,7 @@ namespace Evlelia.Maintenance.Service
                             EvleliaExceptionThrowHelper.Throw(230050038);
                         }
                     }
-                    else
+                    else if (errorCode != 0)
                     {
                         EvleliaExceptionThrowHelper.Throw(errorCode);
                     }
@@ -773,6 +805,7 @@ namespace Evlelia.Maintenance.Service
                                     catch (EvleliaDeviceConnException exx)
                                     {
                                         Lgr.Error(exx);
+                                        ftpPutEnum = NewDeviceCommunication.DeviceCommunicationEnum.失败;
                                         if (exx.ErrorCode == 110010009)
                                         {
                                             isOvertime = true;
@@ -1503,11 +1536,11 @@ namespace Evlelia.Maintenance.Service
             if (jobBizDiagExport.diagFile.ToLower().EndsWith(".diag") || jobBizDiagExport.diagFile.ToLower().EndsWith(".txt")
                 || jobBizDiagExport.diagFile.ToLower().EndsWith(".xml"))
             {
-                fileExportName=jobBizDiagExport.diagFile.Substring(targetDir.Length+1, jobBizDiagExport.diagFile.LastIndexOf('.') - targetDir.Length-1) + @"_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
+                fileExportName=fileName.Substring(0, fileName.LastIndexOf('.')) + @"_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
             }
             else
             {
-                fileExportName = jobBizDiagExport.diagFile.Substring(targetDir.Length+1) + @"_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
+                fileExportName = fileName + @"_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
             }
             Lgr.Debug("Export to: " + fileExportName);
 

@@ -967,6 +967,7 @@ namespace Evlelia.Maintenance.Service
                                                 }
                                                 return;
                                             }
+                                            resPut = NewDeviceCommunication.DeviceCommunicationEnum.Fail;
                                             if (hdce.ErrorCode == ErrorCodeConstants.TimeOut)
                                             {
                                                 isOverTime = true;

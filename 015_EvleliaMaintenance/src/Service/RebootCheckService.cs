@@ -148,7 +148,23 @@ namespace Evlelia.Maintenance.Service
                 if (device.IsAdminAccessEnable == true)
                 {
                     //如果是3级权限设备
-                    NewDeviceCommunication.DeviceCommunicationEnum preDevice = newDevice.GetLevel3Privilege(adminPassword);
+                    var preDevice = NewDeviceCommunication.DeviceCommunicationEnum.Failed;
+                    try
+                    {
+                        preDevice = newDevice.GetLevel3Privilege(adminPassword);
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            newDevice.Logout();
+                        }
+                        catch (Exception le)
+                        {
+                            Lgr.Debug(le);
+                        }
+                        throw;
+                    }
                     if (preDevice != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                     {
                         is3PreSuccess = false;
@@ -257,7 +273,23 @@ namespace Evlelia.Maintenance.Service
                     }
                     if (vm.IsAdminEnable)
                     {
-                        var preDevice = newDevice.GetLevel3Privilege(adminPassword);
+                        var preDevice = NewDeviceCommunication.DeviceCommunicationEnum.Failed;
+                        try
+                        {
+                            preDevice = newDevice.GetLevel3Privilege(adminPassword);
+                        }
+                        catch
+                        {
+                            try
+                            {
+                                newDevice.Logout();
+                            }
+                            catch (Exception le)
+                            {
+                                Lgr.Debug(le);
+                            }
+                            throw;
+                        }
                         if (preDevice != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                         {
                             is3PreSuccess = false;
@@ -275,7 +307,23 @@ namespace Evlelia.Maintenance.Service
                     }
                     if (vm.IsAdminEnable)
                     {
-                        var preDevice = newDevice.GetLevel3Privilege(adminPassword);
+                        var preDevice = NewDeviceCommunication.DeviceCommunicationEnum.Failed;
+                        try
+                        {
+                            preDevice = newDevice.GetLevel3Privilege(adminPassword);
+                        }
+                        catch
+                        {
+                            try
+                            {
+                                newDevice.Logout();
+                            }
+                            catch (Exception le)
+                            {
+                                Lgr.Debug(le);
+                            }
+                            throw;
+                        }
                         if (preDevice != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                         {
                             is3PreSuccess = false;

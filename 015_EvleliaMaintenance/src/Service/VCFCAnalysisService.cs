@@ -490,12 +490,12 @@ namespace Evlelia.Maintenance.Service
             if (jobBizDiagExport.diagFile.ToLower().EndsWith(".diag") || jobBizDiagExport.diagFile.ToLower().EndsWith(".txt") || jobBizDiagExport.diagFile.ToLower().EndsWith(".xml"))
             {
 
-                exportFileName = jobBizDiagExport.diagFile.Substring(diagPath.Length + 1, jobBizDiagExport.diagFile.LastIndexOf('.') - diagPath.Length - 1) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
+                exportFileName = diagFileName.Substring(0, diagFileName.LastIndexOf('.')) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
             }
             else
             {
 
-                exportFileName = jobBizDiagExport.diagFile.Substring(diagPath.Length + 1) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
+                exportFileName = diagFileName + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + LocalMessageManager.Instance.GetMessage("maintenance_diag_report");
             }
             Lgr.Debug("Export to: " + exportFileName);
 
