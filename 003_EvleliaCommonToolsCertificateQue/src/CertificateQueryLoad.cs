@@ -39,7 +39,10 @@ namespace Evlelia.CommonTools.CertificateQuery
         public XmlDocument GetUpdateInfo()
         {
             var document = new XmlDocument();
-            document.Load(Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.CertificateQuery.CertificateQueryCloudSync.xml"));
+            using (System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.CertificateQuery.CertificateQueryCloudSync.xml"))
+            {
+                document.Load(stream);
+            }
             return document;
         }
     }

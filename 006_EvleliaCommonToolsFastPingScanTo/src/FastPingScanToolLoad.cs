@@ -46,7 +46,10 @@ namespace Evlelia.CommonTools.FastPingScanTool
         public XmlDocument GetUpdateInfo()
         {
             var document = new XmlDocument();
-            document.Load(Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.FastPingScanTool.FastPingScanToolCloudSync.xml"));
+            using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.FastPingScanTool.FastPingScanToolCloudSync.xml"))
+            {
+                document.Load(stream);
+            }
             return document;
         }
     }

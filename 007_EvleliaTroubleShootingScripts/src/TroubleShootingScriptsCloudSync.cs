@@ -37,9 +37,10 @@ namespace Evlelia.TroubleShooting.Scripts
                 // this assembly.
                 Assembly currentAssembly = Assembly.GetExecutingAssembly();
                 var doc = new XmlDocument();
-                doc.Load(
-                    currentAssembly.GetManifestResourceStream(
-                        "Evlelia.TroubleShooting.Scripts.TroubleShootingScriptsCloudSync.xml"));
+                using (System.IO.Stream stream = currentAssembly.GetManifestResourceStream("Evlelia.TroubleShooting.Scripts.TroubleShootingScriptsCloudSync.xml"))
+                {
+                    doc.Load(stream);
+                }
                 return doc;
             }
             catch (EvleliaException err)

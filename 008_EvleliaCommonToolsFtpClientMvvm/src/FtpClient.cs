@@ -239,7 +239,10 @@ namespace Evlelia.CommonTools.FtpClientMvvm
             updateInfo.XmlResolver = null;
             // The resource name is the root namespace plus the file name; if it does not match,
             // GetManifestResourceStream returns null and Load fails.
-            updateInfo.Load(assembly.GetManifestResourceStream("Evlelia.CommonTools.FtpClientMvvm.FtpClientMvvmCloudSync.xml"));
+            using (System.IO.Stream stream = assembly.GetManifestResourceStream("Evlelia.CommonTools.FtpClientMvvm.FtpClientMvvmCloudSync.xml"))
+            {
+                updateInfo.Load(stream);
+            }
             return updateInfo;
         }
         #endregion

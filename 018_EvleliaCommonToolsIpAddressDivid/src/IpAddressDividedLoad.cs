@@ -59,7 +59,10 @@ namespace Evlelia.CommonTools.IpAddressDivided
             var document = new XmlDocument();
 
             //配置文件的完整资源名
-            document.Load(thisExe.GetManifestResourceStream("Evlelia.CommonTools.IpAddressDivided.IpAddressDividedCloudSync.xml"));
+            using (System.IO.Stream stream = thisExe.GetManifestResourceStream("Evlelia.CommonTools.IpAddressDivided.IpAddressDividedCloudSync.xml"))
+            {
+                document.Load(stream);
+            }
 
             return document;
         }

@@ -52,7 +52,7 @@ namespace Evlelia.CommonTools.LinkBudgetTool
 			Assembly asm = Assembly.GetExecutingAssembly();
 
 			// There is no try here, so a missing resource or malformed XML throws to the host.
-			using (XmlReader reader = XmlReader.Create(asm.GetManifestResourceStream(@"Evlelia.CommonTools.LinkBudgetTool.LinkBudgetToolCloudSync.xml")))
+			using (XmlReader reader = XmlReader.Create(asm.GetManifestResourceStream(@"Evlelia.CommonTools.LinkBudgetTool.LinkBudgetToolCloudSync.xml"), new XmlReaderSettings { CloseInput = true }))
 			{
 				XmlDocument doc = new XmlDocument();
 				doc.Load(reader);

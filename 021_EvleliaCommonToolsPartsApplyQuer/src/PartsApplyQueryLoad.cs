@@ -39,7 +39,10 @@ namespace Evlelia.CommonTools.PartsApplyQuery
         public XmlDocument GetUpdateInfo()
         {
             var document = new XmlDocument();
-            document.Load(Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.PartsApplyQuery.PartsApplyQueryCloudSync.xml"));
+            using (System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.PartsApplyQuery.PartsApplyQueryCloudSync.xml"))
+            {
+                document.Load(stream);
+            }
             return document;
         }
     }

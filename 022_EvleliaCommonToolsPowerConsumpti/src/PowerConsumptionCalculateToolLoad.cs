@@ -40,7 +40,10 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool
         public XmlDocument GetUpdateInfo()
         {
             var document = new XmlDocument();
-            document.Load(Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.PowerConsumptionCalculateTool.PowerConsumptionCalculateToolCloudSync.xml"));
+            using (System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Evlelia.CommonTools.PowerConsumptionCalculateTool.PowerConsumptionCalculateToolCloudSync.xml"))
+            {
+                document.Load(stream);
+            }
             return document;
         }
     }

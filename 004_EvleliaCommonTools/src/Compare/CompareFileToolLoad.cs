@@ -71,7 +71,10 @@ namespace Evlelia.CommonTools.Compare
            // The manifest is an embedded resource, and the string must match its
            // namespace-qualified name; if no resource has that name, GetManifestResourceStream
            // returns null and Load throws.
-           document.Load(assembly.GetManifestResourceStream("Evlelia.CommonTools.Compare.CompareCloudSync.xml"));
+           using (System.IO.Stream stream = assembly.GetManifestResourceStream("Evlelia.CommonTools.Compare.CompareCloudSync.xml"))
+           {
+               document.Load(stream);
+           }
            return document;
         }
     }

@@ -22,7 +22,10 @@ namespace Evlelia.CloudChart.Util
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
                 XmlDocument doc = new XmlDocument();
-                doc.Load(assembly.GetManifestResourceStream("Evlelia.CloudChart.CloudChartCloudSync.xml"));
+                using (System.IO.Stream stream = assembly.GetManifestResourceStream("Evlelia.CloudChart.CloudChartCloudSync.xml"))
+                {
+                    doc.Load(stream);
+                }
                 return doc;
             }
             catch (Exception ex)

@@ -23,8 +23,10 @@ namespace Evlelia.DocumentSearch.Util
                 Assembly assembly = Assembly.GetExecutingAssembly();
 
                 XmlDocument dataItemsInfoDoc = new XmlDocument();
-                dataItemsInfoDoc.Load(assembly.GetManifestResourceStream(
-                    @"Evlelia.DocumentSearch.DocumentSearchCloudSync.xml"));
+                using (System.IO.Stream stream = assembly.GetManifestResourceStream( @"Evlelia.DocumentSearch.DocumentSearchCloudSync.xml"))
+                {
+                    dataItemsInfoDoc.Load(stream);
+                }
                 return dataItemsInfoDoc;
             }
             catch (EvleliaException ex)

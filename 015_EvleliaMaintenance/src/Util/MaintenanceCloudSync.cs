@@ -20,7 +20,10 @@ namespace Evlelia.Maintenance.Util
          {
             var assembly = Assembly.GetExecutingAssembly();
             XmlDocument xDoc = new XmlDocument();
-            xDoc.Load(assembly.GetManifestResourceStream("Evlelia.Maintenance.MaintenanceCloudSync.xml"));
+            using (System.IO.Stream stream = assembly.GetManifestResourceStream("Evlelia.Maintenance.MaintenanceCloudSync.xml"))
+            {
+                xDoc.Load(stream);
+            }
             return xDoc;
          }
          catch(EvleliaException hEx)

@@ -23,8 +23,10 @@ namespace Evlelia.PilotDeployment.Util
                 var doc = new System.Xml.XmlDocument();
                 // GetManifestResourceStream returns null when no resource has this name, and Load
                 // then fails into the general catch.
-                var fileStream =  execAssem.GetManifestResourceStream("Evlelia.PilotDeployment.PilotDeploymentCloudSync.xml");
-                doc.Load(fileStream);
+                using (var fileStream =  execAssem.GetManifestResourceStream("Evlelia.PilotDeployment.PilotDeploymentCloudSync.xml"))
+                {
+                    doc.Load(fileStream);
+                }
                 return doc;
 
             }

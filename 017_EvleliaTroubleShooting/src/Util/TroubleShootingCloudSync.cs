@@ -27,7 +27,10 @@ namespace Evlelia.TroubleShooting.Util
                 XmlDocument xmlDoc = new XmlDocument();
                 // The XML is found by its manifest resource name, so this string must match the
                 // embedded file's full name exactly.
-                xmlDoc.Load(asm.GetManifestResourceStream("Evlelia.TroubleShooting.TroubleShootingCloudSync.xml"));
+                using (System.IO.Stream stream = asm.GetManifestResourceStream("Evlelia.TroubleShooting.TroubleShootingCloudSync.xml"))
+                {
+                    xmlDoc.Load(stream);
+                }
                 return xmlDoc;
             }
             catch (EvleliaException ex)

@@ -42,7 +42,10 @@ namespace Evlelia.CommonTools.MessageFormatQuery
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
             var doc = new XmlDocument();
-            doc.Load(assembly.GetManifestResourceStream("Evlelia.CommonTools.MessageFormatQuery.MessageFormatQueryCloudSync.xml"));
+            using (System.IO.Stream stream = assembly.GetManifestResourceStream("Evlelia.CommonTools.MessageFormatQuery.MessageFormatQueryCloudSync.xml"))
+            {
+                doc.Load(stream);
+            }
             return doc;
         }
     }

@@ -52,9 +52,10 @@ namespace Evlelia.CommonTools.SwitchSingleBoardQuery
             var doc = new XmlDocument();
             // The resource name must equal the embedded file's full manifest name, which is the
             // default namespace followed by the file name.
-            doc.Load(
-                assm.GetManifestResourceStream(
-                    "Evlelia.CommonTools.SwitchSingleBoardQuery.SwitchSingleBoardQueryCloudSync.xml"));
+            using (System.IO.Stream stream = assm.GetManifestResourceStream("Evlelia.CommonTools.SwitchSingleBoardQuery.SwitchSingleBoardQueryCloudSync.xml"))
+            {
+                doc.Load(stream);
+            }
             return doc;
         }
     }
