@@ -221,7 +221,23 @@ namespace Evlelia.Maintenance.Service
 
                 if (device.IsAdminAccessEnable)
                 {
-                    NewDeviceCommunication.DeviceCommunicationEnum result = targetDevice.GetLevel3Privilege(admunPsw);
+                    NewDeviceCommunication.DeviceCommunicationEnum result;
+                    try
+                    {
+                        result = targetDevice.GetLevel3Privilege(admunPsw);
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            targetDevice.Logout();
+                        }
+                        catch (Exception le)
+                        {
+                            Lgr.Debug(le);
+                        }
+                        throw;
+                    }
                     if (result == NewDeviceCommunication.DeviceCommunicationEnum.CommonDeviceCommandError)
                     {
                         isSuper3Success = false;
@@ -447,7 +463,8 @@ namespace Evlelia.Maintenance.Service
                     Device device = jobBizDownLoadFile.device;
 
                     //获取对应设备所有LogFile
-                    LogFile theLogFile = GetLogFileList(dc, device, 1, bgw, e)[0];
+                    List<LogFile> newestFiles = GetLogFileList(dc, device, 1, bgw, e);
+                    LogFile theLogFile = newestFiles == null ? null : newestFiles[0];
                     //cancel
                     if (bgw.CancellationPending)
                     {
@@ -899,12 +916,12 @@ namespace Evlelia.Maintenance.Service
                                 //maybe stop
                                 if (bgw.CancellationPending)
                                 {
+                                    e.Cancel = true;
                                     if (dc.GetConnectionState())
                                     {
-                                        e.Cancel = true;
                                         dc.Logout();
                                     }
-                                    break;
+                                    return;
                                 }
                                 fileName = name.Name;
                                 destFile = GetDestFileAddress(jobBizDownLoadFile.device);
@@ -1360,7 +1377,12 @@ namespace Evlelia.Maintenance.Service
                             //stop label
                             if (bw.CancellationPending)
                             {
-                                break;
+                                e.Cancel = true;
+                                if (dc.GetConnectionState())
+                                {
+                                    dc.Logout();
+                                }
+                                return;
                             }
 
                             LogFile logFile = dic[jobBizWindowDownLoad.device].LogFileList[i];
@@ -1726,6 +1748,8 @@ namespace Evlelia.Maintenance.Service
 
                             if (_selecetedDevices.ContainsKey(device))
                             {
+                                string removedValue;
+                                _selecetedDevices.TryRemove(device, out removedValue);
                                 _server.DeleteReceiveRules(device);
                             }
                         }
@@ -2773,7 +2797,7 @@ namespace Evlelia.Maintenance.Service
                         foreach (var str in filterLists)
                         {
                             //这个是截取接口名
-                            if (str.Contains("ip address " + jobBizReceiveLog.device.DeviceAddress))
+                            if (Regex.IsMatch(str, "ip address " + Regex.Escape(jobBizReceiveLog.device.DeviceAddress) + @"(\s|$)", RegexOptions.Multiline))
                             {
                                 Regex regex1 = new Regex(@"interface ([a-zA-Z\-]+[0-9]+(\/[0-9]+)*([:\.][0-9]+)*)");
                                 Match m1 = regex1.Match(str);
@@ -3155,7 +3179,7 @@ namespace Evlelia.Maintenance.Service
                         Lgr.Error(_messageManager.GetMessage(ErrorCodeConstants.MaintenanceDeviceBusy));
                         EvleliaExceptionThrowHelper.Throw(ErrorCodeConstants.MaintenanceDeviceBusy);
                     }
-
+                    throw;
                 }
                 if (res.ToLower().Contains("system view: return to user view with ctrl+z."))
                 {
@@ -3416,6 +3440,9 @@ namespace Evlelia.Maintenance.Service
                     }
                 }
             }
+            p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            p.Dispose();
             return canContinue;
         }
 
