@@ -1137,11 +1137,29 @@ namespace Evlelia.Maintenance.Service
                 }
                 foreach (string key in dic.Keys)
                 {
-                    if (preCommandStrPara.Contains(key))
+                    if (!dynamicCommand.Contains("@value") && key.Trim() == dynamicCommand)
                     {
                         finalEchoInfo = dic[key];
                         break;
                     }
+                }
+                if (dynamicCommand.Contains("@value"))
+                {
+                    StringBuilder sb = new StringBuilder();
+                    string tmpDynamicCmd = dynamicCommand.Replace("@value", "");
+                    for (int i = minNum; i <= maxNum; i++)
+                    {
+                        string rangeCmd = (tmpDynamicCmd + i.ToString()).Trim();
+                        foreach (string key in dic.Keys)
+                        {
+                            if (key.Trim() == rangeCmd)
+                            {
+                                sb.AppendLine(dic[key]);
+                                break;
+                            }
+                        }
+                    }
+                    finalEchoInfo = sb.ToString();
                 }
                 return finalEchoInfo;
             }
