@@ -38,8 +38,6 @@ namespace Evlelia.Maintenance.Service
         private const string diagView = "_view Diag";
         private const string probeView = "_view probe";
 
-        private InitRuntime pythonRuntime;
-
         private INotifyService _notifyService = ServiceLocator.Current.GetInstance<INotifyService>();
 
         private string scriptsLibPath = "Evlelia.Maintenance.SwitchInfoQuickCollectionLibrary.SwitchInfoQuickCollectionLibrary.xml";
@@ -54,6 +52,7 @@ namespace Evlelia.Maintenance.Service
             string password;
             string adminPassword;
             string connType = null;
+            NewDeviceCommunication deviceCommuniaction = null;
 
             try
             {
@@ -61,14 +60,13 @@ namespace Evlelia.Maintenance.Service
                 userName = "";
                 password = "";
                 adminPassword = "";
-                NewDeviceCommunication deviceCommuniaction = null;
                 DeviceCommunicationConfiguration deviceConfig = new DeviceCommunicationConfiguration();
 
                 switch (vm.SelectedConnectionType.ToLower())
                 {
                     case "com":
                         portPara = vm.ComVm.Port.ToLower();
-                        connType = vm.ComVm.Port.ToLower();
+                        connType = "com";
                         deviceConfig.SetLoginDeviceConfig(portPara, connType);
                         deviceConfig.SetComConfig(vm.ComVm.SelectedBaudRate, vm.ComVm.SelectedParity,
                             vm.ComVm.SelectedDataBits, vm.ComVm.SelectedStopBits);
@@ -165,29 +163,32 @@ namespace Evlelia.Maintenance.Service
             catch (EvleliaDeviceConnException ee)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ee.ErrorCode, ee.Reason)));
+                TryLogout(deviceCommuniaction);
                 return null;
             }
             catch (EvleliaException evleliaException)
             {
                 Lgr.Error(evleliaException);
+                TryLogout(deviceCommuniaction);
                 return null;
             }
             catch (Exception ee)
             {
                 Lgr.Error(ee.ToString());
+                TryLogout(deviceCommuniaction);
                 return null;
             }
         }
 
         public NewDeviceCommunication LoginDevice(Device device)
         {
+            NewDeviceCommunication deviceCommuniaction = null;
             try
             {
                 if (device == null)
                 {
                     EvleliaExceptionThrowHelper.Throw(230030038);
                 }
-                NewDeviceCommunication deviceCommuniaction = null;
                 device.DeviceLinkState = 0;
                 string connConfigPortStr = "";
                 string deviceUserName = "";
@@ -281,6 +282,7 @@ namespace Evlelia.Maintenance.Service
             catch (EvleliaDeviceConnException ee)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ee.ErrorCode, ee.Reason)));
+                TryLogout(deviceCommuniaction);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
                 return null;
@@ -288,6 +290,7 @@ namespace Evlelia.Maintenance.Service
             catch (EvleliaException)
             {
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));//   "设备连接失败！"
+                TryLogout(deviceCommuniaction);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
                 return null;
@@ -295,9 +298,25 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
+                TryLogout(deviceCommuniaction);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
                 return null;
+            }
+        }
+
+        private static void TryLogout(NewDeviceCommunication dc)
+        {
+            try
+            {
+                if (dc != null)
+                {
+                    dc.Logout();
+                }
+            }
+            catch (Exception ex)
+            {
+                Lgr.Debug(ex);
             }
         }
 
@@ -342,7 +361,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (deviceCommunication != null)
                 {
-                    pythonRuntime = new InitRuntime();
+                    InitRuntime pythonRuntime = new InitRuntime();
                     Dictionary<string, List> preConditionDic = new Dictionary<string, List>();
                     string preConditionInfo = "";
                     quickCollectDevice.CollectInfo += "正在收集信息" + "\r\n";
