@@ -668,6 +668,14 @@ namespace Evlelia.Maintenance.Service
                 {
                     rebootCollectDevice.AnalysisResult = AnalysisResult.NonVersion;
                     rebootCollectDevice.Suggestion = "当前版本不涉及此问题";
+                    try
+                    {
+                        dc.Logout();
+                    }
+                    catch (Exception le)
+                    {
+                        Lgr.Debug(le);
+                    }
                     return ret;
                 }
                 #endregion
@@ -725,6 +733,14 @@ namespace Evlelia.Maintenance.Service
                     rebootCollectDevice.AnalysisResult = AnalysisResult.ShotTime;
                     rebootCollectDevice.ProcessTime = "进程运行最大时长小于50天";
                     rebootCollectDevice.Suggestion = "当前设备运行时间较短，暂无重启风险";
+                    try
+                    {
+                        dc.Logout();
+                    }
+                    catch (Exception le)
+                    {
+                        Lgr.Debug(le);
+                    }
                     return ret;
                 }
                 #endregion
@@ -768,6 +784,14 @@ namespace Evlelia.Maintenance.Service
                     rebootCollectDevice.AnalysisResult = AnalysisResult.UnsupportScript;
                     rebootCollectDevice.ProcessTime = "进程运行最大时长超过50天";
                     rebootCollectDevice.Suggestion = "当前版本不支持获取进程运行的准确时长，建议联系二线工程师";
+                    try
+                    {
+                        dc.Logout();
+                    }
+                    catch (Exception le)
+                    {
+                        Lgr.Debug(le);
+                    }
                     return ret;
                 }
                 if (falseNumber == 2)
@@ -786,6 +810,14 @@ namespace Evlelia.Maintenance.Service
                 {
                     rebootCollectDevice.ProcessTime = "进程运行最大时长超过50天";
                     rebootCollectDevice.Suggestion = "当前版本运行此检测脚本存在风险，建议联系二线工程师";
+                    try
+                    {
+                        dc.Logout();
+                    }
+                    catch (Exception le)
+                    {
+                        Lgr.Debug(le);
+                    }
                     return ret;
                 }
                 #endregion
@@ -818,7 +850,7 @@ namespace Evlelia.Maintenance.Service
                 if (logFile == null)
                 {
                     //没有获取指定文件，上传，再获取验证
-                    if (!File.Exists("FtpServerTemp\\check248.tcl"))
+                    if (!File.Exists(Constants.APP_START_PATH + "\\FtpServerTemp\\check248.tcl"))
                     {
                         EvleliaExceptionThrowHelper.Throw(230070019);
                     }
@@ -862,6 +894,10 @@ namespace Evlelia.Maintenance.Service
                             if (e.ErrorCode == 110010009)
                             {
                                 flag = true;
+                            }
+                            else
+                            {
+                                ftpResult = NewDeviceCommunication.DeviceCommunicationEnum.Failed;
                             }
                         }
                         if (!isDeviceV35 && flag != false)
@@ -1263,7 +1299,7 @@ namespace Evlelia.Maintenance.Service
                     }
 
                     string fileName = string.Empty;
-                    fileName = $"{jobBizRebootExport.rebootSession.TargetDevice.DeviceName}({jobBizRebootExport.rebootSession.TargetDevice.DeviceAddress})异常重启检查报告_{DateTime.Now.ToString(LocalMessageManager.Instance.GetMessage("maintenance_check_deviceCheckAnalysisTime"))}.doc";
+                    fileName = $"{jobBizRebootExport.rebootSession.TargetDevice.DeviceName}({jobBizRebootExport.rebootSession.TargetDevice.DeviceAddress})异常重启检查报告_{DateTime.Now.ToString(LocalMessageManager.Instance.GetMessage("maintenance_check_deviceCheckAnalysisTime"))}.docx";
                     string reportFileName = System.IO.Path.Combine(dirstring, fileName);
                     Lgr.Info("报告名称：" + reportFileName);
                     Aspose.Words.License lic = new Aspose.Words.License();
