@@ -118,7 +118,13 @@ namespace Evlelia.Maintenance.Service
                     }
                 }
 
-                string secOutFilePath = secSourceFile.Substring(0, secSourceFile.LastIndexOf(Path.DirectorySeparatorChar));
+                int sepIndex = secSourceFile.LastIndexOf(Path.DirectorySeparatorChar);
+                string secOutFilePath = sepIndex < 0 ? string.Empty : secSourceFile.Substring(0, sepIndex);
+                if (string.IsNullOrWhiteSpace(secOutFilePath))
+                {
+                    Lgr.Error(secOutFilePath + "为空");
+                    return result;
+                }
                 string secSourceFileName = Path.GetFileNameWithoutExtension(secSourceFile);
                 DirectoryInfo outDirectInfo = new DirectoryInfo(secOutFilePath);
                 if (!outDirectInfo.Exists)
@@ -141,11 +147,11 @@ namespace Evlelia.Maintenance.Service
                     string reportName = string.Empty;
                     if (isTempFile)
                     {
-                        reportName = string.Format("{0}_{1}.doc", secDeviceName, DateTime.Now.ToString(LocalMessageManager.Instance.GetMessage("maintenance_check_deviceCheckAnalysisTime")));
+                        reportName = string.Format("{0}_{1}.docx", secDeviceName, DateTime.Now.ToString(LocalMessageManager.Instance.GetMessage("maintenance_check_deviceCheckAnalysisTime")));
                     }
                     else
                     {
-                        reportName = string.Format("{0}({1})_{2}.doc", secDeviceName, secDeviceIp, DateTime.Now.ToString(LocalMessageManager.Instance.GetMessage("maintenance_check_deviceCheckAnalysisTime")));
+                        reportName = string.Format("{0}({1})_{2}.docx", secDeviceName, secDeviceIp, DateTime.Now.ToString(LocalMessageManager.Instance.GetMessage("maintenance_check_deviceCheckAnalysisTime")));
                     }
                     string reportPath = Path.Combine(secOutFilePath, reportName);
 
@@ -821,8 +827,10 @@ namespace Evlelia.Maintenance.Service
                 string sPath = LocalMessageManager.Instance.GetMessage("maintenance_check_getShootXmlPath");//声明并初始化XML文档路径
                 XmlDocument xmlDoc = new XmlDocument(); //实例化XML文档对象
                 xmlDoc.XmlResolver = null;
-                Stream xmlStream = InitScripts.instance.GetFileStream(sPath);//xml sSource
-                xmlDoc.Load(xmlStream);                   //加载XMl文档
+                using (Stream xmlStream = InitScripts.instance.GetFileStream(sPath))//xml sSource
+                {
+                    xmlDoc.Load(xmlStream);                   //加载XMl文档
+                }
 
                 string xPath = string.Format(@"/Data"); //设置XPath为根节点Data
 
