@@ -27,8 +27,10 @@ namespace Evlelia.Maintenance.Service
 			{
 				XmlDocument xmlDoc = new XmlDocument();//实例化XML对象 
 
-				Stream stream = InitScripts.instance.GetFileStream(xmlPath);
-				xmlDoc.Load(stream);//导入XML配置文件
+				using (Stream stream = InitScripts.instance.GetFileStream(xmlPath))
+				{
+					xmlDoc.Load(stream);//导入XML配置文件
+				}
 				string elemid = string.Format("/Data");//根节点名Data必须写对 
 
 				XmlNode node = xmlDoc.SelectSingleNode(elemid);//XML节点实例化 
@@ -83,8 +85,10 @@ namespace Evlelia.Maintenance.Service
 				var PyInstance = init.GetDPython();
 				XmlDocument xmlDoc = new XmlDocument();//实例化XML对象 
 
-				Stream streamXml = InitScripts.instance.GetFileStream(GatherPath);
-				xmlDoc.Load(streamXml);//导入XML配置文件
+				using (Stream streamXml = InitScripts.instance.GetFileStream(GatherPath))
+				{
+					xmlDoc.Load(streamXml);//导入XML配置文件
+				}
 				XmlNodeList CommandItemlist = xmlDoc.SelectNodes("/Data/CommandItem");
 
 				Lgr.Info("读取配置文件命令个数为：" + CommandItemlist.Count);
@@ -223,6 +227,7 @@ namespace Evlelia.Maintenance.Service
 			catch (Exception ex)
 			{
 				Lgr.Error(ex.Message);
+				throw;
 			}
 			return resultStringList;
 		}
