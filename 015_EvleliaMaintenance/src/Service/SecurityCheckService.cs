@@ -142,8 +142,10 @@ namespace Evlelia.Maintenance.Service
                 try
                 {
                     XmlDocument xmlDoc = new XmlDocument();
-                    Stream stream = InitScripts.instance.GetFileStream(LocalMessageManager.Instance.GetMessage("maintenance_check_getSecurityCheckXml"));
-                    xmlDoc.Load(stream);
+                    using (Stream stream = InitScripts.instance.GetFileStream(LocalMessageManager.Instance.GetMessage("maintenance_check_getSecurityCheckXml")))
+                    {
+                        xmlDoc.Load(stream);
+                    }
 
                     XmlNodeList list = xmlDoc.SelectNodes("/SecurityCheck/CheckItem");
                     Lgr.Info("读取配置文件的所有测试项的命令路径和解析文件路径");
@@ -168,6 +170,7 @@ namespace Evlelia.Maintenance.Service
                 catch (Exception ex)
                 {
                     Lgr.Error(ex);
+                    throw;
                 }
 
                 if (securityCurrentConfigEcho.Contains("user-interface") && version == "CMW7")
