@@ -310,7 +310,7 @@ namespace Evlelia.Maintenance.Service
                 Regex receiveTimeReg = new Regex(@"(\d{2}\:\d{2}\:\d{2})(?: \: )(.+)");
 
                 //对字符串进行校验判断，如果没有匹配则表示导入的Fping信息存在问题
-                if (!receiveTimeOutReg.IsMatch(_textOfFping))
+                if (!receiveTimeReg.IsMatch(_textOfFping))
                 {
                     EvleliaExceptionThrowHelper.Throw((int)InternalErrors.获得Fping时间列表失败);
                 }
@@ -554,7 +554,7 @@ namespace Evlelia.Maintenance.Service
                 int numMac = Convert.ToInt32(MacMatches[0].Groups[2].ToString(), 16);      //16进制字符串转换为10进制整数
 
                 int integerMac = numMac - 16;                                              //mac地址偏移 - 16是偏移
-                string hexStringMac = Convert.ToString(integerMac, 16);                   //10进制整数转换为16进制字符串
+                string hexStringMac = integerMac.ToString("x4");                   //10进制整数转换为16进制字符串
 
                 string resultMac = MacMatches[0].Groups[1].ToString() + hexStringMac;
                 return resultMac;
@@ -596,7 +596,7 @@ namespace Evlelia.Maintenance.Service
                 int numMac = Convert.ToInt32(MacMatches[0].Groups[2].ToString(), 16);       //16进制字符串转换为10进制整数
 
                 int integerMac = numMac - 1;                                               //mac地址偏移 -1 是偏移
-                string hexStringMac = Convert.ToString(integerMac, 16);                    //10进制整数转换为16进制字符串
+                string hexStringMac = integerMac.ToString("x4");                    //10进制整数转换为16进制字符串
 
                 string resultMac = MacMatches[0].Groups[1].ToString() + hexStringMac;
 
@@ -816,7 +816,7 @@ namespace Evlelia.Maintenance.Service
                 //计算每个切换之间的拥塞率的平均值
                 for (int i = 0; i <= _timeChangeList.Count - 2; i++)
                 {
-                    for (int j = 0; j < _ctlBusyTimeList.Count - 1; j++)
+                    for (int j = 0; j < _ctlBusyTimeList.Count; j++)
                     {
                         if (TimeCompare(_ctlBusyTimeList[j].ToString(), _timeChangeList[i].ToString()) >= 0
                             && TimeCompare(_ctlBusyTimeList[j].ToString(), _timeChangeList[i + 1].ToString()) < 0)
@@ -1183,6 +1183,10 @@ namespace Evlelia.Maintenance.Service
                         ctlBusyValueList.Clear();
                         arv = 0;
                     }
+                    else
+                    {
+                        _txTimeoutCntList.Add("0");
+                    }
                 }
             }
             catch (EvleliaDeviceConnException e)
@@ -1258,6 +1262,10 @@ namespace Evlelia.Maintenance.Service
                         _txTimeoutErrList.Add(arv.ToString());
                         ctlBusyValueList.Clear();
                         arv = 0;
+                    }
+                    else
+                    {
+                        _txTimeoutErrList.Add("0");
                     }
                 }
             }
@@ -1886,7 +1894,7 @@ namespace Evlelia.Maintenance.Service
                     oWorkBook.ActiveChart.PlotArea.Left = 50;
                     index = index + newCount;
 
-                    if (i == chartCount - 2)
+                    if (i == chartCount - 2 && timeChangeCount % 950 != 0)
                     {
                         newCount = timeChangeCount % 950;
                         if (newCount < 2)
@@ -2063,7 +2071,7 @@ namespace Evlelia.Maintenance.Service
                     oWorkBook.ActiveChart.PlotArea.Left = 50;
                     index = index + newCount;
 
-                    if (i == chartCount - 2)
+                    if (i == chartCount - 2 && timeChangeCount % 950 != 0)
                     {
                         newCount = timeChangeCount % 950;
                         if (newCount < 2)
@@ -2212,7 +2220,7 @@ namespace Evlelia.Maintenance.Service
                     oWorkBook.ActiveChart.PlotArea.Left = 50;
                     index = index + newCount;
 
-                    if (i == chartCount - 2)
+                    if (i == chartCount - 2 && timeChangeCount % 950 != 0)
                     {
                         newCount = timeChangeCount % 950;
                         if (newCount < 2)
@@ -2334,7 +2342,7 @@ namespace Evlelia.Maintenance.Service
                     oWorkBook.ActiveChart.PlotArea.Left = 50;
                     index = index + newCount;
 
-                    if (i == chartCount - 2)
+                    if (i == chartCount - 2 && meshTimeCount % 950 != 0)
                     {
                         newCount = meshTimeCount % 950;
                         if (newCount < 2)
@@ -2559,7 +2567,7 @@ namespace Evlelia.Maintenance.Service
                     oWorkBook.ActiveChart.PlotArea.Left = 50;
                     index = index + newCount;
 
-                    if (i == chartCount - 2)
+                    if (i == chartCount - 2 && ctlBusyTimeCount % 950 != 0)
                     {
                         newCount = ctlBusyTimeCount % 950;
                         if (newCount < 2)
@@ -2617,7 +2625,7 @@ namespace Evlelia.Maintenance.Service
                         oWSheet.Cells[2, rowCount] = _ctlBusyApNameList[preAddcount].ToString();
                         oWSheet.Cells[3, rowCount] = _ctlBusyReasonList[preAddcount].ToString();
                         oWSheet.Cells[4, rowCount] = _ctlBusyValueList[preAddcount].ToString();
-                        tempTime = tempTime + int.Parse(_ctlBusySustainedTimeList[i].ToString());
+                        tempTime = tempTime + int.Parse(_ctlBusySustainedTimeList[preAddcount].ToString());
                         oWSheet.Cells[5, rowCount] = tempTime.ToString();
                         if (_ctlBusyApNameList[preAddcount].ToString() != _ctlBusyApNameList[sufAddcount].ToString() || _ctlBusyValueList[preAddcount].ToString() != _ctlBusyValueList[sufAddcount].ToString())
                         {
@@ -2768,7 +2776,7 @@ namespace Evlelia.Maintenance.Service
 
                     index = index + newCount;
 
-                    if (i == chartCount - 2)
+                    if (i == chartCount - 2 && txTimeoutTimeCount % 950 != 0)
                     {
                         newCount = txTimeoutTimeCount % 950;
                         if (newCount < 2)
