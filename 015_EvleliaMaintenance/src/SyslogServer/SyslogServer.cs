@@ -174,7 +174,13 @@ namespace Evlelia.Maintenance.SyslogServer
             }
             finally
             {
-                _timer.Enabled = true;
+                lock (_stopUdpLock)
+                {
+                    if (_isInReceive && _timer != null)
+                    {
+                        _timer.Enabled = true;
+                    }
+                }
             }
         }
 
@@ -207,7 +213,7 @@ namespace Evlelia.Maintenance.SyslogServer
                         _isFirst = false;
                         _isInReceive = false;
                         ReceiveLog log;
-                        while (_logQueue.TryPeek(out log))
+                        while (_logQueue.TryPeek(out log) && _writeThread != null && _writeThread.IsAlive)
                         {
                             if (_isInReceive)
                             {
@@ -220,10 +226,13 @@ namespace Evlelia.Maintenance.SyslogServer
                             _isInReceive = false;
 
                         }
-                        if (_streamDictionary.ContainsKey(device))
+                        lock (_syncRoot)
                         {
-                            _streamDictionary[device].FileStream.Close();
-                            _streamDictionary.Clear();
+                            if (_streamDictionary.ContainsKey(device))
+                            {
+                                _streamDictionary[device].FileStream.Close();
+                                _streamDictionary.Clear();
+                            }
                         }
                         Thread.Sleep(500);//等500ms接收线程能够进入IsInReceive
                         //停止接收
@@ -232,13 +241,22 @@ namespace Evlelia.Maintenance.SyslogServer
                             _receiveUdpClient.Close();
                             Thread.Sleep(500);//等500ms停止接收
                         }
-                        _timer.Enabled = false;
-                        _timer.Close();
+                        if (_timer != null)
+                        {
+                            _timer.Enabled = false;
+                            _timer.Close();
+                        }
                     }
-                    else if (_streamDictionary.ContainsKey(device))
+                    else
                     {
-                        _streamDictionary[device].FileStream.Close();
-                        _streamDictionary.Remove(device);
+                        lock (_syncRoot)
+                        {
+                            if (_streamDictionary.ContainsKey(device))
+                            {
+                                _streamDictionary[device].FileStream.Close();
+                                _streamDictionary.Remove(device);
+                            }
+                        }
                     }
 
                 }
@@ -284,7 +302,6 @@ namespace Evlelia.Maintenance.SyslogServer
                 catch (Exception ex)
                 {
                     Lgr.Error(ex);
-                    throw new Exception(ex.ToString());
                 }
             }
         }
@@ -352,7 +369,7 @@ namespace Evlelia.Maintenance.SyslogServer
                                             var tempFilePath = _streamDictionary[device].FilePath;
                                             _streamDictionary[device].Num += 1;
 
-                                            if (tempFilePath.Substring(tempFilePath.LastIndexOf('.') - 2, 2).Contains("_"))
+                                            if (_streamDictionary[device].Num > 1)
                                             {
                                                 tempFilePath = tempFilePath.Substring(0, tempFilePath.LastIndexOf('_') + 1) + _streamDictionary[device].Num + ".log";
                                             }
@@ -376,7 +393,15 @@ namespace Evlelia.Maintenance.SyslogServer
                                     }
                                     else
                                     {
-                                        NewDeviceReceive(device);
+                                        try
+                                        {
+                                            NewDeviceReceive(device);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            Lgr.Error(ex);
+                                            continue;
+                                        }
                                     }
                                     try
                                     {
