@@ -14,6 +14,14 @@ namespace Aspose.Words
         public bool Bold { get { return bold ?? false; } set { bold = value; } }
         public Color Color { get; set; } = Color.Empty;
 
+        /// <summary>Removes the direct font formatting, so text takes its paragraph style's font again.</summary>
+        public void ClearFormatting()
+        {
+            size = null;
+            bold = null;
+            Color = Color.Empty;
+        }
+
         internal Font Clone() { return (Font)MemberwiseClone(); }
     }
 
