@@ -124,9 +124,7 @@ namespace Evlelia.Maintenance.Util
                 outStream.Close();
             }
 
-            File.Delete(inFile);
-            File.Copy(tmpFile, inFile);
-            File.Delete(tmpFile);
+            File.Replace(tmpFile, inFile, null);
         }
 
 
