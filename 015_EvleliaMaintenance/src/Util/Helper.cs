@@ -27,7 +27,8 @@ namespace Evlelia.Maintenance.Util
           Assembly assembly = Assembly.GetExecutingAssembly();
 
           XmlDocument xDoc = new XmlDocument();
-          xDoc.Load(assembly.GetManifestResourceStream("Evlelia.Maintenance.Resources.Document.announce_dic.xml"));
+          using (System.IO.Stream stream = assembly.GetManifestResourceStream("Evlelia.Maintenance.Resources.Document.announce_dic.xml"))
+             xDoc.Load(stream);
 
           XmlNodeList nodes = xDoc.SelectNodes("announceDic/announceDicItem");
           foreach (XmlNode node in nodes)
@@ -51,8 +52,9 @@ namespace Evlelia.Maintenance.Util
           string dID = string.Empty;
           Assembly assembly = Assembly.GetExecutingAssembly();
           XmlDocument xDoc = new XmlDocument();
-          xDoc.Load(assembly.GetManifestResourceStream(
-             "Evlelia.Maintenance.Resources.Document.diag_dic.xml"));
+          using (System.IO.Stream stream = assembly.GetManifestResourceStream(
+             "Evlelia.Maintenance.Resources.Document.diag_dic.xml"))
+             xDoc.Load(stream);
 
           XmlNodeList nodes = xDoc.SelectNodes("diagDic/diagDicItem");
           foreach (XmlNode node in nodes)
