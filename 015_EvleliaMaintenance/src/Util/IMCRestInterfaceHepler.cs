@@ -74,10 +74,12 @@ namespace Evlelia.Maintenance.Util
          postDataStream.Write(bytes, 0, bytes.Length);
          postDataStream.Close();
 
-         Stream responseStream = request.GetResponse().GetResponseStream();
-         StreamReader responseReader = new StreamReader(responseStream);
-         string content = responseReader.ReadToEnd();
-         return content;
+         using (WebResponse response = request.GetResponse())
+         using (StreamReader responseReader = new StreamReader(response.GetResponseStream()))
+         {
+            string content = responseReader.ReadToEnd();
+            return content;
+         }
       }
    }
 }
