@@ -82,7 +82,7 @@ namespace Evlelia.Maintenance.Util
                 foreach (var item in nodeList)
                 {
                     XmlElement element = item as XmlElement;
-                    if (element.HasAttribute("value"))
+                    if (element != null && element.HasAttribute("value"))
                     {
                         text = element.GetAttribute("value");
                         lossInfo1.Add(text);
@@ -243,7 +243,7 @@ namespace Evlelia.Maintenance.Util
                     {
                         if (!resStr.Contains("#"))
                         {
-                            contentStr = resStr;
+                            contentStr += resStr.TrimEnd('\r');
                         }
                     }
                 }
@@ -298,7 +298,7 @@ namespace Evlelia.Maintenance.Util
                 foreach (var item in nodeList)
                 {
                     XmlElement element = item as XmlElement;
-                    if (element.HasAttribute("value"))
+                    if (element != null && element.HasAttribute("value"))
                     {
                         text = element.GetAttribute("value");
                         if (element.GetAttribute("name") == "知了归档链接")
