@@ -80,7 +80,7 @@ namespace Evlelia.Maintenance.Util
                 // The name is the target device's name, a space, and the local time to the second
                 // with Chinese date-unit literals between the fields, then a fixed report suffix.
                 // Two reports for the same device within one second produce the same path.
-                string reportName = string.Format("{0} {1}报告.doc",
+                string reportName = string.Format("{0} {1}报告.docx",
                                                   techAnnounce.TargetDevice.DeviceName,
                                                   DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒"));
 
@@ -1001,7 +1001,7 @@ namespace Evlelia.Maintenance.Util
                 object missing = System.Reflection.Missing.Value;
                 // The file is named after TargetDevice.DeviceName, while the title below uses
                 // TechAnnoDeviceName, so the two can differ.
-                string reportName = string.Format("{0} {1}报告.doc",
+                string reportName = string.Format("{0} {1}报告.docx",
                                                   techAnnounce.TargetDevice.DeviceName,
                                                   DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒"));
 
@@ -1259,7 +1259,7 @@ namespace Evlelia.Maintenance.Util
                 object missing = System.Reflection.Missing.Value;
                 // Because the name part is always "-", two offline reports written in the same
                 // second share one path, whatever the device type.
-                string reportName = string.Format("{0} {1}报告.doc",
+                string reportName = string.Format("{0} {1}报告.docx",
                                                   "-",
                                                   DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒"));
 
@@ -1510,7 +1510,7 @@ namespace Evlelia.Maintenance.Util
                 object missing = System.Reflection.Missing.Value;
                 // The file is named after checkLog.AddressIP, a hyphen with spaces around it, and
                 // the second-resolution timestamp.
-                string reportName = string.Format("{0} - {1}报告.doc",
+                string reportName = string.Format("{0} - {1}报告.docx",
                                                   checkLog.AddressIP,
                                                   DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒"));
 
