@@ -170,10 +170,10 @@ namespace Evlelia.Maintenance.View
                 }
                 else
                 {
-                    // Builds the path from the current working directory, which can differ from
-                    // the executable folder. Explorer opens the .chm file with its associated
+                    // Builds the path from the application's base folder, independent of the
+                    // working directory. Explorer opens the .chm file with its associated
                     // viewer, and the added quotes keep the spaces in the file name together.
-                    string path = System.IO.Path.Combine(Directory.GetCurrentDirectory(), "ZALMETIX 无线性能评估工具 联机帮助.chm");
+                    string path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZALMETIX 无线性能评估工具 联机帮助.chm");
                     Process.Start("explorer", "\"" + path + "\"");
                     Lgr.Info("启动联机帮助文档" + this._isOpenHelpDocument);
                 }
