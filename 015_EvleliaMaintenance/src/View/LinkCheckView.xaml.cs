@@ -9,6 +9,7 @@
  * lets that nested call return early.
  */
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -437,7 +438,7 @@ namespace Evlelia.Maintenance.View
             // Returns true for text like 1a or a, which has no dot and is not a uint. Text that
             // holds a dot returns false, so HandleIpText's dot branches deal with it instead.
             uint num;
-            return ((!tbName.Text.Contains(".")) && (!uint.TryParse(tbName.Text, out num)));
+            return ((!tbName.Text.Contains(".")) && (!uint.TryParse(tbName.Text, NumberStyles.None, CultureInfo.InvariantCulture, out num)));
         }
 
         /// <summary>
