@@ -107,7 +107,7 @@ namespace Evlelia.Maintenance.ViewModel
                     "index:序号",
                     "hostName:主机名称",
                     "timeCVK:CVK主机系统时间",
-                    "timeCVM:CVK主机系统时间"
+                    "timeCVM:CVM主机系统时间"
                 }
             },
             {"检查主机系统时间和物理时钟的时间差",new List<string>
@@ -1211,7 +1211,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         Lgr.Error(ex.Message);
                         this.StepTwoResult = StepTwoResultEnum.Fail;
-                        this.StepOneFailString = "设备进行CAS自动化配置查询失败";
+                        this.StepTwoOperateString = "设备进行CAS自动化配置查询失败";
                         isConfigQueryBusying = false;
                     }
                 }));
@@ -1291,6 +1291,7 @@ namespace Evlelia.Maintenance.ViewModel
                                     {
                                         Lgr.DebugFormat("设备:{0}配置查询结果的txt文件路径为空", item.ConfigQueryDeviceIp);
                                         casSession.Content = "配置查询失败。";
+                                        CASSessionList.Add(casSession);
                                     }
                                     else
                                     {
@@ -1459,6 +1460,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         StepThreeEnabled = true;
                         ExportAllReportEnabled = true;
+                        isConfigQueryBusying = false;
 
                     }
                 }));
@@ -1636,7 +1638,7 @@ namespace Evlelia.Maintenance.ViewModel
                     int childIndex = 1;
                     foreach (XmlNode childNode in xmlNode.ChildNodes)
                     {
-                        string childName = xmlNode.Attributes["name"].Value.Trim();
+                        string childName = childNode.Attributes["name"].Value.Trim();
                         if (childNode.Name.Equals("versionCAS") || childNode.Name.Equals("CVM"))
                         {
                             continue;
@@ -1658,6 +1660,7 @@ namespace Evlelia.Maintenance.ViewModel
                             str += strChild;
                         }
                         str += string.Format("</ul></td></tr>");
+                        childIndex++;
                     }
                     str += string.Format("</table>");
 
