@@ -1138,23 +1138,18 @@ namespace Evlelia.Maintenance.ViewModel
                         }
                         else if (string.IsNullOrEmpty(devicePara.DeviceTechAnnoType))
                         {
-                            isQuickJobBusying = false;
-                            IsNextStepEnabled = true;
                             StepTwoResult = StepTwoResultEnum.Fail;
                             StepTwoSummary = "设备连接失败";
                             DisplayTechAnnoceListFilterWithoutNullDeviceType(devicePara);
                         }
                         else
                         {
-                            isQuickJobBusying = false;
                             DisplayTechAnnoceListFilterListDeviceType(devicePara);
                             return;
                         }
                     }
                     else
                     {
-                        isQuickJobBusying = false;
-                        IsNextStepEnabled = true;
                         StepTwoResult = StepTwoResultEnum.Fail;
                         StepTwoSummary = "设备连接失败";
                         DisplayTechAnnoceListFilterWithoutDeviceType(devicePara);
@@ -1485,6 +1480,7 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckState = 2;
                 tempInfo = "设备命令获取失败,请重新扫描";
                 oTechAnnounce.TechAnnoCheckResultDecription = tempInfo;
+                oTechAnnoContent = oTechAnnoContent ?? new ChipAnalysisContent("", tempInfo, tempInfo);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1497,6 +1493,7 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckState = 2;
                 tempInfo = "设备命令获取失败,请重新扫描";
                 oTechAnnounce.TechAnnoCheckResultDecription = tempInfo;
+                oTechAnnoContent = oTechAnnoContent ?? new ChipAnalysisContent("", tempInfo, tempInfo);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1509,6 +1506,7 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckState = 2;
                 tempInfo = "设备命令获取失败,请重新扫描";
                 oTechAnnounce.TechAnnoCheckResultDecription += tempInfo;
+                oTechAnnoContent = oTechAnnoContent ?? new ChipAnalysisContent("", tempInfo, tempInfo);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1548,6 +1546,7 @@ namespace Evlelia.Maintenance.ViewModel
 
         public NewDeviceCommunication LoginDevice(Device device)
         {
+            NewDeviceCommunication deviceCommunication = null;
             try
             {
                 if (device == null)
@@ -1555,7 +1554,6 @@ namespace Evlelia.Maintenance.ViewModel
                     EvleliaExceptionThrowHelper.Throw(230030038);
                 }
 
-                NewDeviceCommunication deviceCommunication = null;
                 device.DeviceLinkState = 0;
                 string port = "";
                 string userName = "";
@@ -1642,6 +1640,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hdcEx)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hdcEx.ErrorCode, hdcEx.Reason)));
+                LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
                 return null;
@@ -1664,6 +1663,7 @@ namespace Evlelia.Maintenance.ViewModel
 
         public NewDeviceCommunication LoginTempDevice(NewTempDeviceViewModel vm)
         {
+            NewDeviceCommunication deviceCommunication = null;
             try
             {
                 string port = "";
@@ -1671,14 +1671,13 @@ namespace Evlelia.Maintenance.ViewModel
                 string password = "";
                 string adminPassword = "";
                 string connectionType = "";
-                NewDeviceCommunication deviceCommunication = null;
                 var config = new DeviceCommunicationConfiguration();
 
                 switch (vm.SelectedConnectionType.ToLower())
                 {
                     case "com":
                         port = vm.ComVm.Port.ToLower();
-                        connectionType = vm.ComVm.Port.ToLower();
+                        connectionType = "com";
                         config.SetLoginDeviceConfig(port, connectionType, "", "", "", null, null);
                         config.SetComConfig(vm.ComVm.SelectedBaudRate, vm.ComVm.SelectedParity, vm.ComVm.SelectedDataBits, vm.ComVm.SelectedStopBits);
                         deviceCommunication = new NewDeviceCommunication(config, null);
@@ -1761,6 +1760,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hdcEx)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hdcEx.ErrorCode, hdcEx.Reason)));
+                LogoutQuietly(deviceCommunication);
                 TempDevice.DeviceLinkState = 2;
                 TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
                 return null;
@@ -1778,6 +1778,21 @@ namespace Evlelia.Maintenance.ViewModel
                 TempDevice.DeviceLinkState = 2;
                 TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
                 return null;
+            }
+        }
+
+        private void LogoutQuietly(NewDeviceCommunication deviceCommunication)
+        {
+            try
+            {
+                if (deviceCommunication != null)
+                {
+                    deviceCommunication.Logout();
+                }
+            }
+            catch (Exception logoutEx)
+            {
+                Lgr.Error(logoutEx.Message);
             }
         }
 
@@ -2906,7 +2921,7 @@ namespace Evlelia.Maintenance.ViewModel
             Device device = null;
             foreach (string name in deviceNameList)
             {
-                device = CheckedDevices.Where(d => d.CompositeName.Equals(name)).FirstOrDefault();
+                device = CheckedDevices.Where(d => GetDeviceCompositeName(d).Equals(name)).FirstOrDefault();
                 if (device != null)
                 {
                     device.IsTechAnnoCheck = true;
