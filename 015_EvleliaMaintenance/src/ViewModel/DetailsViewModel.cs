@@ -18,7 +18,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             _tmr.Tick += (sender, args) =>
             {
-                if (Win != null && Win.IsActive)
+                if (Win != null && Win.IsVisible)
                 {
                     Win.DialogResult = true;
                 }
