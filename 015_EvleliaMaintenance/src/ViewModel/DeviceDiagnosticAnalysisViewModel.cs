@@ -583,7 +583,7 @@ namespace Evlelia.Maintenance.ViewModel
             get { return _isExpanded; }
             set
             {
-                Set(() => _isExpanded, ref _isExpanded, value);
+                Set(() => IsExpanded, ref _isExpanded, value);
             }
         }
         #endregion
@@ -603,8 +603,8 @@ namespace Evlelia.Maintenance.ViewModel
                         if (result.DescriptionTree.Children.Count > 0)
                         {
                             result.IsExpanded = !result.IsExpanded;
-                            result.IsAnyExpanded = result.IsExpanded || result.IsSolExpanded;
                         }
+                        result.IsAnyExpanded = result.IsExpanded || result.IsSolExpanded;
                     }));
             }
         }
@@ -1849,7 +1849,7 @@ namespace Evlelia.Maintenance.ViewModel
                         if (!notSupportDeviceNames.Contains(d.DeviceModel))
                         {
                             notSupportDeviceNames.Add(d.DeviceModel);
-                            notCollecetDevice = notCollecetDevice + d.DeviceModel.Substring(4, d.DeviceModel.Length - 11) + "; ";
+                            notCollecetDevice = notCollecetDevice + (d.DeviceModel.Length >= 11 ? d.DeviceModel.Substring(4, d.DeviceModel.Length - 11) : d.DeviceModel) + "; ";
                         }
                     }
                     else
@@ -1993,7 +1993,10 @@ namespace Evlelia.Maintenance.ViewModel
             //打开xml文件
             XmlDocument m_xmlDoc = new XmlDocument();
             m_xmlDoc.XmlResolver = null;
-            m_xmlDoc.Load(assembly.GetManifestResourceStream("Evlelia.Maintenance.Resources.Document.SupportDeviceList.xml"));
+            using (Stream resStream = assembly.GetManifestResourceStream("Evlelia.Maintenance.Resources.Document.SupportDeviceList.xml"))
+            {
+                m_xmlDoc.Load(resStream);
+            }
             //获取节点list
             XmlNodeList list = m_xmlDoc.SelectNodes("zalmetixDevices/series");
             SupportCheckResult result = new SupportCheckResult();
@@ -2121,7 +2124,10 @@ namespace Evlelia.Maintenance.ViewModel
             //打开xml文件
             XmlDocument m_xmlDoc = new XmlDocument();
             m_xmlDoc.XmlResolver = null;
-            m_xmlDoc.Load(assembly.GetManifestResourceStream("Evlelia.Maintenance.Resources.Document.SupportDeviceListDHHK.xml"));
+            using (Stream resStream = assembly.GetManifestResourceStream("Evlelia.Maintenance.Resources.Document.SupportDeviceListDHHK.xml"))
+            {
+                m_xmlDoc.Load(resStream);
+            }
             //获取节点list
             XmlNodeList list = m_xmlDoc.SelectNodes("zalmetixDevices/series");
             SupportCheckResult result = new SupportCheckResult();
@@ -2485,6 +2491,10 @@ namespace Evlelia.Maintenance.ViewModel
                         bw.RunWorkerCompleted += JobBizDiagnosticAnalysisComplete;
                         JobBizDiagnosticAnalysis job = new JobBizDiagnosticAnalysis();
                         job.diagFile = d.DiagFileName;
+                        lock (this)
+                        {
+                            _sessionAnalysisItems[d.DiagFileName] = session;
+                        }
                         jobItem.JobState = JobItem.JobStateEnum.waiting;
                         jobItem.JobBizInfo = job;
                         jobItem.JobBw = bw;
@@ -2560,6 +2570,7 @@ namespace Evlelia.Maintenance.ViewModel
                 BackgroundWorker bw = sender as BackgroundWorker;
 
                 JobBizDiagnosticAnalysis theJob = (JobBizDiagnosticAnalysis)e.Argument;
+                DiagAnalysisSession analysisSession;
                 lock (this)
                 {
                     foreach (DiagAnalysisSession session in diagAnalysisSessions)
@@ -2569,8 +2580,9 @@ namespace Evlelia.Maintenance.ViewModel
                             _sessionAnalysisItems[theJob.diagFile] = session;
                         }
                     }
+                    analysisSession = _sessionAnalysisItems[theJob.diagFile];
                 }
-                e.Result = _diagAnalysisService.DiagAnalysisForOneFile(theJob.diagFile, isTempDiagFile, _sessionAnalysisItems[theJob.diagFile], bw, e);
+                e.Result = _diagAnalysisService.DiagAnalysisForOneFile(theJob.diagFile, isTempDiagFile, analysisSession, bw, e);
             }
             catch (EvleliaException ex)
             {
@@ -3034,26 +3046,28 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 string result1;
                 bool beginAppend = false;
-                StreamReader read_result = new StreamReader(filePath, Encoding.Default);
-                while ((result1 = read_result.ReadLine()) != null)
+                using (StreamReader read_result = new StreamReader(filePath, Encoding.Default))
                 {
-                    if (beginAppend)
+                    while ((result1 = read_result.ReadLine()) != null)
                     {
-                        if (result1.Contains("display"))
+                        if (beginAppend)
                         {
-                            break;
+                            if (result1.Contains("display"))
+                            {
+                                break;
+                            }
+                            content = content + result1 + "\n";
                         }
-                        content = content + result1 + "\n";
-                    }
-                    else
-                    {
-                        if (result1.Contains("display version"))
+                        else
                         {
-                            beginAppend = true;
+                            if (result1.Contains("display version"))
+                            {
+                                beginAppend = true;
+                            }
                         }
                     }
+                    read_result.Close();
                 }
-                read_result.Close();
             }
             catch (Exception e)
             {
