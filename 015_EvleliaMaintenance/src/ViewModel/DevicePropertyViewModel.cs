@@ -25,7 +25,7 @@ namespace Evlelia.Maintenance.ViewModel
 {
     public class DevicePropertyViewModel : ViewModelBase
     {
-        private static readonly ILog Lgr = LogManager.GetLogger(typeof(NewTempDeviceViewModel));
+        private static readonly ILog Lgr = LogManager.GetLogger(typeof(DevicePropertyViewModel));
         private static INotifyService _notifyService;
         private static IPlatDataService _platDataService;
         private static IValidateService _validateService;
@@ -575,8 +575,8 @@ namespace Evlelia.Maintenance.ViewModel
                 EvleliaExceptionThrowHelper.Throw(230030081);
             }
 
-            int devicePort = Convert.ToInt32(devicePortPara);
-            if (devicePort < minPort || maxPort < devicePort)
+            int devicePort;
+            if (!int.TryParse(devicePortPara, out devicePort) || devicePort < minPort || maxPort < devicePort)
             {
                 EvleliaExceptionThrowHelper.Throw(230030082);
             }
