@@ -443,7 +443,7 @@ namespace Evlelia.Maintenance.ViewModel
 
             set
             {
-                Set(() => this._isExpanded, ref _isExpanded, value);
+                Set(() => this.IsExpanded, ref _isExpanded, value);
             }
         }
         private RelayCommand<Object> _expandCommand;
@@ -466,8 +466,8 @@ namespace Evlelia.Maintenance.ViewModel
                         if (result.DescriptionTree.Children.Count > 0)
                         {
                             result.IsExpanded = !result.IsExpanded;
-                            result.IsAnyExpanded = result.IsExpanded || result.IsSolExpanded;
                         }
+                        result.IsAnyExpanded = result.IsExpanded || result.IsSolExpanded;
                     }));
             }
         }
@@ -1177,7 +1177,10 @@ namespace Evlelia.Maintenance.ViewModel
                         workers[i] = new BackgroundWorker();
                         workers[i].DoWork += JobBizVCFCConnectStart;
                         workers[i].RunWorkerCompleted += JobBizVCFCConnectComplete;
-                        _dataGridConnectItems[diagCollectDevices[i].TargetVCFCDevice] = diagCollectDevices[i];
+                        lock (this)
+                        {
+                            _dataGridConnectItems[diagCollectDevices[i].TargetVCFCDevice] = diagCollectDevices[i];
+                        }
                         diagCollectDevices[i].DeviceLinkState = 0;
                         diagCollectDevices[i].DeviceLinkStateDecription = LocalMessageManager.Instance.GetMessage("maintenance_diag_connect_processing");
 
@@ -1270,7 +1273,12 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 BackgroundWorker worker = (BackgroundWorker)sender;//通过sender对象捕获引发事件的worker
                 JobBizVCFCConnect jobBizVCFCConnect = (JobBizVCFCConnect)e.Argument;
-                e.Result = _vCFCAnalysisService.DiagConnectForVCFC(_dataGridConnectItems[jobBizVCFCConnect.vDevice], worker, e, jobBizVCFCConnect.vDevice);
+                DataGridItemVCFCDiagCollect connectItem;
+                lock (this)
+                {
+                    connectItem = _dataGridConnectItems[jobBizVCFCConnect.vDevice];
+                }
+                e.Result = _vCFCAnalysisService.DiagConnectForVCFC(connectItem, worker, e, jobBizVCFCConnect.vDevice);
             }
             catch (EvleliaException he)
             {
@@ -1473,6 +1481,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 BackgroundWorker worker = (BackgroundWorker)sender;
                 JobBizVCFCCollect jobBizVCFCCollect = (JobBizVCFCCollect)e.Argument;
+                DataGridItemVCFCDiagCollect collectItem;
                 lock(this)
                 {
                     Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -1495,8 +1504,9 @@ namespace Evlelia.Maintenance.ViewModel
                             Lgr.Error(ex);
                         }
                     }));
+                    collectItem = _dataGridCollectItems[jobBizVCFCCollect.vDevice];
                 }
-                e.Result = _vCFCAnalysisService.DiagCollectForVCFC(_dataGridCollectItems[jobBizVCFCCollect.vDevice], worker, e, jobBizVCFCCollect.vDevice);
+                e.Result = _vCFCAnalysisService.DiagCollectForVCFC(collectItem, worker, e, jobBizVCFCCollect.vDevice);
             }
             catch (EvleliaException he)
             {
@@ -1680,6 +1690,10 @@ namespace Evlelia.Maintenance.ViewModel
                         JobBizVCFCAnalysis jobBizVCFCAnalysis = new JobBizVCFCAnalysis();
                         jobBizVCFCAnalysis.diagFile = item.DiagFileName;
                         jobBizVCFCAnalysis.collectTime = item.CollectTime;
+                        lock (this)
+                        {
+                            _sessionAnalysisItems[item.DiagFileName] = diagAnalySession;
+                        }
                         job.JobState = JobItem.JobStateEnum.Ready;
                         job.JobBizInfo = jobBizVCFCAnalysis;
                         job.JobBw = worker;
@@ -1748,6 +1762,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 BackgroundWorker worker = (BackgroundWorker)sender;
                 JobBizVCFCAnalysis jobBizVCFCAnalysis = (JobBizVCFCAnalysis)e.Argument;
+                DiagAnalysisSession analysisSession;
                 lock (this)
                 {
                     foreach (DiagAnalysisSession session in diagAnalysisSessions)
@@ -1757,8 +1772,9 @@ namespace Evlelia.Maintenance.ViewModel
                             _sessionAnalysisItems[jobBizVCFCAnalysis.diagFile] = session;
                         }
                     }
+                    analysisSession = _sessionAnalysisItems[jobBizVCFCAnalysis.diagFile];
                 }
-                e.Result = _vCFCAnalysisService.DiagAnalysisForOneFile(_sessionAnalysisItems[jobBizVCFCAnalysis.diagFile], worker, e);
+                e.Result = _vCFCAnalysisService.DiagAnalysisForOneFile(analysisSession, worker, e);
             }
             catch (EvleliaException he)
             {
