@@ -113,8 +113,8 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Info("ExpandCommand");
                             w.IsExpanded = !w.IsExpanded;
-                            w.IsAnyExpanded = w.IsExpanded || w.IsSolExpanded;
                         }
+                        w.IsAnyExpanded = w.IsExpanded || w.IsSolExpanded;
 
                     });
                 }
