@@ -306,10 +306,10 @@ namespace Evlelia.Maintenance.ViewModel
                               int number = Convert.ToInt32(PortNumber);
                               if (number >= 0 && number <= 65535)
                               {
-                                  SaveSystemConfigXml();
                                   IsTextBoxReadOnly = true;
                                   IsEditBtnVisible = Visibility.Visible;
                                   IsConfirmBtnVisible = Visibility.Collapsed;
+                                  SaveSystemConfigXml();
                               }
                               else
                               {
@@ -531,6 +531,10 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
+                IsTextBoxReadOnly = false;
+                IsEditBtnVisible = Visibility.Collapsed;
+                IsConfirmBtnVisible = Visibility.Visible;
+                _notifyService.ShowInfo("保存系统配置失败", "通知", null);
             }
         }
 
@@ -596,7 +600,20 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(string.Format("获取服务器环境数据失败,错误信息{0}", ex.Message));
+                ShowErrorInfo();
             }
+        }
+
+        /// <summary>
+        /// 隐藏信息显示
+        /// </summary>
+        private void ShowErrorInfo()
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                VisibilityInfoShow = System.Windows.Visibility.Hidden;
+                VisibilityErroShow = System.Windows.Visibility.Visible;
+            }));
         }
 
         /// <summary>
@@ -679,6 +696,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(string.Format("获取组件部署信息失败,错误信息{0}", ex.Message));
+                ShowErrorInfo();
             }
         }
 
@@ -737,6 +755,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(string.Format("获取进程状态信息失败,错误信息{0}", ex.Message));
+                ShowErrorInfo();
             }
         }
 
@@ -821,6 +840,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(string.Format("获取数据库状态信息失败,错误信息{0}", ex.Message));
+                ShowErrorInfo();
             }
             return false;
         }
@@ -879,6 +899,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(string.Format("获取DBMan信息失败,错误信息{0}", ex.Message));
+                ShowErrorInfo();
             }
         }
 
@@ -931,6 +952,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(string.Format("获取Lisence授权信息失败,错误信息{0}", ex.Message));
+                ShowErrorInfo();
             }
         }
 
