@@ -415,7 +415,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                     openFileDialog.Title = "选择文件";
 
-                    openFileDialog.Filter = "文本文件(*.txt)|*.txt|所有文件(*.*)|*.*";
+                    openFileDialog.Filter = "XML文件(*.xml)|*.xml|所有文件(*.*)|*.*";
 
                     openFileDialog.FileName = string.Empty;
 
