@@ -43,7 +43,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             var devicePropertyView = new DevicePropertyView();
                             var viewModel = devicePropertyView.DataContext as DevicePropertyViewModel;
-                            var device = ListBoxDataList[0].Device;
+                            var device = p.Device;
                             if (device.IsTempDevice)
                             {
                               
