@@ -52,7 +52,7 @@ namespace Evlelia.Maintenance.ViewModel
                     foldInfo.Create();
                 }
 
-                string fileName = string.Format("{0}报告.doc", DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒"));
+                string fileName = string.Format("{0}报告.docx", DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒"));
                 string fileExportPath = Path.Combine(reportForld, fileName);
                 bool flag = ExecuteExportReport(fileExportPath);
 
