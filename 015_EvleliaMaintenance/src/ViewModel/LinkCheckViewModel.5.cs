@@ -371,9 +371,24 @@ namespace Evlelia.Maintenance.ViewModel
 
                 if (device.IsAdminAccessEnable)
                 {
-                    if (devCommunication.GetLevel3Privilege(adminpassword) != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
+                    try
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        if (devCommunication.GetLevel3Privilege(adminpassword) != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
+                        {
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        }
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            devCommunication.Logout();
+                        }
+                        catch (Exception logoutEx)
+                        {
+                            Lgr.Error(logoutEx.ToString());
+                        }
+                        throw;
                     }
                 }
                 return devCommunication;
@@ -483,9 +498,24 @@ namespace Evlelia.Maintenance.ViewModel
 
                 if (vm.IsAdminEnable)
                 {
-                    if (devCommunication.GetLevel3Privilege(adminpassword) != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
+                    try
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        if (devCommunication.GetLevel3Privilege(adminpassword) != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
+                        {
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        }
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            devCommunication.Logout();
+                        }
+                        catch (Exception logoutEx)
+                        {
+                            Lgr.Error(logoutEx.ToString());
+                        }
+                        throw;
                     }
                 }
                 return devCommunication;
