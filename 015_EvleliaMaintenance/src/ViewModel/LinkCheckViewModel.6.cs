@@ -227,8 +227,9 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 isExecuteCheckFlow = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Lgr.Error("流统检测发生异常", ex);
                 isExecuteCheckFlow = false;
             }
         }
@@ -238,6 +239,7 @@ namespace Evlelia.Maintenance.ViewModel
             object userObj = new object();
             ResBase res = null;
             NewDeviceCommunication c = null;
+            var configApplied = false;
             #region  流统检测
 
             Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -465,6 +467,7 @@ namespace Evlelia.Maintenance.ViewModel
                     }));
                     return;
                 }
+                configApplied = true;
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     StepFlowCheckDetails += "配置信息执行的脚本命令:\n";
@@ -582,6 +585,18 @@ namespace Evlelia.Maintenance.ViewModel
             }
             catch (Exception ex)
             {
+                if (configApplied && c != null)
+                {
+                    try
+                    {
+                        List<string> restoreCommands;
+                        RestoreConfiguration(c, true, out restoreCommands);
+                    }
+                    catch (Exception restoreEx)
+                    {
+                        Lgr.Error("还原配置失败", restoreEx);
+                    }
+                }
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     StepTwoResult = StepFlowStatisticsEnum.Fail;
