@@ -556,12 +556,20 @@ namespace Evlelia.Maintenance.ViewModel
                 isExecuteStopFlow = true;
                 foreach (var item in ListBoxDataList)
                 {
-                    ExecuteStopCheckFlowStatistics(item.Device);
+                    try
+                    {
+                        ExecuteStopCheckFlowStatistics(item.Device);
+                    }
+                    catch (Exception er)
+                    {
+                        Lgr.Error("停止统计时发生异常:" + er.Message);
+                    }
                 }
                 isExecuteStopFlow = false;
             }
-            catch (Exception)
+            catch (Exception er)
             {
+                Lgr.Error("停止统计时发生异常:" + er.Message);
                 isExecuteStopFlow = false;
             }
         }
