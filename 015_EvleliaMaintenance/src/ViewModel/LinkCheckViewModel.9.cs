@@ -358,8 +358,9 @@ namespace Evlelia.Maintenance.ViewModel
                     DataGridIsEnabled = true;
                 }));
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Lgr.Error("执行下一步失败", ex);
                 isExecuteNextStep = false;
                 Application.Current.Dispatcher.Invoke(new Action(delegate
                 {
@@ -549,8 +550,13 @@ namespace Evlelia.Maintenance.ViewModel
                 }));
                 isExecuteCheckResult = false;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Lgr.Error("显示检查结果失败", ex);
+                Application.Current.Dispatcher.Invoke(new Action(delegate
+                {
+                    StepThreeResult = StepFlowStatisticsEnum.Fail;
+                }));
                 isExecuteCheckResult = false;
             }
         }
@@ -566,7 +572,7 @@ namespace Evlelia.Maintenance.ViewModel
                 string[] interfaceSplit = currentConfigInformation.Split(new string[] { "interface" }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < interfaceSplit.Length; i++)
                 {
-                    string interfaceName = Regex.Match(interfaceSplit[i], @"(?<interfaceName>(GigabitEthernet|Ethernet|Ten-gigabitethernet)\S+)").Groups["interfaceName"].Value;
+                    string interfaceName = Regex.Match(interfaceSplit[i], @"(?<interfaceName>(GigabitEthernet|Ethernet|Ten-gigabitethernet)\S+)", RegexOptions.IgnoreCase).Groups["interfaceName"].Value;
                     if (!string.IsNullOrWhiteSpace(interfaceName))
                     {
                         if (Regex.IsMatch(interfaceSplit[i], @"qos apply policy ACC_Policy_UP outbound"))
