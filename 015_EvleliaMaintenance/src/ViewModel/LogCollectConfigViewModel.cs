@@ -245,6 +245,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     ErrorInformation = e.Error.ToString();
                     devItem.ErrorInfo = e.Error.ToString();
+                    ShowErrorMessage(devItem, e.Error.Message, false);
                 }
                 else if (e.Cancelled)
                 {
@@ -532,7 +533,7 @@ namespace Evlelia.Maintenance.ViewModel
                     ErrorInformation = e.Error.ToString();
                     devItem.ErrorInfo = e.Error.ToString();
                     devItem.DownloadState = ProcessState.Trouble;
-                    devItem.DownLoadInfo = _messageManager.GetMessage(e.ToString());
+                    devItem.DownLoadInfo = _messageManager.GetMessage("maintenance_logDown_downloadFaile");
                     devItem.StepInfo += (devItem.DownLoadInfo + "\n");
                 }
                 else if (e.Cancelled)
@@ -561,7 +562,8 @@ namespace Evlelia.Maintenance.ViewModel
                         if (!devItem.StepInfo.Contains(downfailedStep))
                         {
                             devItem.DownloadState = ProcessState.Trouble;
-                            devItem.DownLoadInfo = devItem.StepInfo += (devItem.DownLoadInfo + "\n");
+                            devItem.DownLoadInfo = downfailedStep;
+                            devItem.StepInfo += (devItem.DownLoadInfo + "\n");
                            
                         }
                     }
