@@ -71,7 +71,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 if (ParentNodesToArea.Contains(m.TargetNode))
                 {
-                    SwitchDataContext(m.TargetNode);
+                    SwitchDataContext(_curNode);
                 }
             });
             //tips视窗
@@ -295,10 +295,13 @@ namespace Evlelia.Maintenance.ViewModel
                     popup.DataContext = logFtpSetVM;
                     string tempFileName = GetTempFileName();
 
-                    if (!this._downloadingDevices.ContainsKey(target.TargetDevice.DeviceId))
+                    lock (this)
                     {
-                        this._downloadingDevices.Add(target.TargetDevice.DeviceId, target);
-                        _service.InitDownloadDevs(this._downloadingDevices);
+                        if (!this._downloadingDevices.ContainsKey(target.TargetDevice.DeviceId))
+                        {
+                            this._downloadingDevices.Add(target.TargetDevice.DeviceId, target);
+                            _service.InitDownloadDevs(this._downloadingDevices);
+                        }
                     }
                     //初始化popWindow数据
                     logFtpSetVM.InitPopWindow(popup, target, string.Format(_messageManager.GetMessage("maintenance_logDown_logCollectConfig")), tempFileName);
@@ -337,7 +340,7 @@ namespace Evlelia.Maintenance.ViewModel
                         }
                         try
                         {
-                            ThreadStart p1s = new ThreadStart(() => { System.Diagnostics.Process.Start(path); });
+                            ThreadStart p1s = new ThreadStart(() => { try { System.Diagnostics.Process.Start(path); } catch (Exception openE) { Lgr.Error(openE); } });
                             Thread start_openDir = new Thread(p1s);
                             start_openDir.Start();
                             Thread.Sleep(1000);
@@ -527,6 +530,8 @@ namespace Evlelia.Maintenance.ViewModel
             }
             catch (Exception ex)
             {
+                Lgr.Error(ex);
+                ReleaseFailedJob(sender);
                 if (item != null)
                 {
                     item.DownloadState = ProcessState.Trouble;
@@ -541,9 +546,14 @@ namespace Evlelia.Maintenance.ViewModel
             BackgroundWorker bW = (BackgroundWorker)sender;
 
             JobBizDownLoadFile jobBiz = (JobBizDownLoadFile)e.Argument;
-            if (_downloadingDevices.ContainsKey(jobBiz.device.DeviceId))
+            DataGridItemDeviceLogDownload item;
+            bool found;
+            lock (this)
             {
-                DataGridItemDeviceLogDownload item = _downloadingDevices[jobBiz.device.DeviceId];
+                found = _downloadingDevices.TryGetValue(jobBiz.device.DeviceId, out item);
+            }
+            if (found)
+            {
                 item.DownloadState = ProcessState.Processing;
                 e.Result = _service.DoWork_DownLoadNewestThree(jobBiz, bW, e, item);
             }
@@ -826,8 +836,10 @@ namespace Evlelia.Maintenance.ViewModel
                         job.JobState = JobItem.JobStateEnum.Completed;
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Lgr.Error(ex);
+                    ReleaseFailedJob(sender);
                     if (item != null)
                     {
                         item.DownloadState = ProcessState.Trouble;
@@ -843,9 +855,14 @@ namespace Evlelia.Maintenance.ViewModel
             BackgroundWorker bW = (BackgroundWorker)sender;
 
             JobBizDownLoadFile jobBiz = (JobBizDownLoadFile)e.Argument;
-            if (_downloadingDevices.ContainsKey(jobBiz.device.DeviceId))
+            DataGridItemDeviceLogDownload item;
+            bool found;
+            lock (this)
             {
-                DataGridItemDeviceLogDownload item = _downloadingDevices[jobBiz.device.DeviceId];
+                found = _downloadingDevices.TryGetValue(jobBiz.device.DeviceId, out item);
+            }
+            if (found)
+            {
                 item.DownloadState = ProcessState.Processing;
                 e.Result = _service.DoWork_DownLoadNewestOne(jobBiz, bW, e, item);
             }
@@ -858,6 +875,24 @@ namespace Evlelia.Maintenance.ViewModel
                 devItem.DownloadState = ProcessState.Trouble;
                 devItem.DownLoadInfo = _messageManager.GetMessage("maintenance_logDown_downloadFaile");
                 devItem.StepInfo = devItem.StepInfo + message + "\n";
+            }
+        }
+
+        private void ReleaseFailedJob(object sender)
+        {
+            try
+            {
+                BackgroundWorker failedWorker = (BackgroundWorker)sender;
+                _resService.DeleteRes(failedWorker);
+                JobItem failedJob = JobCenter.Instance.GetJob(failedWorker);
+                if (failedJob != null)
+                {
+                    failedJob.JobState = JobItem.JobStateEnum.Completed;
+                }
+            }
+            catch (Exception releaseEx)
+            {
+                Lgr.Error(releaseEx);
             }
         }
 
@@ -1119,7 +1154,7 @@ namespace Evlelia.Maintenance.ViewModel
 
             foreach (Device device in _curNode.SearchChildDevices(searchText))
             {
-                if (!device.IsCASDevice)
+                if (!device.IsCASDevice && !device.IsVCFCDevice)
                 {
                     DataGridItemsInSearchMode.Add(_downloadingDevices.ContainsKey(device.DeviceId) ? _downloadingDevices[device.DeviceId] : new DataGridItemDeviceLogDownload(device));
                 }
