@@ -101,7 +101,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 if (ParentNodesToArea.Contains(m.TargetNode))
                 {
-                    SwitchDataContext(m.TargetNode);
+                    SwitchDataContext(_curNode);
                 }
             });
 
@@ -433,10 +433,12 @@ namespace Evlelia.Maintenance.ViewModel
                     catch (EvleliaException e)
                     {
                         Lgr.Error(_messageManager.GetMessage(e.ErrorCode));
+                        ReleaseStartingItem(item);
                     }
                     catch (Exception)
                     {
                         Lgr.Error(_messageManager.GetMessage(230010001));
+                        ReleaseStartingItem(item);
                     }
                 }
             }
@@ -491,14 +493,17 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hdce)
             {
                 Lgr.Error(_messageManager.GetMessage(hdce.ErrorCode, hdce.Reason));
+                ReleaseFailedReceive((JobBizReceiveLog)e.Argument, _messageManager.GetMessage(hdce.ErrorCode, hdce.Reason));
             }
             catch (EvleliaException e2)
             {
                 Lgr.Error(e2.Message);
+                ReleaseFailedReceive((JobBizReceiveLog)e.Argument, e2.Message);
             }
             catch (Exception e3)
             {
                 Lgr.Error(e3);
+                ReleaseFailedReceive((JobBizReceiveLog)e.Argument, e3.Message);
             }
         }
 
@@ -509,6 +514,25 @@ namespace Evlelia.Maintenance.ViewModel
             runningItem2.ReceiveStateInfo = _messageManager.GetMessage("maintenance_logReceive_startReceiveFaile");
             runningItem2.StepInfo += msg + "\n";
             Lgr.Error(msg);
+        }
+
+        private void ReleaseFailedReceive(JobBizReceiveLog jobBizReceiveLog, string msg)
+        {
+            ShowErrorMessage(jobBizReceiveLog, msg);
+            _resService.DeleteRes(_receivingDevices[jobBizReceiveLog.device.DeviceId]);
+            _isDeleteResDictionary[jobBizReceiveLog.device] = true;
+        }
+
+        private void ReleaseStartingItem(DataGridItemDeviceLogRecveive item)
+        {
+            if (item.ReceiveState != ProcessState.Starting)
+            {
+                return;
+            }
+            _resService.DeleteRes(item);
+            item.ReceiveState = ProcessState.Trouble;
+            item.ReceiveStateInfo = _messageManager.GetMessage("maintenance_logReceive_startReceiveFaile");
+            item.StepInfo += item.ReceiveStateInfo + "\n";
         }
 
         /// <summary>
@@ -535,7 +559,7 @@ namespace Evlelia.Maintenance.ViewModel
                             if (e.Error == null && !e.Cancelled)
                             {
                                 //执行出错
-                                if (((JobResult)e.Result).ErrorCode == -1)
+                                if (e.Result != null && ((JobResult)e.Result).ErrorCode == -1)
                                 {
                                     ShowErrorMessage(jobBizReceiveLog, ((JobResult)e.Result).ErrorDesc);
                                     var logReceiveConfigs = _logModuleService.GetLogReceiveConfigs();
@@ -1099,8 +1123,8 @@ namespace Evlelia.Maintenance.ViewModel
             var devices = _curNode.SearchChildDevices(searchText);
             foreach (var dev in devices)
             {
-                //非CP机框类型
-                if (!dev.IsCASDevice)
+                //非CP机框类型及VCFC设备
+                if (!dev.IsCASDevice && !dev.IsVCFCDevice)
                 {
                     DataGridItemsInSearchMode.Add(_receivingDevices.ContainsKey(dev.DeviceId) ? _receivingDevices[dev.DeviceId] : new DataGridItemDeviceLogRecveive(dev));
                 }
