@@ -265,6 +265,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
+                throw;
             }
         }
 
@@ -315,8 +316,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 EvleliaExceptionThrowHelper.Throw(230030081);
             }
-            int p = Convert.ToInt32(devicePortPara);
-            if (p < minPort || p > maxPort)
+            int p;
+            if (!int.TryParse(devicePortPara, out p) || p < minPort || p > maxPort)
             {
                 EvleliaExceptionThrowHelper.Throw(230030082);
             }
