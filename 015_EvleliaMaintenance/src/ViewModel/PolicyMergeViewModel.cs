@@ -950,7 +950,7 @@ namespace Evlelia.Maintenance.ViewModel
                             string strTime = System.DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分ss秒");
                             //报表名
                             string fileNameResutl = DomainPolicyMergeList[j].SafeFileName + "-" + strTime + ".txt";
-                            string fileNameForDetail = DomainPolicyMergeList[j].SafeFileName + "-" + strTime + ".doc";
+                            string fileNameForDetail = DomainPolicyMergeList[j].SafeFileName + "-" + strTime + ".docx";
                             string fileNameResultTemp = Path.Combine(path, fileNameResutl);
                             string fileNameDetailTemp = Path.Combine(path, fileNameForDetail);
 
@@ -1015,13 +1015,6 @@ namespace Evlelia.Maintenance.ViewModel
                             clearConstant();
                             policyList.Clear();
                         }
-                        finally
-                        {
-                            IsEnablService = IsService;
-                            IsEnablAddress = IsAddress;
-										IsEnableRadioAddress = true;
-										IsEnableRadioService = true;
-                        }
 
                     }
                 }
@@ -1033,6 +1026,10 @@ namespace Evlelia.Maintenance.ViewModel
             finally
             {
 
+                IsEnablService = IsService;
+                IsEnablAddress = IsAddress;
+                IsEnableRadioAddress = true;
+                IsEnableRadioService = true;
                 StartMergeEnabled = true;
                 StopMergeEnabled = false;
                 isMergeJobBusying = false;
@@ -1106,15 +1103,15 @@ namespace Evlelia.Maintenance.ViewModel
         private void addAddToDomainConstant(AddressObjectGroup addObjGroup)
         {
             //没有合并前就存在的
-            if (Regex.IsMatch(DomainProlicyConstant.strAddressObjectGroup,"object-group ip address "+addObjGroup.name+"\r\n"))
+            if (Regex.IsMatch(DomainProlicyConstant.strAddressObjectGroup,"object-group ip address "+Regex.Escape(addObjGroup.name)+"\r\n"))
             {
                 //有从属地址
-                if(Regex.IsMatch(DomainProlicyConstant.strAddressObjectGroup, "object-group ip address " + addObjGroup.name + "\r\n\\s*\\d+\\s*network"))
+                if(Regex.IsMatch(DomainProlicyConstant.strAddressObjectGroup, "object-group ip address " + Regex.Escape(addObjGroup.name) + "\r\n\\s*\\d+\\s*network"))
                 {
                     return;
                 }
                 //没有数据
-                string tempDel = "#\\r\\nobject-group ip address " + addObjGroup.name + "\r\n";
+                string tempDel = "#\\r\\nobject-group ip address " + Regex.Escape(addObjGroup.name) + "\r\n";
                 DomainProlicyConstant.strAddressObjectGroup = Regex.Replace(DomainProlicyConstant.strAddressObjectGroup,tempDel,"");
 
                 DomainProlicyConstant.strAddressObjectGroup += "#" + "\r\n";
@@ -1184,7 +1181,7 @@ namespace Evlelia.Maintenance.ViewModel
                 return;
             }
             //没有合并前就存在的
-            if (Regex.IsMatch(DomainProlicyConstant.strServiceObjectGroup, "object-group service " + serObj.name + "\r\n"))
+            if (Regex.IsMatch(DomainProlicyConstant.strServiceObjectGroup, "object-group service " + Regex.Escape(serObj.name) + "\r\n"))
             {
                 return;
             }
@@ -1294,7 +1291,7 @@ namespace Evlelia.Maintenance.ViewModel
             for (int j = 0; j < orgPolicyCount; j++)
             {
                 string ser1 = Regex.Match(orgPassRule[j], @"service (\S+)").Groups[1].Value;
-                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1))
+                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1) || !Regex.IsMatch(ser1, @"[a-zA-Z]+\d+"))
                 {
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgPassRule[j], @"rule \d+", "rule " + i) + "\r\n";
@@ -1322,7 +1319,7 @@ namespace Evlelia.Maintenance.ViewModel
             for (int j = 0; j < orgDropCount; j++)
             {
                 string ser1 = Regex.Match(orgDropList[j], @"service (\S+)").Groups[1].Value;
-                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1))
+                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1) || !Regex.IsMatch(ser1, @"[a-zA-Z]+\d+"))
                 {
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgDropList[j], @"rule \d+", "rule " + i) + "\r\n";
@@ -1348,7 +1345,7 @@ namespace Evlelia.Maintenance.ViewModel
             for (int j = 0; j < orgInspectCount; j++)
             {
                 string ser1 = Regex.Match(orgInspect[j], @"service (\S+)").Groups[1].Value;
-                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1))
+                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1) || !Regex.IsMatch(ser1, @"[a-zA-Z]+\d+"))
                 {
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgInspect[j], @"rule \d+", "rule " + i) + "\r\n";
@@ -1485,7 +1482,7 @@ namespace Evlelia.Maintenance.ViewModel
             List<string[]> ret = new List<string[]>();
             for (int i = 0; i < DomainProlicyConstant.addGroupList.Count; i++)
             {
-                if (!Regex.IsMatch(DomainProlicyConstant.strAddressObjectGroup, DomainProlicyConstant.addGroupList[i][0] + "\r\n"))
+                if (!Regex.IsMatch(DomainProlicyConstant.strAddressObjectGroup, Regex.Escape(DomainProlicyConstant.addGroupList[i][0]) + "\r\n"))
                 {
                     ret.Add(DomainProlicyConstant.addGroupList[i]);
                 }
@@ -1502,7 +1499,7 @@ namespace Evlelia.Maintenance.ViewModel
             List<string[]> ret = new List<string[]>();
             for (int i = 0; i < DomainProlicyConstant.serviceGroupList.Count; i++)
             {
-                if (!Regex.IsMatch(DomainProlicyConstant.strServiceObjectGroup, DomainProlicyConstant.serviceGroupList[i][0] + "\r\n"))
+                if (!Regex.IsMatch(DomainProlicyConstant.strServiceObjectGroup, Regex.Escape(DomainProlicyConstant.serviceGroupList[i][0]) + "\r\n"))
                 {
                     ret.Add(DomainProlicyConstant.serviceGroupList[i]);
                 }
