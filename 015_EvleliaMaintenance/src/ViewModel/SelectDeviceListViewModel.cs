@@ -232,6 +232,9 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                   
                     DeviceTreeGlobals[0].SetChildrenChecked();
+                    _checkedDevChildren = DeviceTreeGlobals[0].GetCheckedDevChildren();
+                    IsConfirm = _checkedDevChildren.Count > 0 || isUpdated;
+                    ConfirmCommand.RaiseCanExecuteChanged();
                 }));
             }
         }
