@@ -889,6 +889,17 @@ namespace Evlelia.Maintenance.ViewModel
                         DeviceLinkNumber++;
                     }
                 }
+                lock (this)
+                {
+                    if (DeviceLinkNumber == this.CheckedDevices.Count)
+                    {
+                        this.StepTwoResult = StepTwoResultEnum.Success;
+                        this.StepTwoSummary = "获取脚本信息完成";
+                        this.CollectAllEnabled = !this.isAllUnSupport;
+                        this.IsNextStepEnabled = true;
+                        isQuickJobBusying = false;
+                    }
+                }
                 if (!string.IsNullOrWhiteSpace(this.initJobResInfo))
                 {
                     _notifyService.ShowError(this.initJobResInfo, "错误", null);
@@ -956,10 +967,22 @@ namespace Evlelia.Maintenance.ViewModel
             }
             catch (EvleliaException ex)
             {
+                if (detailQuickCollectItem != null)
+                {
+                    detailQuickCollectItem.DeviceLinkState = 2;
+                    detailQuickCollectItem.DeviceLinkStateDecription = "连接失败";
+                    detailQuickCollectItem.ScriptType = "--";
+                }
                 Lgr.Error(ex);
             }
             catch (Exception ex)
             {
+                if (detailQuickCollectItem != null)
+                {
+                    detailQuickCollectItem.DeviceLinkState = 2;
+                    detailQuickCollectItem.DeviceLinkStateDecription = "连接失败";
+                    detailQuickCollectItem.ScriptType = "--";
+                }
                 Lgr.Error(ex);
             }
             e.Result = jobReslut;
@@ -1067,6 +1090,18 @@ namespace Evlelia.Maintenance.ViewModel
                         quickCollectionList[deviceIndex].CollectStateDes = "相同连接设备已被占用，连接失败！";
                         quickCollectionList[deviceIndex].CollectInfo = "未收集";
                         DeviceLinkNumber++;
+                    }
+                }
+                lock (this)
+                {
+                    if (DeviceLinkNumber == CollectJobNum)
+                    {
+                        this.IsNextStepEnabled = true;
+                        isQuickJobBusying = false;
+                        this.StepTwoResult = StepTwoResultEnum.Success;
+                        this.StepTwoSummary = "收集信息完成";
+                        this.CollectAllEnabled = true;
+                        this.StopAllEnabled = false;
                     }
                 }
                 if (!string.IsNullOrWhiteSpace(this.initJobResInfo))
