@@ -334,7 +334,7 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                 }
                 else if (device.DeviceType == DeviceType.MSC || device.IsCASDevice == true || device.DeviceType == DeviceType.NGN ||
-                    device.IsVCFCDevice == true || device.DeviceType == DeviceType.VSOFTSW || device.IsCASDevice == true || device.IsVCFCDevice == true)
+                    device.IsVCFCDevice == true || device.DeviceType == DeviceType.VSOFTSW || device.DeviceType == DeviceType.NFV)
                 {
                     newDevCommunication = LoginDeviceNewNet(device);
                 }
@@ -441,6 +441,7 @@ namespace Evlelia.Maintenance.ViewModel
                 per.TechAnnoCheckState = 2;
                 checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 per.TechAnnoCheckResultDecription = checkRes;
+                techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -453,6 +454,7 @@ namespace Evlelia.Maintenance.ViewModel
                 per.TechAnnoCheckState = 2;
                 checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 per.TechAnnoCheckResultDecription = checkRes;
+                techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -465,6 +467,7 @@ namespace Evlelia.Maintenance.ViewModel
                 per.TechAnnoCheckState = 2;
                 checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 per.TechAnnoCheckResultDecription += checkRes;
+                techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
