@@ -794,7 +794,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                          {
                                                              Lgr.Error(ex.Message);
                                                              StepTwoResult = StepTwoResultEnum.Fail;
-                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(230030060);
+                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030060);
                                                              isChecking = false;
                                                          }
                                                      }));
@@ -871,8 +871,8 @@ namespace Evlelia.Maintenance.ViewModel
                                                          try
                                                          {
                                                              // Start Check is disabled before any list is touched
-                                                             // and is enabled again only at the end of the
-                                                             // dispatcher delegate.
+                                                             // and is enabled again at the end of the dispatcher
+                                                             // delegate, or by the catches below.
                                                              SetStartCheckDisabled();
 
                                                              // Step three goes back to Default here.
@@ -915,9 +915,8 @@ namespace Evlelia.Maintenance.ViewModel
                                                                  // reloaded results.
                                                                  SetStepThreeExpanderStatus();
 
-                                                                 // If anything earlier in the delegate throws, this
-                                                                 // call is skipped and the exception is handled by
-                                                                 // the catches below.
+                                                                 // If anything earlier in the delegate throws, the
+                                                                 // catches below enable Start Check instead.
                                                                  SetStartCheckEnabled();
                                                              }), new object[0]);
                                                          }
@@ -926,12 +925,14 @@ namespace Evlelia.Maintenance.ViewModel
                                                              Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
                                                              StepThreeResult = StepThreeResultEnum.Fail;
                                                              StepThreeOperateString = LocalMessageManager.Instance.GetMessage(ex.ErrorCode);
+                                                             SetStartCheckEnabled();
                                                          }
                                                          catch (Exception ex)
                                                          {
                                                              Lgr.Error(ex.Message);
                                                              StepThreeResult = StepThreeResultEnum.Fail;
                                                              StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030062);
+                                                             SetStartCheckEnabled();
                                                          }
                                                      }));
             }
