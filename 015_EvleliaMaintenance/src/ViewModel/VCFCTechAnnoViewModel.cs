@@ -759,7 +759,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(ex.Message);
                             StepTwoResult = StepTwoResultEnum.Fail;
-                            StepOneFailString = LocalMessageManager.Instance.GetMessage(230030060);
+                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030060);
                             isChecking = false;
                         }
                     }));
@@ -865,12 +865,14 @@ namespace Evlelia.Maintenance.ViewModel
                             Lgr.Error(LocalMessageManager.Instance.GetMessage(he.ErrorCode));
                             StepThreeResult = StepThreeResultEnum.Fail;
                             StepThreeOperateString = LocalMessageManager.Instance.GetMessage(he.ErrorCode);
+                            StartCheckEnabled = true;
                         }
                         catch (Exception ex)
                         {
                             Lgr.Error(ex.Message);
                             StepThreeResult = StepThreeResultEnum.Fail;
                             StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030062);
+                            StartCheckEnabled = true;
                         }
                     }));
             }
@@ -1536,6 +1538,7 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckState = 2;
                 successMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 oTechAnnounce.TechAnnoCheckResultDecription = successMsg;
+                oTechAnnoContent = oTechAnnoContent ?? new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
                 Application.Current.Dispatcher.Invoke((Action)(() =>
                 {
                     oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
@@ -1547,6 +1550,7 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckState = 2;
                 successMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 oTechAnnounce.TechAnnoCheckResultDecription = successMsg;
+                oTechAnnoContent = oTechAnnoContent ?? new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
                 Application.Current.Dispatcher.Invoke((Action)(() =>
                 {
                     oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
@@ -1558,6 +1562,7 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckState = 2;
                 successMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 oTechAnnounce.TechAnnoCheckResultDecription += successMsg;
+                oTechAnnoContent = oTechAnnoContent ?? new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
 
                 Application.Current.Dispatcher.Invoke((Action)(() =>
                 {
@@ -1576,13 +1581,13 @@ namespace Evlelia.Maintenance.ViewModel
 
         public NewDeviceCommunication LoginDevice(Device device)
         {
+            NewDeviceCommunication deviceCommunication = null;
             try
             {
                 if (device == null)
                 {
                     EvleliaExceptionThrowHelper.Throw(230030038);
                 }
-                NewDeviceCommunication deviceCommunication = null;
                 device.DeviceLinkState = 0;
                 var port = "";
                 var password = "";
@@ -1670,6 +1675,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hce)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode, hce.Reason), new object[0]));
+                LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
                 return null;
@@ -1677,6 +1683,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaException)
             {
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
                 return null;
@@ -1685,6 +1692,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
+                LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
                 return null;
@@ -1715,6 +1723,12 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_chooseAdminPermissionTip");
                     tempDevice.DeviceLinkState = 1;
+                }
+                else
+                {
+                    tempDevice.DeviceLinkState = 2;
+                    tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    return null;
                 }
                 return deviceCommunication;
 
@@ -2130,7 +2144,7 @@ namespace Evlelia.Maintenance.ViewModel
             oTechAnnounce.TechAnnoDeviceIp = checkDevicePara.DeviceAddress;
             oTechAnnounce.TechAnnoDeviceLinkStateDecription = errorInfo;
             oTechAnnounce.TargetDevice = checkDevicePara;
-            oTechAnnounce.TechAnnoDeviceLinkStateDecription += "\n" + LocalMessageManager.Instance.GetMessage("maintenance_techAnno_devicePreCheckSuccessTip");
+            oTechAnnounce.TechAnnoDeviceLinkStateDecription += "\n" + LocalMessageManager.Instance.GetMessage("maintenance_techAnno_devicePreCheckFailedTip");
             Application.Current.Dispatcher.Invoke((Action)(() =>
             {
                 TechAnnounceList.Add(oTechAnnounce);
@@ -2506,6 +2520,19 @@ namespace Evlelia.Maintenance.ViewModel
                     Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode), hce.Reason));
                     Lgr.Error(LocalMessageManager.Instance.GetMessage(230030092));
                 }
+            }
+        }
+
+        private void LogoutQuietly(NewDeviceCommunication deviceCommunication)
+        {
+            if (deviceCommunication == null) return;
+            try
+            {
+                deviceCommunication.Logout();
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex.Message);
             }
         }
         #endregion
