@@ -62,6 +62,7 @@ namespace Evlelia.PilotDeployment.Converter
                         strResult = "0";
                         break;
                     }
+                case "成功":
                 case "完成":
                     {
                         strResult = "1";
