@@ -618,6 +618,7 @@ namespace Evlelia.PilotDeployment.Service
                             catch (EvleliaDeviceConnException exc)
                             {
                                 Lgr.Error(exc);
+                                ftpGetEnum = NewDeviceCommunication.DeviceCommunicationEnum.Fail;
                                 // Only error code 110010009 sets the timeout flag; the exception
                                 // is logged and not rethrown.
                                 if (exc.ErrorCode == 110010009)
@@ -856,6 +857,7 @@ namespace Evlelia.PilotDeployment.Service
                             catch (EvleliaDeviceConnException exc)
                             {
                                 Lgr.Error(exc);
+                                ftpGetEnum = NewDeviceCommunication.DeviceCommunicationEnum.Fail;
                                 if (exc.ErrorCode == 110010009)
                                 {
                                     bisOutTime = true;
@@ -961,11 +963,15 @@ namespace Evlelia.PilotDeployment.Service
                     if (comm != null)
                     {
                         // Runs on every exit after a login, whatever the transfer result. The
-                        // staged file is copied to the user's target and then removed; if no file
-                        // was staged, CopyFileToUserPath just logs the copy error.
+                        // staged file is copied to the user's target only when the transfer
+                        // succeeded, and then removed; if no file was staged, CopyFileToUserPath
+                        // just logs the copy error.
                         if (!string.IsNullOrEmpty(info.DestFileName))
                         {
-                            CopyFileToUserPath(filename, info.DestFileName);
+                            if (res.IsSuccess)
+                            {
+                                CopyFileToUserPath(filename, info.DestFileName);
+                            }
                             DeleteFileFromFtpServerPath(filename);
                         }
                         Lgr.Debug("文件下载，释放设备连接");
