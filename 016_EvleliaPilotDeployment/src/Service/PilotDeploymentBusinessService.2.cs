@@ -479,12 +479,12 @@ namespace Evlelia.PilotDeployment.Service
                             //System image:    flash:/s5120v7-cmw710-system-e2102p01c04.bin
                             chassisSlotRegex = new Regex("slot\\s*([0-9]+).*" + mainOrBackup + @" software images\s*:\s*(.*boot.*.bin)\s*(.*system.*.bin)" + mcpuPhrase + ".*Backup startup");
                         }
-                        // Every chunk contributes two entries, "Slot<n>#<boot image>" then
+                        // Every matching chunk contributes two entries, "Slot<n>#<boot image>" then
                         // "Slot<n>#<system image>", in the reverse of listing order. A chunk the
-                        // pattern does not match still adds two entries built from empty groups,
-                        // each reading "Slot#".
+                        // pattern does not match adds nothing.
                         foreach (string slotTemp in TempList)
                         {
+                            if (!chassisSlotRegex.IsMatch(slotTemp)) continue;
                             runningSoftwares.Add("Slot" + chassisSlotRegex.Match(slotTemp).Groups[1].ToString() + "#" + chassisSlotRegex.Match(slotTemp).Groups[2].ToString());
                             runningSoftwares.Add("Slot" + chassisSlotRegex.Match(slotTemp).Groups[1].ToString() + "#" + chassisSlotRegex.Match(slotTemp).Groups[3].ToString());
                             Lgr.Info("10当前运行软件为为：" + ("Slot" + chassisSlotRegex.Match(slotTemp).Groups[1].ToString() + "#" + chassisSlotRegex.Match(slotTemp).Groups[2].ToString()));
@@ -787,7 +787,7 @@ namespace Evlelia.PilotDeployment.Service
                         }
                         // Second V7 attempt, reached only when the boot-file wording matched
                         // nothing. It uses the same "Software images" chunking and patterns as
-                        // centralized stacks, so each chunk again adds two entries.
+                        // centralized stacks, so each matching chunk again adds two entries.
                         tempCmdResult = replaceCmdResult;
                         TempListV5 = new List<string>();
                         // Same backward walk as in the centralized V7 branch, run once more over
@@ -827,6 +827,7 @@ namespace Evlelia.PilotDeployment.Service
                         }
                         foreach (string slotTemp in TempListV5)
                         {
+                            if (!chassisSlotRegex.IsMatch(slotTemp)) continue;
                             runningSoftwares.Add("Slot" + chassisSlotRegex.Match(slotTemp).Groups[1].ToString() + "#" + chassisSlotRegex.Match(slotTemp).Groups[2].ToString());
                             runningSoftwares.Add("Slot" + chassisSlotRegex.Match(slotTemp).Groups[1].ToString() + "#" + chassisSlotRegex.Match(slotTemp).Groups[3].ToString());
                             Lgr.Info("10当前运行软件为为：" + ("Slot" + chassisSlotRegex.Match(slotTemp).Groups[1].ToString() + "#" + chassisSlotRegex.Match(slotTemp).Groups[2].ToString()));
@@ -996,24 +997,25 @@ namespace Evlelia.PilotDeployment.Service
                         regex = new Regex("\\n");
                         lines = regex.Split(cmdResult);
                         // Fallback: primary and slave ".app" images per board. The "chassis <n> "
-                        // part is optional and not captured, so group 1 is the board number and
-                        // group 2 the image.
+                        // part is optional and captured only by name, so group 1 is the board
+                        // number and group 2 the image.
                         if (mainOrBackup == "Current")
                         {
-                            regex = new Regex(@"The primary app to boot of (?:chassis [0-9]+ )?board ([0-9]+) at this time is:\s*(.*.app)");
+                            regex = new Regex(@"The primary app to boot of (?:chassis (?<chassis>[0-9]+) )?board ([0-9]+) at this time is:\s*(.*.app)");
                         }
                         else if (mainOrBackup == "Backup startup")
                         {
-                            regex = new Regex(@"The slave app to boot of (?:chassis [0-9]+ )?board ([0-9]+) at next time is:\s*(.*.app)");
+                            regex = new Regex(@"The slave app to boot of (?:chassis (?<chassis>[0-9]+) )?board ([0-9]+) at next time is:\s*(.*.app)");
                         }
                         // Candidate locations come from the distributed-stack helper, called with
-                        // true. An image is attached to every entry whose captured digit equals
-                        // the board number.
+                        // true. An image is attached to every entry whose final number equals
+                        // the board number and, when the line names a chassis, whose preceding
+                        // number equals that chassis.
                         var TempDeviceChassisSlot = GetDistributedStuckDeviceChassisSlotList(device, dc, true);
-                        // Both ".*" parts are greedy, so the group takes only the final digit of
-                        // an entry, and an entry needs at least two digits to match at all. For
-                        // "Chassis1#Slot2" the group is "2".
-                        Regex regex1 = new Regex(@".*[0-9]+.*([0-9]+)");
+                        // Group 1 takes the whole final number of an entry and the named group
+                        // the number before it, if any. For "Chassis1#Slot2" group 1 is "2" and
+                        // the chassis "1".
+                        Regex regex1 = new Regex(@"(?:(?<chassis>[0-9]+)\D+)?([0-9]+)$");
                         foreach (string line in lines)
                         {
                             var linereplace = line.Replace("\r", "");
@@ -1022,12 +1024,14 @@ namespace Evlelia.PilotDeployment.Service
                                 foreach (string line1 in TempDeviceChassisSlot)
                                 {
                                     Lgr.Info(line1);
-                                    if (regex1.IsMatch(line1) && regex.Match(linereplace).Groups[1].ToString() == regex1.Match(line1).Groups[1].ToString())
+                                    if (regex1.IsMatch(line1) && regex.Match(linereplace).Groups[1].ToString() == regex1.Match(line1).Groups[1].ToString()
+                                        && (!regex.Match(linereplace).Groups["chassis"].Success || regex.Match(linereplace).Groups["chassis"].ToString() == regex1.Match(line1).Groups["chassis"].ToString()))
                                     {
                                         // The entry is the helper's text plus "#<image>". A helper
                                         // entry "Chassis1#Slot2" and board 2 give
                                         // "Chassis1#Slot2#x.app", and several entries with the
-                                        // same final digit each receive the image.
+                                        // same final number each receive the image when the
+                                        // line names no chassis.
                                         runningSoftwares.Add(line1 + "#" + regex.Match(linereplace).Groups[2].ToString());
                                         Lgr.Info("9当前运行软件为为：" + (line1 + "#" + regex.Match(linereplace).Groups[2].ToString()));
                                     }
