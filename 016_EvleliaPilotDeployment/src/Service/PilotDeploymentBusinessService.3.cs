@@ -278,7 +278,7 @@ namespace Evlelia.PilotDeployment.Service
                     if (regex.IsMatch(resultLine.Trim()))
                     {
                         Lgr.Info("2当前slot号为：Slot" + regex.Match(resultLine.Trim()).Groups[1].ToString());
-                        return "Slot" + regex.Match(resultLine).Groups[1].ToString();
+                        return "Slot" + regex.Match(resultLine.Trim()).Groups[1].ToString();
                     }
 
                     regex = new Regex(@"^([0-9]+)\s+.*(RPU|MPU)");
