@@ -425,7 +425,7 @@ namespace Evlelia.PilotDeployment.Service
                 {
                     string fileItem = filesList[i];
                     long current_number;
-                    Regex re = new Regex(@"[current|saved]_([0-9]+).*");
+                    Regex re = new Regex(@"(?:current|saved)_([0-9]+).*");
                     if (re.IsMatch(fileItem))
                     {
                         // A 14-digit stamp fits in a long; a digit run too long for a long makes
@@ -787,13 +787,14 @@ namespace Evlelia.PilotDeployment.Service
         /// </summary>
         public bool BackupToOther(Device device, BackgroundWorker bw, DoWorkEventArgs e, DataGridItemDeviceBackupUpload deviceBackupUpload)
         {
+            NewDeviceCommunication dc = null;
             try
             {
                 bw.WorkerReportsProgress = true;
                 bool login3Success = true;
                 bw.ReportProgress(10, device);
                 deviceBackupUpload.StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_savecfg_step_logindevice");
-                NewDeviceCommunication dc = this.LoginDevice(device, true, true, out login3Success);
+                dc = this.LoginDevice(device, true, true, out login3Success);
                 if (dc == null)
                 {
                     Lgr.Error(LocalMessageManager.Instance.GetMessage(220010008));
@@ -859,9 +860,9 @@ namespace Evlelia.PilotDeployment.Service
                     fileName = device.DeviceName + "(" + device.DeviceAddress + ")_current_" + date + ".cfg";
                 }
 
+                returnInfo = returnInfo.Substring(returnInfo.IndexOf("#"), returnInfo.IndexOf("return") + 6 - returnInfo.IndexOf("#"));
                 FileStream fs = new FileStream(deviceBackupUpload.BackupDir + "\\" + fileName, FileMode.Create);
                 StreamWriter streamWriter = new StreamWriter(fs, Encoding.GetEncoding(936));
-                returnInfo = returnInfo.Substring(returnInfo.IndexOf("#"), returnInfo.IndexOf("return") + 6 - returnInfo.IndexOf("#"));
                 string[] strArray = returnInfo.Split('\n');
                 foreach (string str in strArray)
                 {
@@ -873,6 +874,7 @@ namespace Evlelia.PilotDeployment.Service
                 bw.ReportProgress(100, device);
                 // Progress is set to 100 just before the session is logged out on this path.
                 dc.Logout();
+                dc = null;
                 deviceBackupUpload.StepInfo = deviceBackupUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_savecfg_step_backupfinish");
                 return true;
             }
@@ -892,6 +894,13 @@ namespace Evlelia.PilotDeployment.Service
                 Lgr.Error(exception.ToString());
                 EvleliaExceptionThrowHelper.Throw(220010002);
                 return false;
+            }
+            finally
+            {
+                if (dc != null)
+                {
+                    dc.Logout();
+                }
             }
         }
 
