@@ -195,7 +195,7 @@ namespace Evlelia.PilotDeployment.Service
                     bool isContain = false;
                     // Each character of the file name is tested against this pattern on its own,
                     // so the pattern needs no anchors.
-                    string CharString = "[0-9a-zA-Z]|-|_|!|@|\\$|%|\\^|&|\\(|\\)|\\+|=|;|,|`|.";
+                    string CharString = "[0-9a-zA-Z]|-|_|!|@|\\$|%|\\^|&|\\(|\\)|\\+|=|;|,|`|\\.";
                     Regex regChar = new Regex(CharString);
                     // Drops the last four characters, the extension such as ".cfg", so only the
                     // base name is checked. Names shorter than four characters throw here and end
@@ -334,7 +334,7 @@ namespace Evlelia.PilotDeployment.Service
                             Lgr.Info("集中不堆叠需要重启 ");
                             deviceBackupUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_reboot");
                             var unstuckRebooted = RebootDevice(device, _notifyService);
-                            deviceBackupUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
+                            if (unstuckRebooted) deviceBackupUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
                             // Only the combination of recovery and reboot both succeeding marks
                             // the row Finished. Otherwise the break leaves the switch and the
                             // method returns false.
@@ -392,7 +392,7 @@ namespace Evlelia.PilotDeployment.Service
                             Lgr.Info("分布堆叠需要重启 ");
                             deviceBackupUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_reboot");
                             var distributedRebooted = RebootDevice(device, _notifyService);
-                            deviceBackupUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
+                            if (distributedRebooted) deviceBackupUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
                             
                             // Same rule as the unstacked branch: both results must be true for
                             // Finished. Otherwise the switch exits to the final return false.
@@ -464,7 +464,7 @@ namespace Evlelia.PilotDeployment.Service
                             Lgr.Info("集中堆叠分布不堆叠需要重启 ");
                             deviceBackupUpload.StepInfo += "\n"+ LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_reboot");
                             var centralizedRebooted = RebootDevice(device, _notifyService);
-                            deviceBackupUpload.StepInfo += "\n"+ LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
+                            if (centralizedRebooted) deviceBackupUpload.StepInfo += "\n"+ LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
                             if (centralizedRecovered && centralizedRebooted)
                             {
                                 deviceBackupUpload.RunningState = DeviceBackupState.Finished;
@@ -477,7 +477,7 @@ namespace Evlelia.PilotDeployment.Service
                                 System.Threading.Thread.Sleep(100);
                                 bw.ReportProgress(j, device);
                             }
-                            return true;
+                            return false;
                         }
                         else
                         {
@@ -492,17 +492,20 @@ namespace Evlelia.PilotDeployment.Service
             catch (EvleliaDeviceConnException cEx)
             {
                 Lgr.Error(cEx.ErrorCode);
+                if (dc != null) dc.Logout();
                 EvleliaExceptionThrowHelper.Throw(cEx.ErrorCode, cEx.Reason);
                 return false;
             }
             catch (EvleliaException cEx)
             {
                 Lgr.Error(LocalMessageManager.Instance.GetMessage("pilotdeploy_common_backuprecoveryfail"));
+                if (dc != null) dc.Logout();
                 throw cEx;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
+                if (dc != null) dc.Logout();
                 EvleliaExceptionThrowHelper.Throw(220020001);
                 return false;
             }
@@ -602,6 +605,7 @@ namespace Evlelia.PilotDeployment.Service
                 // 220000038.
                 if (rebootRtnValue.Contains("command found at '^' position")) 
                 {
+                    dc.Logout();
                     if (!isStuck)
                     {
                         Lgr.Error(220000038);
@@ -664,6 +668,7 @@ namespace Evlelia.PilotDeployment.Service
                         if (rMsgSaveCfgtimeOut.IsMatch(command3Return))
                         {
                             _notifyService.ShowError(LocalMessageManager.Instance.GetMessage("pilotdeploy_devicereboot_operatetimeout"), "错误");
+                            dc.Logout();
                             return false;
                         }
                         // Newlines are removed so the single-line prompt patterns can match output
@@ -700,6 +705,7 @@ namespace Evlelia.PilotDeployment.Service
 
                 List<string> rebootConfirmSuccessList = GetXmlValue("reboot", "", "confirm");
                 string rs = "";
+                bool confirmSent = false;
                 // Only the first confirmation pattern that matches is answered. The "y" uses a
                 // short timeout of 3 because the device may drop the session as it starts
                 // rebooting.
@@ -710,12 +716,18 @@ namespace Evlelia.PilotDeployment.Service
                     {
                         rebootDevice.StepInfo +="\n"+  LocalMessageManager.Instance.GetMessage("pilotdeploy_devicereboot_step_reboot");
                         Lgr.Info("匹配到重启确认命令：" + item);
+                        confirmSent = true;
                          rs = dc.ExecCmd("y", 3);
                         break;
                     }
 
                 }
 
+                if (!confirmSent)
+                {
+                    dc.Logout();
+                    return false;
+                }
                 Lgr.Info("reboot回显：" + rs);
                 // An empty echo after the final "y" is taken as a successful reboot, and the
                 // session is closed before returning.
