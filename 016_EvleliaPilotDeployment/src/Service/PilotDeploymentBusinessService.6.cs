@@ -174,6 +174,7 @@ namespace Evlelia.PilotDeployment.Service
                         {
                             _notifyService.ShowError(
                                 LocalMessageManager.Instance.GetMessage("pilotdeploy_devicereboot_operatetimeout"), "错误");
+                            ssh.Logout();
                             return false;
                         }
 
@@ -236,14 +237,18 @@ namespace Evlelia.PilotDeployment.Service
                 string szResult = "";
                 Lgr.Info("重启确认信息：" + reboot1);
                 Lgr.Info("回显：" + result);
-                // If the confirm prompt does not appear, no "y" is sent and szResult stays empty,
-                // so the empty-echo branch below returns true.
+                // If the confirm prompt does not appear, no "y" is sent and the reboot fails.
                 if (change.IsMatch(result))
                 {
                     Lgr.Info("公共重启确认3次重启");
                     // The shorter second argument here, 3 instead of 20, is passed with the reboot
                     // confirmation.
                     szResult = ssh.ExecCmd("y", 3);
+                }
+                else
+                {
+                    ssh.Logout();
+                    return false;
                 }
 
                 Lgr.Info("reboot回显：" + szResult);
@@ -290,7 +295,9 @@ namespace Evlelia.PilotDeployment.Service
                     return true;
                 }
 
-                // This path returns without calling Logout.
+                // This path logs out before returning.
+                if (ssh != null)
+                    ssh.Logout();
                 return false;
             }
             catch (EvleliaException ee)
