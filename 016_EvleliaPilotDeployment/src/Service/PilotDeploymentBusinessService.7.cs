@@ -51,7 +51,7 @@ namespace Evlelia.PilotDeployment.Service
             string UpdateFile, bool IsSetCurSoftAsBackupSoft, bool IsDelCurSoft, bool IsDelBackupSoft, bool IsReboot, bool IsBootStart)
         {
             bool isLogin = true;
-            NewDeviceCommunication dc;
+            NewDeviceCommunication dc = null;
             Device device;
             try
             {
@@ -254,8 +254,7 @@ namespace Evlelia.PilotDeployment.Service
                     catch (EvleliaDeviceConnException e1)
                     {
                         // Only error code 110010009 starts the polling. Any other connection error
-                        // code ends the catch with no further action, and the method goes on to
-                        // the boot-start step.
+                        // is raised again.
                         Lgr.Info("V7升级上传：出现超时！"); 
                         if (e1.ErrorCode == 110010009) //如果是超时
                         {
@@ -332,6 +331,11 @@ namespace Evlelia.PilotDeployment.Service
                             if (status == -1) //如果失败
                             {
                                 Lgr.Error("V7:ftp上传失败！");
+                                //关HPS端口
+                                FtpServerCommon.instance.CloseDataConection(deviceVersionUpload.TargetDevice.DeviceAddress);
+                                //关终端端口
+                                dc.FTP_Logout();
+                                dc.Logout();
                                 return false;
                             }
                             else //如果成功 再LOGOUT
@@ -361,6 +365,10 @@ namespace Evlelia.PilotDeployment.Service
                             }
 
                         }
+                        else
+                        {
+                            throw;
+                        }
                     }
                 }
                 else
@@ -388,6 +396,10 @@ namespace Evlelia.PilotDeployment.Service
                     if (CheckJobUploadStoping(bw, e, deviceVersionUpload))
                     {
                         deviceVersionUpload.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_stopping");
+                        //关HPS端口
+                        FtpServerCommon.instance.CloseDataConection(deviceVersionUpload.TargetDevice.DeviceAddress);
+                        //关终端端口
+                        dc.FTP_Logout();
                         dc.Logout();
                         return false;
                     }
@@ -464,9 +476,7 @@ namespace Evlelia.PilotDeployment.Service
                             Thread.Sleep(1500);
                         }
                     }
-                    // The success line is added before the status test below, so a failed transfer
-                    // still shows it first.
-                    deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_uploadsuccess");
+                    // The success line is added only after the status test below passes.
                     //如果上传失败
                     if (retFtp_Get == NewDeviceCommunication.DeviceCommunicationEnum.FTP_Fail ||
                         retFtp_Get == NewDeviceCommunication.DeviceCommunicationEnum.FTP_Trans_Fail)
@@ -480,8 +490,10 @@ namespace Evlelia.PilotDeployment.Service
                         DelCommon("delete", "CentralizedUnstuck", upLoadedFile, dc);
 
                         Lgr.Error("ftp上传失败！");
+                        dc.Logout();
                         return false;
                     }
+                    deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_uploadsuccess");
 
 
                     // 检查是否要求停止
@@ -586,7 +598,7 @@ namespace Evlelia.PilotDeployment.Service
 
 
                         // On failure, only the finish line is added. The method still continues to
-                        // the backup, delete and reboot steps.
+                        // the backup and reboot steps, but the deletes are skipped.
                         if (!isSuccess)
                         {
                             deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_finish");
@@ -626,6 +638,12 @@ namespace Evlelia.PilotDeployment.Service
 
                         }
 
+                    }
+                    // A failed install keeps the existing current and backup software in place.
+                    if (!isSuccess)
+                    {
+                        IsDelCurSoft = false;
+                        IsDelBackupSoft = false;
                     }
                     // 检查是否要求停止
                     if (CheckJobUploadStoping(bw, e, deviceVersionUpload))
@@ -871,10 +889,13 @@ namespace Evlelia.PilotDeployment.Service
                         // The reboot uses the device and the notify service, not the open session.
                         deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_reboot");
 
-                        // The reboot-success line below is added whatever RebootDevice returns.
+                        // The reboot-success line below is added only when RebootDevice returns true.
                         bool rebootSucc = RebootDevice(device, _notifyService);
 
-                        deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
+                        if (rebootSucc)
+                        {
+                            deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootsuccess");
+                        }
 
                         // The row is marked Finished, and the bar is set to 100, only when both
                         // the install and the reboot succeeded. Otherwise it falls through to the
@@ -906,6 +927,7 @@ namespace Evlelia.PilotDeployment.Service
                 // Connection errors are caught first and raised again with their own code and
                 // reason.
                 Lgr.Error(evleliaDeviceConnException.ErrorCode);
+                if (dc != null) dc.Logout();
                 EvleliaExceptionThrowHelper.Throw(evleliaDeviceConnException.ErrorCode, evleliaDeviceConnException.Reason);
                 return false;
             }
@@ -914,6 +936,7 @@ namespace Evlelia.PilotDeployment.Service
                 // Other EvleliaExceptions are logged with a generic message and rethrown as they
                 // are.
                 Lgr.Error(LocalMessageManager.Instance.GetMessage("pilotdeploy_common_deviceuploadfail"));
+                if (dc != null) dc.Logout();
                 throw ex;
             }
             catch (Exception ex)
@@ -921,6 +944,7 @@ namespace Evlelia.PilotDeployment.Service
                 // Any other exception, such as a bad Substring index or an I/O error while staging
                 // the file, is logged in full and becomes error 220020003.
                 Lgr.Error(ex.ToString());
+                if (dc != null) dc.Logout();
                 EvleliaExceptionThrowHelper.Throw(220020003);
                 return false;
             }
