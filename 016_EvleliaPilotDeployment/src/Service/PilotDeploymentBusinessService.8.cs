@@ -343,6 +343,7 @@ namespace Evlelia.PilotDeployment.Service
                     //集中直通
                     foreach (var updateFile in updateFileList)
                     {
+                        updateSuccess = false;
                         //执行命令
                         string command = GetXmlValue(operate, type, "command").FirstOrDefault();
                         Lgr.Info("command" + command);
@@ -441,9 +442,9 @@ namespace Evlelia.PilotDeployment.Service
                                                 Lgr.Info("匹配到升级成功确认信息！");
 
                                                 updateSuccess = true;
-                                                // The first success pattern that matches returns
-                                                // true straight away, ending the method.
-                                                return updateSuccess;
+                                                // The first success pattern that matches ends the
+                                                // check for this file.
+                                                break;
                                             }
                                         }
 
@@ -472,7 +473,7 @@ namespace Evlelia.PilotDeployment.Service
                                     {
                                         Lgr.Info("匹配到升级成功确认信息！");
                                         updateSuccess = true;
-                                        return updateSuccess;
+                                        break;
                                     }
                                 }
 
@@ -497,6 +498,7 @@ namespace Evlelia.PilotDeployment.Service
 
                         }
                     }
+                    return updateSuccess;
 
                 }
                 else if (type == "CentralizedStuckDistributedUnstuck"
@@ -935,6 +937,7 @@ namespace Evlelia.PilotDeployment.Service
 
                 // 设备退出
                 deviceComm.Logout();
+                deviceComm = null;
             }
             catch (EvleliaDeviceConnException e1)
             {
@@ -961,6 +964,14 @@ namespace Evlelia.PilotDeployment.Service
                 // Any other exception is reported as save failure 220010011.
                 EvleliaExceptionThrowHelper.Throw(220010011);
 
+            }
+            finally
+            {
+                // A step that failed after login still releases the device session.
+                if (deviceComm != null)
+                {
+                    deviceComm.Logout();
+                }
             }
         }
 
