@@ -873,8 +873,8 @@ namespace Evlelia.PilotDeployment.Service
                             slotSurplusList.Remove(slot);
 
                             string tempCmd = "dir " + path;
-                            Lgr.Info(tempCmd + "回显：" + tempCmd);
                             string displayStorageCmd = dc.ExecCmd(tempCmd, 20);
+                            Lgr.Info(tempCmd + "回显：" + displayStorageCmd);
                             // Only the free-space figure is read here. The KB value is converted
                             // to MB with two decimals, as in the single-storage case.
                             storageRegex = new Regex("total\\s*\\(([0-9]+)\\s*KB free");
