@@ -647,12 +647,14 @@ namespace Evlelia.PilotDeployment.ViewModel
                 {
                     try
                     {
-                        // Any exception from opening the folder is discarded without logging.
+                        // Any exception from opening the folder is logged and shown to the user.
                         _businessService.OpenBackupDocument((DataGridItemDeviceBackupUpload)p);
 
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        Lgr.Error(ex);
+                        _notifyService.ShowError(ex.Message);
                     }
                 }));
             }
@@ -1312,8 +1314,10 @@ namespace Evlelia.PilotDeployment.ViewModel
             JobBizCfgBackupUpload bizInfo = (JobBizCfgBackupUpload)e.Argument;
             // The step messages are set under the shared lock, but the backup call itself runs
             // outside it so other jobs can start and complete meanwhile.
+            DataGridItemDeviceBackupUpload row;
             lock (this)
             {
+                row = _backingupDevices[bizInfo.device.DeviceId];
                 _backingupDevices[bizInfo.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_savecfg_runningsave");
                 _backingupDevices[bizInfo.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_savecfg_runningsave");
             }
@@ -1321,22 +1325,22 @@ namespace Evlelia.PilotDeployment.ViewModel
             {
                 // The row switches to Running only here, which is when the running filter starts
                 // listing it.
-                _backingupDevices[bizInfo.device.DeviceId].RunningState = DeviceBackupState.Running;
+                row.RunningState = DeviceBackupState.Running;
                 //配置备份
-                e.Result = _businessService.DoWork_BackupDeviceCfg(bizInfo, bw, e, _backingupDevices[bizInfo.device.DeviceId]);
+                e.Result = _businessService.DoWork_BackupDeviceCfg(bizInfo, bw, e, row);
             }
             catch (EvleliaException hammEx)
             {
                 // On an exception e.Result is never assigned; the row's messages report the
                 // failure and the error is logged.
-                _backingupDevices[bizInfo.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage(220010001);//220010001, 备份失败。
-                _backingupDevices[bizInfo.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode);
+                row.ErrorInfo = LocalMessageManager.Instance.GetMessage(220010001);//220010001, 备份失败。
+                row.StepInfo = LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode));
             }
             catch (Exception ex)
             {
-                _backingupDevices[bizInfo.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage(220010001);//220010001, 备份失败。
-                _backingupDevices[bizInfo.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage(ex.ToString());
+                row.ErrorInfo = LocalMessageManager.Instance.GetMessage(220010001);//220010001, 备份失败。
+                row.StepInfo = LocalMessageManager.Instance.GetMessage(ex.ToString());
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(220010001));
             }
         }
@@ -1399,7 +1403,12 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                         // ErrorCode 0 is success, -1 gets the text-parsing branch below, and any
                         // other code is looked up as a localized message.
-                        if (((JobResult)e.Result).ErrorCode == 0)
+                        if (e.Result == null)
+                        {
+                            item.RunningState = DeviceBackupState.Error;
+                            item.IsSelected = false;
+                        }
+                        else if (((JobResult)e.Result).ErrorCode == 0)
                         {
 
                             // The device's own folder is re-read even when the row's BackupDir
@@ -1615,8 +1624,10 @@ namespace Evlelia.PilotDeployment.ViewModel
         {
             BackgroundWorker bw = (BackgroundWorker)sender;
             JobBizCfgSave bizInfo = (JobBizCfgSave)e.Argument;
+            DataGridItemDeviceBackupUpload row;
             lock (this)
             {
+                row = _backingupDevices[bizInfo.device.DeviceId];
                 _backingupDevices[bizInfo.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_saveDevicecfg_runningsave");
                 _backingupDevices[bizInfo.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_saveDevicecfg_runningsave");
             }
@@ -1624,20 +1635,20 @@ namespace Evlelia.PilotDeployment.ViewModel
             {
                 // The row is marked Running before the save call; on an exception e.Result stays
                 // unset and the row's messages report the save failure.
-                _backingupDevices[bizInfo.device.DeviceId].RunningState = DeviceBackupState.Running;
+                row.RunningState = DeviceBackupState.Running;
                 //保存配置
-                e.Result = _businessService.DoWork_SaveDeviceCfg(bizInfo, bw, e, _backingupDevices[bizInfo.device.DeviceId]);
+                e.Result = _businessService.DoWork_SaveDeviceCfg(bizInfo, bw, e, row);
             }
             catch (EvleliaException hammEx)
             {
-                _backingupDevices[bizInfo.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage(220010011);//220010011, 保存当前配置失败。
-                _backingupDevices[bizInfo.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode);
+                row.ErrorInfo = LocalMessageManager.Instance.GetMessage(220010011);//220010011, 保存当前配置失败。
+                row.StepInfo = LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode));
             }
             catch (Exception ex)
             {
-                _backingupDevices[bizInfo.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage(220010011);//220010011, 保存当前配置失败。
-                _backingupDevices[bizInfo.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage(ex.ToString());
+                row.ErrorInfo = LocalMessageManager.Instance.GetMessage(220010011);//220010011, 保存当前配置失败。
+                row.StepInfo = LocalMessageManager.Instance.GetMessage(ex.ToString());
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(220010011));
             }
         }
@@ -1694,7 +1705,12 @@ namespace Evlelia.PilotDeployment.ViewModel
                         DataGridItemDeviceBackupUpload item = _backingupDevices[device.DeviceId];
 
                         // Success sets progress to 100, marks the row Finished and unchecks it.
-                        if (((JobResult)e.Result).ErrorCode == 0)
+                        if (e.Result == null)
+                        {
+                            item.RunningState = DeviceBackupState.Error;
+                            item.IsSelected = false;
+                        }
+                        else if (((JobResult)e.Result).ErrorCode == 0)
                         {
                             item.BackupProgress = 100;
                             item.RunningState = DeviceBackupState.Finished;
@@ -1716,7 +1732,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 item.StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicename") + item.TargetDevice.DeviceName + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_savefailresaion") + ((JobResult)e.Result).ErrorDesc.Substring(((JobResult)e.Result).ErrorDesc.IndexOf(",") + 1);
                             }
                             string errorInfo = LocalMessageManager.Instance.GetMessage(220010011);
-                            item.ErrorInfo = errorInfo.Substring(errorInfo.IndexOf(",") + 1); Lgr.Error(LocalMessageManager.Instance.GetMessage(220010001) + ((JobResult)e.Result).ErrorDesc);
+                            item.ErrorInfo = errorInfo.Substring(errorInfo.IndexOf(",") + 1); Lgr.Error(LocalMessageManager.Instance.GetMessage(220010011) + ((JobResult)e.Result).ErrorDesc);
                             item.IsSelected = false;
                         }
                         else
@@ -1729,10 +1745,17 @@ namespace Evlelia.PilotDeployment.ViewModel
                             item.IsSelected = false;
                         }
                     }
-                    // Removal runs on the UI dispatcher; unlike backup this does not re-enable the
-                    // Set button.
+                    // Removal runs on the UI dispatcher; as in backup, the Set button comes back
+                    // when the running list empties.
                     System.Windows.Application.Current.Dispatcher.Invoke(
-                           new Action(() => { DataGridItemsRunningDevices.Remove(_backingupDevices[device.DeviceId]); }));
+                           new Action(() =>
+                           {
+                               DataGridItemsRunningDevices.Remove(_backingupDevices[device.DeviceId]);
+                               if (DataGridItemsRunningDevices.Count == 0)
+                               {
+                                   IsSetButtonEnabled = true;
+                               }
+                           }));
                     // The reservation is released and the job marked Cancelled for every outcome,
                     // including success.
                     _resService.DeleteRes(bw);
@@ -1751,7 +1774,7 @@ namespace Evlelia.PilotDeployment.ViewModel
         #endregion
         /// <summary>
         /// Builds a CfgFile per name and returns them ordered by the number embedded in each name,
-        /// following the reversed order of the names' embedded numbers.
+        /// newest first.
         /// </summary>
         private ObservableCollection<CfgFile> GetCfgFile(List<string> cfgNames)
         {
@@ -1766,9 +1789,9 @@ namespace Evlelia.PilotDeployment.ViewModel
 
             for (int i = 0; i < outList.Count; i++)
             {
-                // Captures the digit run following an underscore that comes right after one of the
-                // characters inside the square brackets; for "current_5.cfg" the group is "5".
-                Regex regex = new Regex(@"[current|saved]_([0-9]+).*");
+                // Captures the digit run following an underscore that comes right after "current"
+                // or "saved"; for "current_5.cfg" the group is "5".
+                Regex regex = new Regex(@"(?:current|saved)_([0-9]+).*");
                 if (regex.IsMatch(outList[i].FileName))
                 {
                     // A digit run too long for a long makes Parse throw, which reaches the
@@ -1777,23 +1800,13 @@ namespace Evlelia.PilotDeployment.ViewModel
                     nametimess[i] = nametime;
                 }
             }
-            // Reversing assumes the directory listing is in ascending order; with names
-            // "current_5.cfg" then "saved_7.cfg" the numbers [5, 7] become [7, 5], so saved_7
-            // comes first.
-            Array.Reverse(nametimess);
+            // Files are ordered by their own number, largest first; a name without a number keeps
+            // 0 and sorts last.
+            int[] order = Enumerable.Range(0, outList.Count).OrderByDescending(k => nametimess[k]).ToArray();
             ObservableCollection<CfgFile> outCollection = new ObservableCollection<CfgFile>();
-            foreach (long i in nametimess)
+            foreach (int k in order)
             {
-                foreach (CfgFile item in outList)
-                {
-                    // Matching is by substring and each file is added once, so a 0 slot picks up
-                    // any remaining name containing the digit 0, and a file whose name holds none
-                    // of the numbers is left out.
-                    if (item.FileName.Contains(i.ToString()) && !outCollection.Contains(item))
-                    {
-                        outCollection.Add(item);
-                    }
-                }
+                outCollection.Add(outList[k]);
             }
             return outCollection;
         }
@@ -1880,10 +1893,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                     OverallSavePath = GetBackupPathConfig(_nodeService.DefaultAreaNode);
                 }
                 // This second check uses the breadcrumb as rebuilt by any reset just above; a
-                // change to any node on the path reloads that node.
+                // change to any node on the path reloads the current node.
                 if (ParentNodesToArea.Contains(m.TargetNode))
                 {
-                    SwitchDataContext(m.TargetNode);
+                    SwitchDataContext(_curNode);
                 }
             });
 
