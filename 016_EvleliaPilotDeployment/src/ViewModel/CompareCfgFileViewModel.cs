@@ -368,6 +368,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                     flowDocument.Blocks.Add(outputTable1);
                     saveFlowDocument.Blocks.Add(outputTable);
                     ScriptContent.Document = saveFlowDocument;
+                    SameLine = onSameNum;
+                    DifferentLine = onDiffNum;
                     return;
                 }
                 // Walks diff's output. Only hunk headers are parsed; content lines ("<", ">"),
@@ -596,12 +598,12 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                             // At the last added line, the row following the hunk (left
                             // CurEndLine+1, right SavEndLine+1) is added by InsertBelowPara.
+                            okParagraphList.Add(rows1);
+                            AddTableRow(outputTable, rows1);
                             if (j == arrDiffLineIndexList[i].SavEndLine)
                             {
                                 checkLine = InsertBelowPara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, checkLine, outputTable);
                             }
-                            okParagraphList.Add(rows1);
-                            AddTableRow(outputTable, rows1);
 
                         }
 
@@ -702,7 +704,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                             // left cell is filled by offset.
                             for (int j = arrDiffLineIndexList[i].SavStartLine; j <= arrDiffLineIndexList[i].SavEndLine; j++)
                             {
-                                if (j == arrDiffLineIndexList[i].SavEndLine)
+                                if (j == arrDiffLineIndexList[i].SavStartLine)
                                 {
                                     checkLine = InsertAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, checkLine, outputTable);
                                 }
@@ -725,7 +727,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 rightPara.FontFamily = new FontFamily("Times New Roman");
                                 rows1 = new[] { leftPara, rightPara };
                                 k = k + 1;
-                                if (!afterCompareStrings[j].Trim().StartsWith("#"))
+                                if (!afterCompareStrings[j].Trim().StartsWith("#") && afterCompareStrings[j].Trim() != string.Empty)
                                 {
                                     rightPara.Background = diffLine;
                                 }
@@ -1017,7 +1019,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                             // left cells are filled by offset.
                             for (int j = arrDiffLineIndexList[i].SavStartLine; j <= arrDiffLineIndexList[i].SavEndLine; j++)
                             {
-                                if (j == arrDiffLineIndexList[i].SavEndLine)
+                                if (j == arrDiffLineIndexList[i].SavStartLine)
                                 {
                                     lineNum = InsertSuccessAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, successLine, outputTable1, lineNum, preInfo);
                                 }
@@ -1040,7 +1042,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 rows1 = new[] { leftPara, rightPara };
                                 k = k + 1;
 
-                                if (!afterCompareStrings[j].Trim().StartsWith("#"))
+                                if (!afterCompareStrings[j].Trim().StartsWith("#") && afterCompareStrings[j].Trim() != string.Empty)
                                 {
                                     rightPara.Background = diffLine;
                                 }
