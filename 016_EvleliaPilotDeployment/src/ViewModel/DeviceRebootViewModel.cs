@@ -138,7 +138,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     // breadcrumb path; updates elsewhere in the tree are ignored.
                     if (ParentNodesToArea.Contains(m.TargetNode))
                     {
-                        SwitchDataContext(m.TargetNode);
+                        SwitchDataContext(_curNode);
                     }
                 });
         }
@@ -518,7 +518,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                             string failMessage = LocalMessageManager.Instance.GetMessage(220030001);
                             _rebootingDevices[reboot.device.DeviceId].StepInfo = (LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicename") + rebootVm.TargetDevice.DeviceName + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_rebootfailresaion") + ((JobResult)e.Result).ErrorDesc.Substring(((JobResult)e.Result).ErrorDesc.IndexOf(",")+1));
                             _rebootingDevices[reboot.device.DeviceId].ErrorInfo = failMessage.Substring(failMessage.IndexOf(",")+1);
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(LocalMessageManager.Instance.GetMessage(((JobResult)e.Result).ErrorCode)+((JobResult)e.Result).ErrorCode));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(((JobResult)e.Result).ErrorCode)+((JobResult)e.Result).ErrorCode);
                             _rebootingDevices[reboot.device.DeviceId].IsSelected = false;
                         }
                     }
@@ -578,7 +578,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 {
                                     // The mapping must exist before the thread starts, because the
                                     // thread looks up its row by this key as its first step.
-                                    dataGridItemDeviceRebootDevice.Add(syncDeviceObj, item);
+                                    lock (dataGridItemDeviceRebootDevice)
+                                    {
+                                        dataGridItemDeviceRebootDevice.Add(syncDeviceObj, item);
+                                    }
                                     //执行线程，进行版本同步
                                     thread = new Thread(getSyncDeviceType);
                                     // Each device gets its own thread, so devices on different
@@ -819,19 +822,24 @@ namespace Evlelia.PilotDeployment.ViewModel
             // Sync thread body: mark the row as running, log in to the device, read its version
             // info, store it on the row and in the database, log out, mark success, then remove
             // the mapping and release the resource.
+            DataGridItemDeviceRebootDevice syncItem = null;
             try
             {
+                lock (dataGridItemDeviceRebootDevice)
+                {
+                    syncItem = dataGridItemDeviceRebootDevice[obj];
+                }
                 //开始同步前，需要清理掉原来的信息
-                dataGridItemDeviceRebootDevice[obj].StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncbegin");
+                syncItem.StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncbegin");
                 // ErrorInfo carries the running status during the sync and is overwritten with the
                 // success or failure text at the end.
-                dataGridItemDeviceRebootDevice[obj].ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncrunning");
-                dataGridItemDeviceRebootDevice[obj].RebootState = RebootState.Running;
+                syncItem.ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncrunning");
+                syncItem.RebootState = RebootState.Running;
 
                 Device device=null;
-                if (dataGridItemDeviceRebootDevice.ContainsKey(obj))
+                if (syncItem != null)
                 {
-                    device = dataGridItemDeviceRebootDevice[obj].TargetDevice;
+                    device = syncItem.TargetDevice;
                 }
 
                 // The true value is replaced by the out argument of LoginDevice and then passed on
@@ -841,23 +849,32 @@ namespace Evlelia.PilotDeployment.ViewModel
                 // used for the version read and then logged out.
                 NewDeviceCommunication devComm = _businessService.LoginDevice(device, true, true, out isSyncOnline);
 
-                // The same version text goes to the row for display and to the database, so
-                // ReloadingItems shows it after navigation.
-                string syncInfo = _businessService.GetDeviceSyncVersionInfo(device, devComm, isSyncOnline);
+                try
+                {
+                    // The same version text goes to the row for display and to the database, so
+                    // ReloadingItems shows it after navigation.
+                    string syncInfo = _businessService.GetDeviceSyncVersionInfo(device, devComm, isSyncOnline);
 
-                dataGridItemDeviceRebootDevice[obj].VersionInfo = syncInfo;
-                // The database is written before logout, so the new version is stored even if
-                // logout throws.
-                _dbService.SetVersionInfo(device.DeviceId, syncInfo); 
-                //退出 
-                devComm.Logout();
+                    syncItem.VersionInfo = syncInfo;
+                    // The database is written before logout, so the new version is stored even if
+                    // logout throws.
+                    _dbService.SetVersionInfo(device.DeviceId, syncInfo);
+                }
+                finally
+                {
+                    //退出
+                    devComm?.Logout();
+                }
 
-                dataGridItemDeviceRebootDevice[obj].StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncsuccess");
-                dataGridItemDeviceRebootDevice[obj].ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncsuccess");
-                dataGridItemDeviceRebootDevice[obj].RebootState = RebootState.Finished;
+                syncItem.StepInfo += "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncsuccess");
+                syncItem.ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncsuccess");
+                syncItem.RebootState = RebootState.Finished;
 
                 //同步完成后删除空间资源字典对的值
-                dataGridItemDeviceRebootDevice.Remove(obj);
+                lock (dataGridItemDeviceRebootDevice)
+                {
+                    dataGridItemDeviceRebootDevice.Remove(obj);
+                }
 
                 // The resource is released only after the row is finished, so another device on
                 // the same connection cannot start while this one is still marked running.
@@ -868,9 +885,9 @@ namespace Evlelia.PilotDeployment.ViewModel
             {
                 // Every failure sets the row to Error and releases the resource; the mapping entry
                 // stays in the dictionary.
-                dataGridItemDeviceRebootDevice[obj].RebootState = RebootState.Error;
-                dataGridItemDeviceRebootDevice[obj].ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncfail");
-                dataGridItemDeviceRebootDevice[obj].StepInfo = ex.Message.Substring(ex.Message.IndexOf(",")+1);
+                syncItem.RebootState = RebootState.Error;
+                syncItem.ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicesyncfail");
+                syncItem.StepInfo = ex.Message.Substring(ex.Message.IndexOf(",")+1);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
 
                 _resService.DeleteRes(obj);
@@ -880,19 +897,19 @@ namespace Evlelia.PilotDeployment.ViewModel
                 // Connection failures show the network error text after its first comma, and the
                 // exception text after its first comma as the step.
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
-                dataGridItemDeviceRebootDevice[obj].RebootState = RebootState.Error;
+                syncItem.RebootState = RebootState.Error;
                 string netErrMsg = LocalMessageManager.Instance.GetMessage(220000031);
-                dataGridItemDeviceRebootDevice[obj].ErrorInfo = netErrMsg.Substring(netErrMsg.IndexOf(",")+1);
-                dataGridItemDeviceRebootDevice[obj].StepInfo = ex.Message.Substring(ex.Message.IndexOf(",")+1);
+                syncItem.ErrorInfo = netErrMsg.Substring(netErrMsg.IndexOf(",")+1);
+                syncItem.StepInfo = ex.Message.Substring(ex.Message.IndexOf(",")+1);
                 _resService.DeleteRes(obj);
             }
             catch (Exception ex)
             {
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ToString()));
-                dataGridItemDeviceRebootDevice[obj].RebootState = RebootState.Error;
+                syncItem.RebootState = RebootState.Error;
                 string netErrMsg = LocalMessageManager.Instance.GetMessage(220000031);
-                dataGridItemDeviceRebootDevice[obj].ErrorInfo = netErrMsg.Substring(netErrMsg.IndexOf(",")+1);
-                dataGridItemDeviceRebootDevice[obj].StepInfo = ex.ToString();
+                syncItem.ErrorInfo = netErrMsg.Substring(netErrMsg.IndexOf(",")+1);
+                syncItem.StepInfo = ex.ToString();
                 _resService.DeleteRes(obj);
             }
         }
