@@ -150,7 +150,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                                                           // the tree leave the grid untouched.
                                                                           if (ParentNodesToArea.Contains(m.TargetNode))
                                                                           {
-                                                                              SwitchDataContext(m.TargetNode);
+                                                                              SwitchDataContext(_curNode);
                                                                           }
                                                                       });
         }
@@ -626,15 +626,17 @@ namespace Evlelia.PilotDeployment.ViewModel
                                                           // after a worker has finished and lowered the count.
                                                           if (threadNum < MAX_THREAD_NUM)
                                                           {
-                                                              thread = new Thread(getSyncDeviceType);
-                                                              thread.Priority = ThreadPriority.Normal;
-                                                              thread.Start(SyncQueue.Dequeue());
+                                                              object token;
                                                               // The count is raised under syncLock because workers
                                                               // lower it under the same lock when they finish.
                                                               lock (syncLock)
                                                               {
                                                                   threadNum++;
+                                                                  token = SyncQueue.Dequeue();
                                                               }
+                                                              thread = new Thread(getSyncDeviceType);
+                                                              thread.Priority = ThreadPriority.Normal;
+                                                              thread.Start(token);
                                                           }
                                                       }
                                                   }
@@ -947,19 +949,24 @@ namespace Evlelia.PilotDeployment.ViewModel
                 //登录设备
                 NewDeviceCommunication newDeviceCommunication = _businessService.LoginDevice(device, true, true, out isDevicePowerOn);
 
-                // The version is read over the session that LoginDevice returned, and the power
-                // state LoginDevice reported through its out parameter is passed along with it.
-                string deviceVersion = _businessService.GetDeviceSyncVersionInfo(device, newDeviceCommunication, isDevicePowerOn);
-                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                try
                 {
-                    deviceUploadVersionItemDic[obj].VersionInfo = deviceVersion;
-                }));
-                // Saving the version to the database lets ReloadingItems show it the next time a
-                // row is created for this device.
-                _dbService.SetVersionInfo(device.DeviceId, deviceVersion);
-
-                //登出设备
-                newDeviceCommunication.Logout();
+                    // The version is read over the session that LoginDevice returned, and the power
+                    // state LoginDevice reported through its out parameter is passed along with it.
+                    string deviceVersion = _businessService.GetDeviceSyncVersionInfo(device, newDeviceCommunication, isDevicePowerOn);
+                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                    {
+                        deviceUploadVersionItemDic[obj].VersionInfo = deviceVersion;
+                    }));
+                    // Saving the version to the database lets ReloadingItems show it the next time a
+                    // row is created for this device.
+                    _dbService.SetVersionInfo(device.DeviceId, deviceVersion);
+                }
+                finally
+                {
+                    //登出设备
+                    newDeviceCommunication?.Logout();
+                }
                 // The success text is appended to the start text, so StepInfo shows both steps.
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1027,9 +1034,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                     lock (syncLock)
                     {
                         threadNum--;
-                        // The worker that brings the count to zero re-enables the button on the UI
-                        // thread, which in turn refreshes the running-device list.
-                        if (threadNum == 0)
+                        // The worker that brings the count to zero with no tokens left queued
+                        // re-enables the button on the UI thread, which in turn refreshes the
+                        // running-device list.
+                        if (threadNum == 0 && SyncQueue.Count == 0)
                         {
                             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
