@@ -445,9 +445,14 @@ namespace Evlelia.PilotDeployment.ViewModel
                                                     catch (Exception ex)
                                                     {
 
-                                                        // Exceptions in the worker are only logged. The
-                                                        // finally block below still raises the complete
-                                                        // event and re-enables both buttons.
+                                                        // Exceptions in the worker mark the row as failed and
+                                                        // are shown and logged. The finally block below still
+                                                        // raises the complete event and re-enables both buttons.
+                                                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                                        {
+                                                            fileTransfer.TransferStatus = 2;
+                                                        }));
+                                                        _notifyService.ShowError(ex.Message, "错误", null);
                                                         IsUploadEnabled = true;
                                                         Lgr.Error(ex.Message);
                                                     }
@@ -578,7 +583,6 @@ namespace Evlelia.PilotDeployment.ViewModel
                                                 // Success sets status 1 on the UI thread, where the
                                                 // row is bound.
                                                 fileTransfer.TransferStatus = 1;
-                                                CurNode.ChildFiles.Add(new Document(CurNode.NodeId, SelectedItem.FileToFlashNodePath, SelectedItem.FileName, DateTime.Now.ToString(), fileTransfer.FileSize));
                                             }));
                                             
 
@@ -597,6 +601,11 @@ namespace Evlelia.PilotDeployment.ViewModel
                                         catch (Exception ex)
                                         {
                                             IsDownloadEnabled = true;                                            
+                                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                            {
+                                                fileTransfer.TransferStatus = 2;
+                                            }));
+                                            _notifyService.ShowError(ex.Message, "错误", null);
                                             Lgr.Error(ex.Message);
                                         }
                                         finally
@@ -693,11 +702,9 @@ namespace Evlelia.PilotDeployment.ViewModel
                                     lastCondition.FirstOrDefault().Value.FirstOrDefault().Key.TransferStatus = 1;
                                 }));
 
-                                // The name shown is the text after the last
-                                // Path.DirectorySeparatorChar. For a key such as C:/data/a.txt,
-                                // which has no backslash, LastIndexOf gives -1, so Substring
-                                // starts at 0 and the whole key is shown.
-                                _notifyService.ShowSuccess(string.Format("文件{0}上传到设备成功！", lastCondition.FirstOrDefault().Key.Substring(lastCondition.FirstOrDefault().Key.LastIndexOf(Path.DirectorySeparatorChar) + 1)), null, "成功");
+                                // The name shown is the text after the last forward slash, so a
+                                // key such as C:/data/a.txt shows a.txt.
+                                _notifyService.ShowSuccess(string.Format("文件{0}上传到设备成功！", lastCondition.FirstOrDefault().Key.Substring(lastCondition.FirstOrDefault().Key.LastIndexOf('/') + 1)), null, "成功");
 
                             }
                             else
@@ -707,7 +714,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                     lastCondition.FirstOrDefault().Value.FirstOrDefault().Key.TransferStatus = 2;
                                 }));
 
-                                _notifyService.ShowError(string.Format("文件{0}上传到设备失败，请确认是否是由于设备不支持中文或设备存储空间不足等问题导致！", lastCondition.FirstOrDefault().Key.Substring(lastCondition.FirstOrDefault().Key.LastIndexOf(Path.DirectorySeparatorChar) + 1)), "错误", null);
+                                _notifyService.ShowError(string.Format("文件{0}上传到设备失败，请确认是否是由于设备不支持中文或设备存储空间不足等问题导致！", lastCondition.FirstOrDefault().Key.Substring(lastCondition.FirstOrDefault().Key.LastIndexOf('/') + 1)), "错误", null);
 
 
                             }
@@ -750,9 +757,9 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// <param name="lastNode">要查询的节点</param>
         private void GetSameNode(ObservableCollection<TreeViewItemBase> parFolders, Node lastNode)
         {
-            // Depth-first search that matches folders by DirectoryToFlashPath. The loop does not
-            // stop at a match, so later siblings are still visited. Each parent whose subtree
-            // leaves CurNode non-null is expanded, which opens the path down to the match.
+            // Depth-first search that matches folders by DirectoryToFlashPath. Once CurNode is
+            // set, later siblings' subtrees are not searched. Each parent whose subtree leaves
+            // CurNode non-null is expanded, which opens the path down to the match.
             foreach (TreeViewItemBase folder in parFolders)
             {
                 if (folder.Node.DirectoryToFlashPath == lastNode.DirectoryToFlashPath)
@@ -763,7 +770,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 }
                 else
                 {
-                    if (folder.Children.Count > 0)
+                    if (folder.Children.Count > 0 && CurNode == null)
                     {
                         GetSameNode(folder.Children, lastNode);
                         if (CurNode != null) //找到了
@@ -807,7 +814,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 //不匹配，查找子集
                 GetSameNode(folder.Children, lastNode);
                 // CurNode was cleared by InitParam, so a non-null value here means GetSameNode
-                // found lastNode's path in this root or an earlier one.
+                // found lastNode's path in this root; the search then stops there.
                 if(CurNode != null)//找到节点，判断是否有文件存在
                 {
                     folder.IsExpanded = true;
@@ -819,6 +826,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                             return true;
                         }
                     }
+                    break;
                 }
                 
             }
@@ -881,7 +889,7 @@ namespace Evlelia.PilotDeployment.ViewModel
             }
             catch (Exception ex)
             {
-                // A missing name or modifytime attribute, or a size that Int32.Parse rejects, ends
+                // A missing name or modifytime attribute, or a size that Int64.Parse rejects, ends
                 // the whole parse here. The drive being read is not added, but drives added before
                 // it stay in the tree.
                 Lgr.Error(@"读取文件列表时发生异常：" + ex.Message);
@@ -933,9 +941,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                         document.FileToFlashNodePath = parentNode.DirectoryToFlashPath + subChild.Attributes["name"].Value;
                         document.FileName = subChild.Attributes["name"].Value;
                         document.ModifyTime = subChild.Attributes["modifytime"].Value;
-                        // Parsed as Int32, so a size above Int32.MaxValue throws and ends the
-                        // listing in GetNodesList's catch.
-                        document.FileSize = Int32.Parse(subChild.Attributes["size"].Value);
+                        // Parsed as Int64, so sizes above Int32.MaxValue are read as well.
+                        document.FileSize = Int64.Parse(subChild.Attributes["size"].Value);
 
                         parentNode.ChildFiles.Add(document);
                         nodeNum++;
