@@ -74,13 +74,15 @@ namespace Evlelia.PilotDeployment.ViewModel
         #region Data
         /// <summary>
         /// Clearing and re-adding the root gives each showing a fresh tree, and GroupName gets a
-        /// new GUID every time. SelectedDevice is not reset here; it changes only through
+        /// new GUID every time. SelectedDevice is cleared here and otherwise changes only through
         /// SelectedItemChangedCommand. When a device is passed, the root is expanded and the device
         /// is handed to SetSelectedDevice.
         /// </summary>
         public void InitParam(Window window, string title = "", Device device = null)
         {
             DeviceTreeGlobals.Clear();
+            SelectedDevice = null;
+            ConfirmCommand.RaiseCanExecuteChanged();
             DeviceTreeGlobals.Add(new DevSelectTreeNode(_shareDataService.CurAreaNode));
             GroupName = Guid.NewGuid().ToString();
             // Goes through the setter. If the previous showing left a filter, visibility on the
