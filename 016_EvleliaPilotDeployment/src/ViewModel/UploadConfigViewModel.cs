@@ -562,19 +562,21 @@ namespace Evlelia.PilotDeployment.ViewModel
                 // already added this DeviceId, so the lookup finds the row for jobs it created.
                 _backingupDevices[jobBizCfgRecoveryInit.device.DeviceId].RunningState = DeviceBackupState.InitRunning;
                 // The JobResult becomes e.Result, and the completion handler reads its ErrorCode.
-                // Exceptions reaching this method are caught below and only set ErrorInfo and
-                // write the log.
+                // Exceptions reaching this method are caught below, set ErrorInfo, write the log
+                // and are rethrown, so the completion handler sees them through e.Error.
                 e.Result = DoWork_CfgRecoveryInit(jobBizCfgRecoveryInit, backgroundWorker, e);
             }
             catch (EvleliaException ex)
             {
                 ErrorInfo = LocalMessageManager.Instance.GetMessage(ex.ErrorCode);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
+                throw;
             }
             catch (Exception ex)
             {
                 ErrorInfo = LocalMessageManager.Instance.GetMessage(220010003);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(220010003));
+                throw;
             }
         }
 
@@ -1068,7 +1070,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                 // Remove returns false when the row is already gone, so the second removal for
                 // code 110010003 has no effect.
-                useCount--;
+                Interlocked.Decrement(ref useCount);
                 this.deviceAllList.Remove(_backingupDevices[jobBizCfgRecoveryInit.device.DeviceId]);
 
                 jobResult.ErrorCode = ex.ErrorCode;
@@ -1093,7 +1095,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                 // Ordinary exceptions are handled the same way: the device leaves the count and
                 // deviceAllList, and -1 marks the result for the completion handler.
-                useCount--;
+                Interlocked.Decrement(ref useCount);
                 this.deviceAllList.Remove(_backingupDevices[jobBizCfgRecoveryInit.device.DeviceId]);
 
                 jobResult.ErrorCode = -1;
@@ -1154,6 +1156,8 @@ namespace Evlelia.PilotDeployment.ViewModel
             if (_everyDeviceSpaceList.Count == 0)
             {
                 Lgr.Error("获取设备存储空间信息失败！");
+                if (deviceCom != null)
+                    deviceCom.Logout();
                 EvleliaExceptionThrowHelper.Throw(220010010);
             }
 
@@ -1182,6 +1186,7 @@ namespace Evlelia.PilotDeployment.ViewModel
             }));
             //退出
             deviceCom.Logout();
+            deviceCom = null;
 
             if (_businessService.CheckJobStoping(bw, e, dg))
             {
@@ -1454,34 +1459,39 @@ namespace Evlelia.PilotDeployment.ViewModel
             catch (NullReferenceException ex)
             {
                 // A null reference during the gathering steps is logged, and when the first init
-                // record has IsControl set the list is cleared.
+                // record has IsControl set the list is cleared; it is then passed on to
+                // DoWork_CfgRecoveryInit.
                 Lgr.Error(ex.ToString());
+                if (deviceCom != null)
+                    deviceCom.Logout();
 
                 var curDeviceInfo = _businessService.GetInitBackgroundWorker();
 
                 if (curDeviceInfo.First().IsControl)
                 {
                     _businessService.GetInitBackgroundWorker().Clear();
-                    return;
                 }
+                throw;
             }
             catch (EvleliaException ex)
             {
-                // Custom exceptions from the gathering steps are handled here and do not reach
-                // DoWork_CfgRecoveryInit. Unless the init list is empty or starts with an
+                // Custom exceptions from the gathering steps are handled here and then passed on
+                // to DoWork_CfgRecoveryInit. Unless the init list is empty or starts with an
                 // IsControl record, the shared row gets the generic error and the code's message
                 // as StepInfo.
+                if (deviceCom != null)
+                    deviceCom.Logout();
                 var curDeviceInfo = _businessService.GetInitBackgroundWorker();
 
                 if (curDeviceInfo.Count == 0)
                 {
-                    return;
+                    throw;
                 }
 
                 if (curDeviceInfo.First().IsControl)
                 {
                     _businessService.GetInitBackgroundWorker().Clear();
-                    return;
+                    throw;
                 }
 
                 _backingupDevices[jobBizCfgRecoveryInit.device.DeviceId].ErrorInfo =
@@ -1489,20 +1499,23 @@ namespace Evlelia.PilotDeployment.ViewModel
                 _backingupDevices[jobBizCfgRecoveryInit.device.DeviceId].StepInfo =
                     LocalMessageManager.Instance.GetMessage(ex.ErrorCode);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
+                throw;
             }
             catch (Exception ex)
             {
+                if (deviceCom != null)
+                    deviceCom.Logout();
                 var curDeviceInfo = _businessService.GetInitBackgroundWorker();
 
                 if (curDeviceInfo.Count == 0)
                 {
-                    return;
+                    throw;
                 }
 
                 if (curDeviceInfo.First().IsControl)
                 {
                     _businessService.GetInitBackgroundWorker().Clear();
-                    return;
+                    throw;
                 }
 
                 _backingupDevices[jobBizCfgRecoveryInit.device.DeviceId].ErrorInfo =
@@ -1511,6 +1524,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     LocalMessageManager.Instance.GetMessage(ex.ToString());
 
                 Lgr.Error(ex.ToString());
+                throw;
             }
         }
 
@@ -1704,8 +1718,8 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                                foreach (var item in deviceAllList)
                                {
-                                   if (item.TargetDevice.DeviceAddress.Equals("") ||
-                                       item.TargetDevice.DeviceAddress == null)
+                                   if (item.TargetDevice.DeviceAddress == null ||
+                                       item.TargetDevice.DeviceAddress.Equals(""))
                                    {
                                        ErrorInfo = string.Format(LocalMessageManager.Instance.GetMessage("pilotdeploy_recoverycfg_noiprecoveryfail"), item.TargetDevice.DeviceType);
                                        str += ErrorInfo;
