@@ -667,8 +667,8 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// <summary>
         /// Worker body for the upload. It marks the row Running, then hands the whole upload to
         /// DoWork_VersionUpload, passing the rows, the file and the option flags; the returned
-        /// JobResult becomes e.Result for the completion handler. Exceptions are caught here and
-        /// only reach the row's texts and the log.
+        /// JobResult becomes e.Result for the completion handler. Exceptions are caught here, reach
+        /// the row's texts and the log, and become a failed JobResult.
         /// </summary>
         private void JobBizVersionUploadStart(object sender, DoWorkEventArgs e)
         {
@@ -696,6 +696,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 _uploadingDevices[argument.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage(ex.ErrorCode).Substring(LocalMessageManager.Instance.GetMessage(ex.ErrorCode).IndexOf(",") + 1);
                 _uploadingDevices[argument.device.DeviceId].ErrorInfo = messErr.Substring(messErr.IndexOf(",") + 1);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
+                e.Result = new JobResult { ErrorCode = ex.ErrorCode, ErrorDesc = ex.Message };
 
             }
             catch (Exception ex)
@@ -704,6 +705,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 var messErr = LocalMessageManager.Instance.GetMessage(220020003);
                 _uploadingDevices[argument.device.DeviceId].ErrorInfo = messErr.Substring(messErr.IndexOf(",") + 1);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(220020003));
+                e.Result = new JobResult { ErrorCode = -1, ErrorDesc = ex.ToString() };
             }
         }
 
@@ -925,6 +927,7 @@ namespace Evlelia.PilotDeployment.ViewModel
             _device = dev;
             _deviceVersionUpload = p;
             ErrorInfo = string.Empty;
+            _isShowAllInfo = false;
             ClearPrarm();
             try
             {
@@ -1089,8 +1092,8 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// <summary>
         /// Worker body for initialization. It marks the row InitRunning and stores the JobResult
         /// from DoWork_DeviceUploadInit as e.Result. That method catches its own exceptions, so
-        /// these catch blocks handle what escapes around the call. A EvleliaException is rethrown
-        /// and reaches the completion handler as e.Error.
+        /// these catch blocks handle what escapes around the call. Any exception is rethrown and
+        /// reaches the completion handler as e.Error.
         /// </summary>
         private void JobBizDeviceUpdateInitStart(object sender, DoWorkEventArgs e)
         {
@@ -1120,7 +1123,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 _uploadingDevices[argument.device.DeviceId].StepInfo = ex.ToString();
                 ErrorInfo = LocalMessageManager.Instance.GetMessage(220020002);
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(220020002));
-                
+                throw;
             }
 
         }
@@ -1269,13 +1272,12 @@ namespace Evlelia.PilotDeployment.ViewModel
                             {
                                 return;
                             }
-                            // Rows are matched to slots by substring of the row name, so every key
-                            // found in the name is applied in dictionary order and the last match
-                            // wins.
+                            // Rows are matched to slots by the ":" and slot key that end the row
+                            // name.
                             foreach (var item in dicSlot_CurVersion)
                             {
                                 Lgr.Info("======================DeviceName:" + dev.DeviceName);
-                                if (dev.DeviceName.Contains(item.Key))
+                                if (dev.DeviceName.EndsWith(":" + item.Key))
                                 {
                                     dev.CurSoftVersion = item.Value;
                                 }
@@ -1309,10 +1311,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 {
                                     return;
                                 }
-                                // Only rows whose name contains the slot key get that slot's
+                                // Only rows whose name ends with ":" and the slot key get that slot's
                                 // directories. The preselected first entry is the one whose free
                                 // space ConfirmCommand checks unless the user picks another.
-                                if (dev.DeviceName.Contains(item.Key))
+                                if (dev.DeviceName.EndsWith(":" + item.Key))
                                 {
                                     dev.VersionUploadDirs = item.Value;
                                     dev.SelectedVersionUploadDir = item.Value.FirstOrDefault();
@@ -1528,6 +1530,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                     return;
                 }
 
+                try
+                {
                 // The "display version" output must contain a line matching "uptime is … day(s), …
                 // hour(s), … minute(s)" and a software version line. A missing uptime line throws
                 // 220000001, and a missing version line throws 220000002. The model text before
@@ -1661,6 +1665,12 @@ namespace Evlelia.PilotDeployment.ViewModel
                 {
                     telnetTrans.Logout();
                     return;
+                }
+                }
+                catch
+                {
+                    telnetTrans.Logout();
+                    throw;
                 }
                 // The session is closed before waiting, because the remaining work happens on the
                 // UI thread.
