@@ -629,10 +629,10 @@ namespace Evlelia.TroubleShooting.Service
             xml.Append("<root>");
             foreach (TransferInfo item in list)
             {
-                xml.Append("<group key='").Append(item.keyName).Append("'>");//传值的key
+                xml.Append("<group key='").Append(System.Security.SecurityElement.Escape(item.keyName)).Append("'>");//传值的key
                 foreach (string _value in item.valueList)//传值的值
                 {
-                    xml.Append("<groupItem value='").Append(_value).Append("'>").Append("</groupItem>");
+                    xml.Append("<groupItem value='").Append(System.Security.SecurityElement.Escape(_value)).Append("'>").Append("</groupItem>");
                 }
                 xml.Append("</group>");
             }
