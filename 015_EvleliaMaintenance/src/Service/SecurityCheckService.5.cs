@@ -159,10 +159,25 @@ namespace Evlelia.Maintenance.Service
             {
                 EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED);
             }
-            if (adminAccess && newDevice.GetLevel3Privilege(adminPassword) != NewDeviceCommunication.DeviceCommunicationEnum.Success)
+            try
             {
-                is3PreSuccess = false;
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                if (adminAccess && newDevice.GetLevel3Privilege(adminPassword) != NewDeviceCommunication.DeviceCommunicationEnum.Success)
+                {
+                    is3PreSuccess = false;
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                }
+            }
+            catch
+            {
+                try
+                {
+                    newDevice.Logout();
+                }
+                catch (Exception le)
+                {
+                    Lgr.Debug(le);
+                }
+                throw;
             }
             return newDevice;
         }
