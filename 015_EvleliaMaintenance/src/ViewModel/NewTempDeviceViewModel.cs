@@ -485,8 +485,8 @@ namespace Evlelia.Maintenance.ViewModel
                 EvleliaExceptionThrowHelper.Throw(EvleliaErrno.PortIsEmpty);
             if (!System.Text.RegularExpressions.Regex.IsMatch(devicePortPara, numberReg))
                 EvleliaExceptionThrowHelper.Throw(EvleliaErrno.PortIsNotNumber);
-            int port = System.Convert.ToInt32(devicePortPara);
-            if (!(port >= minPort && port <= maxPort))
+            int port;
+            if (!int.TryParse(devicePortPara, out port) || !(port >= minPort && port <= maxPort))
                 EvleliaExceptionThrowHelper.Throw(EvleliaErrno.PortIsNotValid);
         }
 
