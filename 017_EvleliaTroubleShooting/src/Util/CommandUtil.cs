@@ -347,11 +347,11 @@ namespace Evlelia.TroubleShooting.Util
                 DocumentBuilder builder = new DocumentBuilder(doc);
 
                 builder.ParagraphFormat.Alignment = ParagraphAlignment.Center;
-                builder.ParagraphFormat.Style.Font.Size = 40;
-                builder.ParagraphFormat.Style.Font.Bold = true;
+                builder.Font.Size = 40;
+                builder.Font.Bold = true;
                 builder.Writeln("目录");
                 builder.ParagraphFormat.Alignment = ParagraphAlignment.Center;
-                builder.ParagraphFormat.Style.Font.Size = 11;
+                builder.Font.ClearFormatting();
                 builder.InsertTableOfContents(@"\o ""1-3"" \h \z \u");  //插入目录
                 builder.InsertBreak(BreakType.PageBreak);   //换页
 
