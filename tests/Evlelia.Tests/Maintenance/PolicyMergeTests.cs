@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using Evlelia.Common.ServicesExport;
 using Evlelia.Maintenance.Model.DataGridItem;
@@ -99,6 +100,33 @@ namespace Evlelia.Tests.Maintenance
             string result = Merge(new[] { "只含目的地址对象组" });
             Assert.Contains("object-policy ip Empty", result);
             Assert.Contains("pass destination-ip any_destination_1", result);
+        }
+
+        [Fact]
+        public void StartMerge_ARuleWithAPredefinedService_KeepsItsService()
+        {
+            // "http" is the device's own service, not an object group of the file.
+            File.WriteAllText(_file, string.Join("\n",
+                "object-group ip address a", " 0 network host address 10.0.0.1", "#",
+                "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", "#",
+                "object-policy ip Trust-Untrust",
+                " rule 0 pass source-ip a", " rule 5 pass source-ip b", " rule 10 pass destination-ip a service http", "#"));
+            Assert.Contains("pass destination-ip a service http", Merge(new[] { "只含源地址对象组" }));
+        }
+
+        [Fact]
+        public void StartMerge_AGroupNameWithParentheses_WrittenOnce()
+        {
+            // Rules 10 and 15 (nothing to merge) both write out the group srv(1).
+            File.WriteAllText(_file, string.Join("\n",
+                "object-group ip address a", " 0 network host address 10.0.0.1", "#",
+                "object-group ip address b", " 0 network subnet 10.0.1.0 255.255.255.0", "#",
+                "object-group ip address srv(1)", " 0 network host address 10.0.2.1", "#",
+                "object-policy ip Trust-Untrust",
+                " rule 0 pass source-ip a", " rule 5 pass source-ip b",
+                " rule 10 pass destination-ip srv(1)", " rule 15 drop destination-ip srv(1)", "#"));
+            string result = Merge(new[] { "只含源地址对象组" });
+            Assert.Single(Regex.Matches(result, Regex.Escape("object-group ip address srv(1)")).Cast<Match>());
         }
 
         /// <summary>Runs StartMergeCommand's merge thread on _file with the given service-group conditions ticked; returns the result file.</summary>

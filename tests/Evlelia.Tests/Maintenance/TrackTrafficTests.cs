@@ -76,6 +76,21 @@ namespace Evlelia.Tests.Maintenance
         }
 
         [Fact]
+        public void Analysis_OfACaptureWithNoPingLost_GivesNoLoss()
+        {
+            Gather();
+            File.WriteAllText(Path.Combine(_dir, "Fping.txt"), string.Join("\r\n", new[] { "10:10:00", "10:11:13", "10:15:01", "10:20:01", "10:25:00" }
+                .Select(t => t + " : 192.168.0.100 : [0], 84 bytes, 1.10 ms")));
+            ITrackTrafficAnalysisService service = NewService();
+            service.Initialize();
+            service.SetGatherFilePath(_dir);
+            service.Analysis();
+
+            Assert.True(service.GetAnalysisState());
+            Assert.Equal(new[] { "0.00", "0.00" }, Field(service, "_lostReceivedList").ToArray());
+        }
+
+        [Fact]
         public void SetGatherFilePath_WithAFileMissing_IsRefused()
         {
             Gather();

@@ -19,6 +19,7 @@ using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Services;
+using Evlelia.Common.Utils;
 using Evlelia.Common.ServicesExport;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.PilotDeployment.Model;
@@ -117,6 +118,14 @@ namespace Evlelia.Tests.PilotDeployment
                 Assert.True(result.ErrorCode == 0, result.ErrorDesc);
                 Assert.Contains("sysname Lab", File.ReadAllText(Path.Combine(flash, "startup.cfg")));
             }
+        }
+
+        [Fact]
+        public void BackupPage_ShowsTheNewestStampAsNewestConfig_WhenTheDeviceNameHasUnderscoreDigits()
+        {
+            var files = new List<string> { "core_2(10.0.0.1)_saved_20240101000000.cfg", "core_2(10.0.0.1)_saved_20240102000000.cfg" };
+
+            Assert.Equal(files[1], Service().GetNewConfigFile(files));
         }
 
         // The restore and upgrade jobs (BackupRecovery, DeviceUpdate) call INotifyService.ShowInfo,
@@ -221,6 +230,27 @@ namespace Evlelia.Tests.PilotDeployment
 
                 Assert.True(put.IsSuccess && string.IsNullOrEmpty(put.ErrorDec), put.ErrorDec);
                 Assert.Equal("upload me", File.ReadAllText(Path.Combine(flash, "logs", "b.txt")));
+            }
+        }
+
+        [Fact]
+        public void FileSystemDownload_ThatFails_DoesNotWriteTheUserFile()
+        {
+            // A file of that bare name left in the FTP folder by an earlier transfer.
+            string staged = Path.Combine(Constants.APP_START_PATH, "FtpServerTemp", "gone.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(staged));
+            File.WriteAllText(staged, "stale");
+            using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = Path.Combine(_dir, "flash") }))
+            {
+                standIn.Start();
+                Device device = AddTelnetDevice(standIn.TelnetPort);
+                Service();
+                string dest = Path.Combine(_dir, "gone.log");
+
+                var got = new FileSysManagementService().DownloadTranslateFile(new FileSysTranslateInfo { DeviceInfo = device, FileName = "flash:/gone.log", DestFileName = dest }, false, null);
+
+                Assert.False(got.IsSuccess);
+                Assert.False(File.Exists(dest));
             }
         }
     }

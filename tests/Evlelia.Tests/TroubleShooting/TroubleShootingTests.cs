@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using DocumentFormat.OpenXml.Packaging;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Utils.Communication;
 using Evlelia.TroubleShooting.InitPythonRuntime;
@@ -20,6 +21,7 @@ using Evlelia.TroubleShooting.Service;
 using Evlelia.TroubleShooting.Util;
 using NetworkDevice;
 using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Evlelia.Tests.TroubleShooting
 {
@@ -157,6 +159,27 @@ namespace Evlelia.Tests.TroubleShooting
             Assert.True(table.isSuccess);
             // A row that misses a column of the head: the table's analysis failed (stage five fails).
             Assert.False(new CommandUtil().parseAnalysisResult(xml.Replace("<td value=\"software\"/>", "")).Single().isSuccess);
+        }
+
+        [Fact]
+        public void Report_OnlyTheTitleIsLargeAndBold_TheHeadingsAndNormalStyleKeepTheirFonts()
+        {
+            var util = new CommandUtil();
+            var tables = util.parseAnalysisResult("<tables><table name=\"version\" type=\"0\"><tableHead><th value=\"item\"/></tableHead><tableDate><tr><td value=\"software\"/></tr></tableDate></table></tables>");
+            string file = Path.Combine(_dir, "analysis.docx");
+            Assert.True(util.exportWords(tables, file));
+
+            using (var doc = WordprocessingDocument.Open(file, false))
+            {
+                var paragraphs = doc.MainDocumentPart.Document.Body.Elements<W.Paragraph>().ToList();
+                W.RunProperties title = paragraphs[0].Elements<W.Run>().Single().RunProperties;
+                Assert.Equal("80", title.FontSize?.Val.Value);
+                Assert.True(title.Bold?.Val.Value);
+                W.Run heading = paragraphs.Single(p => p.ParagraphProperties?.ParagraphStyleId?.Val.Value == "Heading1").Elements<W.Run>().Last();
+                Assert.Empty(heading.RunProperties.ChildElements);
+                W.Style normal = doc.MainDocumentPart.StyleDefinitionsPart.Styles.Elements<W.Style>().Single(s => s.StyleId == "Normal");
+                Assert.Null(normal.StyleRunProperties.Bold);
+            }
         }
 
         [Fact]
