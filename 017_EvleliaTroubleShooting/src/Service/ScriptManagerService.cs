@@ -498,9 +498,9 @@ namespace Evlelia.TroubleShooting.Service
         /// <param name="path">脚本路径</param>
         private bool checkCpuMemoryPy(string path)
         {
-            // Counts lines that define returnCpuRate, returnMemoryRate, analysisCpuEcho or
-            // analysisMemoryEcho with a starred parameter list, and succeeds only when exactly
-            // four such lines are found.
+            // Counts the distinct names among returnCpuRate, returnMemoryRate, analysisCpuEcho and
+            // analysisMemoryEcho defined with a starred parameter list, and succeeds only when
+            // all four are found.
             FileStream stream = null;
             StreamReader sr = null;
 
@@ -510,10 +510,10 @@ namespace Evlelia.TroubleShooting.Service
                 stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                 sr = new StreamReader(stream, Encoding.UTF8);
                 sr.BaseStream.Seek(0, SeekOrigin.Begin);
-                // count counts matching lines, not distinct names, so duplicates count again: two
-                // returnCpuRate lines plus two other names give 4 and pass, while all four names
-                // plus one duplicate give 5 and fail.
+                // count counts distinct names, so a repeated definition does not count again and
+                // all four names must be present to reach 4.
                 int count=0;
+                HashSet<string> found = new HashSet<string>();
                 
                 String str;
 
@@ -530,7 +530,7 @@ namespace Evlelia.TroubleShooting.Service
                         GroupCollection myGC = m.Groups;
                         if (myGC.Count == 1)
                         {
-                            count++;
+                            if (found.Add("returnCpuRate")) count++;
                         }
                     }
                     else {
@@ -542,7 +542,7 @@ namespace Evlelia.TroubleShooting.Service
                             GroupCollection myGC = m.Groups;
                             if (myGC.Count == 1)
                             {
-                                count++;
+                                if (found.Add("returnMemoryRate")) count++;
                             }
                         }
                         else
@@ -554,7 +554,7 @@ namespace Evlelia.TroubleShooting.Service
                                 GroupCollection myGC = m.Groups;
                                 if (myGC.Count == 1)
                                 {
-                                    count++;
+                                    if (found.Add("analysisCpuEcho")) count++;
                                 }
                             }
                             else
@@ -566,7 +566,7 @@ namespace Evlelia.TroubleShooting.Service
                                     GroupCollection myGC = m.Groups;
                                     if (myGC.Count == 1)
                                     {
-                                        count++;
+                                        if (found.Add("analysisMemoryEcho")) count++;
                                     }
                                 }
                             }
