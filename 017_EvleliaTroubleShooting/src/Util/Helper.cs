@@ -23,7 +23,10 @@ namespace Evlelia.TroubleShooting.Util
             System.Xml.XmlDocument scriptDic = new System.Xml.XmlDocument();
 
             // The resource is loaded and parsed again on every call, with no caching.
-            scriptDic.Load(assembly.GetManifestResourceStream("Evlelia.TroubleShooting.Resources.Document.script_dic.xml"));
+            using (System.IO.Stream scriptDicStream = assembly.GetManifestResourceStream("Evlelia.TroubleShooting.Resources.Document.script_dic.xml"))
+            {
+                scriptDic.Load(scriptDicStream);
+            }
 
             System.Xml.XmlNodeList scriptItems = scriptDic.SelectNodes("scriptDic/scriptDicItem");
 
