@@ -2,8 +2,8 @@
  * Backs a dialog that shows a topology image with a hover magnifier. InitParams reads the image
  * stream named by imgUri, caches it once as a PNG in a temp folder under the working directory,
  * and binds ImagePath to that file. Entering the image opens a ShowImageWindow, moving over it
- * crops an 800 by 1150 pixel region around the pointer from the cached file into that window, and
- * leaving closes it. Close shuts both the dialog and any open zoom window.
+ * crops a region of up to 800 by 1150 pixels around the pointer from the cached file into that
+ * window, and leaving closes it. Close shuts both the dialog and any open zoom window.
  */
 using Evlelia.TroubleShooting.Model;
 using System;
@@ -361,16 +361,16 @@ namespace Evlelia.TroubleShooting.ViewModel
                             // (400,2400).
                             double xRatio = picture.ActualWidth / ImagePath.PixelWidth;
                             double yRatio = picture.ActualHeight / ImagePath.PixelHeight;
-                            string sX = (relativeX / xRatio).ToString();
-                            string sY = (relativeY / yRatio).ToString();
+                            string sX = (relativeX / xRatio).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            string sY = (relativeY / yRatio).ToString(System.Globalization.CultureInfo.InvariantCulture);
                             // The text before the '.' is the integer part, so the pixel
                             // coordinates are truncated toward zero.
                             string[] result = sX.Split('.');
                             string[] result2 = sY.Split('.');
                             int x = int.Parse(result[0]);
                             int y = int.Parse(result2[0]);
-                            int cropWidth = 800;//截取的宽度
-                            int cropHeight = 1150;//截取的高度
+                            int cropWidth = Math.Min(800, ImagePath.PixelWidth);//截取的宽度
+                            int cropHeight = Math.Min(1150, ImagePath.PixelHeight);//截取的高度
                             int cropXCoordinate = 0;//截取区域左上角的X轴坐标
                             int cropYCoordinate = 0;//截取区域左上角的Y轴坐标
                             //获取截取区域在图片上的位置
