@@ -81,6 +81,8 @@ namespace Evlelia.TroubleShooting.ViewModel
         /// </remarks>
         public void InitParam(Window window, string title = "", Device device = null)
         {
+            SelectedDevice = null;
+            ConfirmCommand.RaiseCanExecuteChanged();
             // Clearing first lets repeated calls reuse the same collection instance instead of
             // stacking roots, so index 0 is always the root built by the latest call.
             DeviceTreeGlobals.Clear();
