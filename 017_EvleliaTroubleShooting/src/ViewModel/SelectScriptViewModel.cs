@@ -83,6 +83,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // PropertyChanged so the view rebinds to it, and every later use of ScriptRoot
                 // depends on this step having run.
                 ScriptRoot = new ScriptSelectTreeItemRoot(_nodeService.RootNode);
+                SelectedScript = null;
+                ConfirmCommand.RaiseCanExecuteChanged();
                 // This must come after ScriptRoot is assigned, because a non-empty earlier search
                 // makes the setter call into ScriptRoot. If the text is already empty, the setter
                 // returns before touching the tree.
