@@ -833,10 +833,10 @@ namespace Evlelia.TroubleShooting.ViewModel
             {
                 return _stepOneSelectDeviceCommand ?? (_stepOneSelectDeviceCommand = new RelayCommand(() =>
                 {
-                    pythonRuntime = new InitRuntime();
+                    var analysisRuntime = new InitRuntime();
                     string gatherFile = "Evlelia.TroubleShooting.Scripts.无线.无线设备内存利用率高问题故障排查.Wireless_V5.analysis.py";
-                    pythonRuntime.loadPythonFile(gatherFile);
-                    pythonRuntime.GetDPython();
+                    analysisRuntime.loadPythonFile(gatherFile);
+                    analysisRuntime.GetDPython();
                    
                     try
                     {
@@ -1558,14 +1558,20 @@ namespace Evlelia.TroubleShooting.ViewModel
                     {
                         return;
                     }
+                    bool lockTaken = false;
                     try
                     {
                         IsPreConditionsEnable = true;
                         // The UI thread holds the instance lock until finally. The
                         // startPreCondition thread started below therefore blocks at its own
                         // Monitor.Enter until this handler returns, and the same lock keeps a
-                        // gather from starting while prompts are built.
-                        Monitor.Enter(this);
+                        // gather from starting while prompts are built. If a worker already
+                        // holds the lock, the click returns at once.
+                        Monitor.TryEnter(this, ref lockTaken);
+                        if (!lockTaken)
+                        {
+                            return;
+                        }
                         //1.清空资源
                         deleteResouce(devResId, scrResId);
                         //2.校验前置条件是否为空
@@ -1606,7 +1612,10 @@ namespace Evlelia.TroubleShooting.ViewModel
                     }
                     finally
                     {
-                        Monitor.Exit(this);
+                        if (lockTaken)
+                        {
+                            Monitor.Exit(this);
+                        }
                     }
                 }, () =>
                 {
@@ -2047,9 +2056,10 @@ namespace Evlelia.TroubleShooting.ViewModel
                         return;
                     }
                     GatherScriptFrozen temp = (GatherScriptFrozen)SelectedScript;
-                    // Role files sit one level deeper: ScriptDir "a.b", first key "V5" and role
+                    // Role files sit one level deeper: ScriptDir "a.b", device folder "V5" and role
                     // "core" give "a.b.V5.core.gather.txt".
-                    gatherPath = temp.ScriptDir + "." + temp.TypeDic.Keys.First() + "." + receiveList[0].valueList[0] + ".gather.txt";
+                    var deviceName = _iCallPythonService.GetGatherPath(temp.ScriptDir, deviceType, deviceVersion, pythonRuntime);
+                    gatherPath = temp.ScriptDir + "." + deviceName + "." + receiveList[0].valueList[0] + ".gather.txt";
                     //1.1判断有没有前置条件
                     if (!IsExistsPreConditions(gatherPath, "step3"))
                     {
@@ -2857,6 +2867,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 }
 
                                 //暂停并收集debug过程的数据
+                                autoResetEvent.Reset();
                                 IsPauseGather = true;
                                 object[] param_arr = new object[2];
                                 param_arr[0] = deviceCommuniaction;
@@ -2883,7 +2894,6 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 IsStopGather = true;
                                 // The gather thread sleeps here until collectDebugInfo sets the
                                 // event on exit.
-                                autoResetEvent.Reset();
                                 autoResetEvent.WaitOne();
                                 // A failed capture runs cmd2 from this thread, marks stage four
                                 // failed and ends the gather.
@@ -2926,6 +2936,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 // only the user resumes it; otherwise pauseGather counts down arg
                                 // seconds and clears the pause itself. The branch has no
                                 // first-pass condition, so the pause repeats on every pass.
+                                autoResetEvent.Reset();
                                 IsPauseGather = true;
                                 if (g.tips == null || g.tips.Equals(""))
                                 {
@@ -2947,7 +2958,6 @@ namespace Evlelia.TroubleShooting.ViewModel
                                     pauseThread.Priority = ThreadPriority.Normal;
                                     pauseThread.Start(g);
                                 }
-                                autoResetEvent.Reset();
                                 autoResetEvent.WaitOne();
                             }
                             else if (g.op.Equals("quitsubsys_command"))
@@ -3294,11 +3304,12 @@ namespace Evlelia.TroubleShooting.ViewModel
                         {
                             errorTimes++;
                             Lgr.Error("执行debug时间限制方法每隔两秒记录异常：" + ex.ToString());
-                            // Five failed reads end the loop directly: the closing commands are
-                            // skipped and debugIsError stays false, so the gather goes on.
+                            // Five failed reads clear the pause flag, so the next turn runs the
+                            // closing commands and the gather goes on.
                             if (errorTimes >= 5)
                             {
-                                break;
+                                IsPauseGather = false;
+                                continue;
                             }
                         }
                         if (IsSetTime)
@@ -3744,6 +3755,14 @@ namespace Evlelia.TroubleShooting.ViewModel
                 StepFourIsScriptBinded = false;
                 StepFourAnanyzeScriptName = string.Empty;
             }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex.ToString());
+                StepFiveResult = StepResultEnum.Fail;
+                StepFiveFailString = "操作失败";
+                StepFourIsScriptBinded = false;
+                StepFourAnanyzeScriptName = string.Empty;
+            }
             finally
             {
                 // finally releases the script entry, re-enables gather and analysis, and asks the
@@ -3752,6 +3771,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 deleteResouce(scrResId);
                 IsStartGather = true;
                 IsStartAnalysis = true;
+                IsDirectlyAnalyze = SelectedScript != null && (SelectedScript.ScriptType == ScriptType.Frozen || (SelectedScript.ScriptType == ScriptType.Custom && ((GatherScriptCustom)SelectedScript).IsBoundToAnalyzeScript));
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     Messenger.Default.Send<string, TroubleShootingView>("ScrollToEnd");
@@ -4116,6 +4136,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     postCollectionList.Clear();
                     gatherDic.Clear();
                     gatherList.Clear();
+                    list.Clear();
                     StepTwoResult = StepResultEnum.NotDesided;
                     StepThreeResult = StepResultEnum.NotDesided;
                     StepFourResult = StepResultEnum.NotDesided;
