@@ -706,9 +706,8 @@ namespace Evlelia.CommonTools.IpAddressDivided
             {
                 for (var i = 0; i < 99; i++)
                 {
-                    // For /32 the stepping and CommonMethod are skipped, so each pass writes the
-                    // row left by the last CommonMethod call again.
-                    if (_bitMask != 32) //要求最大子网数 和 掩码位数是32的情况冲突（可能值需要特殊处理）
+                    // For /32 the step is 1, so each pass moves on to the next single address.
+                    if (_bitMask <= 32) //32位掩码时步长为1
                     {
                         if (subArray[0] >= 255 && subArray[1] >= 255 && subArray[2] >= 255 &&
                             subArray[3] + maxAdd > 255)
@@ -753,9 +752,9 @@ namespace Evlelia.CommonTools.IpAddressDivided
             {
                 for (var i = 1; i < _maxSubNetNum; i++)
                 {
-                    // Same /32 handling as in the 0 branch: each of the remaining passes repeats
-                    // the last computed row.
-                    if (_bitMask != 32) //要求最大子网数 和 掩码位数是32的情况冲突
+                    // Same /32 handling as in the 0 branch: each of the remaining passes steps to
+                    // the next single address.
+                    if (_bitMask <= 32) //32位掩码时步长为1
                     {
                         if (subArray[0] >= 255 && subArray[1] >= 255 && subArray[2] >= 255 &&
                             subArray[3] + maxAdd > 255)
@@ -799,7 +798,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
             {
                 for (var i = 0; i < 99; i++)
                 {
-                    // This branch has no /32 guard, so /32 steps by 1 and lists consecutive single
+                    // As in the branches above, /32 steps by 1 and lists consecutive single
                     // addresses, up to 99 after the first.
                     if (subArray[0] >= 255 && subArray[1] >= 255 && subArray[2] >= 255 && subArray[3] + maxAdd > 255)
                     {
