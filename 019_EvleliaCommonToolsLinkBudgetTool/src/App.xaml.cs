@@ -69,6 +69,7 @@ namespace Evlelia.CommonTools.LinkBudgetTool
         {
             try
             {
+                log4net.LogManager.GetLogger(typeof(App)).Error("Unhandled exception on the dispatcher thread.", e.Exception);
                 // Marking the exception handled keeps WPF from shutting the application down.
                 e.Handled = true;
             }
