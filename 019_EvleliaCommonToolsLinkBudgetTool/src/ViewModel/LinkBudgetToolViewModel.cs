@@ -297,17 +297,23 @@ namespace Evlelia.CommonTools.LinkBudgetTool.ViewModel
         /// </summary>
         private void UserDataRecordThread()
         {
-            // Runs on the thread started in the constructor, with no catch. The account lookups
-            // below swallow their own registry errors, but failures in the record or tool-ID calls
-            // are not caught here.
-            _userRecordService.RecordUserData(
-                "tool_data",         // 工具使用事件
-                GetAccountName(),                           // 使用人姓名
-                GetAccountType(),                           // 使用人权限组
-                _toolRecordService.GetToolID("PON链路预算工具"), // 工具ID
-                "null",                                     // 事件值
-                Helper.GetBiaoGanVersion()                  // 版本信息
-                );
+            // Runs on the thread started in the constructor. The account lookups below swallow
+            // their own registry errors, and failures in the record or tool-ID calls are logged.
+            try
+            {
+                _userRecordService.RecordUserData(
+                    "tool_data",         // 工具使用事件
+                    GetAccountName(),                           // 使用人姓名
+                    GetAccountType(),                           // 使用人权限组
+                    _toolRecordService.GetToolID("PON链路预算工具"), // 工具ID
+                    "null",                                     // 事件值
+                    Helper.GetBiaoGanVersion()                  // 版本信息
+                    );
+            }
+            catch (Exception ex)
+            {
+                Lgr.Error(ex.Message);
+            }
         }
 
         /// <summary>
