@@ -43,8 +43,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery.Util
         /// </summary>
         public static void ReSetResources()
         {
-            ResourceDictionary skinDict = (ResourceDictionary)Application.LoadComponent(
-                 new Uri("/Themes/MetalSkinDictionary.xaml", UriKind.RelativeOrAbsolute));
+            ResourceDictionary skinDict = SkinTypeEnumToDict(LoadConfigFile());
             var list = Application.Current.Resources.MergedDictionaries;
             Application.Current.Resources.MergedDictionaries.RemoveAt(list.Count - 1);
             Application.Current.Resources.MergedDictionaries.Add(skinDict);
