@@ -20,7 +20,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.Utils
         public const string AssemblyName = "PowerConsumptionCalculateTool";
 
         public static readonly Assembly CurAssembly = Assembly.GetExecutingAssembly();
-        public static readonly string BasePath = CurAssembly.CodeBase.Substring(8, CurAssembly.CodeBase.LastIndexOf("/", StringComparison.Ordinal) - 8 + 1);
+        public static readonly string BasePath = Path.GetDirectoryName(new Uri(CurAssembly.CodeBase).LocalPath).Replace("\\", "/") + "/";
         /// <summary>
         /// Backslashes turn "C:/App/" into "C:\App\", and GetDirectoryName drops the trailing
         /// separator to give "C:\App".
