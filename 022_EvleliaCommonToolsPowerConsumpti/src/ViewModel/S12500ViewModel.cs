@@ -482,8 +482,6 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                                bool b = Helper.ValidationIsPureNumbers(s);
                                string t = PowerModuleRedundancyCount;
                                bool r = Helper.ValidationIsPureNumbers(t);
-                               int xm = Convert.ToInt32(TotalPowerModuleCount);
-                               int xn = Convert.ToInt32(PowerModuleRedundancyCount);
                                if (!b)
                                {
                                    TotalPowerModuleCount = "0";
@@ -492,6 +490,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                                {
                                    PowerModuleRedundancyCount = "0";
                                }
+                               int xm = Convert.ToInt32(TotalPowerModuleCount);
+                               int xn = Convert.ToInt32(PowerModuleRedundancyCount);
                                // The effective count is updated only when both boxes passed the
                                // check; if either did not, it keeps its previous value.
                                if (b && r)
@@ -839,13 +839,12 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                             ConfigurationConclusion = "OK，可满足供电要求。";
                         }
                         else if (Convert.ToInt32(EffectiveOutputPowerText) * 0.85 < allModuleMaxmumTotalPower
-                            && allModuleMaxmumTotalPower < Convert.ToInt32(EffectiveOutputPowerText)
-                            && Convert.ToInt32(TotalPowerModuleCount) < 3)
+                            && allModuleMaxmumTotalPower < Convert.ToInt32(EffectiveOutputPowerText))
                         {
 
-                            // A power between 85% and 100% of the output is accepted only when
-                            // fewer than 3 power modules are configured; every other case reaches
-                            // the warning below.
+                            // A power between 85% and 100% of the output is accepted with margin
+                            // advice for any module count; every other case reaches the warning
+                            // below.
                             ConfigurationConclusion = "OK，可满足供电要求，建议增加裕量。";
                         }
                         else
@@ -928,9 +927,9 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         }
                         else
                         {
-                            // Same 85% margin as S12504, but here a power between 85% and 100%
-                            // still gives an OK text for any module count, with the fewer-than-3
-                            // case getting its own advice.
+                            // Same 85% margin as S12504: a power between 85% and 100% gives an
+                            // OK text for any module count, with the fewer-than-3 case getting its
+                            // own advice.
                             if (allModuleMaxmumTotalPower < Convert.ToInt32(EffectiveOutputPowerText) * 0.85)
                             {
                                 ConfigurationConclusion = "OK，可满足供电要求。";
@@ -1020,15 +1019,14 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         }
                         else
                         {
-                            // Only the fewer-than-3 branch accepts power between 85% and 100% of
-                            // the output; with 3 or more modules that range gives the warning.
+                            // Power between 85% and 100% of the output is accepted with margin
+                            // advice for any module count.
                             if (allModuleMaxmumTotalPower < Convert.ToInt32(EffectiveOutputPowerText) * 0.85)
                             {
                                 ConfigurationConclusion = "OK，可满足供电要求。";
                             }
                             else if (Convert.ToInt32(EffectiveOutputPowerText) * 0.85 < allModuleMaxmumTotalPower
-                                 && allModuleMaxmumTotalPower < Convert.ToInt32(EffectiveOutputPowerText)
-                                 && Convert.ToInt32(TotalPowerModuleCount) < 3)
+                                 && allModuleMaxmumTotalPower < Convert.ToInt32(EffectiveOutputPowerText))
                             {
 
                                 ConfigurationConclusion = "OK，可满足供电要求，建议增加裕量。";
