@@ -3,7 +3,7 @@
  * version string from XML files in its Conf subfolder, and merge the matching skin dictionary into
  * the application resources. It also checks numeric text and keystrokes. SetResources reads the
  * skin through LoadConfigFile and maps it through SkinTypeEnumToDict. ReSetResources swaps the
- * last merged dictionary for the Metal skin, so it expects one to have been merged already. Static
+ * last merged dictionary for the stored skin, so it expects one to have been merged already. Static
  * fields initialize in declaration order on first use, so DiskDir and the config paths depend on
  * BasePath being set first.
  */
@@ -50,7 +50,7 @@ namespace Evlelia.CommonTools.LinkBudgetTool.Utils
 		public static void ReSetResources()
 		{
 			// Loaded before the removal, so if loading throws, the current skin stays in place.
-			ResourceDictionary rd = (ResourceDictionary)Application.LoadComponent(new Uri(@"/Themes/MetalSkinDictionary.xaml", UriKind.RelativeOrAbsolute));
+			ResourceDictionary rd = SkinTypeEnumToDict(LoadConfigFile());
 			var mergedDictionaries = Application.Current.Resources.MergedDictionaries;
 			// Throws if there are no merged dictionaries. Otherwise it removes whatever was added
 			// last, whichever skin that was.

@@ -2,7 +2,7 @@
  * Finds this assembly's folder on disk once, when the type is first used, and builds from it the
  * paths of two XML settings files in a Conf subfolder. SetResources reads the skin name from the
  * settings file and merges the matching theme dictionary into the application's resources.
- * ReSetResources swaps the last merged dictionary for the Metal theme. The account and version
+ * ReSetResources swaps the last merged dictionary for the stored theme. The account and version
  * getters reload their file on every call and fall back to a default when the file or element is
  * missing or unreadable.
  */
@@ -54,9 +54,7 @@ namespace Evlelia.CommonTools.Compare.Util
         }
         public static void ReSetResources()
         {
-            ResourceDictionary dict =
-                (ResourceDictionary)
-                    Application.LoadComponent(new Uri(@"/Themes/MetalSkinDictionary.xaml", UriKind.RelativeOrAbsolute));
+            ResourceDictionary dict = SkinTypeEnumToDict(LoadConfigFile());
             Collection<ResourceDictionary> list = Application.Current.Resources.MergedDictionaries;
             // Removes the last merged dictionary whatever it is, so the call relies on
             // SetResources having added that one. With no merged dictionaries, RemoveAt(-1)

@@ -3,7 +3,7 @@
  * version values from two XML files in it, returning defaults when a file is absent. The skin name
  * from LoadConfigFile goes through SkinTypeEnumToDict to choose a theme XAML. SetResources appends
  * that dictionary to the application's merged resources, and ReSetResources later replaces that
- * last entry with the Metal theme. Both methods need Application.Current to exist. The path fields
+ * last entry with the stored theme. Both methods need Application.Current to exist. The path fields
  * are static readonly, so they are computed once, on first use of the class.
  */
 using System;
@@ -54,9 +54,7 @@ namespace Evlelia.CommonTools.SwitchSingleBoardQuery.Util
 
         public static void ReSetResources()
         {
-            ResourceDictionary rs =
-                Application.LoadComponent(new Uri(@"/Themes/MetalSkinDictionary.xaml",
-                    UriKind.RelativeOrAbsolute)) as ResourceDictionary;
+            ResourceDictionary rs = SkinTypeEnumToDict(LoadConfigFile());
 
             Collection<ResourceDictionary> dicList = Application.Current.Resources.MergedDictionaries;
             // Removes whichever merged dictionary is last, without checking that it is a theme.
