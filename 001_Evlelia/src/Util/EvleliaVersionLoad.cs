@@ -17,7 +17,7 @@ namespace Evlelia.Util
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             XmlDocument document = new XmlDocument();
             string codeBase = executingAssembly.CodeBase;
-            codeBase = codeBase.Substring(8, (codeBase.LastIndexOf("/") - 8) + 1);
+            codeBase = Path.GetDirectoryName(new Uri(codeBase).LocalPath) + "/";
             codeBase = codeBase.Replace("/", @"\");
             string path = Path.Combine(codeBase, @"Conf\EvleliaConfig.xml");
             document.Load(path);

@@ -36,7 +36,7 @@ namespace Evlelia.CommonTools.Util
                 }
 
                 var codeBase = asm.CodeBase;
-                codeBase = codeBase.Substring(8, codeBase.LastIndexOf("/") - 8 + 1);
+                codeBase = System.IO.Path.GetDirectoryName(new Uri(codeBase).LocalPath) + "/";
                 codeBase = codeBase.Replace("/", @"\");
                 var catalogs = new AggregateCatalog();
                 catalogs.Catalogs.Add(new DirectoryCatalog(codeBase, "*.exe"));

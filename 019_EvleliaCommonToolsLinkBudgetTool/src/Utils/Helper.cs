@@ -24,7 +24,7 @@ namespace Evlelia.CommonTools.LinkBudgetTool.Utils
 		public const string AssemblyName = "LinkBudgetTool";
 
 		//形如：file:///d:/evlelia/trunk/src/tools/EvleliaTools/OrganizationFrameNew/bin/Debug/Plugins/
-		public static readonly string BasePath = CurAssembly.CodeBase.Substring(8, CurAssembly.CodeBase.LastIndexOf("/", StringComparison.Ordinal) - 8 + 1);//以/结尾。形如：在WCF中：/temp/115195279251390385/0/3.0.0.0_68aa6c48_19f5fb19fb9_1620b5c/这样的路径
+		public static readonly string BasePath = Path.GetDirectoryName(new Uri(CurAssembly.CodeBase).LocalPath).Replace("\\", "/") + "/";//以/结尾。形如：在WCF中：/temp/115195279251390385/0/3.0.0.0_68aa6c48_19f5fb19fb9_1620b5c/这样的路径
 
 		public static readonly string DiskDir = System.IO.Path.GetDirectoryName(BasePath.Replace("/", "\\"));//使用文件系统的路径*.dll，比如：f:\evlelia\trunk\src\tools\EvleliaTools\OrganizationFrameNew\bin\Debug\Plugins
 

@@ -24,8 +24,7 @@ namespace Evlelia.CommonTools.Compare.Util
         /// DiskDir, which are built from it.
         /// </summary>
         public static readonly Assembly CurAssembly = Assembly.GetExecutingAssembly();
-        public static readonly string BasePath = CurAssembly.CodeBase.Substring(8,
-            CurAssembly.CodeBase.LastIndexOf("/", StringComparison.Ordinal) - 8 + 1);
+        public static readonly string BasePath = Path.GetDirectoryName(new Uri(CurAssembly.CodeBase).LocalPath).Replace("\\", "/") + "/";
         /// <summary>
         /// Swapping the slashes gives C:\Tools\; GetDirectoryName on a path that ends in a
         /// separator returns it without that separator, C:\Tools.

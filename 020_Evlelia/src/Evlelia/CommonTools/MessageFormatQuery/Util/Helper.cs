@@ -14,12 +14,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery.Util
     {
         public const string AssemblyName = "MessageFormatQuery";
         public static readonly Assembly CurAssembly = Assembly.GetExecutingAssembly();
-        public static readonly string BasePath = CurAssembly.CodeBase.Substring(8,
-                                                                                CurAssembly.CodeBase.LastIndexOf("/",
-                                                                                                                 StringComparison
-                                                                                                                     .
-                                                                                                                     Ordinal) -
-                                                                                8 + 1);
+        public static readonly string BasePath = Path.GetDirectoryName(new Uri(CurAssembly.CodeBase).LocalPath).Replace("\\", "/") + "/";
         public static readonly string DiskDir = Path.GetDirectoryName(BasePath.Replace("/", "\\"));
 
         private const string ConfigFileName = "EvleliaConfigEx.xml";

@@ -21,8 +21,7 @@ namespace Evlelia.CommonTools.SwitchSingleBoardQuery.Util
         public const string AssemblyName = "SwitchSingleBoardQuery";
         public static readonly Assembly CurAssembly = Assembly.GetExecutingAssembly();
 
-        public static readonly string BasePath = CurAssembly.CodeBase.Substring(8,
-            CurAssembly.CodeBase.LastIndexOf("/", StringComparison.Ordinal) - 8 + 1);
+        public static readonly string BasePath = Path.GetDirectoryName(new Uri(CurAssembly.CodeBase).LocalPath).Replace("\\", "/") + "/";
 
         /// <summary>
         /// The slashes become backslashes, and GetDirectoryName on "C:\Tools\" returns "C:\Tools",
