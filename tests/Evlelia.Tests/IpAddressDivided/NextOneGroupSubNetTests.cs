@@ -64,6 +64,14 @@ namespace Evlelia.Tests.IpAddressDivided
         }
 
         [Fact]
+        public void SingleAddressPrefixListsTheFollowingAddresses()
+        {
+            var rows = ListSubNets("192.168.1.9", 32, 3);
+            Assert.Equal(new[] { "192.168.1.9", "192.168.1.10", "192.168.1.11" }, rows.Select(r => r[0]));
+            Assert.Equal(new[] { "192.168.1.11", "255.255.255.255", "192.168.1.11", "192.168.1.11", "192.168.1.11" }, rows[2]);
+        }
+
+        [Fact]
         public void ListStopsAtTheTopOfTheAddressSpace()
         {
             var rows = ListSubNets("255.255.255.240", 29, 5);

@@ -6,7 +6,9 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel;
 using PowerConsumptionCalculateTool.Model;
 using Xunit;
@@ -94,6 +96,15 @@ namespace Evlelia.Tests.PowerConsumption
             vm.TotalPowerModuleCount = "99999999999";
             vm.TextBox_LostFocusCommand.Execute(null);
             Assert.Equal("3", vm.EffectiveModuleCount);
+        }
+
+        [Fact]
+        public void VersionFileInTheProgramsConfFolder_IsFound()
+        {
+            // Helper is internal; it finds Conf beside the program from the assembly's code base URI.
+            var helper = typeof(S9500EViewModel).Assembly.GetType("Evlelia.CommonTools.PowerConsumptionCalculateTool.Utils.Helper");
+            string file = Path.Combine(Path.GetDirectoryName(helper.Assembly.Location), "Conf", "EvleliaVersionConfig.xml");
+            Assert.Equal(XElement.Load(file).Element("VersionInfo").Value, helper.GetMethod("GetBiaoGanVersion").Invoke(null, null));
         }
     }
 }

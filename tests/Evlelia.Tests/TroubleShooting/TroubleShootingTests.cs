@@ -102,6 +102,19 @@ namespace Evlelia.Tests.TroubleShooting
         }
 
         [Fact]
+        public void Validation_RefusesCheckScriptMissingAFunction_WhenAnotherIsDefinedTwice()
+        {
+            string dir = CustomScript("g", "s", "[exec_begin]\r\nCOMMAND -view user {display version}\r\n[exec_end]\r\n");
+            Write(dir + "\\checkCpuMemory.py",
+                "def returnCpuRate(*args):\r\n    return 'display cpu-usage'\r\n" +
+                "def returnCpuRate(*args):\r\n    return 'display cpu-usage'\r\n" +
+                "def returnMemoryRate(*args):\r\n    return 'display memory'\r\n" +
+                "def analysisCpuEcho(*args):\r\n    return '1'\r\n");
+            var e = Assert.Throws<EvleliaException>(() => new ScriptManagerService(_preCondition).checkGatherScriptsGroup_notAnalysis(dir));
+            Assert.Equal(200020017, e.ErrorCode);
+        }
+
+        [Fact]
         public void Gather_RunsCustomScriptCommandsOnTheDevice()
         {
             string dir = CustomScript("g", "s",
