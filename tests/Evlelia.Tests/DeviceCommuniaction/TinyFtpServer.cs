@@ -1,5 +1,5 @@
 // Test helper: the smallest FTP server the stand-in device's ftp client needs (one user,
-// passive mode, STOR/RETR) until Evlelia.Common's FtpServerCommon (issue 5) is there.
+// passive mode, STOR/RETR).
 using System;
 using System.IO;
 using System.Net;

@@ -1,4 +1,4 @@
-// Module 015, jobs of issues 23-25 that run without WPF: the security check and diagnostic collection read the
+// Module 015, device jobs that run without WPF: the security check and diagnostic collection read the
 // device's model and version (SecurityCheckService against the stand-in device, DiagAnalysisService's parser), the
 // security check runs its shipped check item and CPU/memory gate on the device's output, the link
 // check reads the device's interfaces (AnalysisEchoService),

@@ -1,4 +1,4 @@
-// Module 015, the jobs of issue 39 as far as they run without WPF. Their view models (bulletin check,
+// Module 015, the script-library jobs as far as they run without WPF. Their view models (bulletin check,
 // chip analysis, quick collection) hold WPF types and can't load under Mono, so these tests go through
 // what they call: the script libraries embedded in Evlelia.Maintenance.dll (InitScripts, OperateScriptHelper,
 // Helper.GetAnnounceID) and the quick collection's service against the stand-in device on 127.0.0.1.

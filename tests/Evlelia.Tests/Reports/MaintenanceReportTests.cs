@@ -1,4 +1,4 @@
-// Issue 17: 015's reports through its own report code over the Aspose.Words and Excel interop stand-ins,
+// 015's reports through its own report code over the Aspose.Words and Excel interop stand-ins,
 // read back with DocumentFormat.OpenXml and EPPlus.
 using System;
 using System.Collections;
