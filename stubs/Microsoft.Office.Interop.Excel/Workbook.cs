@@ -300,7 +300,7 @@ namespace Microsoft.Office.Interop.Excel
         /// <summary>Setting a weight draws that border around every cell of the range.</summary>
         public object Weight
         {
-            get { return range.Cells.Style.Border.Top.Style == ExcelBorderStyle.Thin ? XlBorderWeight.xlThin : (object)null; }
+            get { return range.Cells.Style.Border.Top.Style == ExcelBorderStyle.Thin ? XlBorderWeight.xlThin : null; }
             set
             {
                 Border border = range.Cells.Style.Border;

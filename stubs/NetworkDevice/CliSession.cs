@@ -557,7 +557,7 @@ namespace NetworkDevice
             header[156] = (byte)'0';
             put(257, "ustar\0");
             put(263, "00");
-            put(148, Convert.ToString(header.Sum(b => (int)b), 8).PadLeft(6, '0') + "\0 ");
+            put(148, Convert.ToString(header.Sum(b => b), 8).PadLeft(6, '0') + "\0 ");
             using (var gz = new GZipStream(File.Create(path), CompressionMode.Compress))
             {
                 gz.Write(header, 0, 512);
