@@ -986,16 +986,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
                 {
                     string[] sourceLines = sourcePiece.Split(new char[] { '\n' });
                     string matchString = regexvty.Match(sourcePiece).Groups[0].Value;
-                    string s0 = regexvty.Match(sourcePiece).Groups[1].Value;
-                    string s1 = regexvty.Match(sourcePiece).Groups[2].Value;
-                    string s2 = regexvty.Match(sourcePiece).Groups[3].Value;
-                    string s3 = regexvty.Match(sourcePiece).Groups[4].Value;
+                    string vtyRange = regexvty.Match(sourcePiece).Groups[1].Value;
+                    string aclNumber = regexvty.Match(sourcePiece).Groups[2].Value;
+                    string commandAuthorization = regexvty.Match(sourcePiece).Groups[3].Value;
+                    string commandAccounting = regexvty.Match(sourcePiece).Groups[4].Value;
                     sourcePiece = sourcePiece.Replace(matchString,
                                                               string.Format(template,
-                                                                        s0,
-                                                                        s1,
-                                                                        s2,
-                                                                        s3));
+                                                                        vtyRange,
+                                                                        aclNumber,
+                                                                        commandAuthorization,
+                                                                        commandAccounting));
                     string[] targetLines = sourcePiece.Split(new char[] { '\n' });
                     int localLineNum = lineNum;
                     foreach (string line in sourceLines)

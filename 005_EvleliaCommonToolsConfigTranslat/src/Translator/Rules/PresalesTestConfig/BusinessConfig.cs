@@ -210,7 +210,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                     // one.
                     if (count > 8)
                     {
-                        string tmpStr1 = m.Groups[1].ToString();
+                        string addressList = m.Groups[1].ToString();
                         int tempCount = Convert.ToInt32(m.Groups[6].ToString());
                         // Each pass appends seven prefixed numbers and then starts a new line
                         // beginning with forbidden-ip and the next number, taking 8 from count.
@@ -220,18 +220,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                         {
                             for (int j = 1; j < 8; j++)
                             {
-                                tmpStr1 = tmpStr1 + " " + m.Groups[2].ToString() + (tempCount + 1).ToString();
+                                addressList = addressList + " " + m.Groups[2].ToString() + (tempCount + 1).ToString();
                                 tempCount = tempCount + 1;
                             }
-                            tmpStr1 += "\r\nforbidden-ip " + m.Groups[2].ToString() + (tempCount + 1).ToString();
+                            addressList += "\r\nforbidden-ip " + m.Groups[2].ToString() + (tempCount + 1).ToString();
                             tempCount = tempCount + 1;
                         }
                         for (int i = 1; i < count; i++)
                         {
-                            tmpStr1 = tmpStr1 + " " + m.Groups[2].ToString() + (tempCount + i).ToString();
+                            addressList = addressList + " " + m.Groups[2].ToString() + (tempCount + i).ToString();
                         }
                         // The whole list fills the single {0} placeholder.
-                        string tmpStr = string.Format(h3c, tmpStr1);
+                        string tmpStr = string.Format(h3c, addressList);
                         paramStr = r.Replace(cmd_Proto, tmpStr);
                         retResult.IsChange = true;
                         retResult.SourcePiece = cmd_Proto;
@@ -239,16 +239,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                     }
                     else
                     {
-                        string tmpStr1 = m.Groups[1].ToString();
+                        string addressList = m.Groups[1].ToString();
                         int tempCount = Convert.ToInt32(m.Groups[6].ToString());
                         // Appends count - 1 entries after group 1. For start 10 and end 12, it
                         // adds prefix 11 and prefix 12 after group 1. If end is below start, count
                         // is zero or less and only group 1 remains.
                         for (int i = 1; i < count; i++)
                         {
-                            tmpStr1 = tmpStr1 + " " + m.Groups[2].ToString() + (tempCount + i).ToString();
+                            addressList = addressList + " " + m.Groups[2].ToString() + (tempCount + i).ToString();
                         }
-                        string tmpStr = string.Format(h3c, tmpStr1);
+                        string tmpStr = string.Format(h3c, addressList);
                         paramStr = r.Replace(cmd_Proto, tmpStr);
                         retResult.IsChange = true;
                         retResult.SourcePiece = cmd_Proto;

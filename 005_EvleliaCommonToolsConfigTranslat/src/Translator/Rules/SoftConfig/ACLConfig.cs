@@ -50,18 +50,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       // Shifts the captured list number by 3499: "1" becomes 3500 and "99" becomes 3598. int.Parse
       // accepts only an optional sign, digits and surrounding white space, so the pattern must
       // make group 1 capture just the number.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
       // Group.ToString gives the group's Value, which is never null. A group that took no part in
       // the match, or a group number beyond those the pattern defines, yields an empty string, and
       // this check turns that into a failed result.
-      if (str1 == "")
+      if (group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // Placeholders are filled with String.Replace, which swaps every literal occurrence. {1} is
       // filled first, so if a captured value itself contains "{2}", the next line rewrites that
       // text too.
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       // The filled template is used as a .NET replacement pattern, so $-sequences such as $1 in it
       // are expanded against each match. Every match in the command is replaced, each with the
       // values taken from the first match.
@@ -87,12 +87,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // The 3499 offset is applied exactly as in ACLTranslate1. A group 1 that is missing or empty
       // makes int.Parse throw rather than produce a failed result.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[3].ToString();
-      if (str1 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group3 = matche.Groups[3].ToString();
+      if (group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group3);
       // Only the first match supplies the values, but Regex.Replace rewrites every match found in
       // the command.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -114,13 +114,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // The number must be no greater than int.MaxValue minus 3499. Past that the addition
       // overflows silently in the default unchecked context.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
       // An empty group 2 stops the rule before the template or the command is touched.
-      if (str1 == "")
+      if (group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // Adds the newline marker only after a successful substitution. Failed calls return the
       // command exactly as it came in.
@@ -140,12 +140,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // Parsing happens before the group 2 check, so the order of these steps decides which fault
       // is seen first on bad input.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      if (str1 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      if (group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       // The template may still contain placeholders the rule does not fill, such as {3}, and they
       // pass through Regex.Replace as literal text.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -165,12 +165,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // Leading zeros are accepted by int.Parse and dropped: "007" becomes 7, so {1} receives
       // "3506".
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      if (str1 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      if (group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       // Text outside the match is carried over unchanged into the converted result.
       string newValue = regex.Replace(cmd_Proto, h3c);
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -188,12 +188,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // A negative number such as "-1" also parses, and gives 3498.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      if (str1 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      if (group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       // A match that appears more than once in the command is replaced at each place with the same
       // filled template.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -210,10 +210,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Regex regex = new Regex(cisco);
       // There is no separate IsMatch test here. On a miss, Match returns an unsuccessful match
       // whose group 1 is empty, so the empty check below serves as the no-match test as well.
-      string str1 = regex.Match(cmd_Proto).Groups[1].ToString();
-      if (str1 == "")
+      string group1 = regex.Match(cmd_Proto).Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
+      h3c = h3c.Replace("{1}", group1);
       // If the pattern did not match, this line is never reached, because the empty check has
       // already returned.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -232,8 +232,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // Example: "100" becomes 1600 and "1" becomes 1501. No emptiness check precedes the parse,
       // so the pattern must ensure that group 1 always holds digits when it matches.
-      int num = int.Parse(matche.Groups[1].ToString()) + 1500;
-      h3c = h3c.Replace("{1}", num.ToString());
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 1500;
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
       // Every other part of the template, including any $-references, is resolved by Regex.Replace
       // against each match.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -250,17 +250,17 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
       // One empty value is enough to reject the whole command. No partial template is produced.
-      if (str1 == "" || str2 == "")
+      if (group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       // The placeholders are filled in ascending order, so {3} is replaced after any "{3}" text
       // brought in by the earlier values.
-      h3c = h3c.Replace("{3}", str2);
+      h3c = h3c.Replace("{3}", group3);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The source gets the same newline marker after the matched text as in ACLTranslate1.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -279,12 +279,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // An empty group 1 is not checked here. It reaches int.Parse and throws, unlike an empty
       // group 2, which returns false.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      if (str1 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      if (group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
       // Values come only from the first match, while the replacement covers every match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -301,18 +301,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // The three checks are joined with ||, so the first empty group ends the evaluation and
       // returns false.
-      if (str1 == "" || str2 == "" || str3 == "")
+      if (group2 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The newline goes after the whole match, so the marker position does not depend on which
       // groups were used.
@@ -330,16 +330,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
       // Groups beyond 3 are neither read nor checked, so optional parts of the pattern after group
       // 3 do not affect success.
-      if (str1 == "" || str2 == "")
+      if (group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The marked source is built only on success; failed results return the command as received.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -357,18 +357,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
       // Group 4 is not required, so it may be empty or missing without stopping the rule, as long
       // as group 5 holds text.
-      string str3 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group5 = matche.Groups[5].ToString();
+      if (group2 == "" || group3 == "" || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group5);
       // Any unfilled placeholder numbers in the template stay as they are in the output.
       string newValue = regex.Replace(cmd_Proto, h3c);
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -385,18 +385,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Each required group must hold at least one character. Whitespace counts as content and
       // passes the check.
-      if (str1 == "" || str2 == "" || str3 == "")
+      if (group2 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // Only the text of the first match is searched for and marked. Later matches are also marked
       // only if their text is identical.
@@ -415,16 +415,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // int.Parse uses the current culture, but plain ASCII digits read the same in any culture.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group2 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       // The command is not changed in place. Strings are immutable, so Replace returns the
       // converted copy.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -442,18 +442,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
       // Reading group 5 needs a pattern with at least five groups. With fewer, it reads as empty
       // and the rule fails.
-      string str3 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group5 = matche.Groups[5].ToString();
+      if (group2 == "" || group3 == "" || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The marker is added after the match text as a whole, regardless of the skipped group.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -470,18 +470,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // All three value groups must be present. An empty group 1 is not tested here and surfaces
       // as an exception from int.Parse instead.
-      if (str1 == "" || str2 == "" || str3 == "")
+      if (group2 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The marked source goes back alongside the converted line as the second constructor
       // argument.
@@ -499,18 +499,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // On failure, neither the template nor the command has been altered, because the checks run
       // before any substitution.
-      if (str1 == "" || str2 == "" || str3 == "")
+      if (group2 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // A newline is added to the source only when the rule succeeds.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -530,8 +530,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // With no empty check before it, a match must always put digits in group 1, or int.Parse
       // throws.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      h3c = h3c.Replace("{1}", num.ToString());
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
       string newValue = regex.Replace(cmd_Proto, h3c);
       // Unlike ACLTranslate71 and ACLTranslate8, this number-only rule does mark the source with a
       // newline.
@@ -549,8 +549,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      h3c = h3c.Replace("{1}", num.ToString());
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
       // The whole match is replaced, so any text the pattern consumed but the template leaves out
       // is dropped from the result.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -568,12 +568,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == null)
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == null)
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // The captured text goes in verbatim, including any '$' it holds, which Regex.Replace will
       // then read as part of the replacement pattern.
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -587,10 +587,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == null)
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == null)
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       // Replacement covers every match in the command, each built from the first match's group 1.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -606,15 +606,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
       // Group 4 feeds {3}, so placeholder numbers and group numbers differ from this point on.
-      string str3 = matche.Groups[4].ToString();
-      if (str1 == null || str2 == "" || str3 == "")
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == null || group2 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
       // No newline marker is added. The source command is returned unchanged with the converted
       // text.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -630,14 +630,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
       // Group 2 carries the required value here. An empty one returns false before the template is
       // filled.
-      if (str1 == null || str2 == "")
+      if (group1 == null || group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -652,15 +652,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[4].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Groups 2 and 4 must each hold text for the rule to apply.
-      if (str1 == null || str2 == "" || str3 == "")
+      if (group1 == null || group2 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -675,12 +675,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      if (str1 == null || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      if (group1 == null || group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       // Text before and after the match in the command is kept in the converted line.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -695,15 +695,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
       // The checks run left to right and stop at the first empty value.
-      if (str1 == null || str2 == "" || str3 == "")
+      if (group1 == null || group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -718,18 +718,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Group 6 needs a pattern with at least six groups. With fewer, it reads as empty and the
       // rule returns false.
-      string str3 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group6 = matche.Groups[6].ToString();
+      if (group2 == "" || group4 == "" || group6 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
+      h3c = h3c.Replace("{4}", group6);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The newline follows the whole matched text, including the parts in the skipped groups.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -746,18 +746,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Groups 3 and 5 may be empty without affecting the result, since only groups 2, 4 and 6 are
       // checked.
-      string str3 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group6 = matche.Groups[6].ToString();
+      if (group2 == "" || group4 == "" || group6 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
+      h3c = h3c.Replace("{4}", group6);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // Marking uses group 0, which always covers the full match whatever groups it contains.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -774,17 +774,17 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Groups 4 and 5 are adjacent here, unlike the 2/4/6 spacing in ACLTranslate28.
-      string str3 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group5 = matche.Groups[5].ToString();
+      if (group2 == "" || group4 == "" || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
-      h3c = h3c.Replace("{4}", str3);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
+      h3c = h3c.Replace("{4}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The source gets the same newline marker as in the other 3499-offset rules.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -801,15 +801,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Both value groups must hold text. Group 3 is not consulted.
-      if (str1 == "" || str2 == "")
+      if (group2 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // On success the source comes back with a newline after the matched text.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -827,14 +827,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // An empty or non-numeric group 1 throws before the value checks run.
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "")
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group2 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // Every identical copy of the matched text in the command receives the newline.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -851,16 +851,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Group 3 may be empty, since the pattern's numbering puts the required values in groups 2
       // and 4.
-      if (str1 == "" || str2 == "")
+      if (group2 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The newline marker is built from the first match only.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -877,15 +877,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      int num = int.Parse(matche.Groups[1].ToString()) + 3499;
-      string str1 = matche.Groups[2].ToString();
-      string str2 = matche.Groups[4].ToString();
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 3499;
+      string group2 = matche.Groups[2].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Either required value being empty yields a false result with the command unchanged.
-      if (str1 == "" || str2 == "")
+      if (group2 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", num.ToString());
-      h3c = h3c.Replace("{2}", str1);
-      h3c = h3c.Replace("{3}", str2);
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       // The source is marked only after the converted text has been produced.
       cmd_Proto = cmd_Proto.Replace(matche.Groups[0].ToString(), matche.Groups[0].ToString() + "\n");
@@ -901,11 +901,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == "")
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // The value is already a string, so the ToString call returns it as is.
-      h3c = h3c.Replace("{1}", str.ToString());
+      h3c = h3c.Replace("{1}", group1.ToString());
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1034,11 +1034,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Regex regex = new Regex(cisco);
       // On a miss, Match gives an unsuccessful match whose Groups[1] value is empty, which the
       // next check catches.
-      string str = regex.Match(cmd_Proto).Groups[1].ToString();
-      if (str == "")
+      string group1 = regex.Match(cmd_Proto).Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // Group 1 text goes into {1} unchanged, and no source marker is added.
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1053,13 +1053,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
+      string group1 = matche.Groups[1].ToString();
       // Group 3 supplies {2}, so the pattern's group numbering must place the value there.
-      string str2 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "")
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1074,15 +1074,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
       // Any further groups in the pattern are neither read nor checked.
-      string str3 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1097,12 +1097,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
       // The source command is returned without a newline marker.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1118,11 +1118,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
+      string group1 = matche.Groups[1].ToString();
       // An empty group 1, such as an optional group that did not match, stops the rule.
-      if (str == "")
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1144,10 +1144,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == "")
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       // Regex.Replace applies the filled template to every match in the command.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1162,13 +1162,13 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
       // Either empty value rejects the command unchanged.
-      if (str1 == "" || str2 == "")
+      if (group1 == "" || group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1183,15 +1183,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
       // The check list matches the groups read. Groups beyond 3 may be absent.
-      if (str1 == "" || str2 == "" || str3 == "")
+      if (group1 == "" || group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1205,14 +1205,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
       // Unfilled placeholder numbers in the template remain as literal text.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1228,15 +1228,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Group 2 is not checked, so it may be empty.
-      if (str1 == "" || str2 == "" || str3 == "")
+      if (group1 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
+      h3c = h3c.Replace("{3}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1250,14 +1250,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
+      h3c = h3c.Replace("{3}", group4);
       // The source is returned unmarked alongside the converted line.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1272,14 +1272,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
+      h3c = h3c.Replace("{3}", group4);
       // Each match is replaced using the values from the first match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1295,12 +1295,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
       // No offset and no newline marker are applied.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1323,10 +1323,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == "")
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       // A '$' inside the captured text would be read as part of the replacement pattern by
       // Regex.Replace.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -1342,10 +1342,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == "")
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       // The whole match is swapped for the filled template.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1360,12 +1360,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      if (str1 == "" || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      if (group1 == "" || group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       // Text outside the match passes through unchanged.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1380,12 +1380,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      if (str1 == "" || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      if (group1 == "" || group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       // No source marker is added, so the command comes back as it arrived.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1400,15 +1400,15 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       // {3} is filled last, after the earlier values have already been inserted.
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{3}", group3);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1422,21 +1422,21 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // The grouping in parentheses does not change the meaning: any empty value fails the rule.
-      if (str1 == "" || str2 == "" || str3 == "" || (str4 == "" || str5 == ""))
+      if (group1 == "" || group2 == "" || group3 == "" || (group4 == "" || group5 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       // Five literal replacements run in order, so a value that contains a later placeholder's
       // text is rewritten too.
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{5}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1453,8 +1453,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
       // No emptiness check precedes the parse, so the pattern must always capture digits in group
       // 1 when it matches.
-      int num = int.Parse(matche.Groups[1].ToString()) + 4496;
-      h3c = h3c.Replace("{1}", num.ToString());
+      int aclNumber = int.Parse(matche.Groups[1].ToString()) + 4496;
+      h3c = h3c.Replace("{1}", aclNumber.ToString());
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1476,10 +1476,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == "")
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str);
+      h3c = h3c.Replace("{1}", group1);
       // The filled template replaces every match in the command.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1494,12 +1494,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      if (str1 == "" || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      if (group1 == "" || group2 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
       // The source is not marked, and the converted text goes back as the third argument.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1514,19 +1514,19 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // The first empty group stops the evaluation and the rule returns false.
-      if (str1 == "" || str2 == "" || str3 == "" || (str4 == "" || str5 == ""))
+      if (group1 == "" || group2 == "" || group3 == "" || (group4 == "" || group5 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1540,19 +1540,19 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // Groups beyond 5 are ignored, whether or not the pattern has them.
-      if (str1 == "" || str2 == "" || str3 == "" || (str4 == "" || str5 == ""))
+      if (group1 == "" || group2 == "" || group3 == "" || (group4 == "" || group5 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1566,18 +1566,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || str3 == "" || (str4 == "" || str5 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || group3 == "" || (group4 == "" || group5 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // Regex.Replace also expands any $-references left in the template against each match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1592,22 +1592,22 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
       // With six required groups, any optional part of the pattern that ends up empty rejects the
       // command.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1621,14 +1621,14 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "" || str3 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group2 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
       // Values come from the first match, even if the command matches more than once.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1643,17 +1643,17 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // Each of the four values must contain at least one character.
-      if (str1 == "" || str2 == "" || str3 == "" || str4 == "")
+      if (group1 == "" || group2 == "" || group3 == "" || group4 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1668,22 +1668,22 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
       // From here the placeholder number is one less than the group number.
-      string str5 = matche.Groups[6].ToString();
-      string str6 = matche.Groups[7].ToString();
+      string group6 = matche.Groups[6].ToString();
+      string group7 = matche.Groups[7].ToString();
       // Group 5 is not checked and may be empty.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group6 == "" || group7 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group6);
+      h3c = h3c.Replace("{6}", group7);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1697,19 +1697,19 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // Any single empty group rejects the command unchanged.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1723,20 +1723,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       // No newline marker is applied to the source.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1751,21 +1751,21 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[6].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group6 = matche.Groups[6].ToString();
       // Group 7 must exist in the pattern, or it reads as empty and the rule fails.
-      string str6 = matche.Groups[7].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group7 = matche.Groups[7].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group6 == "" || group7 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group6);
+      h3c = h3c.Replace("{6}", group7);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1779,18 +1779,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // The filled template replaces each match of the pattern in the command.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1805,20 +1805,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       // Any placeholder beyond {6} in the template stays literal.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1833,20 +1833,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[6].ToString();
-      string str6 = matche.Groups[7].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group6 = matche.Groups[6].ToString();
+      string group7 = matche.Groups[7].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group6 == "" || group7 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group6);
+      h3c = h3c.Replace("{6}", group7);
       // The source command is returned without changes next to the converted line.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1861,19 +1861,19 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // The checks cover exactly the groups that are read.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1888,20 +1888,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[6].ToString();
-      string str6 = matche.Groups[7].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group6 = matche.Groups[6].ToString();
+      string group7 = matche.Groups[7].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group6 == "" || group7 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group6);
+      h3c = h3c.Replace("{6}", group7);
       // Every match is replaced with the template filled from the first match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1916,21 +1916,21 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // Group 7 feeds {6}, so group 6 may be empty without affecting the rule.
-      string str6 = matche.Groups[7].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group7 = matche.Groups[7].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group7 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group7);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -1944,20 +1944,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[7].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group7 = matche.Groups[7].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group7 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group7);
       // The converted text keeps everything outside the match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -1973,25 +1973,25 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[7].ToString();
-      string str7 = matche.Groups[8].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group7 = matche.Groups[7].ToString();
+      string group8 = matche.Groups[8].ToString();
       // All seven values must be non-empty. Group 8 must exist in the pattern, or it reads as
       // empty and the rule fails.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == "" || str7 == ""))
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group7 == "" || group8 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group7);
       // {7} is filled last, after six earlier literal replacements.
-      h3c = h3c.Replace("{7}", str7);
+      h3c = h3c.Replace("{7}", group8);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -2005,18 +2005,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // No offset and no newline marker are applied.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2031,18 +2031,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // Each match is replaced with the same filled template.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2057,18 +2057,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // The source command is returned untouched beside the converted text.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2083,20 +2083,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       // $-references in the template are still expanded by Regex.Replace after the placeholders
       // are filled.
       string newValue = regex.Replace(cmd_Proto, h3c);
@@ -2112,20 +2112,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       // Every match in the command is replaced.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2140,20 +2140,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       // No newline marker is added to the source.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2168,20 +2168,20 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      string str6 = matche.Groups[6].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || (str5 == "" || str6 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || (group5 == "" || group6 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
-      h3c = h3c.Replace("{6}", str6);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
+      h3c = h3c.Replace("{6}", group6);
       // Values come only from the first match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2197,19 +2197,19 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[5].ToString();
-      string str5 = matche.Groups[6].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group5 = matche.Groups[5].ToString();
+      string group6 = matche.Groups[6].ToString();
       // Group 4 is not checked, so it may be empty.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      if (group1 == "" || group2 == "" || (group3 == "" || group5 == "") || group6 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group5);
+      h3c = h3c.Replace("{5}", group6);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -2223,16 +2223,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       // The whole match is replaced by the filled template.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2247,18 +2247,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // The returned source carries no newline marker.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2273,18 +2273,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // Every match is replaced, each using the first match's values.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2299,16 +2299,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       // Text outside the match is kept as it was.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2323,18 +2323,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // Any unfilled placeholders in the template stay literal.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2350,12 +2350,12 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      if (str1 == "" || str2 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      if (group1 == "" || group3 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
       // No offset is applied and the source is not marked.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2370,18 +2370,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // The template is applied to each match of the pattern.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2397,17 +2397,17 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[3].ToString();
-      string str3 = matche.Groups[4].ToString();
-      string str4 = matche.Groups[5].ToString();
+      string group1 = matche.Groups[1].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
       // Group 2 is not checked and may be empty.
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == ""))
+      if (group1 == "" || group3 == "" || (group4 == "" || group5 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group3);
+      h3c = h3c.Replace("{3}", group4);
+      h3c = h3c.Replace("{4}", group5);
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
     }
@@ -2421,16 +2421,16 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == ""))
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == ""))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
       // The source comes back unmarked.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2445,18 +2445,18 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str1 = matche.Groups[1].ToString();
-      string str2 = matche.Groups[2].ToString();
-      string str3 = matche.Groups[3].ToString();
-      string str4 = matche.Groups[4].ToString();
-      string str5 = matche.Groups[5].ToString();
-      if (str1 == "" || str2 == "" || (str3 == "" || str4 == "") || str5 == "")
+      string group1 = matche.Groups[1].ToString();
+      string group2 = matche.Groups[2].ToString();
+      string group3 = matche.Groups[3].ToString();
+      string group4 = matche.Groups[4].ToString();
+      string group5 = matche.Groups[5].ToString();
+      if (group1 == "" || group2 == "" || (group3 == "" || group4 == "") || group5 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str1);
-      h3c = h3c.Replace("{2}", str2);
-      h3c = h3c.Replace("{3}", str3);
-      h3c = h3c.Replace("{4}", str4);
-      h3c = h3c.Replace("{5}", str5);
+      h3c = h3c.Replace("{1}", group1);
+      h3c = h3c.Replace("{2}", group2);
+      h3c = h3c.Replace("{3}", group3);
+      h3c = h3c.Replace("{4}", group4);
+      h3c = h3c.Replace("{5}", group5);
       // Each match is replaced using the values of the first match.
       string newValue = regex.Replace(cmd_Proto, h3c);
       return new TranslatorResult(true, cmd_Proto, newValue);
@@ -2471,10 +2471,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
       Match matche = regex.Match(cmd_Proto);
       if (!regex.IsMatch(cmd_Proto))
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      string str = matche.Groups[1].ToString();
-      if (str == "")
+      string group1 = matche.Groups[1].ToString();
+      if (group1 == "")
         return new TranslatorResult(false, cmd_Proto, cmd_Proto);
-      h3c = h3c.Replace("{1}", str.ToString());
+      h3c = h3c.Replace("{1}", group1.ToString());
       // The filled template replaces every match, and the source is returned without a newline
       // marker.
       string newValue = regex.Replace(cmd_Proto, h3c);

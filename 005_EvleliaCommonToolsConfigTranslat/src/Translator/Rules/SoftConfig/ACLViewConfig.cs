@@ -51,11 +51,11 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     // The template holds the name in a {0} slot: "acl number {0}" with name "3001"
                     // gives "acl number 3001". A "{1}" or a lone brace in the template makes
                     // string.Format throw, and control goes to the catch below.
-                    string str1 = string.Format(h3c, name);
-                    // Regex.Replace puts str1 in place of every match of the pattern in the line
-                    // and keeps any text outside the matches. str1 is read as a replacement
+                    string replacement = string.Format(h3c, name);
+                    // Regex.Replace puts it in place of every match of the pattern in the line
+                    // and keeps any text outside the matches. The text is read as a replacement
                     // pattern, so a "$" sequence in it is expanded rather than copied.
-                    dest_Pro = reg.Replace(cmd_Proto, str1);
+                    dest_Pro = reg.Replace(cmd_Proto, replacement);
                     // The flag comes from the capture, not from comparing texts, so it is true
                     // even when the rewritten line equals the source.
                     result.IsChange = true;
