@@ -67,14 +67,14 @@ namespace Evlelia.Maintenance.Service
                                             if (variableValues.Count == 0)
                                             {
                                                 Dictionary<string, string> variableValue = new Dictionary<string, string>();
-                                                variableValue.Add(matchStr, (string)preConditionValue);
+                                                variableValue.Add(matchStr, preConditionValue);
                                                 subVariableValues.Add(variableValue);
                                                 continue;
                                             }
                                             foreach (var variableValueOld in variableValues)
                                             {
                                                 Dictionary<string, string> variableValueNew = new Dictionary<string, string>(variableValueOld);
-                                                variableValueNew.Add(matchStr, (string)preConditionValue);
+                                                variableValueNew.Add(matchStr, preConditionValue);
                                                 subVariableValues.Add(variableValueNew);
                                             }
 
@@ -93,7 +93,7 @@ namespace Evlelia.Maintenance.Service
                             {
                                 for (int i = 0; i < subSysTempList.Count; i++)
                                 {
-                                    string cmdStrNew = (string)subSysTempList[i];
+                                    string cmdStrNew = subSysTempList[i];
                                     //第一条命令为"[]..." 单独处理
                                     if (i == 0)
                                     {
@@ -171,7 +171,7 @@ namespace Evlelia.Maintenance.Service
                                     //循环当前所示量程的值
                                     foreach (var preConditionValue in variable.valueList)
                                     {
-                                        gatherCmdStrListNew.Add(replaceFirstKey(gatherCmdStr, matchStr, (string)preConditionValue));
+                                        gatherCmdStrListNew.Add(replaceFirstKey(gatherCmdStr, matchStr, preConditionValue));
                                     }
                                 }
                                 gatherCmdStrList.RemoveRange(0, gatherCmdStrList.Count);

@@ -266,7 +266,7 @@ namespace Evlelia.Maintenance.Service
                     loginDeviceProxyConfig.SetProxyNumber(vm.ProxiesVm.ResultProxies.Count);
                     foreach (var item in vm.ProxiesVm.ResultProxies)
                     {
-                        loginDeviceProxyConfig.SetProxyConfig((int)item.ProxyLevel,
+                        loginDeviceProxyConfig.SetProxyConfig(item.ProxyLevel,
                             Mapper.MapProxyLoginModeShortToEnum(item.LoginMode).ToString().ToLower(),
                             item.IP,
                             item.Port.ToString(),
@@ -437,7 +437,7 @@ namespace Evlelia.Maintenance.Service
             catch (EvleliaDeviceConnException dce)
             {
                 Lgr.Error(dce);
-                res.ErrorCode = 230050021;
+                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_CONNECT_DEVICE_ERROR;
                 res.ErrorDesc = LocalMessageManager.Instance.GetMessage(dce.ErrorCode, dce.Reason);
                 return res;
             }
@@ -451,8 +451,8 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                res.ErrorCode = 230050021;
-                res.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050021);
+                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_CONNECT_DEVICE_ERROR;
+                res.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_CONNECT_DEVICE_ERROR);
                 return res;
             }
             finally
@@ -597,7 +597,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (currentWorker.CancellationPending)
                 {
-                    res.ErrorCode = 230050000;
+                    res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                     res.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                     return res;
@@ -631,7 +631,7 @@ namespace Evlelia.Maintenance.Service
 
                         if (currentWorker.CancellationPending)
                         {
-                            res.ErrorCode = 230050000;
+                            res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                             res.ErrorDesc = "JobCancelled";
                             eventArgs.Cancel = true;
                             return res;
@@ -775,7 +775,7 @@ namespace Evlelia.Maintenance.Service
 
                                 if (currentWorker.CancellationPending)
                                 {
-                                    res.ErrorCode = 230050000;
+                                    res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                                     res.ErrorDesc = "JobCancelled";
                                     eventArgs.Cancel = true;
                                     return res;
@@ -794,7 +794,7 @@ namespace Evlelia.Maintenance.Service
                                     {
                                         if (currentWorker.CancellationPending)
                                         {
-                                            res.ErrorCode = 230050000;
+                                            res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                                             res.ErrorDesc = "JobCancelled";
                                             eventArgs.Cancel = true;
                                             return res;
@@ -822,7 +822,7 @@ namespace Evlelia.Maintenance.Service
                                         {
                                             if (currentWorker.CancellationPending)
                                             {
-                                                res.ErrorCode = 230050000;
+                                                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                                                 res.ErrorDesc = "JobCancelled";
                                                 eventArgs.Cancel = true;
                                                 return res;
@@ -854,7 +854,7 @@ namespace Evlelia.Maintenance.Service
                                         {
                                             if (currentWorker.CancellationPending)
                                             {
-                                                res.ErrorCode = 230050000;
+                                                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                                                 res.ErrorDesc = "JobCancelled";
                                                 eventArgs.Cancel = true;
                                                 return res;
@@ -996,7 +996,7 @@ namespace Evlelia.Maintenance.Service
 
                         if (currentWorker.CancellationPending)
                         {
-                            res.ErrorCode = 230050000;
+                            res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                             res.ErrorDesc = "JobCancelled";
                             File.Delete(diagCollectDevice.DiagFileName);
                             eventArgs.Cancel = true;
@@ -1016,11 +1016,11 @@ namespace Evlelia.Maintenance.Service
             catch (EvleliaDeviceConnException dce)
             {
                 Lgr.Error(dce);
-                res.ErrorCode = 230050021;
+                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_CONNECT_DEVICE_ERROR;
                 res.ErrorDesc = LocalMessageManager.Instance.GetMessage(dce.ErrorCode, dce.Reason);
                 if (currentWorker.CancellationPending)
                 {
-                    res.ErrorCode = 230050000;
+                    res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                     res.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -1038,7 +1038,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (currentWorker.CancellationPending)
                 {
-                    res.ErrorCode = 230050000;
+                    res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                     res.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -1047,7 +1047,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                res.ErrorCode = 230050002;
+                res.ErrorCode = EvleliaMaintenanceErrorCode.COLLECT_DIAGNOSTIC_INFO_ERROR;
                 res.ErrorDesc = e.Message;
                 if (!is3PreSuccess)
                 {
@@ -1056,7 +1056,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (currentWorker.CancellationPending)
                 {
-                    res.ErrorCode = 230050000;
+                    res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                     res.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -1486,7 +1486,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                res.ErrorCode = 230050008;
+                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED;
                 res.ErrorDesc = e.Message;
                 return res;
             }
@@ -1655,7 +1655,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                res.ErrorCode = 230050017;
+                res.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_FAILED;
                 res.ErrorDesc = e.Message;
                 return res;
             }

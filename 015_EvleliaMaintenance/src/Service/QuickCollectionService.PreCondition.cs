@@ -66,7 +66,7 @@ namespace Evlelia.Maintenance.Service
                     continue;
                 }
                 object[] args = inputParams == "" ? new object[] { "" } : inputParams.Split(',').Select(p => p.Trim())
-                    .Select(p => p.Equals("echo", StringComparison.OrdinalIgnoreCase) ? (object)echo
+                    .Select(p => p.Equals("echo", StringComparison.OrdinalIgnoreCase) ? echo
                         : preConditionDic.ContainsKey(p) ? (object)preConditionDic[p] : throw new Exception("解析preCondition.txt文件出错")).ToArray();
                 object result = d.callPython(methodName, args);
                 Lgr.Info(string.Format("python交互结果{0}**** 调用方法{1}", result, methodName));

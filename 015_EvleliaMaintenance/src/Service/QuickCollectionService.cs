@@ -86,7 +86,7 @@ namespace Evlelia.Maintenance.Service
                             foreach (var prxy in vm.ProxiesVm.ResultProxies)
                             {
                                 proxyConfig.SetProxyConfig(
-                                    (int)prxy.ProxyLevel,
+                                    prxy.ProxyLevel,
                                     Mapper.MapProxyLoginModeShortToEnum(prxy.LoginMode).ToString().ToLower(),
                                     prxy.IP, prxy.Port.ToString(), prxy.UserName,
                                     SecretHelper.DecryptPasswordStr(prxy.Password),
@@ -115,7 +115,7 @@ namespace Evlelia.Maintenance.Service
                             foreach (var prxy in vm.ProxiesVm.ResultProxies)
                             {
                                 proxyConfig.SetProxyConfig(
-                                    (int)prxy.ProxyLevel,
+                                    prxy.ProxyLevel,
                                     Mapper.MapProxyLoginModeShortToEnum(prxy.LoginMode).ToString().ToLower(),
                                     prxy.IP, prxy.Port.ToString(), prxy.UserName,
                                     SecretHelper.DecryptPasswordStr(prxy.Password),
@@ -227,15 +227,15 @@ namespace Evlelia.Maintenance.Service
                     dcc.SetComConfig(device.ConnectionCom().BaudRate.ToString(), device.ConnectionCom().Parity.ToStringEx(),
                         device.ConnectionCom().DataBits.ToString(), device.ConnectionCom().StopBits.ToStringEx());
                 }
-                var dcc2 = new DeviceCommunicationProxyConfiguration();
+                var proxyConfig = new DeviceCommunicationProxyConfiguration();
                 if (device.IsProxyEnable)
                 {
                     var proxyCfg = device.DeviceProxies();
                     if (proxyCfg != null)
                     {
-                        dcc2.ProxyArr = proxyCfg.ToProxyConfigurations().ToArray();
+                        proxyConfig.ProxyArr = proxyCfg.ToProxyConfigurations().ToArray();
                     }
-                    deviceCommuniaction = new NewDeviceCommunication(dcc, dcc2);
+                    deviceCommuniaction = new NewDeviceCommunication(dcc, proxyConfig);
                 }
                 else
                 {
@@ -734,8 +734,8 @@ namespace Evlelia.Maintenance.Service
                                 return "quickStop";
                             }
                             var intervalTime = Regex.Match(cmd, @"sleep\s+interval\s+(\d+)").Groups[1].Value.Trim();
-                            var ss = int.Parse(intervalTime) * 1000;
-                            System.Threading.Thread.Sleep(ss);
+                            var intervalMs = int.Parse(intervalTime) * 1000;
+                            System.Threading.Thread.Sleep(intervalMs);
                         }
                         else if (Regex.IsMatch(cmd, @"@@.*@@"))
                         {
@@ -862,8 +862,8 @@ namespace Evlelia.Maintenance.Service
                         if (Regex.IsMatch(cmd, @"sleep\s+interval\s+(\d+)"))
                         {
                             var intervalTime = Regex.Match(cmd, @"sleep\s+interval\s+(\d+)").Groups[1].Value.Trim();
-                            var ss = int.Parse(intervalTime) * 1000;
-                            System.Threading.Thread.Sleep(ss);
+                            var intervalMs = int.Parse(intervalTime) * 1000;
+                            System.Threading.Thread.Sleep(intervalMs);
                         }
                         else if (Regex.IsMatch(cmd, @"@@.*@@"))
                         {

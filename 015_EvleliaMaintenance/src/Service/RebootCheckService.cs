@@ -257,7 +257,7 @@ namespace Evlelia.Maintenance.Service
                     proxyConfiguration.SetProxyNumber(vm.ProxiesVm.ResultProxies.Count);
                     foreach (var deviceProxyCfg in vm.ProxiesVm.ResultProxies)
                     {
-                        proxyConfiguration.SetProxyConfig((int)deviceProxyCfg.ProxyLevel,
+                        proxyConfiguration.SetProxyConfig(deviceProxyCfg.ProxyLevel,
                            Mapper.MapProxyLoginModeShortToEnum(deviceProxyCfg.LoginMode).ToString().ToLower(),
                            deviceProxyCfg.IP, deviceProxyCfg.Port.ToString(), deviceProxyCfg.UserName,
                             deviceProxyCfg.Password.DecryptPasswordStr(),
@@ -437,7 +437,7 @@ namespace Evlelia.Maintenance.Service
                     Lgr.Debug(le);
                 }
                 Lgr.Error(je);
-                ret.ErrorCode = 230070014;
+                ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_CONNECT_DEVICE_ERROR;
                 ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(je.ErrorCode, je.Reason);
             }
             catch (EvleliaException he)
@@ -471,8 +471,8 @@ namespace Evlelia.Maintenance.Service
                     Lgr.Debug(le);
                 }
                 Lgr.Error(e);
-                ret.ErrorCode = 230070014;
-                ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(230070014);
+                ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_CONNECT_DEVICE_ERROR;
+                ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REBOOT_CONNECT_DEVICE_ERROR);
             }
             return ret;
         }
@@ -568,7 +568,7 @@ namespace Evlelia.Maintenance.Service
                 if (currentWorker.CancellationPending == true)
                 {
                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     try
                     {
@@ -684,7 +684,7 @@ namespace Evlelia.Maintenance.Service
                 if (currentWorker.CancellationPending == true)
                 {
                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     try
                     {
@@ -749,7 +749,7 @@ namespace Evlelia.Maintenance.Service
                 if (currentWorker.CancellationPending == true)
                 {
                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     try
                     {
@@ -796,7 +796,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (falseNumber == 2)
                 {
-                    Application.Current.Dispatcher.Invoke((Action)(
+                    Application.Current.Dispatcher.Invoke(
                         () =>
                         {
                             if (!_notifyService.ShowConfirm($"设备 {rebootCollectDevice.ItemName} 当前版本继续执行脚本存在异常重启风险，是否继续？", "请确认"))
@@ -804,7 +804,7 @@ namespace Evlelia.Maintenance.Service
                                 rebootCollectDevice.AnalysisResult = AnalysisResult.ScriptDanger;
                             }
                             return;
-                        }));
+                        });
                 }
                 if (rebootCollectDevice.AnalysisResult == AnalysisResult.ScriptDanger)
                 {
@@ -826,7 +826,7 @@ namespace Evlelia.Maintenance.Service
                 if (currentWorker.CancellationPending == true)
                 {
                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     try
                     {
@@ -870,7 +870,7 @@ namespace Evlelia.Maintenance.Service
                             if (currentWorker.CancellationPending == true)
                             {
                                 //中断选择，1，中断该脚本的处理工作，返回正确。
-                                ret.ErrorCode = 230070015;
+                                ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                                 ret.ErrorDesc = "JobCancelled";
                                 //此处提前没有进行FTP登出
                                 eventArgs.Cancel = true;
@@ -911,7 +911,7 @@ namespace Evlelia.Maintenance.Service
                                 if (currentWorker.CancellationPending == true)
                                 {
                                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                                    ret.ErrorCode = 230070015;
+                                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                                     ret.ErrorDesc = "JobCancelled";
                                     //此处提前没有进行FTP登出
                                     eventArgs.Cancel = true;
@@ -972,7 +972,7 @@ namespace Evlelia.Maintenance.Service
                                 if (currentWorker.CancellationPending == true)
                                 {
                                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                                    ret.ErrorCode = 230070015;
+                                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                                     ret.ErrorDesc = "JobCancelled";
                                     //此处提前没有进行FTP登出
                                     eventArgs.Cancel = true;
@@ -1047,7 +1047,7 @@ namespace Evlelia.Maintenance.Service
                 if (currentWorker.CancellationPending == true)
                 {
                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     try
                     {
@@ -1118,7 +1118,7 @@ namespace Evlelia.Maintenance.Service
                 if (currentWorker.CancellationPending == true)
                 {
                     //中断选择，1，中断该脚本的处理工作，返回正确。
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     try
                     {
@@ -1168,7 +1168,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 rebootCollectDevice.ProcessTime = $"进程运行最大时长为{(maxDay / 24).ToString()}天";
                 rebootCollectDevice.DeviceTime = (deviceTime).ToString() + "小时";
-                if ((maxDay) >= 4800 || (maxDay) >= 3600 && (maxDay) < 4800 && ((float)maxDay / (float)deviceTime) > 0.1)
+                if ((maxDay) >= 4800 || (maxDay) >= 3600 && (maxDay) < 4800 && ((float)maxDay / deviceTime) > 0.1)
                 {
                     rebootCollectDevice.AnalysisResult = AnalysisResult.LongTime;
                     rebootCollectDevice.Suggestion = "设备存在异常重启风险，建议提前规划将设备升级至最新版本";
@@ -1195,11 +1195,11 @@ namespace Evlelia.Maintenance.Service
                     Lgr.Debug(le);
                 }
                 Lgr.Error(je);
-                ret.ErrorCode = 230070014;
+                ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_CONNECT_DEVICE_ERROR;
                 ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(je.ErrorCode, je.Reason);
                 if (currentWorker.CancellationPending == true)
                 {
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -1224,7 +1224,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (currentWorker.CancellationPending == true)
                 {
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -1241,7 +1241,7 @@ namespace Evlelia.Maintenance.Service
                     Lgr.Debug(le);
                 }
                 Lgr.Error(e);
-                ret.ErrorCode = 230050002;
+                ret.ErrorCode = EvleliaMaintenanceErrorCode.COLLECT_DIAGNOSTIC_INFO_ERROR;
                 ret.ErrorDesc = e.Message;
                 if (!is3PreSuccess)
                 {
@@ -1249,7 +1249,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (currentWorker.CancellationPending == true)
                 {
-                    ret.ErrorCode = 230070015;
+                    ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_JOB_CANCELED;
                     ret.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -1392,7 +1392,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                ret.ErrorCode = 230070002;
+                ret.ErrorCode = EvleliaMaintenanceErrorCode.REBOOT_EXPORT_FAILED;
                 ret.ErrorDesc = e.Message;
                 return ret;
             }

@@ -142,7 +142,7 @@ namespace Evlelia.Maintenance.Service
                 proxyConfiguration.SetProxyNumber(vm.ProxiesVm.ResultProxies.Count);
                 foreach (var deviceProxyCfg in vm.ProxiesVm.ResultProxies)
                 {
-                    proxyConfiguration.SetProxyConfig((int)deviceProxyCfg.ProxyLevel,
+                    proxyConfiguration.SetProxyConfig(deviceProxyCfg.ProxyLevel,
                         Mapper.MapProxyLoginModeShortToEnum(deviceProxyCfg.LoginMode).ToString().ToLower(),
                         deviceProxyCfg.IP, deviceProxyCfg.Port.ToString(), deviceProxyCfg.UserName,
                         deviceProxyCfg.Password.DecryptPasswordStr(),

@@ -135,15 +135,15 @@ namespace Evlelia.Maintenance.Service
                             paramLists[i] = resultearch[arr[i]];
                         }
 
-                        List linux = PyInstance.callPython(name, paramLists);
+                        List pyResult = PyInstance.callPython(name, paramLists);
                         Lgr.Info("得到参数返回的命令列表");
-                        if (linux[0].ToString() != LocalResource.LocalMessageManager.Instance.GetMessage("230070026"))
+                        if (pyResult[0].ToString() != LocalResource.LocalMessageManager.Instance.GetMessage("230070026"))
                         {
-                            return GetResultItem(strTestName, linux);
+                            return GetResultItem(strTestName, pyResult);
                         }
 
                         Lgr.Info("遍历命令列表得到回显");
-                        foreach (var item in (List)linux[2])
+                        foreach (var item in (List)pyResult[2])
                         {
                             string temp = ExecuteCommand(item.ToString(), dc, returnInfoDic);
                             if (!CmdRecongnized(temp))
@@ -161,15 +161,15 @@ namespace Evlelia.Maintenance.Service
 					if (xmlNode != null)
 					{
 						Lgr.Info("存在节点Method");
-						var name2 = ((XmlElement)xmlNode).GetAttribute("name");
-						List linux = new List();
+						var methodName = ((XmlElement)xmlNode).GetAttribute("name");
+						List pyResult = new List();
                         if (xmlCmdParseMethod == null)
                         {
-                            linux = PyInstance.callPython(name2, res);
+                            pyResult = PyInstance.callPython(methodName, res);
                             Lgr.Info("单个命令回显解析");
-                            if (linux[0].ToString() != LocalResource.LocalMessageManager.Instance.GetMessage("230070026"))
+                            if (pyResult[0].ToString() != LocalResource.LocalMessageManager.Instance.GetMessage("230070026"))
                             {
-                                return GetResultItem(strTestName, linux);
+                                return GetResultItem(strTestName, pyResult);
                             }
                             var outParamNode = node.SelectSingleNode("OutParam");
                             if (outParamNode != null)
@@ -177,17 +177,17 @@ namespace Evlelia.Maintenance.Service
                                 Lgr.Info("存在节点OutParam");
                                 var value = ((XmlElement)outParamNode).GetAttribute("name");
                                 Lgr.Info("OutParam-name：" + value);
-                                resultearch.Add(value, (List)linux[2]);
+                                resultearch.Add(value, (List)pyResult[2]);
                                 Lgr.Info("回显" + res + "添加到参数回显字典");
                             }
                         }
                         else
                         {
-                            linux = PyInstance.callPython(name2, list.ToArray());
+                            pyResult = PyInstance.callPython(methodName, list.ToArray());
                             Lgr.Info("得到参数返回的命令列表解析");
-                            if (linux[0].ToString() != LocalResource.LocalMessageManager.Instance.GetMessage("230070026"))
+                            if (pyResult[0].ToString() != LocalResource.LocalMessageManager.Instance.GetMessage("230070026"))
                             {
-                                return GetResultItem(strTestName, linux);
+                                return GetResultItem(strTestName, pyResult);
                             }
                         }
 					}
@@ -248,9 +248,9 @@ namespace Evlelia.Maintenance.Service
 				}
 				else
 				{
-					Lgr.Info((string)list[0].ToString());
-					result.CheckResult = (string)list[0].ToString();
-					result.CheckAdvice = list[1] == null ? string.Empty : (string)list[1].ToString();
+					Lgr.Info(list[0].ToString());
+					result.CheckResult = list[0].ToString();
+					result.CheckAdvice = list[1] == null ? string.Empty : list[1].ToString();
 				}
 
 			}

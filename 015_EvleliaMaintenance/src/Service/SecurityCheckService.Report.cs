@@ -36,7 +36,7 @@ namespace Evlelia.Maintenance.Service
         {
             JobResult jobr = new JobResult()
             {
-                ErrorCode = (int)SystemError.SUCCESS
+                ErrorCode = SystemError.SUCCESS
             };
 
             bool exportResult;
@@ -504,7 +504,7 @@ namespace Evlelia.Maintenance.Service
             }
             catch (EvleliaDeviceConnException ex)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage((int)ex.ErrorCode));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
                 EvleliaExceptionThrowHelper.Throw(ex.ErrorCode);
                 return null;
             }
@@ -626,7 +626,7 @@ namespace Evlelia.Maintenance.Service
             }
             catch (EvleliaDeviceConnException ex)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage((int)ex.ErrorCode));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
                 EvleliaExceptionThrowHelper.Throw(ex.ErrorCode);
                 return null;
             }

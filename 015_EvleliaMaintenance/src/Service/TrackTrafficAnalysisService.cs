@@ -2415,14 +2415,14 @@ namespace Evlelia.Maintenance.Service
                 }
 
                 //遍历写入。
-                int i1 = 0;
-                int i2 = 0;
+                int itemIndex = 0;
+                int laterIndex = 0;
                 List<int> LeftList = new List<int>();
                 foreach (var item in meshList)
                 {
-                    if (LeftList.Contains(i1))
+                    if (LeftList.Contains(itemIndex))
                     {
-                        i1++;
+                        itemIndex++;
                     }
                     else
                     {
@@ -2432,25 +2432,25 @@ namespace Evlelia.Maintenance.Service
                         oWSheet.Cells[5, rowCount] = item.Time;
 
                         //下一个坐标
-                        i2 = i1 + 1;
-                        for (; i2 < meshList.Count; i2++)
+                        laterIndex = itemIndex + 1;
+                        for (; laterIndex < meshList.Count; laterIndex++)
                         {
-                            if (!LeftList.Contains(i2))
+                            if (!LeftList.Contains(laterIndex))
                             {
-                                if (meshList[i2].APName == item.APName)
+                                if (meshList[laterIndex].APName == item.APName)
                                 {
-                                    if (int.Parse(meshList[i2].RSSI) < int.Parse(oWSheet.Cells[4, rowCount].Value.ToString()))
+                                    if (int.Parse(meshList[laterIndex].RSSI) < int.Parse(oWSheet.Cells[4, rowCount].Value.ToString()))
                                     {
-                                        oWSheet.Cells[3, rowCount] = meshList[i2].ResonCode;
-                                        oWSheet.Cells[4, rowCount] = meshList[i2].RSSI;
-                                        oWSheet.Cells[5, rowCount] = meshList[i2].Time;
+                                        oWSheet.Cells[3, rowCount] = meshList[laterIndex].ResonCode;
+                                        oWSheet.Cells[4, rowCount] = meshList[laterIndex].RSSI;
+                                        oWSheet.Cells[5, rowCount] = meshList[laterIndex].Time;
                                     }
-                                    LeftList.Add(i2);
+                                    LeftList.Add(laterIndex);
                                 }
                             }
 
                         }
-                        i1++;
+                        itemIndex++;
                         rowCount++;
                     }
                 }

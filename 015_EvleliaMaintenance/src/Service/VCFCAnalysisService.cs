@@ -88,7 +88,7 @@ namespace Evlelia.Maintenance.Service
             {
                 Lgr.Error(ex);
 
-                jobResult.ErrorCode = 230050021;
+                jobResult.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_CONNECT_DEVICE_ERROR;
                 jobResult.ErrorDesc = LocalMessageManager.Instance.GetMessage(jobResult.ErrorCode);
 
                 return jobResult;
@@ -183,7 +183,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (currentWorker.CancellationPending)
                 {
-                    jobResult.ErrorCode = 230050000;
+                    jobResult.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                     jobResult.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -194,12 +194,12 @@ namespace Evlelia.Maintenance.Service
             {
                 Lgr.Error(ex);
 
-                jobResult.ErrorCode = 230050002;
+                jobResult.ErrorCode = EvleliaMaintenanceErrorCode.COLLECT_DIAGNOSTIC_INFO_ERROR;
                 jobResult.ErrorDesc = ex.Message;
 
                 if (currentWorker.CancellationPending)
                 {
-                    jobResult.ErrorCode = 230050000;
+                    jobResult.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_JOB_CANCELED;
                     jobResult.ErrorDesc = "JobCancelled";
                     eventArgs.Cancel = true;
                 }
@@ -464,7 +464,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                jobResult.ErrorCode = 230050008;//诊断信息分析失败！
+                jobResult.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED;//诊断信息分析失败！
                 jobResult.ErrorDesc = ex.Message;
 
                 return jobResult;
@@ -676,7 +676,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                jobResult.ErrorCode = 230050017;//诊断信息导出失败！
+                jobResult.ErrorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_FAILED;//诊断信息导出失败！
                 jobResult.ErrorDesc = ex.Message;
 
                 return jobResult;

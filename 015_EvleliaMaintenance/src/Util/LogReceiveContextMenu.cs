@@ -82,8 +82,8 @@ namespace Evlelia.Maintenance.Util
                 }
             }
 
-            TabControl tabControl1 = (TabControl)hmv.MainTableControl.NBTableControl;
-            foreach (var item in tabControl1.Items)
+            TabControl tabControl = hmv.MainTableControl.NBTableControl;
+            foreach (var item in tabControl.Items)
             {
                 if (item is TabItem)
                 {

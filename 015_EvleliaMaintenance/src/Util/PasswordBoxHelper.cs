@@ -58,7 +58,7 @@ namespace Evlelia.Maintenance.Util
             //绑定属性发生改变时，取消PasswordBox的PasswordChanged事件
             passwordBox.PasswordChanged -= PasswordChanged;
 
-            if (!(bool)GetIsUpdating(passwordBox))
+            if (!GetIsUpdating(passwordBox))
             {
                 //将页面绑定元素的属性值赋值给PasswordBox的Password属性
                 passwordBox.Password = (string)e.NewValue;

@@ -57,9 +57,9 @@ namespace Evlelia.Maintenance.Model.DevSelectTree
 
         public bool UpdateVisibility(string text)
         {
-            var text1 = text.ToLower();
-            ShallVisible = TargetDevice.DeviceAddress.ToLower().Contains(text1) ||
-                           TargetDevice.DeviceName.ToLower().Contains(text1);
+            var lowerText = text.ToLower();
+            ShallVisible = TargetDevice.DeviceAddress.ToLower().Contains(lowerText) ||
+                           TargetDevice.DeviceName.ToLower().Contains(lowerText);
 
             return ShallVisible;
         }

@@ -161,18 +161,18 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
             DomainProlicyConstant.oriAddGroupList.Add(afterGroups);
             {
-                string text2 = "";
+                string oldGroupsText = "";
                 foreach (var beforeGroup in beforeGroups)
                 {
-                    text2 += "#\r\n";
-                    text2 = text2 + beforeGroup.content + "\r\n";
+                    oldGroupsText += "#\r\n";
+                    oldGroupsText = oldGroupsText + beforeGroup.content + "\r\n";
                     foreach (var addObj in beforeGroup.addressObjects)
                     {
-                        text2 = text2 + " " + addObj.content + "\r\n";
+                        oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                     }
                 }
-                text2 += "#";
-                DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                oldGroupsText += "#";
+                DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                 if (sourceMerge)
                 {
                     Rule afterRule = createRules(rules.First(), afterGroups, null, null);
@@ -214,12 +214,12 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
 
                 }
                 {
-                    string text3 = afterGroups.content + "\r\n";
+                    string newGroupText = afterGroups.content + "\r\n";
                     foreach (var addObj in afterGroups.addressObjects)
                     {
-                        text3 = text3 + " " + addObj.content + "\r\n";
+                        newGroupText = newGroupText + " " + addObj.content + "\r\n";
                     }
-                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                 }
             }
         }
@@ -302,26 +302,26 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                     text = text + item.content + "\r\n";
                 }
                 DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
-                string text2 = "";
+                string oldGroupsText = "";
                 foreach (var item in beforeGroups)
                 {
-                    text2 += "#\r\n";
-                    text2 = text2 + item.content + "\r\n";
+                    oldGroupsText += "#\r\n";
+                    oldGroupsText = oldGroupsText + item.content + "\r\n";
                     foreach (var addObj in item.addressObjects)
                     {
-                        text2 = text2 + " " + addObj.content + "\r\n";
+                        oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                     }
                 }
-                text2 += "#";
-                DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                oldGroupsText += "#";
+                DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                 DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(rule.content);
 
-                string text3 = afterGroups.content + "\r\n";
+                string newGroupText = afterGroups.content + "\r\n";
                 foreach (var item in afterGroups.addressObjects)
                 {
-                    text3 = text3 + " " + item.content + "\r\n";
+                    newGroupText = newGroupText + " " + item.content + "\r\n";
                 }
-                DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                 DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("rule中配置source-ip和destination-ip参数且都不是any,未配置service参数或者service参数配置为any。\\r\\n规则的destination-ip相同，从而合并其source-ip,使其成为一个规则。");
                 DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("上述rule, source-ip对象组合并一个新地址对象");
 
@@ -332,8 +332,8 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                 throw new System.Exception("handleCondSix：SIP合并前后数量不同！");
             }
             {
-                var groups2 = service.groupRulesByAddGroup(intermediateRules, true, false);//按源短地址组进行分组
-                foreach (var list in groups2)
+                var groupsBySource = service.groupRulesByAddGroup(intermediateRules, true, false);//按源短地址组进行分组
+                foreach (var list in groupsBySource)
                 {
                     if (list.Count() == 1)
                     {
@@ -353,26 +353,26 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                         text = text + item.content + "\r\n";
                     }
                     DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
-                    string text2 = "";
+                    string oldGroupsText = "";
                     foreach (var item in beforeGroups)
                     {
-                        text2 += "#\r\n";
-                        text2 = text2 + item.content + "\r\n";
+                        oldGroupsText += "#\r\n";
+                        oldGroupsText = oldGroupsText + item.content + "\r\n";
                         foreach (var addObj in item.addressObjects)
                         {
-                            text2 = text2 + " " + addObj.content + "\r\n";
+                            oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                         }
                     }
-                    text2 += "#";
-                    DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                    oldGroupsText += "#";
+                    DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                     DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(rule.content);
 
-                    string text3 = afterGroups.content + "\r\n";
+                    string newGroupText = afterGroups.content + "\r\n";
                     foreach (var item in afterGroups.addressObjects)
                     {
-                        text3 = text3 + " " + item.content + "\r\n";
+                        newGroupText = newGroupText + " " + item.content + "\r\n";
                     }
-                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                     DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("rule中配置source-ip和destination-ip参数且都不是any,未配置service参数或者service参数配置为any。\\r\\n规则的source-ip相同，从而合并其destination-ip,使其成为一个规则。");
                     DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("上述rule, destination-ip对象组合并一个新地址对象");
                 }
@@ -389,12 +389,12 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             var groups = service.groupRulesBySerGroup(rules);
             for (int i = 0; i < groups.Count(); i++)
             {
-                var list1 = groups[i];
-                var groups2 = service.groupRulesByAddGroup(list1, false, false);
+                var sameServiceRules = groups[i];
+                var groupsByDestination = service.groupRulesByAddGroup(sameServiceRules, false, false);
                 List<Rule> intermediateRules = new List<Rule>();
-                for (int j = 0; j < groups2.Count(); j++)
+                for (int j = 0; j < groupsByDestination.Count(); j++)
                 {
-                    var list = groups2[j];
+                    var list = groupsByDestination[j];
                     if (list.Count() == 1)
                     {
                         intermediateRules.Add(list.First());
@@ -413,26 +413,26 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                         text = text + item.content + "\r\n";
                     }
                     DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
-                    string text2 = "";
+                    string oldGroupsText = "";
                     foreach (var item in beforeGroups)
                     {
-                        text2 += "#\r\n";
-                        text2 = text2 + item.content + "\r\n";
+                        oldGroupsText += "#\r\n";
+                        oldGroupsText = oldGroupsText + item.content + "\r\n";
                         foreach (var addObj in item.addressObjects)
                         {
-                            text2 = text2 + " " + addObj.content + "\r\n";
+                            oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                         }
                     }
-                    text2 += "#";
-                    DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                    oldGroupsText += "#";
+                    DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                     DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(rule.content);
 
-                    string text3 = afterGroups.content + "\r\n";
+                    string newGroupText = afterGroups.content + "\r\n";
                     foreach (var item in afterGroups.addressObjects)
                     {
-                        text3 = text3 + " " + item.content + "\r\n";
+                        newGroupText = newGroupText + " " + item.content + "\r\n";
                     }
-                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                     DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("rule中配置source-ip、destination-ip和service参数且都未配置为any。\\r\\n规则的service、destination-ip相同，合并其source-ip,使其成为一个规则。");
                     DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("上述rule, source-ip对象组合并一个新地址对象");
                 }
@@ -441,11 +441,11 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             for (int i = 0; i < groups.Count(); i++)
             {
                 {
-                    var groups3 = service.groupRulesByAddGroup(groups[i], true, false);//按源短地址组进行分组
+                    var groupsBySource = service.groupRulesByAddGroup(groups[i], true, false);//按源短地址组进行分组
                     List<Rule> intermediateRules = new List<Rule>();
-                    for (int z = 0; z < groups3.Count(); z++)
+                    for (int z = 0; z < groupsBySource.Count(); z++)
                     {
-                        var list = groups3[z];
+                        var list = groupsBySource[z];
                         if (list.Count() == 1)
                         {
                             intermediateRules.Add(list.First());
@@ -467,26 +467,26 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                             text = text + item.content + "\r\n";
                         }
                         DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
-                        string text2 = "";
+                        string oldGroupsText = "";
                         foreach (var item in beforeGroups)
                         {
-                            text2 += "#\r\n";
-                            text2 = text2 + item.content + "\r\n";
+                            oldGroupsText += "#\r\n";
+                            oldGroupsText = oldGroupsText + item.content + "\r\n";
                             foreach (var addObj in item.addressObjects)
                             {
-                                text2 = text2 + " " + addObj.content + "\r\n";
+                                oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                             }
                         }
-                        text2 += "#";
-                        DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                        oldGroupsText += "#";
+                        DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                         DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(rule.content);
 
-                        string text3 = afterGroups.content + "\r\n";
+                        string newGroupText = afterGroups.content + "\r\n";
                         foreach (var item in afterGroups.addressObjects)
                         {
-                            text3 = text3 + " " + item.content + "\r\n";
+                            newGroupText = newGroupText + " " + item.content + "\r\n";
                         }
-                        DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                        DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                         DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("rule中配置source-ip、destination-ip和service参数且都未配置为any。\\r\\n规则的service、source-ip相同，合并其destination-ip,使其成为一个规则。");
                         DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("上述rule,destination-ip对象组合并一个新地址对象");
                     }
@@ -497,16 +497,16 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             {
                 {
                     List<Rule> inSameSerCount = new List<Rule>();
-                    foreach (var list2 in groups)
+                    foreach (var ruleGroup in groups)
                     {
-                        foreach (var list1 in list2)
+                        foreach (var rule in ruleGroup)
                         {
-                            inSameSerCount.Add(list1);
+                            inSameSerCount.Add(rule);
                         }
                     }
                     {
-                        var groups2 = service.groupRulesByAddGroup(inSameSerCount, false, true);
-                        foreach (var list in groups2)
+                        var groupsBySourceAndDestination = service.groupRulesByAddGroup(inSameSerCount, false, true);
+                        foreach (var list in groupsBySourceAndDestination)
                         {
                             if (list.Count() == 1)
                             {
@@ -528,29 +528,29 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                                 text = text + item.content + "\r\n";
                             }
                             DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
-                            string text2 = "";
+                            string oldGroupsText = "";
                             foreach (var item in beforeGroups)
                             {
                                 if (item != null)
                                 {
-                                    text2 += "#\r\n";
-                                    text2 = text2 + item.content + "\r\n";
+                                    oldGroupsText += "#\r\n";
+                                    oldGroupsText = oldGroupsText + item.content + "\r\n";
                                     foreach (var addObj in item.serviceObjects)
                                     {
-                                        text2 = text2 + " " + addObj.content + "\r\n";
+                                        oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                                     }
                                 }
                             }
-                            text2 += "#";
-                            DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                            oldGroupsText += "#";
+                            DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                             DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(rule.content);
 
-                            string text3 = afterGroups.content + "\r\n";
+                            string newGroupText = afterGroups.content + "\r\n";
                             foreach (var item in afterGroups.serviceObjects)
                             {
-                                text3 = text3 + " " + item.content + "\r\n";
+                                newGroupText = newGroupText + " " + item.content + "\r\n";
                             }
-                            DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                            DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                             DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("rule中配置source-ip、destination-ip和service参数且都未配置为any。\\r\\n规则的destination-ip、source-ip相同，合并其service,使其成为一个规则。");
                             DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("上述rule,service对象组合并一个新地址对象");
                         }
@@ -577,21 +577,21 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text);
             DomainProlicyConstant.oriSerGroupList.Add(afterGroups);
             {
-                string text2 = "";
+                string oldGroupsText = "";
                 foreach (var beforeGroup in beforeGroups)
                 {
                     if (beforeGroup != null)
                     {
-                        text2 += "#\r\n";
-                        text2 = text2 + beforeGroup.content + "\r\n";
+                        oldGroupsText += "#\r\n";
+                        oldGroupsText = oldGroupsText + beforeGroup.content + "\r\n";
                         foreach (var addObj in beforeGroup.serviceObjects)
                         {
-                            text2 = text2 + " " + addObj.content + "\r\n";
+                            oldGroupsText = oldGroupsText + " " + addObj.content + "\r\n";
                         }
                     }
                 }
-                text2 += "#";
-                DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(text2);
+                oldGroupsText += "#";
+                DomainProlicyConstant.policyMergeDetailsConstant.oldData.Add(oldGroupsText);
                 {
                     Rule afterRule = createRules(rules.First(), null, null, afterGroups);
                     afterRule.makedBy = rules;
@@ -602,12 +602,12 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                     DomainProlicyConstant.policyMergeDetailsConstant.desr.Add("上述rule,Service对象组合并一个新地址对象");
                 }
                 {
-                    string text3 = afterGroups.content + "\r\n";
+                    string newGroupText = afterGroups.content + "\r\n";
                     foreach (var addObj in afterGroups.serviceObjects)
                     {
-                        text3 = text3 + " " + addObj.content + "\r\n";
+                        newGroupText = newGroupText + " " + addObj.content + "\r\n";
                     }
-                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(text3);
+                    DomainProlicyConstant.policyMergeDetailsConstant.newData.Add(newGroupText);
                 }
             }
         }
@@ -804,9 +804,9 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
             }
             if (count == 2)
             {
-                string temp0 = System.Text.RegularExpressions.Regex.Match(ruleList[indexes[0]].name, @"(\S+)-(\S+)").Groups[1].ToString();
-                string temp1 = System.Text.RegularExpressions.Regex.Match(ruleList[indexes[1]].name, @"(\S+)-(\S+)").Groups[1].ToString();
-                if (!string.IsNullOrEmpty(temp0) && !string.IsNullOrEmpty(temp1))
+                string firstNamePrefix = System.Text.RegularExpressions.Regex.Match(ruleList[indexes[0]].name, @"(\S+)-(\S+)").Groups[1].ToString();
+                string secondNamePrefix = System.Text.RegularExpressions.Regex.Match(ruleList[indexes[1]].name, @"(\S+)-(\S+)").Groups[1].ToString();
+                if (!string.IsNullOrEmpty(firstNamePrefix) && !string.IsNullOrEmpty(secondNamePrefix))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ruleList[indexes[0]].name, @"(\S+)-(\S+)").Groups[1].ToString()
                         == System.Text.RegularExpressions.Regex.Match(ruleList[indexes[1]].name, @"(\S+)-(\S+)").Groups[1].ToString())

@@ -42,8 +42,8 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                 {
                     if (rules[i].compared == false)
                     {
-                        List<Rule> group2 = new List<Rule>();
-                        group2.Add(rules[i]);
+                        List<Rule> group = new List<Rule>();
+                        group.Add(rules[i]);
                         rules[i].compared = true;
                         // Only later rules are scanned, so each rule ends up in exactly one group
                         // and groups keep the input order of their first rules.
@@ -56,20 +56,20 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                                 if (rules[i].service.name == rules[j].service.name)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                                 else if (isSameSerGroup(rules[i].service, rules[j].service) == true)
                                 {
             					    rules[j].compared=true;
-            					    group2.Add(rules[j]);
+            					    group.Add(rules[j]);
                                     continue;
                                 }
                             }
                         }
                         // Single-rule groups are added too. Together the groups cover every input
                         // rule.
-                        groupByList.Add(group2);
+                        groupByList.Add(group);
                     }
                 }
                 return groupByList;
@@ -92,8 +92,8 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                 {
                     if (rules[i].compared == false)
                     {
-                        List<Rule> group2 = new List<Rule>();
-                        group2.Add(rules[i]);
+                        List<Rule> group = new List<Rule>();
+                        group.Add(rules[i]);
                         rules[i].compared = true;
                         // As in the service grouping, each candidate is compared only with
                         // rules[i], the rule that started the group. The name test comes before
@@ -108,44 +108,44 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                                 if (groupBySAndD == false && groupBySour == false && rules[i].destinationIp.name == rules[j].destinationIp.name)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                                 else if (groupBySAndD == false && groupBySour == false && isSameAddGroup(rules[i].destinationIp, rules[j].destinationIp) == true)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                                 else if (groupBySAndD == false && groupBySour == true && rules[i].sourceIp.name == rules[j].sourceIp.name)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                                 else if (groupBySAndD == false && groupBySour == true && isSameAddGroup(rules[i].sourceIp, rules[j].sourceIp) == true)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                                 else if (groupBySAndD == true && rules[i].sourceIp.name == rules[j].sourceIp.name
                                     && rules[i].destinationIp.name == rules[j].destinationIp.name)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                                 else if (groupBySAndD == true && isSameAddGroup(rules[i].destinationIp, rules[j].destinationIp) == true
                                     && isSameAddGroup(rules[i].sourceIp, rules[j].sourceIp) == true)
                                 {
                                     rules[j].compared = true;
-                                    group2.Add(rules[j]);
+                                    group.Add(rules[j]);
                                     continue;
                                 }
                             }
                         }
-                        groupByList.Add(group2);
+                        groupByList.Add(group);
                     }
                 }
                 return groupByList;
@@ -161,18 +161,18 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
      		List<List<Rule>> groupByList=new List<List<Rule>>();  
      		for(int i=0;i<rules.Count();i++){  
      			if(rules[i].compared==false){  
-     				List<Rule> group2=new List<Rule>();  
-     				group2.Add(rules[i]);  
+     				List<Rule> group=new List<Rule>();  
+     				group.Add(rules[i]);  
      				rules[i].compared=true;  
      				for(int j=i+1;j<rules.Count();j++){  
      					//如果未比较  
      					if(rules[j].compared==false&&rules[i].sourceIp.name==rules[j].sourceIp.name){  
      						rules[j].compared=true;  
-     						group2.Add(rules[j]);  
+     						group.Add(rules[j]);  
      						continue;  
      					}  
      				}  
-     				groupByList.Add(group2);  
+     				groupByList.Add(group);  
      			}  
      		}  
      		return groupByList;  
@@ -192,17 +192,17 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
         List<List<Rule>> groupByList=new List<List<Rule>>();  
          for (int i=0;i<rules.Count();i++){  
      	    if(rules[i].compared==false){  
-       		    List<Rule> group2=new List<Rule>(); 
-     			group2.Add(rules[i]);  
+       		    List<Rule> group=new List<Rule>(); 
+     			group.Add(rules[i]);  
      			rules[i].compared=true;  
      			for(int j=i+1;j<rules.Count();j++){  
      				//如果未比较  
      				if(rules[j].compared==false && rules[i].destinationIp.name==rules[j].destinationIp.name){  
      					rules[j].compared=true;  
-     					group2.Add(rules[j]);  
+     					group.Add(rules[j]);  
      					continue; }  
      				}  
-     			groupByList.Add(group2);  
+     			groupByList.Add(group);  
      			}  
      		}  
     	   return groupByList;  
@@ -222,8 +222,8 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
      	List<List<Rule>> groupByList=new List<List<Rule>>();  
      	for(int i=0;i<rules.Count();i++){  
      	   if(rules[i].compared==false){  
-     		   List<Rule> group2=new List<Rule>();  
-     		   group2.Add(rules[i]);  
+     		   List<Rule> group=new List<Rule>();  
+     		   group.Add(rules[i]);  
      		   rules[i].compared=true;  
      		   for(int j=i+1;j<rules.Count();j++){  
      			//如果未比较  
@@ -231,11 +231,11 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
      				&& rules[i].destinationIp.name==rules[j].destinationIp.name  
      				&& rules[i].sourceIp.name==rules[j].sourceIp.name){  
      					rules[j].compared=true;  
-     					group2.Add(rules[j]);  
+     					group.Add(rules[j]);  
      					continue;  
      		    	}  
      		   }  
-     		groupByList.Add(group2);  
+     		groupByList.Add(group);  
      		  }  
      		}  
         return groupByList;  
@@ -548,9 +548,9 @@ namespace Evlelia.Maintenance.Model.DomainPolicy
                     }
                     
                     // Every merged object gets sequence 0 and the protocol just set on its config.
-                    ServiceObject serObj2 = new ServiceObject(0, serTcpUdpConfig.protocol, serTcpUdpConfig, content);
+                    ServiceObject mergedSerObj = new ServiceObject(0, serTcpUdpConfig.protocol, serTcpUdpConfig, content);
                     
-                    resultServicesList.Add(serObj2);
+                    resultServicesList.Add(mergedSerObj);
                 }
             }
 
