@@ -1,5 +1,5 @@
 /*
- * Data types of the register/mail web service's contract (Reference.2.cs) that the generated code names
+ * Data types of the register/mail web service's contract (EvleliaWSMessagesAndClient.cs) that the generated code names
  * but does not hold: the SOAP header carrying the service account, and the two record types of the
  * register and activation operations (not called by this module, so they carry no members here).
  */

@@ -11,7 +11,7 @@ namespace Evlelia.CloudChart.Util
         public static readonly object CloudChartIdentifyTag = new object();
         public static string GetChartID(string chartName)
         {
-            string returnSrt = string.Empty;
+            string chartId = string.Empty;
             Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
             XmlDocument document = new XmlDocument();
             document.Load(assembly.GetManifestResourceStream("Evlelia.CloudChart.Resources.Config.chart_dic.xml"));
@@ -20,11 +20,11 @@ namespace Evlelia.CloudChart.Util
             {
                 if (item.Attributes["lev3Name"].Value == chartName)
                 {
-                    returnSrt = item.Attributes["chartID"].Value;
+                    chartId = item.Attributes["chartID"].Value;
                     break;
                 }
             }
-            return returnSrt;
+            return chartId;
         }
     }
 }

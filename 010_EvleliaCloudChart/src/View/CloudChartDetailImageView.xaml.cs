@@ -185,8 +185,8 @@ namespace Evlelia.CloudChart.View
             Point ptNow = e.GetPosition(cGrid1);
             if (e.LeftButton == MouseButtonState.Pressed)
             {
-                TransformGroup group1 = SmallImage.FindResource("ImageView") as TransformGroup;
-                TranslateTransform trans = group1.Children[1] as TranslateTransform;
+                TransformGroup group = SmallImage.FindResource("ImageView") as TransformGroup;
+                TranslateTransform trans = group.Children[1] as TranslateTransform;
 
                 double deltaX = ptNow.X - ptFirst.X;
                 double deltaY = ptNow.Y - ptFirst.Y;

@@ -174,18 +174,18 @@ namespace Evlelia.CloudChart.ViewModel
                 if (listCloudChartType != null && listCloudChartType.Count > 0)
                 {
                     // Counter used only to single out the first type for expansion.
-                    int _i = 0;
+                    int typeCount = 0;
                     foreach (var item in listCloudChartType)
                     {
-                        _i++;
-                        var _CloudChartTypeViewModel = new CloudChartTypeViewModel(item);
-                        if (_i == 1)
+                        typeCount++;
+                        var typeViewModel = new CloudChartTypeViewModel(item);
+                        if (typeCount == 1)
                         {
-                            _CloudChartTypeViewModel.IsExpanded = true;
-                            _CloudChartTypeViewModel.Children[0].IsExpanded = true;
-                            _CloudChartTypeViewModel.Children[0].Children[0].IsSelected = true;
+                            typeViewModel.IsExpanded = true;
+                            typeViewModel.Children[0].IsExpanded = true;
+                            typeViewModel.Children[0].Children[0].IsSelected = true;
                         }
-                        CloudChartTypes.Add(_CloudChartTypeViewModel);
+                        CloudChartTypes.Add(typeViewModel);
                     }
 
                     // The notes viewer is created in code, read-only with no context menu, and
@@ -272,7 +272,7 @@ namespace Evlelia.CloudChart.ViewModel
                             // The cursor property is set through the application dispatcher so the
                             // bound value changes on the UI thread. Invoke blocks until that has
                             // run.
-                            Application.Current.Dispatcher.Invoke((Action)(() =>
+                            Application.Current.Dispatcher.Invoke(() =>
                             {
                                 if (_cloudDetailInfo != null)
                                 {
@@ -282,7 +282,7 @@ namespace Evlelia.CloudChart.ViewModel
                                 {
                                     HandCursor = Cursors.SizeAll;
                                 }
-                            }));
+                            });
                         }
                     }
                     catch (EvleliaException ex)
@@ -325,14 +325,14 @@ namespace Evlelia.CloudChart.ViewModel
                         // relies on a move having run over the same spot.
                         if (HandCursor == Cursors.Hand)
                         {
-                            Application.Current.Dispatcher.Invoke((Action)(() =>
+                            Application.Current.Dispatcher.Invoke(() =>
                             {
                                 CurrentCloudDetailInfo = _cloudDetailInfo;
                                 if (!string.IsNullOrEmpty(CurrentCloudDetailInfo.Note_DescHtml))
                                 {
                                     BindRichTextBox(CurrentCloudDetailInfo.Note_DescHtml);
                                 }
-                            }));
+                            });
                         }
                     }
                     catch (EvleliaException ex)
@@ -364,39 +364,39 @@ namespace Evlelia.CloudChart.ViewModel
                 // Reset so each new notes document starts from a 360 minimum before its images are
                 // measured.
                 MaxWidth = 360;
-                string[] strarry = null;
+                string[] lines = null;
                 // Line ends are detected in the order CRLF, LF, then CR. A single-line string
                 // splits on CR into one element, and empty lines are dropped.
                 if (str.Contains("\r\n"))
                 {
-                    strarry = str.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    lines = str.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
                 }
                 else if (str.Contains("\n"))
                 {
-                    strarry = str.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    lines = str.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
                 }
                 else
                 {
-                    strarry = str.Split(new string[] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
+                    lines = str.Split(new string[] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
                 }
                 // An input made only of line breaks splits into an empty array, so this index
                 // throws and the catch logs it.
-                if (strarry[0] != null)
+                if (lines[0] != null)
                 {
                     // The first line becomes a bold paragraph that acts as the heading.
-                    strarry[0] = "<p><b>" + strarry[0] + "</b></p>";
+                    lines[0] = "<p><b>" + lines[0] + "</b></p>";
                 }
-                for (int i = 1; i < strarry.Length; i++)
+                for (int i = 1; i < lines.Length; i++)
                 {
                     // Whitespace-only lines stay unwrapped, so after joining they become leading
                     // text of the following piece.
-                    if (!string.IsNullOrWhiteSpace(strarry[i]))
+                    if (!string.IsNullOrWhiteSpace(lines[i]))
                     {
-                        strarry[i] = "<p>" + strarry[i] + "</p>";
+                        lines[i] = "<p>" + lines[i] + "</p>";
                     }
                 }
                 StringBuilder sb = new StringBuilder();
-                foreach (string s in strarry)
+                foreach (string s in lines)
                 {
                     sb.Append(s);
                 }
@@ -406,8 +406,8 @@ namespace Evlelia.CloudChart.ViewModel
                 // always null and is dropped by the empty check below. Example:
                 // <p><b>T</b></p><p>x</p> splits into null, <p><b>T</b>, <p>x and an empty
                 // trailing string.
-                string[] strarry1 = new string[1];
-                foreach (var item in StringSplit(str, "</p>", strarry1))
+                string[] seedArray = new string[1];
+                foreach (var item in StringSplit(str, "</p>", seedArray))
                 {
                     if (!string.IsNullOrEmpty(item))
                     {
@@ -416,18 +416,18 @@ namespace Evlelia.CloudChart.ViewModel
                         {
                             Paragraph paragraph = new Paragraph();//创建一个段落               
                             paragraph.FontSize = 15;//设置段落大小
-                            string allstr = item.Replace("<p>", "");//得到每个段落的全部内容
+                            string paragraphText = item.Replace("<p>", "");//得到每个段落的全部内容
                             if (item.Contains("<b>"))
                             {
                                 paragraph.FontWeight = FontWeights.Bold;
-                                allstr = allstr.Replace("<b>", "");
-                                allstr = allstr.Replace("</b>", "");
+                                paragraphText = paragraphText.Replace("<b>", "");
+                                paragraphText = paragraphText.Replace("</b>", "");
                             }
                             if (item.Contains("<i>"))
                             {
                                 paragraph.FontStyle = FontStyles.Italic;
-                                allstr = allstr.Replace("<i>", "");
-                                allstr = allstr.Replace("</i>", "");
+                                paragraphText = paragraphText.Replace("<i>", "");
+                                paragraphText = paragraphText.Replace("</i>", "");
                             }
                             if (item.Contains("<img"))
                             {
@@ -436,13 +436,13 @@ namespace Evlelia.CloudChart.ViewModel
                                 // the last segment that contains .png, minus its last two
                                 // characters. For example, a segment made of a.png, a double quote
                                 // and a space becomes a.png.
-                                string[] strary = item.Split(new char[] { '/' });
+                                string[] pathSegments = item.Split(new char[] { '/' });
 
-                                foreach (var item1 in strary)
+                                foreach (var segment in pathSegments)
                                 {
-                                    if (item1.Contains(".png"))
+                                    if (segment.Contains(".png"))
                                     {
-                                        strImagePath = item1.Substring(0, item1.Length - 2);
+                                        strImagePath = segment.Substring(0, segment.Length - 2);
                                     }
                                 }
                                 Image img = new Image();
@@ -463,7 +463,7 @@ namespace Evlelia.CloudChart.ViewModel
                                 // Setting the range text fills the empty paragraph with the
                                 // tag-stripped text.
                                 TextRange textRange = new TextRange(paragraph.ContentStart, paragraph.ContentEnd);//然后设置paragraph的位置
-                                textRange.Text = allstr;
+                                textRange.Text = paragraphText;
                                 doc.Blocks.Add(paragraph);
                             }
                         }

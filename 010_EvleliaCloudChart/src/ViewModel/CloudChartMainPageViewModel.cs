@@ -831,7 +831,7 @@ namespace Evlelia.CloudChart.ViewModel
                             // TreeHelper.GetParent walks up from the clicked visual to the
                             // enclosing TreeViewItem. Selecting that item makes the right-clicked
                             // node current before its context menu acts on it.
-                            TreeViewItem temTreeViewItem = TreeHelper.GetParent<TreeViewItem>(p.OriginalSource as DependencyObject) as TreeViewItem;
+                            TreeViewItem temTreeViewItem = TreeHelper.GetParent<TreeViewItem>(p.OriginalSource as DependencyObject);
                             if (temTreeViewItem != null)
                             {
                                 temTreeViewItem.IsSelected=true;
@@ -1062,27 +1062,27 @@ namespace Evlelia.CloudChart.ViewModel
                     {
                         System.Windows.Documents.Paragraph p = new System.Windows.Documents.Paragraph();
                         p.FontSize = 15;
-                        string str1 = attach.Replace("<p>", "");
+                        string paragraphText = attach.Replace("<p>", "");
                         // Formatting applies to the whole piece, not to spans. Any <b> or <i> in
                         // it makes the entire paragraph bold or italic, and the tags are stripped
                         // from the text.
                         if (attach.Contains("<b>"))
                         {
                             p.FontWeight = FontWeights.Bold;
-                            str1 = str1.Replace("<b>", "");
-                            str1 = str1.Replace("</b>", "");
+                            paragraphText = paragraphText.Replace("<b>", "");
+                            paragraphText = paragraphText.Replace("</b>", "");
                         }
                         if (attach.Contains("<i>"))
                         {
                             p.FontStyle = FontStyles.Italic;
-                            str1 = str1.Replace("<i>", "");
-                            str1 = str1.Replace("</i>", "");
+                            paragraphText = paragraphText.Replace("<i>", "");
+                            paragraphText = paragraphText.Replace("</i>", "");
                         }
                         // List items are flattened into plain paragraph text; no bullet is added.
                         if (attach.Contains("<li>"))
                         {
-                            str1 = str1.Replace("<li>", "");
-                            str1 = str1.Replace("</li>", "");
+                            paragraphText = paragraphText.Replace("<li>", "");
+                            paragraphText = paragraphText.Replace("</li>", "");
                         }
                         //处理图片
                         if (attach.Contains("<img"))
@@ -1092,12 +1092,12 @@ namespace Evlelia.CloudChart.ViewModel
                             // right after the extension, and the last such segment wins. For
                             // example, <img src="x/y/a.png"> gives "a.png". Only .png names are
                             // recognised; otherwise imgStr stays empty.
-                            string[] t = attach.Split('/');
-                            foreach (var m in t)
+                            string[] pathSegments = attach.Split('/');
+                            foreach (var segment in pathSegments)
                             {
-                                if (m.Contains(".png"))
+                                if (segment.Contains(".png"))
                                 {
-                                    imgStr = m.Substring(0, m.IndexOf(".png") + 4);
+                                    imgStr = segment.Substring(0, segment.IndexOf(".png") + 4);
                                 }
                             }
 
@@ -1124,7 +1124,7 @@ namespace Evlelia.CloudChart.ViewModel
                         if (!attach.Contains("<img"))
                         {
                             TextRange tr = new TextRange(p.ContentStart, p.ContentEnd);
-                            tr.Text = str1;
+                            tr.Text = paragraphText;
                             document.Blocks.Add(p);
                         }
 
@@ -1821,15 +1821,15 @@ namespace Evlelia.CloudChart.ViewModel
                 license.SetLicense("Aspose.Words.lic");
 
                 String str = obj as string;
-                string[] subobjarr = str.Split(new Char[] { ',' });
-                string attachPath = string.Join(",", subobjarr, 0, subobjarr.Length - 2);
+                string[] exportArgs = str.Split(new Char[] { ',' });
+                string attachPath = string.Join(",", exportArgs, 0, exportArgs.Length - 2);
                 // An existing folder is reused as it is.
                 if (!System.IO.Directory.Exists(attachPath))
                 {
                     System.IO.Directory.CreateDirectory(attachPath);
                 }
-                string Type1_Id = subobjarr[subobjarr.Length - 2];
-                string Type2_Id = subobjarr[subobjarr.Length - 1];
+                string Type1_Id = exportArgs[exportArgs.Length - 2];
+                string Type2_Id = exportArgs[exportArgs.Length - 1];
 
 
                 // The total comes from a separate count query. Progress is rowIndex divided by
@@ -1882,9 +1882,9 @@ namespace Evlelia.CloudChart.ViewModel
                     rowIndex += 1;
                     // Progress is formatted with two decimals: 1 of 3 gives "33.33", which parses
                     // back to 33.33, and 3 of 3 gives 100.
-                    string str1 = String.Format("{0:F}", (double)rowIndex / totalCount * 100);
+                    string progressText = String.Format("{0:F}", (double)rowIndex / totalCount * 100);
 
-                    JobProgress = Double.Parse(str1);
+                    JobProgress = Double.Parse(progressText);
 
                     JobContent = string.Format("进度：{0}%", JobProgress);
                 }
@@ -1934,9 +1934,9 @@ namespace Evlelia.CloudChart.ViewModel
                 license.SetLicense("Aspose.Words.lic");
 
                 String str = obj as string;
-                string[] subobjarr = str.Split(new Char[] { ',' });
-                string attachPath = string.Join(",", subobjarr, 0, subobjarr.Length - 1);
-                string Type1_Id = subobjarr[subobjarr.Length - 1];
+                string[] exportArgs = str.Split(new Char[] { ',' });
+                string attachPath = string.Join(",", exportArgs, 0, exportArgs.Length - 1);
+                string Type1_Id = exportArgs[exportArgs.Length - 1];
 
                 int totalTemCount = DataBase.GetSubChartCount(Int32.Parse(Type1_Id));
                 //二级目录列表
@@ -1951,13 +1951,13 @@ namespace Evlelia.CloudChart.ViewModel
 
 
                    List<CloudChartDetail> NewChartList = DataBase.ConvertCloudChart(Int32.Parse(Type1_Id), NewChartSubType.Type2_Id);
-                   var attachPath1 = attachPath + "\\" + NewChartSubType.Type2_Name;
+                   var subTypePath = attachPath + "\\" + NewChartSubType.Type2_Name;
 
                    // Directory.CreateDirectory also creates missing parents, so the chosen top
                    // folder appears together with its first sub-folder.
-                   if (!System.IO.Directory.Exists(attachPath1))
+                   if (!System.IO.Directory.Exists(subTypePath))
                    {
-                       System.IO.Directory.CreateDirectory(attachPath1);
+                       System.IO.Directory.CreateDirectory(subTypePath);
                    }
 
                    // Set inside the loop, so it is re-enabled for every sub-category. A category
@@ -1999,10 +1999,10 @@ namespace Evlelia.CloudChart.ViewModel
                        wordDocumentBuilder.InsertHtml("<p align=\"center\"><span " + " style=\"font-family:'宋体';font-size:13pt\"" + ">" + copyRightStr + "</p>");
 
 
-                       wordDocument.Save(attachPath1 + "\\" + NewChart.Chart_Name + ".pdf", Aspose.Words.SaveFormat.Pdf);
+                       wordDocument.Save(subTypePath + "\\" + NewChart.Chart_Name + ".pdf", Aspose.Words.SaveFormat.Pdf);
                        rowIndex += 1;
-                       string str1 = String.Format("{0:F}", (double)rowIndex / totalTemCount * 100);
-                       JobProgress = Double.Parse(str1);
+                       string progressText = String.Format("{0:F}", (double)rowIndex / totalTemCount * 100);
+                       JobProgress = Double.Parse(progressText);
                        JobContent = string.Format("进度：{0}%", JobProgress);
                        
                    }
@@ -2076,11 +2076,11 @@ namespace Evlelia.CloudChart.ViewModel
                         if (isStopExportChart) break;
 
                         List<CloudChartDetail> NewChartList = DataBase.ConvertCloudChart(NewChartType.Type1_Id, NewChartSubType.Type2_Id);
-                        var attachPath1 = firstAttachPath + "\\" + NewChartSubType.Type2_Name;
+                        var subTypePath = firstAttachPath + "\\" + NewChartSubType.Type2_Name;
 
-                        if (!System.IO.Directory.Exists(attachPath1))
+                        if (!System.IO.Directory.Exists(subTypePath))
                         {
-                            System.IO.Directory.CreateDirectory(attachPath1);
+                            System.IO.Directory.CreateDirectory(subTypePath);
                         }
 
 
@@ -2119,11 +2119,11 @@ namespace Evlelia.CloudChart.ViewModel
                             String copyRightStr = "版权所有:Example Company";
                             wordDocumentBuilder.InsertHtml("<p align=\"center\"><span " + " style=\"font-family:'宋体';font-size:13pt\"" + ">" + copyRightStr + "</p>");
 
-                            wordDocument.Save(attachPath1 + "\\" + NewChart.Chart_Name + ".pdf", Aspose.Words.SaveFormat.Pdf);
+                            wordDocument.Save(subTypePath + "\\" + NewChart.Chart_Name + ".pdf", Aspose.Words.SaveFormat.Pdf);
 
                             rowIndex += 1;
-                            string str1 = String.Format("{0:F}", (double)rowIndex / totalCount * 100);
-                            JobProgress = Double.Parse(str1);
+                            string progressText = String.Format("{0:F}", (double)rowIndex / totalCount * 100);
+                            JobProgress = Double.Parse(progressText);
                             JobContent = string.Format("进度：{0}%", JobProgress);
                             // Cancel becomes available only after the first PDF has been saved.
                             if (IsFirst)
@@ -2227,13 +2227,13 @@ namespace Evlelia.CloudChart.ViewModel
                         // every e-mail field, including the title, so EmailTitle is set
                         // afterwards. The attachment is prepared only when the popup's Loaded
                         // event fires.
-                        ShareChartView twc = new ShareChartView();
-                        InitParam(twc);
+                        ShareChartView shareChartView = new ShareChartView();
+                        InitParam(shareChartView);
                         // The title is Chart_Name followed by a fixed suffix. A null
                         // SelectCloudChartDetail throws here, and the popup is not shown.
                         EmailTitle = this.SelectCloudChartDetail.Chart_Name + "云图信息";
-                        twc.Loaded+=new RoutedEventHandler(emailView_Loaded);                        
-                        _notifyService.ShowPopup(twc);
+                        shareChartView.Loaded+=new RoutedEventHandler(emailView_Loaded);                        
+                        _notifyService.ShowPopup(shareChartView);
                     }
                     catch (EvleliaException exp)
                     {
@@ -2769,7 +2769,7 @@ namespace Evlelia.CloudChart.ViewModel
                 // chunks of 128,000, 128,000 and 44,000 bytes, the last being 300000 − 128000 × 2.
                 // An empty file gives zero chunks, so nothing is written and the upload is
                 // reported as failed.
-                int rowCount = (int)Math.Ceiling((double)fileLength / (double)eachSize);
+                int rowCount = (int)Math.Ceiling((double)fileLength / eachSize);
                 //重试次数
                 int maxTime = 5;
                 bool writeStreamSuccess = false;
