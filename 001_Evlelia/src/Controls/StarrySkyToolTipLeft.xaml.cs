@@ -470,11 +470,11 @@ namespace Evlelia.Controls
                 case SkinType.OriginalColor:
                     border.Visibility = Visibility.Visible;
                     border.Background = _toolTipBrush;
-                    var tagStr1 = tagStr.ToString();
+                    var tagText = tagStr.ToString();
                     var app = System.Windows.Application.Current.MainWindow;
                     if (app.Width >= 1150 && app.Height >= 700)
                     {
-                        switch (tagStr1)
+                        switch (tagText)
                         {
                             case "Console":
                                 this.SetValue(ToolTipHorizontalOffsetProperty, Convert.ToDouble(75));
@@ -541,7 +541,7 @@ namespace Evlelia.Controls
                     }
                     else
                     {
-                        switch (tagStr1)
+                        switch (tagText)
                     {
                         case "Console":
                             this.SetValue(ToolTipHorizontalOffsetProperty, Convert.ToDouble(65));
