@@ -517,8 +517,8 @@ namespace Evlelia.Update.Service
             // Next start the main program
             try
             {
-                string mainFullPath2 = Path.Combine(rootPath, mainProgramName + ".exe");
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = mainFullPath2 });
+                string mainFullPath = Path.Combine(rootPath, mainProgramName + ".exe");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = mainFullPath });
             }
             catch (Exception ex)
             {
