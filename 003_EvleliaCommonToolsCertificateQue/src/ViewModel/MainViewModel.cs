@@ -417,12 +417,12 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
                             return;
                         }
                         DetailInfo di = new DetailInfo();
-                        DetailInfoViewModel divm = new DetailInfoViewModel();
-                        di.DataContext = divm;
+                        DetailInfoViewModel detailInfoViewModel = new DetailInfoViewModel();
+                        di.DataContext = detailInfoViewModel;
                         di.Show();
                         Thread detailInfoThread = new Thread(() =>
                         {
-                            divm.InitParam(di, p, _notifyService, lgCfg);
+                            detailInfoViewModel.InitParam(di, p, _notifyService, lgCfg);
                         });
                         detailInfoThread.Start();
                     }));
@@ -1050,9 +1050,9 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             try
             {
                 SendEmailView sev = new SendEmailView();
-                SendEmailViewModel semv = new SendEmailViewModel(this._notifyService);
-                sev.DataContext = semv;
-                semv.InitParam(sev);
+                SendEmailViewModel sendEmailViewModel = new SendEmailViewModel(this._notifyService);
+                sev.DataContext = sendEmailViewModel;
+                sendEmailViewModel.InitParam(sev);
                 _notifyService.ShowPopup(sev);
             }
             catch (Exception ex)
@@ -1536,9 +1536,9 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
                 string strCertLib = WebApiHelper.GetCertLib("", "", "");
                 var temp = JsonConvert.DeserializeObject(strCertLib);
                 CertificateItems = temp as ObservableCollection<CertificateInfo>;
-                DateTime dt1 = DateTime.Now;
+                DateTime startTime = DateTime.Now;
                 CertificateItems = JsonConvert.DeserializeObject<ObservableCollection<CertificateInfo>>(strCertLib);
-                double usedTime = (DateTime.Now - dt1).TotalSeconds;
+                double usedTime = (DateTime.Now - startTime).TotalSeconds;
                 isGetDataCompleted = true;
             }
             catch (Exception ex)
@@ -1774,25 +1774,25 @@ namespace Evlelia.CommonTools.CertificateQuery.ViewModel
             persInfo.ObtainedCert.Add(ci);
 
             persInfo.LearningCert = new ObservableCollection<CertificateInfo>();
-            CertificateInfo ci1 = new CertificateInfo();
-            ci1.SeNo = "1";
-            ci1.CertificateName = "AR28上岗证";
-            ci1.CertificateType = "B";
-            ci1.LearningClaim = "选修";
-            ci1.CertificateStatus = "学习中";
-            ci1.CertNo = "AR28020180409";
-            ci1.Publisher = "u00002";
-            ci1.PublishTime = "2018-04-09";
-            ci1.PassTime = "";
-            ci1.ProdInfo = new ProductInfo();
-            ci1.ProdInfo.ProductGroup = "路由器产品 ";
-            ci1.ProdInfo.ProductLine = "中低端路由器";
-            ci1.ProdInfo.ProductSeries = "AR28系列";
-            ci1.ProdInfo.Products = "AR28-09;AR28-10";
-            ci1.Description = "AR28上产品的上岗证";
-            ci1.LessonList = new ObservableCollection<LessonInfo>();
-            ci1.LessonList.Add(new LessonInfo() { LessonNum = "1", LessonName = "8  路由器产品及解决方案", LessonLink = "http://lms.example/lds/course/courseRegist_view.do?ids=2c998fde5a466cfa015afed0b16b656b", Status = "学习中", LessonScore = "", CompletedTime = "" });
-            persInfo.LearningCert.Add(ci1);
+            CertificateInfo learningCert = new CertificateInfo();
+            learningCert.SeNo = "1";
+            learningCert.CertificateName = "AR28上岗证";
+            learningCert.CertificateType = "B";
+            learningCert.LearningClaim = "选修";
+            learningCert.CertificateStatus = "学习中";
+            learningCert.CertNo = "AR28020180409";
+            learningCert.Publisher = "u00002";
+            learningCert.PublishTime = "2018-04-09";
+            learningCert.PassTime = "";
+            learningCert.ProdInfo = new ProductInfo();
+            learningCert.ProdInfo.ProductGroup = "路由器产品 ";
+            learningCert.ProdInfo.ProductLine = "中低端路由器";
+            learningCert.ProdInfo.ProductSeries = "AR28系列";
+            learningCert.ProdInfo.Products = "AR28-09;AR28-10";
+            learningCert.Description = "AR28上产品的上岗证";
+            learningCert.LessonList = new ObservableCollection<LessonInfo>();
+            learningCert.LessonList.Add(new LessonInfo() { LessonNum = "1", LessonName = "8  路由器产品及解决方案", LessonLink = "http://lms.example/lds/course/courseRegist_view.do?ids=2c998fde5a466cfa015afed0b16b656b", Status = "学习中", LessonScore = "", CompletedTime = "" });
+            persInfo.LearningCert.Add(learningCert);
 
             string json = JsonConvert.SerializeObject(persInfo);
             return persInfo;
