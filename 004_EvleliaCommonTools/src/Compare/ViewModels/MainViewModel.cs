@@ -447,38 +447,38 @@ namespace Evlelia.CommonTools.Compare.ViewModels
         /// </summary>
         private int InsertBelowPara(StDiffLine arrDiffLineIndex, string[] beforeCompareStrings, string[] afterCompareStrings, int lIndex, Table inputTable)
         {
-            string line1 = string.Empty;
-            string line2 = string.Empty;
+            string beforeLine = string.Empty;
+            string afterLine = string.Empty;
             if (arrDiffLineIndex.CurEndLine == beforeCompareStrings.Count() - 1)//最后一行
             {
-                line1 = string.Empty;
+                beforeLine = string.Empty;
             }
             else
             {
-                line1 = beforeCompareStrings[arrDiffLineIndex.CurEndLine + 1];
+                beforeLine = beforeCompareStrings[arrDiffLineIndex.CurEndLine + 1];
             }
 
             if (arrDiffLineIndex.SavEndLine == afterCompareStrings.Count() - 1)//最后一行
             {
-                line2 = string.Empty;
+                afterLine = string.Empty;
             }
             else
             {
-                line2 = afterCompareStrings[arrDiffLineIndex.SavEndLine + 1];
+                afterLine = afterCompareStrings[arrDiffLineIndex.SavEndLine + 1];
             }
             // Empty on both sides means nothing to show. This also suppresses a row whose
             // neighbours are both genuinely blank lines.
-            if (line1 != string.Empty || line2 != string.Empty)
+            if (beforeLine != string.Empty || afterLine != string.Empty)
             {
-                Paragraph paragraph1 = new Paragraph(new Run(line1));
-                Paragraph paragraph2 = new Paragraph(new Run(line2));
-                paragraph1.FontSize = 14;
-                paragraph2.FontSize = 14;
-                paragraph1.FontFamily = new FontFamily("Times New Roman");
-                paragraph2.FontFamily = new FontFamily("Times New Roman");
+                Paragraph beforeParagraph = new Paragraph(new Run(beforeLine));
+                Paragraph afterParagraph = new Paragraph(new Run(afterLine));
+                beforeParagraph.FontSize = 14;
+                afterParagraph.FontSize = 14;
+                beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                afterParagraph.FontFamily = new FontFamily("Times New Roman");
                 Paragraph[] _para = new Paragraph[2];
-                _para[0] = paragraph1;
-                _para[1] = paragraph2;
+                _para[0] = beforeParagraph;
+                _para[1] = afterParagraph;
                 okParagraphList.Add(_para);
                 AddTableRow(inputTable, _para);
                 lIndex++;
@@ -488,36 +488,36 @@ namespace Evlelia.CommonTools.Compare.ViewModels
 
         private int InsertAbovePara(StDiffLine stDiffLine, string[] beforeCompareStrings, string[] afterCompareStrings, int lIndex, Table inputTable)
         {
-            string line1 = string.Empty;
-            string line2 = string.Empty;
+            string beforeLine = string.Empty;
+            string afterLine = string.Empty;
             if (stDiffLine.CurStartLine >= 0)
             {
                 if (stDiffLine.CurStartLine == 0)
                 {
                     if (stDiffLine.DiffTag == "a")
                     {
-                        line1 = beforeCompareStrings[stDiffLine.CurStartLine];
+                        beforeLine = beforeCompareStrings[stDiffLine.CurStartLine];
                     }
                     else
                     {
-                        line1 = string.Empty;
+                        beforeLine = string.Empty;
                     }
                 }
                 else
                 {
                     if (stDiffLine.DiffTag == "a")
                     {
-                        line1 = beforeCompareStrings[stDiffLine.CurStartLine];
+                        beforeLine = beforeCompareStrings[stDiffLine.CurStartLine];
                     }
                     else
                     {
-                        line1 = beforeCompareStrings[stDiffLine.CurStartLine - 1];
+                        beforeLine = beforeCompareStrings[stDiffLine.CurStartLine - 1];
                     }
                 }
             }
             else
             {
-                line1 = string.Empty;
+                beforeLine = string.Empty;
             }
             if (stDiffLine.SavStartLine >= 0)
             {
@@ -525,42 +525,42 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                 {
                     if (stDiffLine.DiffTag == "d")
                     {
-                        line2 = afterCompareStrings[stDiffLine.SavStartLine];
+                        afterLine = afterCompareStrings[stDiffLine.SavStartLine];
                     }
                     else
                     {
-                        line2 = string.Empty;
+                        afterLine = string.Empty;
                     }
                 }
                 else
                 {
                     if (stDiffLine.DiffTag == "d")
                     {
-                        line2 = afterCompareStrings[stDiffLine.SavStartLine];
+                        afterLine = afterCompareStrings[stDiffLine.SavStartLine];
                     }
                     else
                     {
-                        line2 = afterCompareStrings[stDiffLine.SavStartLine - 1];
+                        afterLine = afterCompareStrings[stDiffLine.SavStartLine - 1];
                     }
                 }
             }
             else
             {
-                line2 = string.Empty;
+                afterLine = string.Empty;
             }
             // The row is added only when at least one side has text, so a hunk such as 0a1 (no
             // line above on either side) gets no context row.
-            if (line1 != string.Empty || line2 != string.Empty)
+            if (beforeLine != string.Empty || afterLine != string.Empty)
             {
-                Paragraph paragraph1 = new Paragraph(new Run(line1));
-                Paragraph paragraph2 = new Paragraph(new Run(line2));
-                paragraph1.FontSize = 14;
-                paragraph2.FontSize = 14;
-                paragraph1.FontFamily = new FontFamily("Times New Roman");
-                paragraph2.FontFamily = new FontFamily("Times New Roman");
+                Paragraph beforeParagraph = new Paragraph(new Run(beforeLine));
+                Paragraph afterParagraph = new Paragraph(new Run(afterLine));
+                beforeParagraph.FontSize = 14;
+                afterParagraph.FontSize = 14;
+                beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                afterParagraph.FontFamily = new FontFamily("Times New Roman");
                 Paragraph[] _para = new Paragraph[2];
-                _para[0] = paragraph1;
-                _para[1] = paragraph2;
+                _para[0] = beforeParagraph;
+                _para[1] = afterParagraph;
                 okParagraphList.Add(_para);
                 AddTableRow(inputTable, _para);
                 lIndex++;
@@ -574,36 +574,36 @@ namespace Evlelia.CommonTools.Compare.ViewModels
         /// </summary>
         private int InsertSuccessAbovePara(StDiffLine stDiffLine, string[] beforeCompareStrings, string[] afterCompareStrings, int lIndex, Table outputTable, int successLine, string preInfo)
         {
-            string line1 = string.Empty;
-            string line2 = string.Empty;
+            string beforeLine = string.Empty;
+            string afterLine = string.Empty;
             if (stDiffLine.CurStartLine >= 0)
             {
                 if (stDiffLine.CurStartLine == 0)
                 {
                     if (stDiffLine.DiffTag == "a")
                     {
-                        line1 = beforeCompareStrings[stDiffLine.CurStartLine];
+                        beforeLine = beforeCompareStrings[stDiffLine.CurStartLine];
                     }
                     else
                     {
-                        line1 = string.Empty;
+                        beforeLine = string.Empty;
                     }
                 }
                 else
                 {
                     if (stDiffLine.DiffTag == "a")
                     {
-                        line1 = beforeCompareStrings[stDiffLine.CurStartLine];
+                        beforeLine = beforeCompareStrings[stDiffLine.CurStartLine];
                     }
                     else
                     {
-                        line1 = beforeCompareStrings[stDiffLine.CurStartLine - 1];
+                        beforeLine = beforeCompareStrings[stDiffLine.CurStartLine - 1];
                     }
                 }
             }
             else
             {
-                line1 = string.Empty;
+                beforeLine = string.Empty;
             }
             if (stDiffLine.SavStartLine >= 0)
             {
@@ -611,48 +611,48 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                 {
                     if (stDiffLine.DiffTag == "d")
                     {
-                        line2 = afterCompareStrings[stDiffLine.SavStartLine];
+                        afterLine = afterCompareStrings[stDiffLine.SavStartLine];
                     }
                     else
                     {
-                        line2 = string.Empty;
+                        afterLine = string.Empty;
                     }
                 }
                 else
                 {
                     if (stDiffLine.DiffTag == "d")
                     {
-                        line2 = afterCompareStrings[stDiffLine.SavStartLine];
+                        afterLine = afterCompareStrings[stDiffLine.SavStartLine];
                     }
                     else
                     {
-                        line2 = afterCompareStrings[stDiffLine.SavStartLine - 1];
+                        afterLine = afterCompareStrings[stDiffLine.SavStartLine - 1];
                     }
                 }
             }
             else
             {
-                line2 = string.Empty;
+                afterLine = string.Empty;
             }
-            if (line1 != string.Empty || line2 != string.Empty)
+            if (beforeLine != string.Empty || afterLine != string.Empty)
             {
-                if (preInfo == line1)
+                if (preInfo == beforeLine)
                 {
                     return successLine;
                 }
                 else
                 {
                     successLine++;
-                    Paragraph paragraph1 = new Paragraph(new Run(successLine + ". " + line1));
-                    Paragraph paragraph2 = new Paragraph(new Run(successLine + ". " + line2));
-                    paragraph1.FontSize = 14;
-                    paragraph2.FontSize = 14;
-                    paragraph1.FontFamily = new FontFamily("Times New Roman");
-                    paragraph2.FontFamily = new FontFamily("Times New Roman");
+                    Paragraph beforeParagraph = new Paragraph(new Run(successLine + ". " + beforeLine));
+                    Paragraph afterParagraph = new Paragraph(new Run(successLine + ". " + afterLine));
+                    beforeParagraph.FontSize = 14;
+                    afterParagraph.FontSize = 14;
+                    beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                    afterParagraph.FontFamily = new FontFamily("Times New Roman");
 
                     Paragraph[] _para = new Paragraph[2];
-                    _para[0] = paragraph1;
-                    _para[1] = paragraph2;
+                    _para[0] = beforeParagraph;
+                    _para[1] = afterParagraph;
                     
                     okParagraphList.Add(_para);
                     AddTableRow(outputTable, _para);
@@ -819,7 +819,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                             string sRead = "";
                             errorParagraphList = new List<Paragraph[]>();
                             FileStream fs = null;
-                            string inputFile1 = LeftFilePath;
+                            string inputFile = LeftFilePath;
 
                             // Each file is read whole using Encoding.Default, the system's ANSI
                             // code page on this framework, so a file saved in another encoding may
@@ -870,12 +870,12 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                             p.StartInfo.CreateNoWindow = true;
                             // Doubled forward slashes become one backslash, and each path is then
                             // wrapped in quotes so a path with spaces stays one argument.
-                            inputFile1 = inputFile1.Replace("//", "\\");
+                            inputFile = inputFile.Replace("//", "\\");
                             pmout = pmout.Replace("//", "\\");
                             // -b makes diff ignore changes in the amount of white space, so lines
                             // that differ only in spacing are never reported. The left file is the
                             // first argument, so deletions refer to its lines.
-                            p.StartInfo.Arguments = "-b " + "\"" + inputFile1 + "\" \"" + pmout + "\"";
+                            p.StartInfo.Arguments = "-b " + "\"" + inputFile + "\" \"" + pmout + "\"";
 
                             p.Start();
                             // Only standard output is read. Its first line decides whether any
@@ -900,15 +900,15 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                 // same index, so the two arrays are paired line for line.
                                 for (int i = 0; i < beforeCompareStrings.Count(); i++)
                                 {
-                                    Paragraph paragraph1 = new Paragraph(new Run((i + 1).ToString() + ". " + beforeCompareStrings[i]));
-                                    Paragraph paragraph2 = new Paragraph(new Run((i + 1).ToString() + ". " + afterCompareStrings[i]));
-                                    paragraph1.FontSize = 14;
-                                    paragraph2.FontSize = 14;
-                                    paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                    paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                    Paragraph beforeParagraph = new Paragraph(new Run((i + 1).ToString() + ". " + beforeCompareStrings[i]));
+                                    Paragraph afterParagraph = new Paragraph(new Run((i + 1).ToString() + ". " + afterCompareStrings[i]));
+                                    beforeParagraph.FontSize = 14;
+                                    afterParagraph.FontSize = 14;
+                                    beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                    afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                     _para = new Paragraph[2];
-                                    _para[0] = paragraph1;
-                                    _para[1] = paragraph2;
+                                    _para[0] = beforeParagraph;
+                                    _para[1] = afterParagraph;
                                     AddTableRow(inputTable, _para);
                                     lSameLine = beforeCompareStrings.Count();
                                     lDiffLine = 0;
@@ -1110,17 +1110,17 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                 {
                                     string leftLineNo = "Line " + (astDiffLine[k].CurStartLine + 1);
                                     string rightLine = "Line " + (astDiffLine[k].SavStartLine + 1);
-                                    Paragraph paragraph1 = new Paragraph(new Run(leftLineNo));
-                                    paragraph1.Background = this.lineSize;
-                                    Paragraph paragraph2 = new Paragraph(new Run(rightLine));
-                                    paragraph2.Background = this.lineSize;
+                                    Paragraph beforeParagraph = new Paragraph(new Run(leftLineNo));
+                                    beforeParagraph.Background = this.lineSize;
+                                    Paragraph afterParagraph = new Paragraph(new Run(rightLine));
+                                    afterParagraph.Background = this.lineSize;
                                     _para = new Paragraph[2];
-                                    paragraph1.FontSize = 14;
-                                    paragraph2.FontSize = 14;
-                                    paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                    paragraph2.FontFamily = new FontFamily("Times New Roman");
-                                    _para[0] = paragraph1;
-                                    _para[1] = paragraph2;
+                                    beforeParagraph.FontSize = 14;
+                                    afterParagraph.FontSize = 14;
+                                    beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                    afterParagraph.FontFamily = new FontFamily("Times New Roman");
+                                    _para[0] = beforeParagraph;
+                                    _para[1] = afterParagraph;
                                     okParagraphList.Add(_para);
                                     AddTableRow(inputTable, _para);//添加序号
                                     lINdex++;
@@ -1138,21 +1138,21 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 lINdex = InsertAbovePara(astDiffLine[k], beforeCompareStrings, afterCompareStrings, lINdex, inputTable);
                                             }
                                             outputStr = afterCompareStrings[index];
-                                            paragraph1 = new Paragraph(new Run(""));
-                                            paragraph2 = new Paragraph(new Run(outputStr));
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                            beforeParagraph = new Paragraph(new Run(""));
+                                            afterParagraph = new Paragraph(new Run(outputStr));
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                             _para = new Paragraph[2];
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             // Blank lines and '#' lines stay unhighlighted even
                                             // inside a kept hunk, so the highlight marks only
                                             // lines with content.
                                             if ((!afterCompareStrings[index].Trim().StartsWith("#")) && (afterCompareStrings[index].Trim() != string.Empty))
                                             {
-                                                paragraph2.Background = this.diffLine;//将行绿化
+                                                afterParagraph.Background = this.diffLine;//将行绿化
                                             }
 
 
@@ -1179,18 +1179,18 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 lINdex = InsertAbovePara(astDiffLine[k], beforeCompareStrings, afterCompareStrings, lINdex, inputTable);
                                             }
                                             inputStr = beforeCompareStrings[index];
-                                            paragraph1 = new Paragraph(new Run(inputStr));
-                                            paragraph2 = new Paragraph(new Run(""));
+                                            beforeParagraph = new Paragraph(new Run(inputStr));
+                                            afterParagraph = new Paragraph(new Run(""));
                                             _para = new Paragraph[2];
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             if ((!beforeCompareStrings[index].Trim().StartsWith("#")) && (beforeCompareStrings[index].Trim() != string.Empty))
                                             {
-                                                paragraph1.Background = this.diffLine;//将行标红
+                                                beforeParagraph.Background = this.diffLine;//将行标红
                                             }
 
                                             okParagraphList.Add(_para);
@@ -1225,18 +1225,18 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 {
                                                     outputStr = "";
                                                 }
-                                                paragraph1 = new Paragraph(new Run(inputStr));
-                                                paragraph2 = new Paragraph(new Run(outputStr));
-                                                paragraph1.FontSize = 14;
-                                                paragraph2.FontSize = 14;
-                                                paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                                paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                                beforeParagraph = new Paragraph(new Run(inputStr));
+                                                afterParagraph = new Paragraph(new Run(outputStr));
+                                                beforeParagraph.FontSize = 14;
+                                                afterParagraph.FontSize = 14;
+                                                beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                                afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                                 _para = new Paragraph[2];
-                                                _para[0] = paragraph1;
-                                                _para[1] = paragraph2;
+                                                _para[0] = beforeParagraph;
+                                                _para[1] = afterParagraph;
                                                 if ((!beforeCompareStrings[index].Trim().StartsWith("#")) && (beforeCompareStrings[index].Trim() != string.Empty))
                                                 {
-                                                    paragraph1.Background = this.diffLine;//将行标记
+                                                    beforeParagraph.Background = this.diffLine;//将行标记
 
                                                 }
                                                 // The right cell is highlighted only when a paired
@@ -1244,7 +1244,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 // line.
                                                 if ((((index - astDiffLine[k].CurStartLine) <= (astDiffLine[k].SavEndLine - astDiffLine[k].SavStartLine)) && (!afterCompareStrings[astDiffLine[k].SavStartLine + index - astDiffLine[k].CurStartLine].Trim().StartsWith("#")) && (afterCompareStrings[astDiffLine[k].SavStartLine + index - astDiffLine[k].CurStartLine].Trim() != string.Empty)))
                                                 {
-                                                    paragraph2.Background = this.diffLine;//将行标记
+                                                    afterParagraph.Background = this.diffLine;//将行标记
                                                 }
 
 
@@ -1280,22 +1280,22 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 {
                                                     inputStr = "";
                                                 }
-                                                paragraph1 = new Paragraph(new Run(inputStr));
-                                                paragraph2 = new Paragraph(new Run(outputStr));
-                                                paragraph1.FontSize = 14;
-                                                paragraph2.FontSize = 14;
-                                                paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                                paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                                beforeParagraph = new Paragraph(new Run(inputStr));
+                                                afterParagraph = new Paragraph(new Run(outputStr));
+                                                beforeParagraph.FontSize = 14;
+                                                afterParagraph.FontSize = 14;
+                                                beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                                afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                                 _para = new Paragraph[2];
-                                                _para[0] = paragraph1;
-                                                _para[1] = paragraph2;
+                                                _para[0] = beforeParagraph;
+                                                _para[1] = afterParagraph;
                                                 if ((!afterCompareStrings[index].Trim().StartsWith("#")) && (afterCompareStrings[index].Trim() != string.Empty))
                                                 {
-                                                    paragraph2.Background = this.diffLine;//将行标记
+                                                    afterParagraph.Background = this.diffLine;//将行标记
                                                 }
                                                 if ((((index - astDiffLine[k].SavStartLine) <= (astDiffLine[k].CurEndLine - astDiffLine[k].CurStartLine)) && (!beforeCompareStrings[astDiffLine[k].CurStartLine + index - astDiffLine[k].SavStartLine].Trim().StartsWith("#")) && (beforeCompareStrings[astDiffLine[k].CurStartLine + index - astDiffLine[k].SavStartLine].Trim() != string.Empty)))
                                                 {
-                                                    paragraph1.Background = this.diffLine;//将行标记
+                                                    beforeParagraph.Background = this.diffLine;//将行标记
                                                 }
                                                 okParagraphList.Add(_para);
                                                 AddTableRow(inputTable, _para);
@@ -1334,19 +1334,19 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                         for (int index = beNo; index < astDiffLine[indexDiff].CurStartLine; index++)//遍历文档中间没有差异行
                                         {
                                             sameLineNumber++;
-                                            Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + beforeCompareStrings[beNo++]));
-                                            Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + afterCompareStrings[afNo++]));
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                            Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + beforeCompareStrings[beNo++]));
+                                            Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + afterCompareStrings[afNo++]));
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                             // preInfo records the left line just printed, and
                                             // InsertSuccessAbovePara compares its candidate
                                             // context line against it.
                                             preInfo = beforeCompareStrings[beNo - 1];
                                             _para = new Paragraph[2];
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             okParagraphList.Add(_para);
                                             AddTableRow(outputTable, _para);
                                         }
@@ -1379,18 +1379,18 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                             }
                                             outputStr = afterCompareStrings[index];
                                             sameLineNumber++;
-                                            Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". "));
-                                            Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                            Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". "));
+                                            Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                             _para = new Paragraph[2];
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             if ((!afterCompareStrings[index].Trim().StartsWith("#")) && (afterCompareStrings[index].Trim() != string.Empty))
                                             {
-                                                paragraph2.Background = this.diffLine;//将行标记
+                                                afterParagraph.Background = this.diffLine;//将行标记
                                             }
 
                                             lINdex++;
@@ -1406,16 +1406,16 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                         for (int index = beNo; index < astDiffLine[indexDiff].CurStartLine; index++)//遍历文档中间没有差异行
                                         {
                                             sameLineNumber++;
-                                            Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + beforeCompareStrings[beNo++]));
-                                            Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + afterCompareStrings[afNo++]));
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                            Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + beforeCompareStrings[beNo++]));
+                                            Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + afterCompareStrings[afNo++]));
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                             _para = new Paragraph[2];
                                             preInfo = beforeCompareStrings[beNo - 1];
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             okParagraphList.Add(_para);
                                             AddTableRow(outputTable, _para);
 
@@ -1445,19 +1445,19 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                             }
                                             sameLineNumber++;
                                             inputStr = beforeCompareStrings[index];
-                                            Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
-                                            Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". "));
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                            Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
+                                            Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". "));
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                             _para = new Paragraph[2];
 
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             if ((!beforeCompareStrings[index].Trim().StartsWith("#")) && (beforeCompareStrings[index].Trim() != string.Empty))
                                             {
-                                                paragraph1.Background = this.diffLine;//将行标记
+                                                beforeParagraph.Background = this.diffLine;//将行标记
                                             }
                                             okParagraphList.Add(_para);
                                             AddTableRow(outputTable, _para);
@@ -1472,16 +1472,16 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                         for (int index = beNo; index < astDiffLine[indexDiff].CurStartLine; index++)//遍历文档中间没有差异行
                                         {
                                             sameLineNumber++;
-                                            Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + beforeCompareStrings[beNo++]));
-                                            Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + afterCompareStrings[afNo++]));
-                                            paragraph1.FontSize = 14;
-                                            paragraph2.FontSize = 14;
-                                            paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                            paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                            Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + beforeCompareStrings[beNo++]));
+                                            Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + afterCompareStrings[afNo++]));
+                                            beforeParagraph.FontSize = 14;
+                                            afterParagraph.FontSize = 14;
+                                            beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                            afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                             _para = new Paragraph[2];
                                             preInfo = beforeCompareStrings[beNo - 1];
-                                            _para[0] = paragraph1;
-                                            _para[1] = paragraph2;
+                                            _para[0] = beforeParagraph;
+                                            _para[1] = afterParagraph;
                                             okParagraphList.Add(_para);
                                             AddTableRow(outputTable, _para);
                                         }
@@ -1519,22 +1519,22 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                     outputStr = "";
                                                 }
                                                 sameLineNumber++;
-                                                Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
-                                                Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
-                                                paragraph1.FontSize = 14;
-                                                paragraph2.FontSize = 14;
-                                                paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                                paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                                Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
+                                                Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
+                                                beforeParagraph.FontSize = 14;
+                                                afterParagraph.FontSize = 14;
+                                                beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                                afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                                 _para = new Paragraph[2];
-                                                _para[0] = paragraph1;
-                                                _para[1] = paragraph2;
+                                                _para[0] = beforeParagraph;
+                                                _para[1] = afterParagraph;
                                                 if ((!beforeCompareStrings[index].Trim().StartsWith("#")) && (beforeCompareStrings[index].Trim() != string.Empty))
                                                 {
-                                                    paragraph1.Background = this.diffLine;//将行标记
+                                                    beforeParagraph.Background = this.diffLine;//将行标记
                                                 }
                                                 if ((((index - astDiffLine[indexDiff].CurStartLine) <= (astDiffLine[indexDiff].SavEndLine - astDiffLine[indexDiff].SavStartLine)) && (!afterCompareStrings[astDiffLine[indexDiff].SavStartLine + index - astDiffLine[indexDiff].CurStartLine].Trim().StartsWith("#")) && (afterCompareStrings[astDiffLine[indexDiff].SavStartLine + index - astDiffLine[indexDiff].CurStartLine].Trim() != string.Empty)))
                                                 {
-                                                    paragraph2.Background = this.diffLine;//将行标记
+                                                    afterParagraph.Background = this.diffLine;//将行标记
                                                 }
                                                 okParagraphList.Add(_para);
                                                 AddTableRow(outputTable, _para);
@@ -1559,23 +1559,23 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                     inputStr = "";
                                                 }
                                                 sameLineNumber++;
-                                                Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
-                                                Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
-                                                paragraph1.FontSize = 14;
-                                                paragraph2.FontSize = 14;
-                                                paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                                paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                                Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
+                                                Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
+                                                beforeParagraph.FontSize = 14;
+                                                afterParagraph.FontSize = 14;
+                                                beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                                afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                                 _para = new Paragraph[2];
 
-                                                _para[0] = paragraph1;
-                                                _para[1] = paragraph2;
+                                                _para[0] = beforeParagraph;
+                                                _para[1] = afterParagraph;
                                                 if ((!afterCompareStrings[index].Trim().StartsWith("#")) && (afterCompareStrings[index].Trim() != string.Empty))
                                                 {
-                                                    paragraph2.Background = this.diffLine;//将行标记
+                                                    afterParagraph.Background = this.diffLine;//将行标记
                                                 }
                                                 if ((((index - astDiffLine[indexDiff].SavStartLine) <= (astDiffLine[indexDiff].CurEndLine - astDiffLine[indexDiff].CurStartLine)) && (!beforeCompareStrings[astDiffLine[indexDiff].CurStartLine + index - astDiffLine[indexDiff].SavStartLine].Trim().StartsWith("#")) && (beforeCompareStrings[astDiffLine[indexDiff].CurStartLine + index - astDiffLine[indexDiff].SavStartLine].Trim() != string.Empty)))
                                                 {
-                                                    paragraph1.Background = this.diffLine;//将行标记
+                                                    beforeParagraph.Background = this.diffLine;//将行标记
                                                 }
                                                 okParagraphList.Add(_para);
                                                 AddTableRow(outputTable, _para);
@@ -1631,16 +1631,16 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                     {
 
                                         sameLineNumber++;
-                                        Paragraph paragraph1 = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
-                                        Paragraph paragraph2 = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
-                                        paragraph1.FontSize = 14;
-                                        paragraph2.FontSize = 14;
-                                        paragraph1.FontFamily = new FontFamily("Times New Roman");
-                                        paragraph2.FontFamily = new FontFamily("Times New Roman");
+                                        Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
+                                        Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
+                                        beforeParagraph.FontSize = 14;
+                                        afterParagraph.FontSize = 14;
+                                        beforeParagraph.FontFamily = new FontFamily("Times New Roman");
+                                        afterParagraph.FontFamily = new FontFamily("Times New Roman");
                                         _para = new Paragraph[2];
 
-                                        _para[0] = paragraph1;
-                                        _para[1] = paragraph2;
+                                        _para[0] = beforeParagraph;
+                                        _para[1] = afterParagraph;
                                         okParagraphList.Add(_para);
                                         AddTableRow(outputTable, _para);
                                         lINdex++;
