@@ -447,15 +447,15 @@ namespace Evlelia.CommonTools.FastPingScanTool
         {
             // Builds "a.b.c." from the three octet boxes and writes "0" for an empty box, so the
             // boxes "192", "" and "1" give "192.0.1.".
-            string s = "";
-            string s2 = "";
-            string s3 = "";
-            string s4 = "";
-            s = ((this.IpFirst.Text.Length == 0) ? "0" : this.IpFirst.Text);
-            s2 = ((this.IpSecond.Text.Length == 0) ? "0" : this.IpSecond.Text);
-            s3 = ((this.IpThird.Text.Length == 0) ? "0" : this.IpThird.Text);
-            s4 = "";
-            return s + "." + s2 + "." + s3 + "." + s4;
+            string firstOctet = "";
+            string secondOctet = "";
+            string thirdOctet = "";
+            string fourthOctet = "";
+            firstOctet = ((this.IpFirst.Text.Length == 0) ? "0" : this.IpFirst.Text);
+            secondOctet = ((this.IpSecond.Text.Length == 0) ? "0" : this.IpSecond.Text);
+            thirdOctet = ((this.IpThird.Text.Length == 0) ? "0" : this.IpThird.Text);
+            fourthOctet = "";
+            return firstOctet + "." + secondOctet + "." + thirdOctet + "." + fourthOctet;
         }
 
         /// <summary>  
@@ -526,15 +526,15 @@ namespace Evlelia.CommonTools.FastPingScanTool
                         }
                         else
                         {
-                            uint s;
+                            uint boxValue;
                             // A three-digit value above 255 becomes "255", for example "300" to
                             // "255". This applies to every box that reaches this point, including
                             // the thread count and the range boxes.
-                            if (textBoxName.Text.Length == 3 && uint.TryParse(textBoxName.Text, out s))
+                            if (textBoxName.Text.Length == 3 && uint.TryParse(textBoxName.Text, out boxValue))
                             {
                                 if (num == 1 || num == 2 || num == 3)
                                 {
-                                    if (s > 255u)
+                                    if (boxValue > 255u)
                                     {
                                         textBoxName.Text = "255";
                                         return;
