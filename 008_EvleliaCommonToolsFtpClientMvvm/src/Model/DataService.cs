@@ -113,13 +113,13 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
                         #region 进行一系列文件的过滤
                         // The name after the last backslash: "C:\Temp\a.txt" gives "a.txt".
                         string text = file.Substring(file.LastIndexOf('\\') + 1, file.Length - 1 - file.LastIndexOf('\\'));
-                        Regex r1 = new Regex(@"^autoexec.bat$");
-                        Regex r2 = new Regex(@"^config.sys$");
-                        Regex r3 = new Regex(@"^IO.SYS$");
-                        Regex r4 = new Regex(@"^MSDOS.SYS$");
-                        Regex r5 = new Regex(@"^pagefile.sys$");
+                        Regex autoexecPattern = new Regex(@"^autoexec.bat$");
+                        Regex configSysPattern = new Regex(@"^config.sys$");
+                        Regex ioSysPattern = new Regex(@"^IO.SYS$");
+                        Regex msdosSysPattern = new Regex(@"^MSDOS.SYS$");
+                        Regex pagefilePattern = new Regex(@"^pagefile.sys$");
                         #endregion
-                        if (!r1.IsMatch(text) && !r2.IsMatch(text) && !r3.IsMatch(text) && !r4.IsMatch(text) && !r5.IsMatch(text))
+                        if (!autoexecPattern.IsMatch(text) && !configSysPattern.IsMatch(text) && !ioSysPattern.IsMatch(text) && !msdosSysPattern.IsMatch(text) && !pagefilePattern.IsMatch(text))
                         {
                             FileInformation fileInformation = GetFileType(file, null);
                             fileInfoList.Add(fileInformation);
@@ -695,11 +695,11 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
                 List<string> dirs = new List<string>();
                 // Splitting on single spaces and dropping empty parts turns column padding into
                 // single separators; runs of spaces inside a name are collapsed to one.
-                foreach (string s1 in s.Split(' '))
+                foreach (string column in s.Split(' '))
                 {
-                    if (s1 != "")
+                    if (column != "")
                     {
-                        dirs.Add(s1);
+                        dirs.Add(column);
                     }
                 }
                 if (s.Contains("<DIR>"))//如果是远程服务器返回格式中文件夹
@@ -740,11 +740,11 @@ namespace Evlelia.CommonTools.FtpClientMvvm.Model
             {
                 FileInformation fileInformation = new FileInformation();
                 List<string> files = new List<string>();
-                foreach (string s1 in s.Split(' '))
+                foreach (string column in s.Split(' '))
                 {
-                    if (s1 != "")
+                    if (column != "")
                     {
-                        files.Add(s1);
+                        files.Add(column);
                     }
                 }
                 // Lines not starting with "-" are read as DOS form "01-15-20 10:30AM 12345

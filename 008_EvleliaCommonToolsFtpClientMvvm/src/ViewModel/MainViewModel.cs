@@ -1342,8 +1342,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                     {
                         // The range in brackets covers the common CJK ideographs. Regex.IsMatch
                         // throws on a null name, which lands in the catch.
-                        Regex r = new Regex("[一-龥]");
-                        if (r.IsMatch(UserName))
+                        Regex chinesePattern = new Regex("[一-龥]");
+                        if (chinesePattern.IsMatch(UserName))
                         {
                             _notifyService.ShowInfo("用户名不能包含中文！", "通知");
                             UserName = "";
@@ -1378,8 +1378,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                 {
                     try
                     {
-                        Regex r = new Regex("[一-龥]");
-                        if (r.IsMatch(Password))
+                        Regex chinesePattern = new Regex("[一-龥]");
+                        if (chinesePattern.IsMatch(Password))
                         {
                             _notifyService.ShowInfo("密码不能包含中文！", "通知");
                             Password = "";
@@ -1457,13 +1457,13 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                             }
                             if (flag)
                             {
-                                string s = "";
+                                string portText = "";
                                 foreach (char t in portList)
                                 {
-                                    s = s + t;
+                                    portText = portText + t;
                                 }
                                 _notifyService.ShowInfo("端口号必须是大于0的整数！", "通知");
-                                Port = s;
+                                Port = portText;
                             }
                             else
                             {
@@ -1991,15 +1991,15 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                     {
                         LocalEnable = false;
                         ServerEnable = false;
-                        Thread thread1 = new Thread(UpLoadDirectoryThread);
+                        Thread uploadThread = new Thread(UpLoadDirectoryThread);
                         CollectInfo ci = new CollectInfo();
                         ci.UpOrLoadInfo = info;
                         ci.LocalPath = _localPath;
                         ci.ServerPath = _serverPath;
                         // Keyed by the new thread so UpLoadDirectoryThread can find its row
                         // through Thread.CurrentThread.
-                        _directoryTask.Add(thread1, ci);
-                        thread1.Start();
+                        _directoryTask.Add(uploadThread, ci);
+                        uploadThread.Start();
                     }
                     else
                     {
@@ -2367,9 +2367,9 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                     ServerEnable = false;
                     // _cacheTask is shared with download threads; each thread finds its own entry
                     // by Thread.CurrentThread.
-                    Thread thread1 = new Thread(UpLoad);
-                    _cacheTask.Add(thread1, ci);
-                    thread1.Start();
+                    Thread uploadThread = new Thread(UpLoad);
+                    _cacheTask.Add(uploadThread, ci);
+                    uploadThread.Start();
                 }
                 else
                 {
@@ -3177,16 +3177,16 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                         }
                         return;
                     }
-                    var value1 = IfCanDown(_localPath, 2);
-                    if (value1)
+                    var canDownload = IfCanDown(_localPath, 2);
+                    if (canDownload)
                     {
                         // RemoteFile is used before this check, both in GetLocalAndServerPath and
                         // for FileType.
                         if (RemoteFile == null) { return; }
-                        var tempServerPath1 = _serverPath;
-                        info.From = tempServerPath1.Replace("/", "\\");
-                        tempServerPath1 = _localPath;
-                        info.To = tempServerPath1.Replace("/", "\\");
+                        var rawPath = _serverPath;
+                        info.From = rawPath.Replace("/", "\\");
+                        rawPath = _localPath;
+                        info.To = rawPath.Replace("/", "\\");
                         info.Status = "等待下载";
                         info.Type = "下载";
                         // The server listing's size becomes the total the progress loop parses.
@@ -3276,9 +3276,9 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                 ci.ServerPath = _serverPath;
                 if (fileInfo.FileType == "文件夹")
                 {
-                    Thread thread2 = new Thread(DownLoadDirectoryThread);
-                    _cacheTask.Add(thread2, ci);
-                    thread2.Start();
+                    Thread downloadThread = new Thread(DownLoadDirectoryThread);
+                    _cacheTask.Add(downloadThread, ci);
+                    downloadThread.Start();
                 }
                 else
                 {
@@ -3293,9 +3293,9 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                             break;
                         }
                     }
-                    Thread thread2 = new Thread(DownLoad);
-                    _cacheTask.Add(thread2, ci);
-                    thread2.Start();
+                    Thread downloadThread = new Thread(DownLoad);
+                    _cacheTask.Add(downloadThread, ci);
+                    downloadThread.Start();
                 }
             }
             catch (Exception e)
@@ -3754,11 +3754,11 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                                 return;
                             }
                         }
-                        ComboxItem comb1 = new ComboxItem();
-                        comb1.Name = _localTempPath;
+                        ComboxItem localTempComb = new ComboxItem();
+                        localTempComb.Name = _localTempPath;
                         // Listed after the transfer so DealUnCompleteDownLoad compares against the
                         // final local sizes.
-                        _tempInformations = _dataService.GetFileInfoList(null, comb1);
+                        _tempInformations = _dataService.GetFileInfoList(null, localTempComb);
                         if (_stopConnectFlag)
                         {
                             UpDateDownLoadUi(info, 3);
@@ -4023,15 +4023,15 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                                 ListBoxItem lbi = new ListBoxItem();
                                 // Timestamp in a fixed invariant format, followed by the host and
                                 // the outcome.
-                                TextBlock tb2 = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + NewIpItem + "断开连接成功。" };
-                                lbi.Content = tb2.Text;
+                                TextBlock logBlock = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + NewIpItem + "断开连接成功。" };
+                                lbi.Content = logBlock.Text;
                                 InfoList.Add(lbi);
                             }
                             else
                             {
                                 ListBoxItem lbi = new ListBoxItem();
-                                TextBlock tb2 = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + NewIpItem + "断开连接失败。" };
-                                lbi.Content = tb2.Text;
+                                TextBlock logBlock = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + NewIpItem + "断开连接失败。" };
+                                lbi.Content = logBlock.Text;
                                 InfoList.Add(lbi);
                             }
                             System.Threading.Thread.Sleep(200);
@@ -4092,8 +4092,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         ListBoxItem lbi = new ListBoxItem();
-                        TextBlock tb2 = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + NewIpItem + @"Ftp服务器断开连接。" };
-                        lbi.Content = tb2.Text;
+                        TextBlock logBlock = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + NewIpItem + @"Ftp服务器断开连接。" };
+                        lbi.Content = logBlock.Text;
                         InfoList.Add(lbi);
                         Thread.Sleep(200);
                         _client = null;
@@ -4155,7 +4155,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                         {
                             // AddressFamily InterNetworkV6 contains "V6", so only IPv4 addresses
                             // are kept.
-                            if (!((object)each.AddressFamily).ToString().Contains("V6"))
+                            if (!each.AddressFamily.ToString().Contains("V6"))
                             {
                                 ipAddressList.Add(each.ToString());
                             }
@@ -4199,8 +4199,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                             // Compares the typed credentials with the stored entry.
                             // SingleClickCommand guarantees the entry exists, and a change
                             // replaces it.
-                            var flag1 = CheckIfChanged();
-                            if (flag1)
+                            var credentialsChanged = CheckIfChanged();
+                            if (credentialsChanged)
                             {
                                 _loginDictionary.Remove(NewIpItem);
                                 AddHostIpToDictionary();
@@ -4239,8 +4239,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                             // A host missing from the file gets a new element named by
                             // ToolNodeName with four add children in the order GetHostIpList reads
                             // them.
-                            bool flag2 = HasAdded();
-                            if (!flag2)
+                            bool hostSaved = HasAdded();
+                            if (!hostSaved)
                             {
                                 XmlDocument doc = new XmlDocument();
                                 doc.Load(@"Conf\FtpClientToolConfig.xml");
@@ -4248,22 +4248,22 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                                 if (root != null)
                                 {
                                     var compute = doc.CreateElement(ToolNodeName(root));
-                                    var key = doc.CreateElement("add");
-                                    key.SetAttribute("key", "hostIp");
-                                    key.SetAttribute("value", NewIpItem);
-                                    var key1 = doc.CreateElement("add");
-                                    key1.SetAttribute("key", "userName");
-                                    key1.SetAttribute("value", UserName);
-                                    var key2 = doc.CreateElement("add");
-                                    key2.SetAttribute("key", "password");
-                                    key2.SetAttribute("value", Password);
-                                    var key3 = doc.CreateElement("add");
-                                    key3.SetAttribute("key", "port");
-                                    key3.SetAttribute("value", Port);
-                                    compute.AppendChild(key);
-                                    compute.AppendChild(key1);
-                                    compute.AppendChild(key2);
-                                    compute.AppendChild(key3);
+                                    var hostIpNode = doc.CreateElement("add");
+                                    hostIpNode.SetAttribute("key", "hostIp");
+                                    hostIpNode.SetAttribute("value", NewIpItem);
+                                    var userNameNode = doc.CreateElement("add");
+                                    userNameNode.SetAttribute("key", "userName");
+                                    userNameNode.SetAttribute("value", UserName);
+                                    var passwordNode = doc.CreateElement("add");
+                                    passwordNode.SetAttribute("key", "password");
+                                    passwordNode.SetAttribute("value", Password);
+                                    var portNode = doc.CreateElement("add");
+                                    portNode.SetAttribute("key", "port");
+                                    portNode.SetAttribute("value", Port);
+                                    compute.AppendChild(hostIpNode);
+                                    compute.AppendChild(userNameNode);
+                                    compute.AppendChild(passwordNode);
+                                    compute.AppendChild(portNode);
                                     root.AppendChild(compute);
                                     doc.Save(@"Conf\FtpClientToolConfig.xml");
                                 }
@@ -4273,7 +4273,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                                 // For a known host whose credentials changed, the three add
                                 // elements right after its hostIp element are rewritten. This
                                 // depends on the four always being adjacent.
-                                if (flag1)//HasAdded为true说明配置文件中已经有了该IP
+                                if (credentialsChanged)//HasAdded为true说明配置文件中已经有了该IP
                                 {
                                     XmlDocument temp = new XmlDocument();
                                     temp.Load(@"Conf\FtpClientToolConfig.xml");
@@ -4440,8 +4440,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         {
             // Each part accepts 250-255, 200-249, 100-199 or 0-99 without a leading zero, exactly
             // four times.
-            Regex r = new Regex(@"^((?:(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d)))\.){3}(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d))))$");
-            Regex r1 = new Regex(@"^[0-9\.]+$");
+            Regex ipPattern = new Regex(@"^((?:(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d)))\.){3}(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d))))$");
+            Regex ipCharsPattern = new Regex(@"^[0-9\.]+$");
             string[] array = new string[]
             {
                    "`",
@@ -4482,9 +4482,9 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                 throw new Exception("主机名或IP地址不能为空！");
             }
             bool ipFlag = false;
-            if (r1.IsMatch(NewIpItem))
+            if (ipCharsPattern.IsMatch(NewIpItem))
             {
-                if (!r.IsMatch(NewIpItem))
+                if (!ipPattern.IsMatch(NewIpItem))
                 {
                     _notifyService.ShowInfo("主机名或IP地址不合法！", "通知");
                     throw new Exception("主机名或IP地址不合法！");
@@ -4609,8 +4609,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 ListBoxItem lbi = new ListBoxItem();
-                TextBlock tb2 = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + msg };
-                lbi.Content = tb2.Text;
+                TextBlock logBlock = new TextBlock { Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", DateTimeFormatInfo.InvariantInfo) + msg };
+                lbi.Content = logBlock.Text;
                 InfoList.Add(lbi);
             }));
         }
