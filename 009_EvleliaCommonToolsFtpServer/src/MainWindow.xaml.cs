@@ -452,8 +452,8 @@ namespace Evlelia.CommonTools.FtpServer
                                     // an empty one, so ReadText, which reads from the start,
                                     // doesn't replay old lines. An existing empty file is kept as
                                     // it is.
-                                    var sw = new FileInfo("_CommonTools\\_FtpServer\\handleInfo.txt");
-                                    if (sw.Length > 0)
+                                    var handleFile = new FileInfo("_CommonTools\\_FtpServer\\handleInfo.txt");
+                                    if (handleFile.Length > 0)
                                     {
                                         File.Delete("_CommonTools\\_FtpServer\\handleInfo.txt");
                                         var handleFileStream = File.Create("_CommonTools\\_FtpServer\\handleInfo.txt");
@@ -532,14 +532,14 @@ namespace Evlelia.CommonTools.FtpServer
                                         // The whole document is rewritten with indentation.
                                         // serverRootDir is saved from HomeText as typed, not in
                                         // the uppercased form.
-                                        StreamWriter sw1 = new StreamWriter(@"Conf\FtpServerToolConfig.xml");
-                                        XmlTextWriter xw = new XmlTextWriter(sw1)
+                                        StreamWriter sw = new StreamWriter(@"Conf\FtpServerToolConfig.xml");
+                                        XmlTextWriter xw = new XmlTextWriter(sw)
                                         {
                                             Formatting = Formatting.Indented
                                         };
                                         document.WriteTo(xw);
                                         xw.Close();
-                                        sw1.Close();
+                                        sw.Close();
                                         }
                                         catch (Exception ex)
                                         {
@@ -820,7 +820,7 @@ namespace Evlelia.CommonTools.FtpServer
             // The body runs on the UI thread through a blocking Invoke because it touches the list
             // box and the shared reader. ReadLine returns null at the current end of the handle
             // file, so an idle tick does nothing, and an empty line is skipped too.
-            HandleInfoBox.Dispatcher.Invoke((Action)(() =>
+            HandleInfoBox.Dispatcher.Invoke(() =>
             {
                 try
                 {
@@ -867,7 +867,7 @@ namespace Evlelia.CommonTools.FtpServer
                 {
                     Lgr.Error(ex);
                 }
-            }));
+            });
 
         }
 
@@ -882,7 +882,7 @@ namespace Evlelia.CommonTools.FtpServer
 
         private void TimerCloseFtp()
         {
-            Application.Current.Dispatcher.Invoke((Action)(CommonHandle));
+            Application.Current.Dispatcher.Invoke(CommonHandle);
 
         }
 
@@ -1041,11 +1041,11 @@ namespace Evlelia.CommonTools.FtpServer
                 }
                 else
                 {
-                    int aa;
-                    // Text that fails int.TryParse leaves aa at 0, so only a parsed negative such
+                    int portNumber;
+                    // Text that fails int.TryParse leaves portNumber at 0, so only a parsed negative such
                     // as "-5" loses its first character here, giving "5".
-                    int.TryParse(ServerPort.Text, out aa);
-                    if (aa<0)
+                    int.TryParse(ServerPort.Text, out portNumber);
+                    if (portNumber<0)
                     {
                         _notifyService.ShowInfo("端口号应在1-65535之间！","通知");
                         ServerPort.Text = ServerPort.Text.Substring(1, ServerPort.Text.Length - 1);
