@@ -403,10 +403,10 @@ namespace Evlelia.CommonTools.Util
 
             // DocumentElement is the configuration node when that is the root, and the in-memory
             // document already lacks the removed entries.
-            XmlNode root1 = xmlDoc.DocumentElement;
-            if (root1 != null)
+            XmlNode configRoot = xmlDoc.DocumentElement;
+            if (configRoot != null)
             {
-                foreach (XmlNode xn in root1.ChildNodes)
+                foreach (XmlNode xn in configRoot.ChildNodes)
                 {
                     if (xn.Name != "appSettings")
                     {

@@ -120,16 +120,16 @@ namespace Evlelia.CommonTools.ViewModel
                         // Download tools hand the link to Process.Start, which opens a URL with
                         // the default browser; other tools get a label prefixed to their
                         // description, shown in a modal TipWindow titled with the full tool name.
-                        bool isd = toollist[sindex - 1].IsDownload;
-                        if (isd == true)
+                        bool isDownload = toollist[sindex - 1].IsDownload;
+                        if (isDownload == true)
                         {
                             System.Diagnostics.Process.Start(toollk);
                         }
                         else
                         {
                             tooltiprd = "简介:" + tooltiprd;
-                            TipWindow tpw = new TipWindow(tooltiprd, fullTN);
-                            tpw.ShowDialog();
+                            TipWindow tipWindow = new TipWindow(tooltiprd, fullTN);
+                            tipWindow.ShowDialog();
                         }
 
                     }
@@ -214,14 +214,14 @@ namespace Evlelia.CommonTools.ViewModel
                 this.listtoolrd.Clear();
                 string xpath = string.Format("/UCTR/Tool");
                 XmlNodeList nodeList = doc.SelectNodes(xpath);
-                bool isd = false;
+                bool isDownload = false;
                 int id;
                 string toolrd = null;
                 foreach (XmlNode xmlnode in nodeList)
                 {
                     // Convert.ToBoolean accepts "true" or "false" in any letter case; other text
                     // throws and ends the load, as does a non-numeric ID.
-                    isd = Convert.ToBoolean(xmlnode.Attributes["IsDownload"].Value);
+                    isDownload = Convert.ToBoolean(xmlnode.Attributes["IsDownload"].Value);
                     toolrd = xmlnode.Attributes["ToolRecommend"].Value;
                     id = Convert.ToInt32(xmlnode.Attributes["ID"].Value);
                     string toolname = xmlnode.Attributes["ToolName"].Value;
@@ -229,14 +229,14 @@ namespace Evlelia.CommonTools.ViewModel
                     // The two branches differ only in the tool-tip kind and the seventh
                     // constructor argument: ToolLink for download tools, ToolTipRd for recommended
                     // ones.
-                    if (isd)
+                    if (isDownload)
                     {
                         ToolTipContent = ToolTipCtn.download;
                         listlrd = new ToolRdData(toolname,
                             xmlnode.Attributes["FullToolName"].Value,
                             xmlnode.Attributes["ToolLink"].Value,
                             toolrd,
-                            ToolTipContent, isd,
+                            ToolTipContent, isDownload,
                             xmlnode.Attributes["ToolLink"].Value,
                             xmlnode.Attributes["ToolTipRd"].Value,
                             id);
@@ -249,7 +249,7 @@ namespace Evlelia.CommonTools.ViewModel
                             xmlnode.Attributes["FullToolName"].Value,
                             xmlnode.Attributes["ToolLink"].Value,
                             toolrd,
-                            ToolTipContent, isd,
+                            ToolTipContent, isDownload,
                             xmlnode.Attributes["ToolTipRd"].Value,
                             xmlnode.Attributes["ToolTipRd"].Value,
                             id);
