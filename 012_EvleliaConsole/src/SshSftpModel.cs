@@ -53,8 +53,7 @@ public class SshSftpModel
             }
             catch (Exception ex)
             {
-                var ss = ex.Message;
-                Lgr.Error(ss);
+                Lgr.Error(ex.Message);
             }
         }
 

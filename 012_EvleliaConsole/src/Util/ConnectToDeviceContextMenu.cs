@@ -21,6 +21,7 @@ using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Model;
 using System.Threading;
 using Evlelia.Console.Controls;
+using Evlelia.Console.Model.CustomException;
 using log4net;
 using System.IO.Pipes;
 using System.Reflection.Emit;
@@ -91,9 +92,9 @@ namespace Evlelia.Console.Util
                }
 
                // With ten or more sessions already open, no device is connected.
-               if (ConsoleConsts.SessionList.Count >= 10)
+               if (ConsoleConsts.SessionList.Count >= ConsoleConsts.MaxSessionCount)
                {
-                  MessageService.ShowInfo (LocalMessageManager.Instance.GetMessage(210010027), "通知");
+                  MessageService.ShowInfo (LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_COUNT_OVERTAKE), "通知");
                   return;
                }
 
@@ -108,13 +109,13 @@ namespace Evlelia.Console.Util
                   // with a notice and use no slot.
                   if (dev.ConnectionType != ConnectionType.ConsoleCable && dev.IsProxyEnable)
                   {
-                     MessageService.ShowInfo (string.Format(LocalMessageManager.Instance.GetMessage(210010030), dev.DeviceName), "通知");
+                     MessageService.ShowInfo (string.Format(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_DEVICE_NOT_SUPPORT_PROXY), dev.DeviceName), "通知");
                      continue;
                   }
 
                   if (connectDevCount == max)
                   {
-                     MessageService.ShowInfo (LocalMessageManager.Instance.GetMessage(210010027), "通知");
+                     MessageService.ShowInfo (LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_COUNT_OVERTAKE), "通知");
                      break;
                   }
 

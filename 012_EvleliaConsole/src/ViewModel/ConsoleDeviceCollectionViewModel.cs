@@ -32,6 +32,7 @@ using Evlelia.Common.Model;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.Console.Model;
+using Evlelia.Console.Model.CustomException;
 using Evlelia.Console.Model.DevSelectTree;
 using Evlelia.Console.Service.Interface;
 using Evlelia.Console.Util;
@@ -114,7 +115,7 @@ namespace Evlelia.Console.ViewModel
                     {
                         try
                         {
-                            Window parentWindow = Application.Current.Windows[Application.Current.Windows.Count - 1] as Window;
+                            Window parentWindow = Application.Current.Windows[Application.Current.Windows.Count - 1];
 
                             if (this.AdminEnableIsChecked)
                             {
@@ -591,12 +592,12 @@ namespace Evlelia.Console.ViewModel
             {
                 string errorMessage = LocalMessageManager.Instance.GetMessage(ex.ErrorCode);
                 Lgr.Error(errorMessage);
-                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010031) + ex.Message, "通知");
+                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.SYNC_FAILED) + ex.Message, "通知");
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010031), "通知");
+                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.SYNC_FAILED), "通知");
             }
         }
         #endregion
@@ -626,16 +627,16 @@ namespace Evlelia.Console.ViewModel
             {
                 // Caps open sessions at ten: with SessionList.Count at 9 a connect proceeds, and
                 // at 10 or more it is refused.
-                if (ConsoleConsts.SessionList.Count >= 10)
+                if (ConsoleConsts.SessionList.Count >= ConsoleConsts.MaxSessionCount)
                 {
-                    MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010027), "通知");
+                    MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_COUNT_OVERTAKE), "通知");
                     consoleMainPageViewModel.TableControlVisibility = Visibility.Hidden;
                     return;
                 }
 
                 if (string.IsNullOrEmpty(Point))
                 {
-                    MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010032), "通知");
+                    MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.PLEASE_SELECT_LEFT_TREE), "通知");
                     consoleMainPageViewModel.TableControlVisibility = Visibility.Hidden;
                     return;
                 }
@@ -1477,9 +1478,9 @@ namespace Evlelia.Console.ViewModel
         /// </summary>
         public void TelnetConnect(TelnetModel telnetModel, Telnet telnet, TelnetConnection telnetConnection)
         {
-            DateTime dt;
-            dt = DateTime.Now;
-            while ((DateTime.Now - dt).TotalSeconds < 5)//检测5秒，如果表示通道没有及时建立，所以直接退出进程即可
+            DateTime startTime;
+            startTime = DateTime.Now;
+            while ((DateTime.Now - startTime).TotalSeconds < 5)//检测5秒，如果表示通道没有及时建立，所以直接退出进程即可
             {
                 if (telnetModel.IsConnected)
                 {

@@ -23,6 +23,7 @@ using Evlelia.Common.Model.LocalResource;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.Console.Controls;
 using Evlelia.Console.Model;
+using Evlelia.Console.Model.CustomException;
 using Evlelia.Console.Service;
 using Evlelia.Console.Util;
 using Evlelia.Console.View;
@@ -231,28 +232,28 @@ namespace Evlelia.Console.ViewModel
         {
             if (ConsoleConsts.SessionList.Count >= ConsoleConsts.MaxSessionCount)
             {
-                new ConsoleMessageService().ShowInfo(LocalMessageManager.Instance.GetMessage(210010027), "通知");
+                new ConsoleMessageService().ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_COUNT_OVERTAKE), "通知");
                 return;
             }
             var session = new SessionItem { SessionID = Guid.NewGuid().ToString(), ProType = config.ProtocolType };
             switch (config.ProtocolType)
             {
                 case ProtocolType.Telnet:
-                    var t = config.TelnetConnection;
-                    session.Name = t.Name; session.IP = t.IP; session.Port = t.Port; session.UserName = t.UserName; session.Password = t.Password;
-                    session.IsSupportThreeLevelPrivilege = t.IsSupportThreeeLevelPrivilege;
-                    session.ThreeLevelPrivilegePassword = t.ThreeeLevelPrivilegePassword ?? string.Empty;
+                    var telnetConnection = config.TelnetConnection;
+                    session.Name = telnetConnection.Name; session.IP = telnetConnection.IP; session.Port = telnetConnection.Port; session.UserName = telnetConnection.UserName; session.Password = telnetConnection.Password;
+                    session.IsSupportThreeLevelPrivilege = telnetConnection.IsSupportThreeeLevelPrivilege;
+                    session.ThreeLevelPrivilegePassword = telnetConnection.ThreeeLevelPrivilegePassword ?? string.Empty;
                     break;
                 case ProtocolType.SSH:
-                    var s = config.SSHConnection;
-                    session.Name = s.Name; session.IP = s.IP; session.Port = s.Port; session.UserName = s.UserName; session.Password = s.Password;
-                    session.IsSupportThreeLevelPrivilege = s.IsSupportThreeeLevelPrivilege;
-                    session.ThreeLevelPrivilegePassword = s.ThreeeLevelPrivilegePassword ?? string.Empty;
+                    var sshConnection = config.SSHConnection;
+                    session.Name = sshConnection.Name; session.IP = sshConnection.IP; session.Port = sshConnection.Port; session.UserName = sshConnection.UserName; session.Password = sshConnection.Password;
+                    session.IsSupportThreeLevelPrivilege = sshConnection.IsSupportThreeeLevelPrivilege;
+                    session.ThreeLevelPrivilegePassword = sshConnection.ThreeeLevelPrivilegePassword ?? string.Empty;
                     break;
                 case ProtocolType.Console:
-                    var c = config.ConsoleConnection;
-                    session.Name = c.Name; session.Com = c.PortName;
-                    session.ComSerialPort = new SerialPort(c.PortName, c.BaudRate, c.Parity, c.DataBits, c.StopBits);
+                    var consoleConnection = config.ConsoleConnection;
+                    session.Name = consoleConnection.Name; session.Com = consoleConnection.PortName;
+                    session.ComSerialPort = new SerialPort(consoleConnection.PortName, consoleConnection.BaudRate, consoleConnection.Parity, consoleConnection.DataBits, consoleConnection.StopBits);
                     break;
             }
             session.Header = session.DefaultHeader;
@@ -318,7 +319,7 @@ namespace Evlelia.Console.ViewModel
 
                     case ProtocolType.SSH:
                         var sshModel = new SshSftpModel();
-                        sshModel.Initialize(((UserControlVT)session.ConsoleVT.Terminal).ssh);
+                        sshModel.Initialize(session.ConsoleVT.Terminal.ssh);
                         sshModel.LoginData.HostNameOrAddress = session.IP;
                         sshModel.LoginData.Port = session.Port;
                         sshModel.LoginData.Username = session.UserName;

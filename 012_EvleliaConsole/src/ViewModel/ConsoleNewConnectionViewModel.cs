@@ -30,6 +30,7 @@ using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
 using Evlelia.Common.Utils.Secret;
 using Evlelia.Console.Model;
+using Evlelia.Console.Model.CustomException;
 using Evlelia.Console.Service.Interface;
 using Evlelia.Console.Util;
 using log4net;
@@ -199,7 +200,7 @@ namespace Evlelia.Console.ViewModel
                     {
                         // On failure the tree is cleared so the next tick tries again from
                         // scratch, and the box is unticked.
-                        MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010038), "通知", null);
+                        MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.LOAD_AREANODE_FAILED), "通知", null);
                         GlobalTreeNodes.Clear();
                         Lgr.Error(ex);
                         IsChecked = false;
@@ -344,7 +345,7 @@ namespace Evlelia.Console.ViewModel
                     catch (System.Exception ex)
                     {
                         Lgr.Error(ex.Message);
-                        MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010029), "通知", null);//提示信息
+                        MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_EXCEPTION_PLEASE_RETRY), "通知", null);//提示信息
 
                     }
                 }));
@@ -536,9 +537,9 @@ namespace Evlelia.Console.ViewModel
             {
                 // Ten open sessions is the cap. At ten or more the dialog shows a notice, stays
                 // open and opens nothing.
-                if (ConsoleConsts.SessionList.Count >= 10)
+                if (ConsoleConsts.SessionList.Count >= ConsoleConsts.MaxSessionCount)
                 {
-                    MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010027), "通知", null);//提示信息
+                    MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_COUNT_OVERTAKE), "通知", null);//提示信息
                     consoleMainPageViewModel.TableControlVisibility = Visibility.Hidden;
                     return;
                 }
@@ -662,12 +663,12 @@ namespace Evlelia.Console.ViewModel
                 // The error code is turned into localized text for the log, while the user sees
                 // one fixed failure message.
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
-                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010029), "通知", null);//提示信息
+                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_EXCEPTION_PLEASE_RETRY), "通知", null);//提示信息
             }
             catch (System.Exception ex)
             {
                 Lgr.Error(ex.Message);
-                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010029), "通知", null);//提示信息
+                MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.CONNECT_EXCEPTION_PLEASE_RETRY), "通知", null);//提示信息
 
             }
         }
@@ -701,8 +702,7 @@ namespace Evlelia.Console.ViewModel
             }
             catch (System.Exception ex)
             {
-                string strErr = ex.Message;
-                Lgr.Error(strErr);
+                Lgr.Error(ex.Message);
             }
         }
 
@@ -712,7 +712,6 @@ namespace Evlelia.Console.ViewModel
         /// </summary>
         private void SshStateChanged(object sender, Dart.Ssh.EventArgs e)
         {
-            string strErr;
             try
             {
                 // The state is read from sshModel, not from the sender.
@@ -734,8 +733,7 @@ namespace Evlelia.Console.ViewModel
             }
             catch (System.Exception ex)
             {
-                strErr = ex.Message;
-                Lgr.Error(strErr);
+                Lgr.Error(ex.Message);
             }
         }
         #endregion
@@ -1395,7 +1393,7 @@ namespace Evlelia.Console.ViewModel
                 deviceComConfig,
                 deviceSSHConfig,
                 deviceTelnetConfig,
-                (List<DeviceProxyCfg>)null,
+                null,
                 globalComConfig);
 
         }

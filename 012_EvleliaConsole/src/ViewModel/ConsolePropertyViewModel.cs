@@ -20,6 +20,7 @@ using Dart.Emulation;
 using System.Xml.Linq;
 using log4net;
 using Evlelia.Console.Model;
+using Evlelia.Console.Model.CustomException;
 using System.IO;
 using Evlelia.Console.Service.Interface;
 using Evlelia.Console.Util;
@@ -107,8 +108,7 @@ namespace Evlelia.Console.ViewModel
             {
                 // Any error during construction is only logged, so the dialog can open with partly
                 // loaded settings.
-                String strMsg = ex.Message;
-                Lgr.Error(strMsg);
+                Lgr.Error(ex.Message);
             }
 
         }
@@ -1436,7 +1436,7 @@ namespace Evlelia.Console.ViewModel
                             // other exception.
                             Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.ErrorCode));
                             //保存控制台配置失败，请稍候再试
-                            MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010033), "通知", null);
+                            MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.SET_FAILED), "通知", null);
                         }
                         catch (Exception ex)
                         {
@@ -1445,7 +1445,7 @@ namespace Evlelia.Console.ViewModel
                             // CloseCurWindow has not run yet.
                             Lgr.Error(ex.Message);
                             //保存控制台配置失败，请稍候再试
-                            MessageService.ShowError(LocalMessageManager.Instance.GetMessage(210010033), "通知", null);
+                            MessageService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.SET_FAILED), "通知", null);
                         }
                     }));
             }
@@ -1463,7 +1463,7 @@ namespace Evlelia.Console.ViewModel
             if (string.IsNullOrEmpty(BufferRows))
             {
                 //缓冲行不能为空！
-                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010034), "通知", null);
+                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.BUFFER_ROW_NOT_EMPTY), "通知", null);
                 // An empty buffer row field stops the save after an information message; OK then
                 // hides the main page table control and returns.
                 return false;
@@ -1477,7 +1477,7 @@ namespace Evlelia.Console.ViewModel
             if (outTemp < 1 || outTemp > 10000)
             {
                 //缓冲行应设定为1～10000
-                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010035), "通知", null);
+                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.BUFFER_ROW_RANGE), "通知", null);
                 return false;
             }
 
@@ -1485,7 +1485,7 @@ namespace Evlelia.Console.ViewModel
             if (string.IsNullOrEmpty(Rows))
             {
                 //行数不能为空！
-                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010036), "通知", null);
+                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.ROW_NOT_EMPTY), "通知", null);
                 return false;
             }
             // Same pattern as the buffer rows: text that does not parse becomes 0 and is rejected.
@@ -1495,7 +1495,7 @@ namespace Evlelia.Console.ViewModel
             if (out2Temp < 10 || out2Temp > 10000)
             {
                 //行数应设定为10～10000
-                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(210010037), "通知", null);
+                MessageService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaConsoleErrorCode.ROW_RANGE), "通知", null);
 
                 return false;
             }

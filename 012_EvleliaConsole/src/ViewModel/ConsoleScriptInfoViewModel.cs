@@ -873,14 +873,14 @@ namespace Evlelia.Console.ViewModel
                         // read leaves the editor unchanged.
                         try
                         {
-                            string temp = string.Empty;
+                            string clipboardText = string.Empty;
                             IDataObject idata = System.Windows.Clipboard.GetDataObject();
                             if (idata.GetDataPresent(DataFormats.Text))
                             {
-                                temp = (string)idata.GetData(DataFormats.Text);
+                                clipboardText = (string)idata.GetData(DataFormats.Text);
                                 // Assigning SelectedText replaces the selection, or inserts at the
                                 // caret when nothing is selected.
-                                UCTextBoxScript.box.TextBox_ScriptContent.SelectedText = temp;
+                                UCTextBoxScript.box.TextBox_ScriptContent.SelectedText = clipboardText;
                             }
                             else
                             {
@@ -1073,7 +1073,7 @@ namespace Evlelia.Console.ViewModel
         {
             try
             {
-                int Len_Rev_And_Snd;
+                int receivedLength;
                 // Size comes from ConsoleConsts.SocketBuffer. The buffer is allocated again for
                 // every datagram in the loop.
                 byte[] bufferForRecive = new byte[ConsoleConsts.SocketBuffer];
@@ -1104,34 +1104,34 @@ namespace Evlelia.Console.ViewModel
                     {
                         bufferForRecive = new byte[ConsoleConsts.SocketBuffer];
                         // Blocks for one datagram and rewrites remotePoint with its sender.
-                        Len_Rev_And_Snd = newSocket.ReceiveFrom(bufferForRecive, ref remotePoint);
+                        receivedLength = newSocket.ReceiveFrom(bufferForRecive, ref remotePoint);
                         // Decoded as ASCII, so bytes above 127 become '?'.
-                        string sssss = System.Text.Encoding.ASCII.GetString(bufferForRecive, 0, Len_Rev_And_Snd);
+                        string receivedText = System.Text.Encoding.ASCII.GetString(bufferForRecive, 0, receivedLength);
                         // Split on the triple-caret separator with empty pieces dropped; exactly
                         // four pieces are needed. For example 'a^^^puts^^^b^^^hi' gives type puts
                         // and content hi. '^^^puts^^^b^^^hi' gives only three pieces and is
                         // skipped without acknowledgment, as is content that itself contains the
                         // separator.
-                        string[] sArrays = sssss.Split(new string[] { "^^^" }, System.StringSplitOptions.RemoveEmptyEntries);
-                        if (sArrays.Length != 4)
+                        string[] pieces = receivedText.Split(new string[] { "^^^" }, System.StringSplitOptions.RemoveEmptyEntries);
+                        if (pieces.Length != 4)
                             continue;
 
-                        TclCmd tempClass = new TclCmd();
-                        tempClass.type = sArrays[1];
-                        tempClass.content = sArrays[3];
+                        TclCmd tclCmd = new TclCmd();
+                        tclCmd.type = pieces[1];
+                        tclCmd.content = pieces[3];
 
                         // Types other than those listed are ignored and get no acknowledgment.
-                        switch (tempClass.type)
+                        switch (tclCmd.type)
                         {
                             // puts and tputs both append the content unchanged, wait 10 ms, then
                             // acknowledge.
                             case "puts":
-                                AppendTextBoxResult(tempClass.content);
+                                AppendTextBoxResult(tclCmd.content);
                                 Thread.Sleep(10);
                                 newSocket.SendTo(sendConfirmInfo, sendConfirmInfo.Length, SocketFlags.None, remotePoint);
                                 break;
                             case "tputs":
-                                AppendTextBoxResult(tempClass.content);
+                                AppendTextBoxResult(tclCmd.content);
                                 Thread.Sleep(10);
                                 newSocket.SendTo(sendConfirmInfo, sendConfirmInfo.Length, SocketFlags.None, remotePoint);
                                 break;
@@ -1141,7 +1141,7 @@ namespace Evlelia.Console.ViewModel
                                 // waits 800 ms before reading the next datagram.
                                 TsendIsStart = true;
                                 newSocket.SendTo(sendConfirmInfo, sendConfirmInfo.Length, SocketFlags.None, remotePoint);
-                                SendCmdToTerminal(tempClass.content.Trim() + "\n");
+                                SendCmdToTerminal(tclCmd.content.Trim() + "\n");
 
                                 Thread.Sleep(800);
                                 break;
@@ -1164,7 +1164,7 @@ namespace Evlelia.Console.ViewModel
                                 break;
                             case "result":
                                 // The trimmed content is placed on a new line in the output.
-                                AppendTextBoxResult("\r\n" + tempClass.content.Trim());
+                                AppendTextBoxResult("\r\n" + tclCmd.content.Trim());
                                 Thread.Sleep(10);
                                 newSocket.SendTo(sendConfirmInfo, sendConfirmInfo.Length, SocketFlags.None, remotePoint);
                                 break;
@@ -1200,11 +1200,11 @@ namespace Evlelia.Console.ViewModel
                 // generic catch below.
                 ConsoleConsts.CurScriptRunInfo.ScriptRunStatus = ScriptRunStatus.Running;
                 IsWorking = true;
-                DateTime tempTime = DateTime.Now;    //计时
+                DateTime startTime = DateTime.Now;    //计时
                 // Polls TclIsRegedit every 100 ms for up to 5 seconds. If registration finishes
                 // after 1.2 s, the wait ends at about the 13th check. If it has not finished
                 // within 5 s, the failure message is shown and the script never runs.
-                while ((DateTime.Now - tempTime).TotalSeconds < 5)
+                while ((DateTime.Now - startTime).TotalSeconds < 5)
                 {
                     if (TclIsRegedit)
                     {
@@ -1228,12 +1228,12 @@ namespace Evlelia.Console.ViewModel
                 {
                     SetEndButtonStatus(true);
 
-                    TclCmd tempClass = new TclCmd();
-                    tempClass.type = "result";
-                    tempClass.content = "script is executed completely!";
+                    TclCmd tclCmd = new TclCmd();
+                    tclCmd.type = "result";
+                    tclCmd.content = "script is executed completely!";
                     // The completion notice is serialized to XML and sent through ClientSendMsg to
                     // the listener's port.
-                    string tclCmdXml = SerializeHelper.XmlSerialize(tempClass);
+                    string tclCmdXml = SerializeHelper.XmlSerialize(tclCmd);
                     ClientSendMsg(tclCmdXml);
 
                     ConsoleConsts.CurScriptRunInfo.ScriptRunStatus = ScriptRunStatus.Succeed;
@@ -1613,8 +1613,7 @@ namespace Evlelia.Console.ViewModel
                     }
                     catch (Exception ex)
                     {
-                        string strMsg = ex.Message;
-                        Lgr.Error(strMsg);
+                        Lgr.Error(ex.Message);
                     }
                 }
                 // Hidden here and again in the finally, which covers the early return and any
