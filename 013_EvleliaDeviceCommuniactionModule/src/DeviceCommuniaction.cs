@@ -1789,16 +1789,16 @@ namespace Evlelia.DeviceCommuniactionModule
                      // password, type), with every field escaped by TclWord. Login escapes the
                      // whole string once more, so Tcl receives it as a single list of hop lists.
                      String fomat = "{{{0} {1} {2} {3} {4} {5}}}";
-                     String tmp = String.Format(fomat, TclWord(proxy_arr[i].proxyMode), TclWord(proxy_arr[i].proxyIp), TclWord(proxy_arr[i].proxyPort), TclWord(proxy_arr[i].proxyUser), TclWord(proxy_arr[i].proxyPass), TclWord(proxy_arr[i].proxytype));
+                     String proxyEntry = String.Format(fomat, TclWord(proxy_arr[i].proxyMode), TclWord(proxy_arr[i].proxyIp), TclWord(proxy_arr[i].proxyPort), TclWord(proxy_arr[i].proxyUser), TclWord(proxy_arr[i].proxyPass), TclWord(proxy_arr[i].proxytype));
                      // The hops are joined with single spaces, with no leading space before the
                      // first one; two hops give "{...} {...}".
                      if (proxyStr == "")
                      {
-                         proxyStr = tmp;
+                         proxyStr = proxyEntry;
                      }
                      else
                      {
-                         proxyStr = proxyStr + " " + tmp;
+                         proxyStr = proxyStr + " " + proxyEntry;
                      }
                  }
              }
