@@ -77,7 +77,7 @@ namespace Evlelia.DocumentSearch.Model
         /// </summary>
         public static List<TextRange> FindAllMatchedTextRangesDetail(TextPointer position, string key)
         {
-            bool flag = false;
+            bool searchThisRun = false;
             List<TextRange> ranges = new List<TextRange>();
             key = Regex.Escape(key);
             while (position != null)
@@ -89,9 +89,9 @@ namespace Evlelia.DocumentSearch.Model
                     Regex regex = new Regex(key, RegexOptions.IgnoreCase);
                     MatchCollection matches = regex.Matches(textRun);
 
-                    // flag is true exactly on the text runs that get searched, and it flips after
+                    // searchThisRun is true exactly on the text runs that get searched, and it flips after
                     // each text run.
-                    if (flag)
+                    if (searchThisRun)
                     {
                         foreach (Match match in matches)
                         {
@@ -99,11 +99,11 @@ namespace Evlelia.DocumentSearch.Model
                             TextPointer end = start.GetPositionAtOffset(match.Value.Length);
                             ranges.Add(new TextRange(start, end));
                         }
-                        flag = false;
+                        searchThisRun = false;
                     }
                     else
                     {
-                        flag = true;
+                        searchThisRun = true;
                     }
                 }
                 position = position.GetNextContextPosition(LogicalDirection.Forward);

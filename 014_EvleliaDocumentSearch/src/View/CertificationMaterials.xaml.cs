@@ -114,18 +114,18 @@ namespace Evlelia.DocumentSearch.View
                 DataGridRow dgr = (DataGridRow)ProtocolList.ItemContainerGenerator.ContainerFromIndex(i);
                 if (null != dgr)
                 {
-                    TextBlock getVisualChild1 = ChangeTextColor.GetVisualChildControl<TextBlock>(dgr, v => v.Name == "tbl1");
-                    TextBlock getVisualChild2 = ChangeTextColor.GetVisualChildControl<TextBlock>(dgr, v => v.Name == "tbl2");
-                    if (getVisualChild1 != null && getVisualChild2 != null)
+                    TextBlock captionBlock = ChangeTextColor.GetVisualChildControl<TextBlock>(dgr, v => v.Name == "tbl1");
+                    TextBlock srcBlock = ChangeTextColor.GetVisualChildControl<TextBlock>(dgr, v => v.Name == "tbl2");
+                    if (captionBlock != null && srcBlock != null)
                     {
-                        List<TextRange> textRange = ChangeTextColor.FindAllMatchedTextRanges(getVisualChild1);
-                        List<TextRange> textRange2 = ChangeTextColor.FindAllMatchedTextRanges(getVisualChild2);
+                        List<TextRange> captionRanges = ChangeTextColor.FindAllMatchedTextRanges(captionBlock);
+                        List<TextRange> srcRanges = ChangeTextColor.FindAllMatchedTextRanges(srcBlock);
                         
-                        foreach (TextRange item in textRange)
+                        foreach (TextRange item in captionRanges)
                         {
                             item.ApplyPropertyValue(TextBlock.ForegroundProperty, brush);
                         }
-                        foreach (TextRange item in textRange2)
+                        foreach (TextRange item in srcRanges)
                         {
                             item.ApplyPropertyValue(TextBlock.ForegroundProperty, brush);
                         }

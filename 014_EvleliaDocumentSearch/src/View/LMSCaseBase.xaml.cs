@@ -144,14 +144,14 @@ namespace Evlelia.DocumentSearch.View
 
                         if ((null != tbl1) && (null != tbl2))
                         {
-                            List<TextRange> textRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl1);
-                            List<TextRange> textRanges11 = ChangeTextColor.FindAllMatchedTextRanges(tbl2);
+                            List<TextRange> titleRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl1);
+                            List<TextRange> typeRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl2);
 
-                            foreach (TextRange range in textRanges)
+                            foreach (TextRange range in titleRanges)
                             {
                                 range.ApplyPropertyValue(TextBlock.ForegroundProperty, brush);
                             }
-                            foreach (TextRange range in textRanges11)
+                            foreach (TextRange range in typeRanges)
                             {
                                 range.ApplyPropertyValue(TextBlock.ForegroundProperty, brush);
                             }

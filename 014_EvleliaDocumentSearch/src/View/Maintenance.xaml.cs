@@ -142,14 +142,14 @@ namespace Evlelia.DocumentSearch.View
 
                         if ((null != tbl1) && (null != tbl2))
                         {
-                            List<TextRange> textRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl1);
-                            List<TextRange> textRanges1 = ChangeTextColor.FindAllMatchedTextRanges(tbl2);
+                            List<TextRange> captionRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl1);
+                            List<TextRange> srcRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl2);
 
-                            foreach (TextRange range in textRanges)
+                            foreach (TextRange range in captionRanges)
                             {
                                 range.ApplyPropertyValue(TextBlock.ForegroundProperty, brush);
                             }
-                            foreach (TextRange range in textRanges1)
+                            foreach (TextRange range in srcRanges)
                             {
                                 range.ApplyPropertyValue(TextBlock.ForegroundProperty, brush);
                             }

@@ -45,33 +45,33 @@ namespace Evlelia.DocumentSearch.View
             TextRange pathText = new TextRange(detail.Document.ContentStart, detail.Document.ContentEnd);
             Brush brush = (Brush)this.FindResource("KeyWordColor");
 
-            string title1 = "标题: ";
-            string title2=string.Empty;
+            string titleLabel = "标题: ";
+            string detailLabel=string.Empty;
             if (wintitle == "技术大讲堂")
             {
                 webTypeFlag = 2;
-                title2 = "类型: ";
+                detailLabel = "类型: ";
 
             }
             else if (wintitle == "知了社区")
             {
                 webTypeFlag = 2;
-                title2 = "简介: ";
+                detailLabel = "简介: ";
             }
             else
             {
                 webTypeFlag = 0;
-                title2 = "路径: ";
+                detailLabel = "路径: ";
             }
             //判断DMP中邮箱系统有跳转到旧网站的情况
             if (strLinkUrl.Contains("www.zalmetix.com.cn"))
             {
                 webTypeFlag = 1;
-                title2 = "简介: ";
+                detailLabel = "简介: ";
             }
 
-                pathText.Text = title1 + title + Environment.NewLine + title2 + path;
-                linkRange = FindAllMatchedTextRanges(detail, title1 + title2);
+                pathText.Text = titleLabel + title + Environment.NewLine + detailLabel + path;
+                linkRange = FindAllMatchedTextRanges(detail, titleLabel + detailLabel);
                 double detailSize = 18;
                 foreach (TextRange range in linkRange)
                 {
@@ -144,8 +144,8 @@ namespace Evlelia.DocumentSearch.View
         /// </summary>
         private List<TextRange> FindAllMatchedTextRanges(RichTextBox control, string keyWord)
         {
-            List<TextRange> tempRanges = new List<TextRange>();
-            List<TextRange> tmpRanges = new List<TextRange>();
+            List<TextRange> matchedRanges = new List<TextRange>();
+            List<TextRange> termRanges = new List<TextRange>();
 
             List<string> matchedTexts = new List<string>();
 
@@ -155,24 +155,24 @@ namespace Evlelia.DocumentSearch.View
             {
                 string[] items = term.Split(new string[] { "&&" }, StringSplitOptions.RemoveEmptyEntries);
                 matchedTexts.Clear();
-                tmpRanges.Clear();
+                termRanges.Clear();
 
                 foreach (string item in items)
                 {
                     List<TextRange> partRanges = FindAllMatchedTextRanges(control.Document.ContentStart, item);
                     if (partRanges.Count > 0)
                     {
-                        tmpRanges.AddRange(partRanges);
+                        termRanges.AddRange(partRanges);
                         matchedTexts.Add(item);
                     }
 
                 }
                 if (matchedTexts.Count == items.Length)
                 {
-                    tempRanges.AddRange(tmpRanges);
+                    matchedRanges.AddRange(termRanges);
                 }
             }
-            return tempRanges;
+            return matchedRanges;
         }
 
 
@@ -197,9 +197,9 @@ namespace Evlelia.DocumentSearch.View
 
                     if (matches.Count >= 1)
                     {
-                        TextPointer pos1 = position.GetPositionAtOffset(matches[0].Index);
-                        TextPointer pos2 = pos1.GetPositionAtOffset(matches[0].Value.Length);
-                        textRanges.Add(new TextRange(pos1, pos2));
+                        TextPointer matchStart = position.GetPositionAtOffset(matches[0].Index);
+                        TextPointer matchEnd = matchStart.GetPositionAtOffset(matches[0].Value.Length);
+                        textRanges.Add(new TextRange(matchStart, matchEnd));
                     }
                 }
                 position = position.GetNextContextPosition(LogicalDirection.Forward);

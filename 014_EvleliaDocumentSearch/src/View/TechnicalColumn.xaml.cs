@@ -73,9 +73,9 @@ namespace Evlelia.DocumentSearch.View
 
             for (int i = 0; i < documentSearchMainPageViewModel.TechicalcollumnDataList.Count; i++)
             {
-                DataGridRow r = (DataGridRow)DataGrid_TechicalColumn.ItemContainerGenerator.ContainerFromIndex(i);
+                DataGridRow itemRow = (DataGridRow)DataGrid_TechicalColumn.ItemContainerGenerator.ContainerFromIndex(i);
 
-                if (r != null)
+                if (itemRow != null)
                 {
                     //获取鼠标落点之下DataGridRow
                     System.Windows.Controls.DataGridRow row = ChangeTextColor.GetContainerRow(e.OriginalSource as UIElement);
@@ -83,7 +83,7 @@ namespace Evlelia.DocumentSearch.View
 
                     if (row != null)
                     {
-                        if (row == r)
+                        if (row == itemRow)
                         {
                             DataGrid_TechicalColumn.SelectedIndex = i;
 
@@ -104,7 +104,7 @@ namespace Evlelia.DocumentSearch.View
                         if (obj.GetType() == typeof(Border) || obj.GetType() == typeof(ScrollViewer))
                         {
                         }
-                        else if (r.IsSelected)
+                        else if (itemRow.IsSelected)
                         {
                             src = documentSearchMainPageViewModel.TechicalcollumnDataList[i].Src;
                             caption = documentSearchMainPageViewModel.TechicalcollumnDataList[i].Caption;
@@ -153,26 +153,26 @@ namespace Evlelia.DocumentSearch.View
 
                 for (int i = 0; i < list.Count; i++)
                 {
-                    DataGridRow r = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromIndex(i);
+                    DataGridRow dataGridRow = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromIndex(i);
 
-                    if (r != null)
+                    if (dataGridRow != null)
                     {
                         //Title列
-                        TextBlock tbl1 = ChangeTextColor.GetVisualChildControl<TextBlock>(r, v => v.Name == "tbl1");
+                        TextBlock tbl1 = ChangeTextColor.GetVisualChildControl<TextBlock>(dataGridRow, v => v.Name == "tbl1");
                         //CourseCode列
-                        TextBlock tbl2 = ChangeTextColor.GetVisualChildControl<TextBlock>(r, v => v.Name == "tbl2");
+                        TextBlock tbl2 = ChangeTextColor.GetVisualChildControl<TextBlock>(dataGridRow, v => v.Name == "tbl2");
 
                         if (tbl1 != null && tbl2 != null)
                         {
-                            var textRangeList = ChangeTextColor.FindAllMatchedTextRanges(tbl1);
-                            var textRangeList1 = ChangeTextColor.FindAllMatchedTextRanges(tbl2);
+                            var captionRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl1);
+                            var srcRanges = ChangeTextColor.FindAllMatchedTextRanges(tbl2);
 
-                            foreach (var tr in textRangeList)
+                            foreach (var tr in captionRanges)
                             {
                                 tr.ApplyPropertyValue(TextBlock.ForegroundProperty, keyWordForeColor);
                             }
 
-                            foreach (var tr in textRangeList1)
+                            foreach (var tr in srcRanges)
                             {
                                 tr.ApplyPropertyValue(TextBlock.ForegroundProperty, keyWordForeColor);
                             }

@@ -109,14 +109,14 @@ namespace Evlelia.DocumentSearch.View
 
                         if (tblTitle != null && tblDetail != null)
                         {
-                            List<TextRange> textRangeList1 = ChangeTextColor.FindAllMatchedTextRanges(tblTitle);
-                            List<TextRange> textRangeList2 = ChangeTextColor.FindAllMatchedTextRanges(tblDetail);
+                            List<TextRange> titleRanges = ChangeTextColor.FindAllMatchedTextRanges(tblTitle);
+                            List<TextRange> detailRanges = ChangeTextColor.FindAllMatchedTextRanges(tblDetail);
 
-                            foreach (TextRange range in textRangeList1)
+                            foreach (TextRange range in titleRanges)
                             {
                                 range.ApplyPropertyValue(Control.ForegroundProperty, brush);
                             }
-                            foreach (TextRange range in textRangeList2)
+                            foreach (TextRange range in detailRanges)
                             {
                                 range.ApplyPropertyValue(Control.ForegroundProperty, brush);
                             }

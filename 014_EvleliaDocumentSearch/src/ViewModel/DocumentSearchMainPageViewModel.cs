@@ -702,7 +702,7 @@ namespace Evlelia.DocumentSearch.ViewModel
 
         private void InitDocumentWebList()
         {
-            DocumentWebList.Clear();//会出现重复issue DE0021281
+            DocumentWebList.Clear();//会出现重复
             DocumentWebList.Add(new DocumentWeb()
             {
                 Name = "添加网站",
@@ -943,23 +943,23 @@ namespace Evlelia.DocumentSearch.ViewModel
         /// </summary>
         private void UpdateRegister()
         {
-            RegistryKey traceroot = null;
-            RegistryKey traceroot2 = null;
+            RegistryKey internetSettingsKey = null;
+            RegistryKey jsonContentTypeKey = null;
             RegistryKey contentTypeRoot = null;
             try
             {
                 //1
                 //注册表位置HKEY_CURRENT_USER,“Software\Microsoft\Windows\CurrentVersion\Internet Settings”
-                traceroot = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
-                string traceregvalue = string.Empty;
+                internetSettingsKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
+                string proxyOverride = string.Empty;
                 try
                 {
-                    traceregvalue = traceroot.GetValue("ProxyOverride").ToString();
+                    proxyOverride = internetSettingsKey.GetValue("ProxyOverride").ToString();
                 }
                 catch (Exception exp)
                 {
                     Lgr.Error(exp.ToString());
-                    traceregvalue = "";
+                    proxyOverride = "";
                 }
 
                 //增加更新多个域名下的操作
@@ -968,53 +968,53 @@ namespace Evlelia.DocumentSearch.ViewModel
                 Regex rule3 = new Regex(@"\*.zalmetix-cn.example;");
                 Regex rule4 = new Regex(@"\*.zalmetix-cn.example");
 
-                //替换相关 先补全h3c-cn.example 再补全 zalmetix.example。替换出错问题DE0026411
-                if (rule4.IsMatch(traceregvalue) && (!rule3.IsMatch(traceregvalue)))
+                //替换相关 先补全h3c-cn.example 再补全 zalmetix.example。
+                if (rule4.IsMatch(proxyOverride) && (!rule3.IsMatch(proxyOverride)))
                 {
-                    traceregvalue = rule4.Replace(traceregvalue, "*.zalmetix-cn.example;");
+                    proxyOverride = rule4.Replace(proxyOverride, "*.zalmetix-cn.example;");
                 }
-                if (rule2.IsMatch(traceregvalue) && (!rule1.IsMatch(traceregvalue)) && (!rule3.IsMatch(traceregvalue)))
+                if (rule2.IsMatch(proxyOverride) && (!rule1.IsMatch(proxyOverride)) && (!rule3.IsMatch(proxyOverride)))
                 {
-                    traceregvalue = rule2.Replace(traceregvalue, "*.zalmetix.example;");
+                    proxyOverride = rule2.Replace(proxyOverride, "*.zalmetix.example;");
                 }
 
                 //插入数据到注册表 两个域名都插入
                 //都没有
-                if ((!rule1.IsMatch(traceregvalue)) && (!rule3.IsMatch(traceregvalue)))
+                if ((!rule1.IsMatch(proxyOverride)) && (!rule3.IsMatch(proxyOverride)))
                 {
-                    traceregvalue = "*.zalmetix.example;*.zalmetix-cn.example;" + traceregvalue;
+                    proxyOverride = "*.zalmetix.example;*.zalmetix-cn.example;" + proxyOverride;
                 }
 
                 //不含h3c.example
-                if (!rule1.IsMatch(traceregvalue))
+                if (!rule1.IsMatch(proxyOverride))
                 {
-                    traceregvalue = "*.zalmetix.example;" + traceregvalue;
+                    proxyOverride = "*.zalmetix.example;" + proxyOverride;
                 }
 
                 //不含h3c-cn.example
-                if (!rule3.IsMatch(traceregvalue))
+                if (!rule3.IsMatch(proxyOverride))
                 {
-                    traceregvalue = rule1.Replace(traceregvalue, "*.zalmetix.example;*.zalmetix-cn.example;");
+                    proxyOverride = rule1.Replace(proxyOverride, "*.zalmetix.example;*.zalmetix-cn.example;");
                 }
 
-                //调整两个域名的前后位置，才能生效代理域名，DE0019227
+                //调整两个域名的前后位置，才能生效代理域名
                 Regex rule5 = new Regex(@"\*.zalmetix-cn.example;\*.zalmetix.example;");
-                if (rule5.IsMatch(traceregvalue))
+                if (rule5.IsMatch(proxyOverride))
                 {
-                    traceregvalue = rule5.Replace(traceregvalue, "*.zalmetix.example;*.zalmetix-cn.example;");
+                    proxyOverride = rule5.Replace(proxyOverride, "*.zalmetix.example;*.zalmetix-cn.example;");
                 }
 
-                traceroot.SetValue("ProxyOverride", traceregvalue);
+                internetSettingsKey.SetValue("ProxyOverride", proxyOverride);
 
                 //2
                 //SB6000指定GET方式访问，register写入注册表HKEY_CLASSES_ROOT
                 //HKEY_CLASSES_ROOT\MIME\Database\Content Type\application/json的Value，分别对应内容：CLSID,Encoding修改取值
                 contentTypeRoot = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type", true);
-                traceroot2 = contentTypeRoot.CreateSubKey("application/json");
-                traceroot2.SetValue("CLSID", "{25336920-03F9-11cf-8FD0-00AA00686F13}");
-                traceroot2.SetValue("Encoding", 524288);
-                traceroot2.Flush();
-                traceroot2.Close();
+                jsonContentTypeKey = contentTypeRoot.CreateSubKey("application/json");
+                jsonContentTypeKey.SetValue("CLSID", "{25336920-03F9-11cf-8FD0-00AA00686F13}");
+                jsonContentTypeKey.SetValue("Encoding", 524288);
+                jsonContentTypeKey.Flush();
+                jsonContentTypeKey.Close();
             }
             catch (System.Exception ex)
             {
@@ -1022,17 +1022,17 @@ namespace Evlelia.DocumentSearch.ViewModel
             }
             finally
             {
-                if (traceroot2 != null)
+                if (jsonContentTypeKey != null)
                 {
-                    traceroot2.Close();
+                    jsonContentTypeKey.Close();
                 }
                 if (contentTypeRoot != null)
                 {
                     contentTypeRoot.Close();
                 }
-                if (traceroot != null)
+                if (internetSettingsKey != null)
                 {
-                    traceroot.Close();
+                    internetSettingsKey.Close();
                 }
             }
         }
