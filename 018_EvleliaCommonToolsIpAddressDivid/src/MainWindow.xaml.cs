@@ -212,18 +212,18 @@ namespace Evlelia.CommonTools.IpAddressDivided
         /// </summary>
         public void SliderValueChanged()
         {
-            string str = "";
+            string firstOctetText = "";
             if (IpFirst.Text.Length == 0)
             {
-                str = "0";
+                firstOctetText = "0";
             }
             else
             {
-                str = IpFirst.Text;
+                firstOctetText = IpFirst.Text;
             }
 
             // An empty first box counts as 0.
-            int ipFirstNum = int.Parse(str);
+            int ipFirstNum = int.Parse(firstOctetText);
             // The first octet picks the class size passed to DifIpInfo: below 127 gives 1 (8
             // network bits), 127 through 191 gives 2 (16 bits), and 192 through 255 gives 3 (24
             // bits). A value above 255 calls nothing and leaves the labels as they were.
@@ -442,7 +442,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
         /// Verify the format of IP
         /// </summary>
         /// <param name="textBoxName">very IP number</param>
-        private void HandleIpText(TextBox textBoxName, int num)
+        private void HandleIpText(TextBox textBoxName, int boxPosition)
         {
             try
             {
@@ -475,7 +475,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                         }
 
                         //if press key of 【.】
-                        if (num != 4 && textBoxName.Text.Contains("."))
+                        if (boxPosition != 4 && textBoxName.Text.Contains("."))
                         {
                             // PreviewKeyDown does not mark the period key handled, so its
                             // character can still arrive in a box and is removed here.
@@ -490,7 +490,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                                 return;
                             }
                         }
-                        else if (num == 4 && textBoxName.Text.Contains("."))
+                        else if (boxPosition == 4 && textBoxName.Text.Contains("."))
                         {
                             _isDoc = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
@@ -508,7 +508,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                             // second box.
                             if (textBoxName.Text.Length == 3 && uint.TryParse(textBoxName.Text, out lastTextNum))
                             {
-                                if (num == 1)
+                                if (boxPosition == 1)
                                 {
                                     if (lastTextNum > 255)
                                     {
@@ -528,7 +528,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                                         textBoxName.SelectionStart = textBoxName.Text.Length;
                                     }
                                 }
-                                else if (num == 2 || num == 3)
+                                else if (boxPosition == 2 || boxPosition == 3)
                                 {
                                     if (lastTextNum > 255)
                                     {
@@ -537,7 +537,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                                     }
                                     else if (_overNum == false)
                                     {
-                                        SwitchText(num);
+                                        SwitchText(boxPosition);
                                     }
                                     else
                                     {
@@ -545,7 +545,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                                         textBoxName.SelectionStart = textBoxName.Text.Length;
                                     }
                                 }
-                                else if (num == 4)
+                                else if (boxPosition == 4)
                                 {
                                     if (lastTextNum > 255)
                                     {
@@ -564,7 +564,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
 
                     // Only the first octet decides the address class, and only it may move the
                     // slider.
-                    if (num == 1)
+                    if (boxPosition == 1)
                     {
                         HandleFirstText(textBoxName);
                     }

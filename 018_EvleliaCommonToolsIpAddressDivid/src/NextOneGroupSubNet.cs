@@ -213,14 +213,14 @@ namespace Evlelia.CommonTools.IpAddressDivided
             // the host-bit count 32.
             _subnetOcount = _subnetBinary.Length - _subnetOposition; //子网掩码二进制从最后一位"1"开始到最后一位的字符数
 
-            var temp = new StringBuilder();
+            var hostBits = new StringBuilder();
             // Builds one "1" per host bit; for /26 this is "111111".
             for (var i = 0; i < _subnetOcount; i++)
             {
-                temp.Append("1");
+                hostBits.Append("1");
             }
 
-            var broadCast = _ipBinary.Substring(0, _bitMask) + temp;//子网掩码二进制前面与IP地址二进制相同的字长段加上“1”的字符
+            var broadCast = _ipBinary.Substring(0, _bitMask) + hostBits;//子网掩码二进制前面与IP地址二进制相同的字长段加上“1”的字符
             // Each fixed 8-character slice is read back as a decimal octet.
             _broadCast = Convert.ToInt32(broadCast.Substring(0, 8), 2) + "." + Convert.ToInt32(broadCast.Substring(8, 8), 2) + "." + Convert.ToInt32(broadCast.Substring(16, 8), 2) + "." + Convert.ToInt32(broadCast.Substring(24, 8), 2);
 
@@ -851,46 +851,46 @@ namespace Evlelia.CommonTools.IpAddressDivided
             int powOfTwoNum = 128;
             if (bitMask <= 8)
             {
-                int a = 128;
+                int partialOctet = 128;
                 for (int i = 2; i <= bitMask; i++)
                 {
                     powOfTwoNum = powOfTwoNum / 2;
-                    a = a + powOfTwoNum;
+                    partialOctet = partialOctet + powOfTwoNum;
                 }
-                return (a.ToString() + ".0.0.0");
+                return (partialOctet.ToString() + ".0.0.0");
             }
             else if (bitMask > 8 && bitMask <= 16)
             {
-                int b = 128;
+                int partialOctet = 128;
                 powOfTwoNum = 128;
                 for (int i = 10; i <= bitMask; i++)
                 {
                     powOfTwoNum = powOfTwoNum / 2;
-                    b = b + powOfTwoNum;
+                    partialOctet = partialOctet + powOfTwoNum;
                 }
-                return "255." + (b.ToString() + ".0.0");
+                return "255." + (partialOctet.ToString() + ".0.0");
             }
             else if (bitMask > 16 && bitMask <= 24)
             {
-                int c = 128;
+                int partialOctet = 128;
                 powOfTwoNum = 128;
                 for (int i = 18; i <= bitMask; i++)
                 {
                     powOfTwoNum = powOfTwoNum / 2;
-                    c = c + powOfTwoNum;
+                    partialOctet = partialOctet + powOfTwoNum;
                 }
-                return "255.255." + (c.ToString() + ".0");
+                return "255.255." + (partialOctet.ToString() + ".0");
             }
             else if (bitMask > 24 && bitMask <= 32)
             {
-                int d = 128;
+                int partialOctet = 128;
                 powOfTwoNum = 128;
                 for (int i = 26; i <= bitMask; i++)
                 {
                     powOfTwoNum = powOfTwoNum / 2;
-                    d = d + powOfTwoNum;
+                    partialOctet = partialOctet + powOfTwoNum;
                 }
-                return "255.255.255." + d.ToString();
+                return "255.255.255." + partialOctet.ToString();
             }
             // Only a bitMask above 32 reaches this. Smaller values, even 0 or below, take the
             // first branch.
@@ -909,10 +909,10 @@ namespace Evlelia.CommonTools.IpAddressDivided
             {
                 // Folder part of the path, everything before the last backslash. CreateDirectory
                 // also creates any missing parent folders.
-                var temp = _filePath.Substring(0, _filePath.LastIndexOf('\\'));
-                if (!Directory.Exists(temp))
+                var folderPath = _filePath.Substring(0, _filePath.LastIndexOf('\\'));
+                if (!Directory.Exists(folderPath))
                 {
-                    Directory.CreateDirectory(temp);
+                    Directory.CreateDirectory(folderPath);
                 }
 
                 // Both branches leave the file existing and empty before the stream opens.
