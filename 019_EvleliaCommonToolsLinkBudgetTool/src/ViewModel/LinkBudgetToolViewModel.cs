@@ -438,11 +438,11 @@ namespace Evlelia.CommonTools.LinkBudgetTool.ViewModel
                             // 获取总链路预算输入的值
                             var totalLink = TotalLinkBudget;
                             // 如果填写数据不符合预料
-                            var isConforming = Helper.IsInputDoubleNumbers(totalLink);
+                            var isTotalLinkConforming = Helper.IsInputDoubleNumbers(totalLink);
                             // Rejected text is replaced with "0" rather than kept. Calculation
                             // still validates again through ValidationAllData, regardless of this
                             // check.
-                            if (!isConforming)
+                            if (!isTotalLinkConforming)
                             {
                                 // 数据重置为 0
                                 TotalLinkBudget = "0";
@@ -454,9 +454,9 @@ namespace Evlelia.CommonTools.LinkBudgetTool.ViewModel
                             // 获取填写列表的值
                             var distence = FirstSplitterDistence;
                             //如果填写数据不符合预料
-                            var isConforming2 = Helper.IsInputDoubleNumbers(distence);
+                            var isDistanceConforming = Helper.IsInputDoubleNumbers(distence);
                             //改正该文本内容
-                            if (!isConforming2)
+                            if (!isDistanceConforming)
                             {
                                 // Same rule as the budget field: anything the helper rejects
                                 // becomes "0".
