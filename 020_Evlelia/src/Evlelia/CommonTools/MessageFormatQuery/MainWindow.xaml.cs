@@ -180,13 +180,13 @@ namespace Evlelia.CommonTools.MessageFormatQuery
             int fieldNum = 0;
             bool lastFlag = false;
             int rowSum = 0;
-            int j = 0;
-            int rowNum1 = elementNodeList.Count;
+            int elementIndex = 0;
+            int elementCount = elementNodeList.Count;
             fieldDic.Clear();
             mappingDic = new Dictionary<double, int>();
             foreach (XmlNode elementNode in elementNodeList)
             {
-                fieldDic.Add(j, new Dictionary<string, int>());
+                fieldDic.Add(elementIndex, new Dictionary<string, int>());
                 elementPath = protocolName + "." + elementNode.InnerText;
 
                 XmlDocument xmlDoc = new XmlDocument();
@@ -195,10 +195,10 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                 XmlNodeList messageNodeList = xmlDoc.SelectNodes("root/messageFormat/row");
                 XmlNode messageFormatNode = xmlDoc.SelectSingleNode("root/messageFormat");
                 int rowNum = 0;
-                int rowNum2 = messageNodeList.Count;
-                int colNum1 = int.Parse(messageFormatNode.Attributes["Count"].Value);
+                int messageRowCount = messageNodeList.Count;
+                int messageColCount = int.Parse(messageFormatNode.Attributes["Count"].Value);
                 int colNum = 0;
-                for (; colCount < colNum1; colCount++)
+                for (; colCount < messageColCount; colCount++)
                 {
                     ColumnDefinition col = new ColumnDefinition();
                     col.Width = GridLength.Auto;
@@ -215,7 +215,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
 
                         XmlNodeList columnNodeList = messageNode.SelectNodes("column");
                         int rowSpan = 1;
-                        if (rowNum > 1 && rowNum < rowNum2 - 1 && columnNodeList.Count == 2)
+                        if (rowNum > 1 && rowNum < messageRowCount - 1 && columnNodeList.Count == 2)
                         {
                             CalculateRowspan(messageNode, ref rowSpan);
                         }
@@ -223,7 +223,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                         foreach (XmlNode columnNode in columnNodeList)
                         {
                             colNum = int.Parse(columnNode.Attributes["Number"].Value);
-                            if (rowNum > 1 && colNum > 0 && colNum < colNum1 - 2)
+                            if (rowNum > 1 && colNum > 0 && colNum < messageColCount - 2)
                             {
                                 XmlNode tempNode = null;
                                 try
@@ -240,7 +240,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 }
                                 else
                                 {
-                                    colSpan = colNum1 - 1 - colNum;
+                                    colSpan = messageColCount - 1 - colNum;
                                 }
                             }
 
@@ -249,7 +249,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                             gdfor.HorizontalAlignment = HorizontalAlignment.Stretch;
                             gdfor.VerticalAlignment = VerticalAlignment.Stretch;
                             gdfor.IsHitTestVisible = true;
-                            if (rowNum > 1 && colNum > 0 && colNum < colNum1 - 2)
+                            if (rowNum > 1 && colNum > 0 && colNum < messageColCount - 2)
                             {
                                 gdfor.Cursor = Cursors.Hand;
                             }
@@ -264,7 +264,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                             if (tb.Text == "+empty+end+")
                             {
                                 Border border = new Border();
-                                if (j == rowNum1 - 1)
+                                if (elementIndex == elementCount - 1)
                                 {
                                     border.BorderThickness = new Thickness(1, 2, 0, 0);
                                 }
@@ -279,7 +279,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 border.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                 Grid.SetColumn(border, colNum);
                                 Grid.SetRow(border, rowSum + rowNum);
-                                Grid.SetColumnSpan(border, colNum1 - colNum - 1);
+                                Grid.SetColumnSpan(border, messageColCount - colNum - 1);
                                 Message.Children.Add(border);
                             }
                             else if (tb.Text == "+empty+midend+")
@@ -289,7 +289,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 border.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                 Grid.SetColumn(border, colNum);
                                 Grid.SetRow(border, rowSum + rowNum);
-                                Grid.SetColumnSpan(border, colNum1 - colNum - 1);
+                                Grid.SetColumnSpan(border, messageColCount - colNum - 1);
                                 Message.Children.Add(border);
                             }
                             else if (tb.Text == "+start+empty+midend+")
@@ -299,7 +299,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 border.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                 Grid.SetColumn(border, colNum);
                                 Grid.SetRow(border, rowSum + rowNum);
-                                Grid.SetColumnSpan(border, colNum1 - colNum - 1);
+                                Grid.SetColumnSpan(border, messageColCount - colNum - 1);
                                 Message.Children.Add(border);
                             }
                             else if (tb.Text == "+mid+empty+midend+")
@@ -309,7 +309,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 border.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                 Grid.SetColumn(border, colNum);
                                 Grid.SetRow(border, rowSum + rowNum);
-                                Grid.SetColumnSpan(border, colNum1 - colNum - 1);
+                                Grid.SetColumnSpan(border, messageColCount - colNum - 1);
                                 Message.Children.Add(border);
                             }
                             else if (tb.Text == "+empty+mid+")
@@ -319,7 +319,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 border.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                 Grid.SetColumn(border, 1);
                                 Grid.SetRow(border, rowSum + rowNum);
-                                Grid.SetColumnSpan(border, colNum1 - colNum - 1);
+                                Grid.SetColumnSpan(border, messageColCount - colNum - 1);
                                 Message.Children.Add(border);
 
                                 Border border2 = new Border();
@@ -334,14 +334,14 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 border2.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                 Grid.SetColumn(border2, colNum);
                                 Grid.SetRow(border2, rowSum + rowNum);
-                                Grid.SetColumnSpan(border2, colNum1 - colNum - 1);
+                                Grid.SetColumnSpan(border2, messageColCount - colNum - 1);
                                 Message.Children.Add(border2);
                                 lastFlag = true;
                             }
                             else if (tb.Text == "+start+with+last+")
                             {
                                 Border border = new Border();
-                                if (rowNum == rowNum2 - 1)
+                                if (rowNum == messageRowCount - 1)
                                 {
                                     border.BorderThickness = new Thickness(2, 0, 1, 2);
                                 }
@@ -374,16 +374,16 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                     if (tb.Text == "Unicast- . . ." || tb.Text == ". . . RP-Address(2)")
                                     {
                                         //特殊处理：Anycast RP Prefix-Options
-                                        tb.Tag = fieldDic[j]["Unicast-RP-Address"];
+                                        tb.Tag = fieldDic[elementIndex]["Unicast-RP-Address"];
                                     }
-                                    else if (fieldDic[j].ContainsKey(rowContent))
+                                    else if (fieldDic[elementIndex].ContainsKey(rowContent))
                                     {
-                                        tb.Tag = fieldDic[j][rowContent];
+                                        tb.Tag = fieldDic[elementIndex][rowContent];
                                     }
                                     else
                                     {
                                         tb.Tag = fieldNum;
-                                        fieldDic[j].Add(rowContent, fieldNum);
+                                        fieldDic[elementIndex].Add(rowContent, fieldNum);
                                         fieldNum++;
                                     }
                                 }
@@ -397,13 +397,13 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 //Border
                                 Border border = new Border();
                                 border.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
-                                if (rowNum == 0 || rowNum == 1 || colNum == 0 || colNum == colNum1 - 1)
+                                if (rowNum == 0 || rowNum == 1 || colNum == 0 || colNum == messageColCount - 1)
                                 {
                                     border.BorderThickness = new Thickness(0, 0, 0, 0);
                                 }
                                 else
                                 {
-                                    border.BorderThickness = CalculateThickness(rowNum, colNum, rowNum2, colNum1, tb.Text, colSpan,rowSum);
+                                    border.BorderThickness = CalculateThickness(rowNum, colNum, messageRowCount, messageColCount, tb.Text, colSpan,rowSum);
                                 }
                                 if (lastFlag && colNum > 0)
                                 {
@@ -420,7 +420,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                     if (rowSpan != 1)
                                     {
                                         Grid.SetRowSpan(gdfor, rowSpan);
-                                        if (rowNum + rowSpan == rowNum2)
+                                        if (rowNum + rowSpan == messageRowCount)
                                         {
                                             Border border2 = new Border();
                                             border2.BorderThickness = new Thickness(0, 0, 0, 2);
@@ -438,27 +438,27 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                     Border border2 = new Border();
                                     border2.BorderThickness = new Thickness(2, 0, 2, 0);
                                     border2.SetResourceReference(Border.StyleProperty, "BorderDottedBrush");
-                                    if (rowNum == rowNum2 - 1)
+                                    if (rowNum == messageRowCount - 1)
                                     {
                                         Border border3 = new Border();
                                         border3.BorderThickness = new Thickness(0, 0, 0, 2);
                                         border3.SetResourceReference(Border.StyleProperty, "BorderDefaultBrush");
                                         Grid.SetColumn(border3, colNum + 1);
                                         Grid.SetRow(border3, rowSum + rowNum);
-                                        Grid.SetColumnSpan(border3, colNum1 - 2);
+                                        Grid.SetColumnSpan(border3, messageColCount - 2);
                                         Message.Children.Add(border3);
                                     }
                                     Grid.SetColumn(border2, colNum + 1);
                                     Grid.SetRow(border2, rowSum + rowNum);
-                                    Grid.SetColumnSpan(border2, colNum1 - 2);
+                                    Grid.SetColumnSpan(border2, messageColCount - 2);
                                     Message.Children.Add(border2);
                                 }
                             }
                         }
                     }
                 }
-                rowSum = rowSum + rowNum2 - 2;
-                j++;
+                rowSum = rowSum + messageRowCount - 2;
+                elementIndex++;
             }
 
             #region 动态报文的虚线框调整
@@ -524,7 +524,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                 xmlDoc.Load(assemBly.GetManifestResourceStream("Evlelia.CommonTools.MessageFormatQuery.Resources.Files.MessageFormat." + elementPath + ".xml"));
                 XmlNodeList fieldDNodeList = xmlDoc.SelectNodes("root/fieldDescription/row");
                 int rowNum = 0;
-                int rowNum2 = fieldDNodeList.Count;
+                int fieldRowCount = fieldDNodeList.Count;
                 foreach (XmlNode fieldDNode in fieldDNodeList)
                 {
                     rowNum = int.Parse(fieldDNode.Attributes["Number"].Value);
@@ -535,10 +535,10 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                         FieldDescription.RowDefinitions.Add(rowDef);
 
                         XmlNodeList columnNodeList = fieldDNode.SelectNodes("column");
-                        int j = 0;
+                        int colNum = 0;
                         foreach (XmlNode columnNode in columnNodeList)
                         {
-                            j = int.Parse(columnNode.Attributes["Number"].Value);
+                            colNum = int.Parse(columnNode.Attributes["Number"].Value);
 
                             TextBox tb = new TextBox();
                             if (rowNum > 0)
@@ -561,15 +561,15 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                             tb.HorizontalAlignment = HorizontalAlignment.Left;
                             tb.VerticalAlignment = VerticalAlignment.Top;
                             /*-End*/
-                            if (j == 0)
+                            if (colNum == 0)
                             {
                                 tb.MaxWidth = 100;
                             }
-                            if (j == 1)
+                            if (colNum == 1)
                             {
                                 tb.MaxWidth = 50;
                             }
-                            Grid.SetColumn(tb, j);
+                            Grid.SetColumn(tb, colNum);
                             Grid.SetRow(tb, rowSum + rowNum);
                             // 为每个单元格的读写视图创建一个边框
 
@@ -580,11 +580,11 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                             if (rowNum == 0)
                             {
                                 tb.FontWeight = FontWeights.Bold;
-                                if (j == 0)
+                                if (colNum == 0)
                                 {
                                     border.BorderThickness = new Thickness(2, 2, 1, 2);
                                 }
-                                else if (j == 2)
+                                else if (colNum == 2)
                                 {
                                     border.BorderThickness = new Thickness(1, 2, 2, 2);
                                 }
@@ -595,13 +595,13 @@ namespace Evlelia.CommonTools.MessageFormatQuery
 
 
                             }
-                            else if (rowNum == rowNum2 - 1)
+                            else if (rowNum == fieldRowCount - 1)
                             {
-                                if (j == 0)
+                                if (colNum == 0)
                                 {
                                     border.BorderThickness = new Thickness(2, 0, 1, 2);
                                 }
-                                else if (j == 2)
+                                else if (colNum == 2)
                                 {
                                     border.BorderThickness = new Thickness(1, 0, 2, 2);
                                 }
@@ -612,11 +612,11 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                             }
                             else
                             {
-                                if (j == 0)
+                                if (colNum == 0)
                                 {
                                     border.BorderThickness = new Thickness(2, 0, 1, 1);
                                 }
-                                else if (j == 2)
+                                else if (colNum == 2)
                                 {
                                     border.BorderThickness = new Thickness(1, 0, 2, 1);
                                 }
@@ -626,7 +626,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                                 }
                             }
 
-                            Grid.SetColumn(border, j);
+                            Grid.SetColumn(border, colNum);
                             Grid.SetRow(border, rowSum + rowNum);
                             FieldDescription.Children.Add(tb);
                             FieldDescription.Children.Add(border);
@@ -637,7 +637,7 @@ namespace Evlelia.CommonTools.MessageFormatQuery
                         }
                     }
                 }
-                rowSum = rowSum + rowNum2 - 1;
+                rowSum = rowSum + fieldRowCount - 1;
 
             }
         }
