@@ -476,32 +476,32 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                        {
                            try
                            {
-                               string s = TotalPowerModuleCount;
+                               string totalCountText = TotalPowerModuleCount;
                                // Helper.ValidationIsPureNumbers decides whether each count is
                                // reset to "0" below and whether the effective count is recomputed.
-                               bool b = Helper.ValidationIsPureNumbers(s);
-                               string t = PowerModuleRedundancyCount;
-                               bool r = Helper.ValidationIsPureNumbers(t);
-                               if (!b)
+                               bool totalCountValid = Helper.ValidationIsPureNumbers(totalCountText);
+                               string redundancyCountText = PowerModuleRedundancyCount;
+                               bool redundancyCountValid = Helper.ValidationIsPureNumbers(redundancyCountText);
+                               if (!totalCountValid)
                                {
                                    TotalPowerModuleCount = "0";
                                }
-                               if (!r)
+                               if (!redundancyCountValid)
                                {
                                    PowerModuleRedundancyCount = "0";
                                }
-                               int xm = Convert.ToInt32(TotalPowerModuleCount);
-                               int xn = Convert.ToInt32(PowerModuleRedundancyCount);
+                               int totalCount = Convert.ToInt32(TotalPowerModuleCount);
+                               int redundancyCount = Convert.ToInt32(PowerModuleRedundancyCount);
                                // The effective count is updated only when both boxes passed the
                                // check; if either did not, it keeps its previous value.
-                               if (b && r)
+                               if (totalCountValid && redundancyCountValid)
                                {
                                    // Example: total 4 and redundancy 1 give 3; total 2 and
                                    // redundancy 2, or fewer total than redundant modules, give "0"
                                    // instead of a negative count.
-                                   if (xm > xn)
+                                   if (totalCount > redundancyCount)
                                    {
-                                       EffectiveModuleCount = (xm - xn).ToString();
+                                       EffectiveModuleCount = (totalCount - redundancyCount).ToString();
                                    }
                                    else
                                    {
@@ -548,13 +548,13 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                 // The collection stays empty until the very end, so any exception below leaves it
                 // cleared and the groups are never added.
                 DeviceS12500DataList.Clear();  //清空集合
-                // Header placeholders with blank numeric fields; only their child lists, and mp0's
+                // Header placeholders with blank numeric fields; only their child lists, and baseGroup's
                 // name, are used later.
-                ModulesProperty mp0 = new ModulesProperty { ModuleName = "模块描述", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
-                ModulesProperty mp1 = new ModulesProperty { ModuleName = "标准接口板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
-                ModulesProperty mp2 = new ModulesProperty { ModuleName = "增强接口板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
-                ModulesProperty mp3 = new ModulesProperty { ModuleName = "高级接口板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
-                ModulesProperty mp4 = new ModulesProperty { ModuleName = "业务处理板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
+                ModulesProperty baseGroup = new ModulesProperty { ModuleName = "模块描述", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
+                ModulesProperty standardBoardGroup = new ModulesProperty { ModuleName = "标准接口板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
+                ModulesProperty enhancedBoardGroup = new ModulesProperty { ModuleName = "增强接口板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
+                ModulesProperty advancedBoardGroup = new ModulesProperty { ModuleName = "高级接口板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
+                ModulesProperty serviceBoardGroup = new ModulesProperty { ModuleName = "业务处理板", ModuleMaxmumPower = "", ModuleMaxmumTotalPower = "", ConfigurationQuantity = "", ModuleTypicalTotalPower = "", ModuleTypicalPower = "" };
 
 
                 //读取xml文件
@@ -603,27 +603,27 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                     {
                         // An empty DeviceType marks a base module (fans, switch fabric, route
                         // processor), and these go into group 0.
-                        case "": mp0.DeviceS12500DataList1.Add(modulespropery);
+                        case "": baseGroup.DeviceS12500DataList1.Add(modulespropery);
 
                             break;
-                        case "标准接口板": mp1.DeviceS12500DataList1.Add(modulespropery);
+                        case "标准接口板": standardBoardGroup.DeviceS12500DataList1.Add(modulespropery);
                             break;
-                        case "增强接口板": mp2.DeviceS12500DataList1.Add(modulespropery);
+                        case "增强接口板": enhancedBoardGroup.DeviceS12500DataList1.Add(modulespropery);
                             break;
-                        case "高级接口板": mp3.DeviceS12500DataList1.Add(modulespropery);
+                        case "高级接口板": advancedBoardGroup.DeviceS12500DataList1.Add(modulespropery);
                             break;
-                        case "业务处理板": mp4.DeviceS12500DataList1.Add(modulespropery);
+                        case "业务处理板": serviceBoardGroup.DeviceS12500DataList1.Add(modulespropery);
                             break;
                     }
                 }
                
                 // The order fixes the indexes the rest of the class relies on: base rows read
                 // group 0, and business rows list groups 1 to 4.
-                DeviceS12500DataList.Add(mp0);
-                DeviceS12500DataList.Add(mp1);
-                DeviceS12500DataList.Add(mp2);
-                DeviceS12500DataList.Add(mp3);
-                DeviceS12500DataList.Add(mp4);
+                DeviceS12500DataList.Add(baseGroup);
+                DeviceS12500DataList.Add(standardBoardGroup);
+                DeviceS12500DataList.Add(enhancedBoardGroup);
+                DeviceS12500DataList.Add(advancedBoardGroup);
+                DeviceS12500DataList.Add(serviceBoardGroup);
             }
             catch (Exception ex)
             {
@@ -743,8 +743,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         SinglePowerModuleConfigProposal = "C20*6型PEM，6个模块";
                         // Example: 1000 W needs Ceiling(1000 / 1200) = 1 module per feed, doubled
                         // for two feeds to give 2; 2500 W gives 3 × 2 = 6.
-                        double doublecount = Math.Ceiling(allModuleMaxmumTotalPower / 1200.0) * 2;
-                        DoublePowerModuleConfigProposal = doublecount.ToString();
+                        double acDoubleSupplyCount = Math.Ceiling(allModuleMaxmumTotalPower / 1200.0) * 2;
+                        DoublePowerModuleConfigProposal = acDoubleSupplyCount.ToString();
                         // Sets the per-module power weights that the model switch multiplies by
                         // the module count, and blanks the DC total for this branch.
                         ACPowerWeight = "2.19";
@@ -763,9 +763,9 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         systemTotalPower = Math.Ceiling(allModuleMaxmumTotalPower / 0.915 / 0.99 / 0.995);//-48VDC供电时的总功率W
                         EffectiveOutputPowerText = (Convert.ToInt32(EffectiveModuleCount) * 2000).ToString();
                         //双电源模块配置方案（块）：两台电源系统分别插入的电源模块数量最少为多少块。
-                        double doublecountu = Math.Ceiling(allModuleMaxmumTotalPower / 2000.0) * 2;
+                        double dc48DoubleSupplyCount = Math.Ceiling(allModuleMaxmumTotalPower / 2000.0) * 2;
                         // Example: 3000 W gives Ceiling(3000 / 2000) = 2, times 2 = 4.
-                        DoublePowerModuleConfigProposal = doublecountu.ToString();
+                        DoublePowerModuleConfigProposal = dc48DoubleSupplyCount.ToString();
                         //单电源模块配置方案（块）：需要插入电源模块的数量最少为多少块。
                         if (allModuleMaxmumTotalPower < 2040)
                         {
@@ -805,9 +805,9 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         // Ceiling(1000/1800 + 2) = 3 as the suggestion.
                         SinglePowerModuleConfigProposal = "至少" + Math.Ceiling(allModuleMaxmumTotalPower / 1800.0 + 1) + "个直流模块,建议" + Math.Ceiling(allModuleMaxmumTotalPower / 1800.0 + 2) + "个(最大支持6个)";
                         //双电源模块配置方案（块）：两台电源系统分别插入的电源模块数量最少为多少块
-                        double doublecount1 = Math.Ceiling(allModuleMaxmumTotalPower / 1800.0) * 2;
+                        double dc60DoubleSupplyCount = Math.Ceiling(allModuleMaxmumTotalPower / 1800.0) * 2;
                         // Example: 4000 W gives Ceiling(4000 / 1800) = 3, doubled to 6.
-                        DoublePowerModuleConfigProposal = doublecount1.ToString();
+                        DoublePowerModuleConfigProposal = dc60DoubleSupplyCount.ToString();
 
                         break;
                 }
@@ -1582,8 +1582,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
             // The model name is also the resource file name, so "S12508" loads "S12508.xml"; the
             // results are recalculated right after loading.
             _currentDevice = devicetype;
-            string s = devicetype + ".xml";
-            GetDeviceData(s);
+            string fileName = devicetype + ".xml";
+            GetDeviceData(fileName);
             SetPowerConfigResult();
         }
 

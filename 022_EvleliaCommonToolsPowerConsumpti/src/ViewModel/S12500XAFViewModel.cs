@@ -607,24 +607,24 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                                                   // Convert.ToInt32 throw before anything is assigned,
                                                   // so the item stays unchanged and the error is
                                                   // logged.
-                                                  int oneConfigurationModuleMaxmumPower = Convert.ToInt32(item.ModuleMaxmumPower);
-                                                  int twoConfigurationModuleMaxmumPower = 0;
+                                                  int modulePower = Convert.ToInt32(item.ModuleMaxmumPower);
+                                                  int quantity = 0;
                                                   if (string.IsNullOrEmpty(tbx_Text))
                                                   {
-                                                      twoConfigurationModuleMaxmumPower = 0;
+                                                      quantity = 0;
                                                   }
                                                   else
                                                   {
-                                                      twoConfigurationModuleMaxmumPower = Convert.ToInt32(tbx_Text);
+                                                      quantity = Convert.ToInt32(tbx_Text);
                                                   }
-                                                  item.ModuleMaxmumTotalPower = (oneConfigurationModuleMaxmumPower * twoConfigurationModuleMaxmumPower).ToString();
-                                                  item.ConfigurationQuantity = twoConfigurationModuleMaxmumPower.ToString();
+                                                  item.ModuleMaxmumTotalPower = (modulePower * quantity).ToString();
+                                                  item.ConfigurationQuantity = quantity.ToString();
                                                   // Weight becomes module weight × quantity; for
                                                   // example 12.5 and 2 give "25", which
                                                   // SetPowerConfigResult adds to the weight totals. If
                                                   // this parse fails, the max total and quantity above
                                                   // are already updated but no recalculation runs.
-                                                  item.TotalWeight = (Convert.ToDouble(item.ModuleWeight) * twoConfigurationModuleMaxmumPower).ToString();
+                                                  item.TotalWeight = (Convert.ToDouble(item.ModuleWeight) * quantity).ToString();
                                                   SetPowerConfigResult();
                                               }
                                               catch (Exception ex)
@@ -754,8 +754,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                 // Selects every Device element directly under the DeviceInfo root. Document order
                 // becomes item order inside each group, which matters because SetPowerConfigResult
                 // reads the fabric and main control quantities by position.
-                XmlNodeList XNL = doc.SelectNodes(xmlpath);
-                foreach (XmlNode node in XNL)
+                XmlNodeList nodeList = doc.SelectNodes(xmlpath);
+                foreach (XmlNode node in nodeList)
                 {
                     // All seven attributes are required. A Device element missing one makes the
                     // indexer return null, and .Value then throws, which aborts the whole load.

@@ -172,21 +172,21 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                 {
                     try
                     {
-                        bool b = Helper.ValidationIsPureNumbers(TotalPowerModuleCount);
-                        bool r = Helper.ValidationIsPureNumbers(PowerModuleRedundancyCount);
-                        if (!b)
+                        bool totalCountValid = Helper.ValidationIsPureNumbers(TotalPowerModuleCount);
+                        bool redundancyCountValid = Helper.ValidationIsPureNumbers(PowerModuleRedundancyCount);
+                        if (!totalCountValid)
                         {
                             TotalPowerModuleCount = "0";
                         }
-                        if (!r)
+                        if (!redundancyCountValid)
                         {
                             PowerModuleRedundancyCount = "0";
                         }
-                        if (b && r)
+                        if (totalCountValid && redundancyCountValid)
                         {
-                            int xm = Convert.ToInt32(TotalPowerModuleCount);
-                            int xn = Convert.ToInt32(PowerModuleRedundancyCount);
-                            EffectiveModuleCount = xm > xn ? (xm - xn).ToString() : "0";
+                            int totalCount = Convert.ToInt32(TotalPowerModuleCount);
+                            int redundancyCount = Convert.ToInt32(PowerModuleRedundancyCount);
+                            EffectiveModuleCount = totalCount > redundancyCount ? (totalCount - redundancyCount).ToString() : "0";
                         }
                         SetPowerConfigResult();
                     }
@@ -228,8 +228,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
             try
             {
                 DeviceS9500EDataList.Clear();
-                ModulesProperty mp0 = new ModulesProperty { ModuleName = "模块描述" };
-                ModulesProperty mp1 = new ModulesProperty { ModuleName = "接口板" };
+                ModulesProperty baseGroup = new ModulesProperty { ModuleName = "模块描述" };
+                ModulesProperty interfaceBoardGroup = new ModulesProperty { ModuleName = "接口板" };
 
                 XmlDocument doc = new XmlDocument();
                 doc.Load(Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format(@"Evlelia.CommonTools.PowerConsumptionCalculateTool.Config.{0}", filename)));
@@ -251,15 +251,15 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                     switch (mp.ModuleType)
                     {
                         case "":
-                            mp0.DeviceS9500EDataList1.Add(mp);
+                            baseGroup.DeviceS9500EDataList1.Add(mp);
                             break;
                         case "接口板":
-                            mp1.DeviceS9500EDataList1.Add(mp);
+                            interfaceBoardGroup.DeviceS9500EDataList1.Add(mp);
                             break;
                     }
                 }
-                DeviceS9500EDataList.Add(mp0);
-                DeviceS9500EDataList.Add(mp1);
+                DeviceS9500EDataList.Add(baseGroup);
+                DeviceS9500EDataList.Add(interfaceBoardGroup);
             }
             catch (Exception ex)
             {
