@@ -1,11 +1,11 @@
 /*
  * Filters and navigates two rows of four IPv4 octet boxes: the source row, whose boxes are named
  * source…, and a second row. The PreviewKeyDown handlers record which row is active in
- * _isKeydownNum and clear the _isDoc and _overNum flags. They also move focus between octets on
+ * _keyDownRow and clear the _isRemovingDot and _overNum flags. They also move focus between octets on
  * arrow, dot and backspace keys through SwitchText. The TextChanged handlers pass the box and its
  * octet position to HandleIpText, which strips bad characters and dots, jumps ahead after three
  * digits up to 255, and for the first octet calls HandleFirstText to set the class flags.
- * Assigning Text raises TextChanged again, so HandleIpText runs again on its own edits, and _isDoc
+ * Assigning Text raises TextChanged again, so HandleIpText runs again on its own edits, and _isRemovingDot
  * lets that nested call return early.
  */
 using System;
@@ -31,12 +31,12 @@ namespace Evlelia.Maintenance.View
         /// Set just before HandleIpText removes a dot from the text. The nested TextChanged that
         /// the assignment raises sees it, clears it and returns, and key presses also clear it.
         /// </summary>
-        private bool _isDoc;
+        private bool _isRemovingDot;
         /// <summary>
         /// 0 when the last key went to the source row and 1 for the other row. SwitchText uses it
         /// to pick the row, so an auto-advance after typing follows the row of the last key press.
         /// </summary>
-        private int _isKeydownNum;
+        private int _keyDownRow;
 
         /// <summary>
         /// HandleFirstText sets these from the first octet of either row: A below 127, H at 127, B
@@ -92,13 +92,13 @@ namespace Evlelia.Maintenance.View
             // other than sourceIpFirst counts as the second row.
             TextBox tbName = sender as TextBox;
             if (tbName.Name == "sourceIpFirst")
-            { _isKeydownNum = 0; }
+            { _keyDownRow = 0; }
             else
-            { _isKeydownNum = 1; }
+            { _keyDownRow = 1; }
             // Both flags are cleared on every key press, so they only affect TextChanged events
             // raised with no key in between, such as the nested ones from HandleIpText's own
             // edits.
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             // Right arrow, the main-keyboard period and the keypad decimal move to the next octet
             // only when the caret is at the end of the text; otherwise the arrow still moves
@@ -116,13 +116,13 @@ namespace Evlelia.Maintenance.View
         }
         private void IpSecond_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             TextBox tbName = sender as TextBox;
             if (tbName.Name == "sourceIpSecond")
-            { _isKeydownNum = 0; }
+            { _keyDownRow = 0; }
             else
-            { _isKeydownNum = 1; }
+            { _keyDownRow = 1; }
             if (e.Key == Key.Right
                                || e.Key == Key.OemPeriod
                                || e.Key == Key.Decimal)
@@ -139,7 +139,7 @@ namespace Evlelia.Maintenance.View
                 // box.
                 if (tbName.SelectionStart == 0)
                 {
-                    if (_isKeydownNum == 0)
+                    if (_keyDownRow == 0)
                     {
                         sourceIpFirst.Focus();
                     }
@@ -154,13 +154,13 @@ namespace Evlelia.Maintenance.View
         }
         private void IpThird_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
              TextBox tbName = sender as TextBox;
              if (tbName.Name == "sourceIpThird")
-             { _isKeydownNum = 0; }
+             { _keyDownRow = 0; }
              else
-             { _isKeydownNum = 1; }
+             { _keyDownRow = 1; }
              if (e.Key == Key.Right
                  || e.Key == Key.OemPeriod
                  || e.Key == Key.Decimal)
@@ -183,13 +183,13 @@ namespace Evlelia.Maintenance.View
         }
         private void IpFourth_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             TextBox tbName = sender as TextBox;
             if (tbName.Name == "sourceIpFourth")
-            { _isKeydownNum = 0; }
+            { _keyDownRow = 0; }
             else
-            { _isKeydownNum = 1; }
+            { _keyDownRow = 1; }
            
              // The last octet has no next box, so only the backward move is handled, and focus
              // goes to the third octet without setting its SelectionStart.
@@ -197,7 +197,7 @@ namespace Evlelia.Maintenance.View
             {
                 if (tbName.SelectionStart == 0)
                 {
-                    if (_isKeydownNum == 0)
+                    if (_keyDownRow == 0)
                     {
                         sourceIpThird.Focus();
                     }
@@ -245,10 +245,10 @@ namespace Evlelia.Maintenance.View
             try
             {
                 // num is the position of the octet being left. The method focuses the octet after
-                // it in the row chosen by _isKeydownNum and puts the caret at the end; for
+                // it in the row chosen by _keyDownRow and puts the caret at the end; for
                 // example, 3 goes from the third octet to the fourth. Values other than 1 to 3 do
                 // nothing.
-                if (_isKeydownNum == 0)
+                if (_keyDownRow == 0)
                 {
                     if (num == 1)
                     {
@@ -298,7 +298,7 @@ namespace Evlelia.Maintenance.View
         /// <summary>
         /// IP处理
         /// </summary>
-        private void HandleIpText(TextBox textBoxName,int num)
+        private void HandleIpText(TextBox textBoxName,int octetPosition)
         {
             try
             {
@@ -324,43 +324,43 @@ namespace Evlelia.Maintenance.View
                     {
                         // This is the nested TextChanged raised by a dot removal below, so it
                         // returns and lets the outer call finish the work.
-                        if (_isDoc)
+                        if (_isRemovingDot)
                         {
-                            _isDoc = false;
+                            _isRemovingDot = false;
                             return;
                         }
                         // In octets 1 to 3 a dot is stripped, so 12. becomes 12. If the dot was
                         // the only character, the text is now empty and nothing more is done.
-                        if (num != 4 && textBoxName.Text.Contains("."))
+                        if (octetPosition != 4 && textBoxName.Text.Contains("."))
                         {
-                            _isDoc = true;
+                            _isRemovingDot = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
                             if (textBoxName.Text == "")
                             {
                                 return;
                             }
                         }
-                        else if (num == 4 && textBoxName.Text.Contains("."))
+                        else if (octetPosition == 4 && textBoxName.Text.Contains("."))
                         {
                             // In the last octet the dot is stripped as well, and the caret is put
                             // back at the end of the shortened text.
-                            _isDoc = true;
+                            _isRemovingDot = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
                             textBoxName.SelectionStart = textBoxName.Text.Length;
                         }
                         else
                         {
-                            uint num1;
+                            uint octetValue;
 
                             // Auto-advance happens only at exactly three digits. For example,
                             // typing 192 in the first octet parses to 192, which is at most 255,
                             // so focus moves to the second octet. Typing 300 sets _overNum
                             // instead, and the caret stays.
-                            if (textBoxName.Text.Length == 3 && uint.TryParse(textBoxName.Text, out num1))
+                            if (textBoxName.Text.Length == 3 && uint.TryParse(textBoxName.Text, out octetValue))
                             {
-                                if (num == 1)
+                                if (octetPosition == 1)
                                 {
-                                    if (num1 > 255)
+                                    if (octetValue > 255)
                                     {
                                         _overNum = true;
                                     }
@@ -381,9 +381,9 @@ namespace Evlelia.Maintenance.View
                                         }
                                     }
                                 }
-                                else if (num == 2 || num == 3)
+                                else if (octetPosition == 2 || octetPosition == 3)
                                 {
-                                    if (num1 > 255)
+                                    if (octetValue > 255)
                                     {
                                         _overNum = true;
                                     }
@@ -396,13 +396,13 @@ namespace Evlelia.Maintenance.View
                                         }
                                         else
                                         {
-                                            // num equals the current position, so SwitchText moves
+                                            // octetPosition is this box's octet, so SwitchText moves
                                             // focus to the octet after it.
-                                            SwitchText(num);
+                                            SwitchText(octetPosition);
                                         }
                                     }
                                 }
-                                else if (num == 4 && num1 <= 255)
+                                else if (octetPosition == 4 && octetValue <= 255)
                                 {
                                     // The last octet has nowhere to jump, so an in-range value
                                     // only keeps the caret at the end, and values over 255 are
@@ -416,7 +416,7 @@ namespace Evlelia.Maintenance.View
                     // Runs for the first octet of either row whenever the text has no bad
                     // character, including after a dot removal that leaves text and for text
                     // longer than three characters.
-                    if (num == 1)
+                    if (octetPosition == 1)
                     {
                         HandleFirstText(textBoxName);
                     }

@@ -983,7 +983,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 return _stepOneSelectDeviceCommand ?? (_stepOneSelectDeviceCommand = new RelayCommand(() =>
                 {
-                    var obj = new object();
+                    var resId = new object();
                     try
                     {
                         if (isConfigQueryBusying)
@@ -1056,7 +1056,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 return _stepOneCreateTempDeviceCommand ?? (_stepOneCreateTempDeviceCommand = new RelayCommand(() =>
                 {
-                    var obj = new object();
+                    var resId = new object();
                     try
                     {
                         if (isConfigQueryBusying)
@@ -1129,7 +1129,7 @@ namespace Evlelia.Maintenance.ViewModel
                         _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(hex.ErrorCode), "错误");
                         StepOneResult = StepResultEnum.Fail;
                         StepOneFailString = LocalMessageManager.Instance.GetMessage(hex.ErrorCode);
-                        DeleteResouce(obj);
+                        DeleteResouce(resId);
                     }
                     catch (Exception ex)
                     {
@@ -1137,7 +1137,7 @@ namespace Evlelia.Maintenance.ViewModel
                         _notifyService.ShowError(ex.Message, "错误");
                         StepOneResult = StepResultEnum.Fail;
                         StepOneFailString = LocalMessageManager.Instance.GetMessage(2300_3005_8);
-                        DeleteResouce(obj);
+                        DeleteResouce(resId);
                     }
                 }));
             }
@@ -1421,9 +1421,9 @@ namespace Evlelia.Maintenance.ViewModel
                                 {
                                     slaverInfo.Create();
                                 }
-                                string mbbmTfile = showFilePath + "\\" + curExportDevice.DeviceAddress + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".html";
+                                string reportFile = showFilePath + "\\" + curExportDevice.DeviceAddress + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".html";
 
-                                using (StreamWriter sw = new StreamWriter(mbbmTfile, false, Encoding.GetEncoding("GB2312")))
+                                using (StreamWriter sw = new StreamWriter(reportFile, false, Encoding.GetEncoding("GB2312")))
                                 {
                                     sw.WriteLine(stringbuilder);
                                     //清空缓冲区 
@@ -1576,7 +1576,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error((hex).Message);
                 this.StepThreeResult = StepThreeResultEnum.Fail;
-                this.StepThreeOperateString = ((Exception)hex).Message;
+                this.StepThreeOperateString = hex.Message;
                 isConfigQueryBusying = false;
                 ExportAllReportEnabled = true;
                 ReviewResultEnabled = true;
@@ -1629,10 +1629,10 @@ namespace Evlelia.Maintenance.ViewModel
 
             if (xmlNode.Name == "CASCheck")
             {
-                string str = string.Empty;
+                string tableHtml = string.Empty;
                 if (xmlNode.HasChildNodes)
                 {
-                    str += @"<table  cellspacing='0' cellpadding='0'><tr class='theader'>" +
+                    tableHtml += @"<table  cellspacing='0' cellpadding='0'><tr class='theader'>" +
                         "<td>编号</td><td>检查项</td><td>级别</td><td class='infoheader'>建议</td>" +
                     "</tr>";
                     int childIndex = 1;
@@ -1643,53 +1643,53 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             continue;
                         }
-                        str += string.Format("<tr><td>{0}</td>", childIndex.ToString());
-                        str += string.Format("<td>{0}</td>", HtmlText(childName));
+                        tableHtml += string.Format("<tr><td>{0}</td>", childIndex.ToString());
+                        tableHtml += string.Format("<td>{0}</td>", HtmlText(childName));
                         if (childNode.Name.Equals("version"))
                         {
-                            str += string.Format("<td>{0}</td>", string.Empty);
+                            tableHtml += string.Format("<td>{0}</td>", string.Empty);
                         }
                         else
                         {
-                            str += string.Format("<td>{0}</td>", HtmlText(childNode.Attributes["level"].Value.ToString().Trim()));
+                            tableHtml += string.Format("<td>{0}</td>", HtmlText(childNode.Attributes["level"].Value.ToString().Trim()));
                         }
-                        str += string.Format("<td class='root'><ul><li class='info' onclick='switch_menu(this)'>{0}</li>", HtmlText(childNode.Attributes["suggest"].Value.Trim()));
+                        tableHtml += string.Format("<td class='root'><ul><li class='info' onclick='switch_menu(this)'>{0}</li>", HtmlText(childNode.Attributes["suggest"].Value.Trim()));
                         if (childNode.HasChildNodes)
                         {
                             string strChild = getend(childNode);
-                            str += strChild;
+                            tableHtml += strChild;
                         }
-                        str += string.Format("</ul></td></tr>");
+                        tableHtml += string.Format("</ul></td></tr>");
                         childIndex++;
                     }
-                    str += string.Format("</table>");
+                    tableHtml += string.Format("</table>");
 
-                    return str;
+                    return tableHtml;
                 }
 
                 return "";
             }
           
 
-            string str2 = string.Format("<ul>");
+            string listHtml = string.Format("<ul>");
 
             foreach (XmlNode childNode in xmlNode.ChildNodes)
             {
-                str2 += string.Format("<li>");
+                listHtml += string.Format("<li>");
                 foreach (var attr in AttrDic[childNode.Name])
                 {
-                    str2 += string.Format("{0}:{1}", HtmlText(attr), HtmlText(childNode.Attributes[attr].Value.ToString()));
+                    listHtml += string.Format("{0}:{1}", HtmlText(attr), HtmlText(childNode.Attributes[attr].Value.ToString()));
                 }
-                str2 += string.Format("</li>");
+                listHtml += string.Format("</li>");
                 if (childNode.HasChildNodes)
                 {
                     string strChild = getend(childNode);
-                    str2 += strChild;
+                    listHtml += strChild;
                 }
             }
-            str2 += string.Format("</ul>");
+            listHtml += string.Format("</ul>");
 
-            return str2;
+            return listHtml;
         }
 
         public string getTable(XmlNode xmlNode)
@@ -1723,10 +1723,10 @@ namespace Evlelia.Maintenance.ViewModel
 
             if (xmlNode.Name == "CASCheck")
             {
-                string str = string.Empty;
+                string tableHtml = string.Empty;
                 if (xmlNode.HasChildNodes)
                 {
-                    str += @"<table  cellspacing='0' cellpadding='0'><tr class='theader'>" +
+                    tableHtml += @"<table  cellspacing='0' cellpadding='0'><tr class='theader'>" +
                          "<td style = 'border-right:1px solid'>编号<td>类别</td></td><td>检查项</td><td>级别</td><td class='infoheader'>配置查询结果</td><td class='infoheader'>建议</td>" +
                     "</tr>";
                     int childIndex = 1;
@@ -1740,43 +1740,43 @@ namespace Evlelia.Maintenance.ViewModel
                         }
 
                         name = item.Attributes["name"].Value.Trim();
-                        str += string.Format("<tr><td style = 'border-right:1px solid;'>{0}</td>", childIndex.ToString());
+                        tableHtml += string.Format("<tr><td style = 'border-right:1px solid;'>{0}</td>", childIndex.ToString());
                         foreach (string aName in AttrDic.Keys)
                         {
                             if (item.Attributes["name"].Value.ToString() == aName)
                             {
-                                str += AttrDic[item.Attributes["name"].Value.ToString()];
+                                tableHtml += AttrDic[item.Attributes["name"].Value.ToString()];
                             }
 
                         }
-                        str += string.Format("<td>{0}</td>", HtmlText(name));
+                        tableHtml += string.Format("<td>{0}</td>", HtmlText(name));
                         if (item.Name.Equals("version"))
                         {
-                            str += string.Format("<td>{0}</td>", string.Empty);
+                            tableHtml += string.Format("<td>{0}</td>", string.Empty);
                         }
                         else
                         {
-                            str += string.Format("<td>{0}</td>", HtmlText(item.Attributes["level"].Value.ToString().Trim()));
+                            tableHtml += string.Format("<td>{0}</td>", HtmlText(item.Attributes["level"].Value.ToString().Trim()));
                         }
 
                         if (item.HasChildNodes)
                         {
-                            str += string.Format("<td>不通过</td>");
+                            tableHtml += string.Format("<td>不通过</td>");
 
-                            str += string.Format("<td class='root'><ul><li class='error' onclick='switch_menu(this)'>+{0}</li>", HtmlText(item.Attributes["suggest"].Value.Trim()));
+                            tableHtml += string.Format("<td class='root'><ul><li class='error' onclick='switch_menu(this)'>+{0}</li>", HtmlText(item.Attributes["suggest"].Value.Trim()));
                             string strChild = getChild(item);
-                            str += strChild;
+                            tableHtml += strChild;
                         }
                         else
                         {
-                            str += string.Format("<td>通过</td>");
-                            str += string.Format("<td class='root'><ul><li class='info' onclick='switch_menu(this)'>{0}</li>", HtmlText(item.Attributes["suggest"].Value.Trim()));
+                            tableHtml += string.Format("<td>通过</td>");
+                            tableHtml += string.Format("<td class='root'><ul><li class='info' onclick='switch_menu(this)'>{0}</li>", HtmlText(item.Attributes["suggest"].Value.Trim()));
                         }
-                        str += string.Format("</ul></td></tr>");
+                        tableHtml += string.Format("</ul></td></tr>");
                         childIndex++;
                     }
-                    str += string.Format("</table>");
-                    return str;
+                    tableHtml += string.Format("</table>");
+                    return tableHtml;
                 }
                 return "";
             }
@@ -1788,87 +1788,87 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 attrList = attrDic[node.Attributes["name"].Value.ToString()];
             }
-            string str = "";
-            str += string.Format("<ul>");
+            string listHtml = "";
+            listHtml += string.Format("<ul>");
             foreach (XmlNode n in node.ChildNodes)
             {
                 
                 if (n.HasChildNodes)
                 {
-                    str += string.Format("<li class='error' onclick='switch_menu(this)'>+");
+                    listHtml += string.Format("<li class='error' onclick='switch_menu(this)'>+");
                 }
                 else
                 {
-                    str += string.Format("<li class='error' onclick='switch_menu(this)'>");
+                    listHtml += string.Format("<li class='error' onclick='switch_menu(this)'>");
                 }
                 for (int i = 0; i < attrList.Count; i++)
                 {
                     string[] splits = attrList[i].Split(':');
                     string name = n.Attributes[splits[0]].Value.ToString();
-                    str += string.Format("{0}=\"{1}\"", splits[1], HtmlText(name));
-                    str += "&nbsp;&nbsp;&nbsp;";
+                    listHtml += string.Format("{0}=\"{1}\"", splits[1], HtmlText(name));
+                    listHtml += "&nbsp;&nbsp;&nbsp;";
                 }
-                str += string.Format("</li>");
+                listHtml += string.Format("</li>");
                 if (n.HasChildNodes)
                 {
-                    string strCClidren = "";
+                    string childrenHtml = "";
                     if(attrList.Count==4)
                     {
-                        var nttrList = new List<string>
+                        var childAttrList = new List<string>
 
                             {
                                 "hostName:主机名称",
                                 "vswitchName:虚拟交换机名称"
                             };
-                        strCClidren = getChild(n, nttrList);
+                        childrenHtml = getChild(n, childAttrList);
                     }
                     else if (attrList.Count == 2)
                     {
-                        var nttrList = new List<string>
+                        var childAttrList = new List<string>
 
                             {
                                 "clusterName:集群名称"
                             };
-                        strCClidren = getChild(n, nttrList);
+                        childrenHtml = getChild(n, childAttrList);
                     }else if(attrList.Count == 3)
                     {
-                        var nttrList = new List<string>
+                        var childAttrList = new List<string>
 
                             {
                                 "hostName:主机名称"
                             };
-                        strCClidren = getChild(n, nttrList);
+                        childrenHtml = getChild(n, childAttrList);
                     }
                     
-                    str += strCClidren;
+                    listHtml += childrenHtml;
                 }
             }
-            str += string.Format("</ul>");
-            return str;
+            listHtml += string.Format("</ul>");
+            return listHtml;
         }
         public string getChildNode(XmlNode node)
         {
-            string str = string.Empty;
-            str += string.Format("<ul>");
+            string listHtml = string.Empty;
+            listHtml += string.Format("<ul>");
             foreach (XmlNode n in node.ChildNodes)
             {
-                str += string.Format("<li class='error' onclick='switch_menu(this)'>+");
+                listHtml += string.Format("<li class='error' onclick='switch_menu(this)'>+");
                 XmlAttributeCollection atts = n.Attributes;
                 foreach (XmlAttribute att in atts)
                 {
                     string name = att.Name.ToString();
-                    str += string.Format("{0}=\"{1}\"", HtmlText(name), HtmlText(n.Attributes[name].Value.ToString()));
-                    str += "&nbsp;&nbsp;&nbsp;";
+                    listHtml += string.Format("{0}=\"{1}\"", HtmlText(name), HtmlText(n.Attributes[name].Value.ToString()));
+                    listHtml += "&nbsp;&nbsp;&nbsp;";
                 }
-                str += string.Format("</li>");
+                listHtml += string.Format("</li>");
                 if (n.HasChildNodes)
                 {
-                    string strCClidren = getChildNode(n);
-                    str += strCClidren;
+                    string childrenHtml = getChildNode(n);
+                    listHtml += childrenHtml;
                 }
             }
-            str += string.Format("</ul>");
-            return str;
+            listHtml += string.Format("</ul>");
+            return listHtml;
         }
 
         public ObservableCollection<CASInspectionResultItem> analysisXML(XmlNode node)
@@ -1950,32 +1950,32 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     if(attrList.Count == 4)
                     {
-                        var nttrList  = new List<string>
+                        var childAttrList  = new List<string>
 
                             {
                                 "hostName:主机名称",
                                 "vswitchName:虚拟交换机名称"
                             };
-                        i.Children = getDescripTree(n,nttrList);
+                        i.Children = getDescripTree(n,childAttrList);
                     }else if (attrList.Count == 2)
                     {
-                        var nttrList = new List<string>
+                        var childAttrList = new List<string>
 
                             {
                                 "clusterName:集群名称"
                             };
-                        i.Children = getDescripTree(n, nttrList);
+                        i.Children = getDescripTree(n, childAttrList);
                     }
                     else if (attrList.Count == 3)
                     {
-                       var nttrList = new List<string>
+                       var childAttrList = new List<string>
 
                             {
                                 "hostName:主机名称"
                             }
                     ;
                             
-                      i.Children =  getDescripTree(n, nttrList);                            
+                      i.Children =  getDescripTree(n, childAttrList);                            
                     };
                 }
                 else
@@ -2189,26 +2189,26 @@ namespace Evlelia.Maintenance.ViewModel
             string xmlString = string.Empty;
             try
             {
-                string temp;
-                bool flag = false;
+                string line;
+                bool afterDisplayVersion = false;
 
                 StreamReader sr = new StreamReader(filePath, Encoding.Default);
 
-                while ((temp = sr.ReadLine()) != null)
+                while ((line = sr.ReadLine()) != null)
                 {
-                    if (flag)
+                    if (afterDisplayVersion)
                     {
-                        if (temp.Contains("display"))
+                        if (line.Contains("display"))
                         {
                             break;
                         }
-                        xmlString = xmlString + temp + "\n";
+                        xmlString = xmlString + line + "\n";
                     }
                     else
                     {
-                        if (temp.Contains("display version"))
+                        if (line.Contains("display version"))
                         {
-                            flag = true;
+                            afterDisplayVersion = true;
                         }
                     }
                 }
@@ -2836,8 +2836,8 @@ namespace Evlelia.Maintenance.ViewModel
 
         public bool downloadPythonFile(NewDeviceCommunication communication)
         {
-            String recMH = communication.ExecCmd("get /CASConfigQuery/CAS-getConf.pyc CAS-getConf.pyc", 20);
-            if (recMH.Contains("Transfer complete"))
+            String echo = communication.ExecCmd("get /CASConfigQuery/CAS-getConf.pyc CAS-getConf.pyc", 20);
+            if (echo.Contains("Transfer complete"))
             {
                 Lgr.DebugFormat("Python文件CAS-getConf.py下载成功!");
                 return true;
@@ -2851,8 +2851,8 @@ namespace Evlelia.Maintenance.ViewModel
 
         public bool uploadXmlFile(NewDeviceCommunication communication, String xmlFtpPath)
         {
-            var recMH = communication.ExecCmd("put CAS-config-result.txt /CASConfigQuery/" + xmlFtpPath, 20);
-            if (recMH.Contains("Transfer complete"))
+            var echo = communication.ExecCmd("put CAS-config-result.txt /CASConfigQuery/" + xmlFtpPath, 20);
+            if (echo.Contains("Transfer complete"))
             {
                 Lgr.DebugFormat("上传CAS-config-result.txt成功!");
                 return true;
@@ -3002,7 +3002,7 @@ namespace Evlelia.Maintenance.ViewModel
                     stopConfigQuery(CASConfigQureyPara);
                     return;
                 }
-                String recMH = "";
+                String echo = "";
                 communication.ExecCmd("chmod u+x CAS-getConf.pyc", 20);
                 Lgr.DebugFormat("修改pyc文件执行权限！");
                 CASConfigQureyPara.GatherInfoProgress = 25.5;
@@ -3019,14 +3019,14 @@ namespace Evlelia.Maintenance.ViewModel
                 retStatus = string.Format("设备:{0}正在执行Python脚本！", CASConfigQureyPara.ConfigQueryDeviceName);
                 CASConfigQureyPara.ConfigQueryResultDecription = CASConfigQureyPara.ConfigQueryResultDecription + "\n" + retStatus;
                 AddMsgToDataTextBox(CASConfigQureyPara, retStatus);
-                recMH = communication.ExecCmd("python CAS-getConf.pyc", 1);
-               CASConfigQureyPara.ConfigQueryDetails = CASConfigQureyPara.ConfigQueryDetails + "\n" + recMH;
-                while (!(recMH.Contains("ZALMETIX CAS-getConf failed") || recMH.Contains("ZALMETIX CAS-getConf Successful") || recMH.Contains("~#")))
+                echo = communication.ExecCmd("python CAS-getConf.pyc", 1);
+               CASConfigQureyPara.ConfigQueryDetails = CASConfigQureyPara.ConfigQueryDetails + "\n" + echo;
+                while (!(echo.Contains("ZALMETIX CAS-getConf failed") || echo.Contains("ZALMETIX CAS-getConf Successful") || echo.Contains("~#")))
                 {
                     if (isStop)
                     {
-                        int temp = 0x3;
-                        byte[] bt = new byte[] { Convert.ToByte(temp) };
+                        int ctrlC = 0x3;
+                        byte[] bt = new byte[] { Convert.ToByte(ctrlC) };
                         ASCIIEncoding ascii = new ASCIIEncoding();
 
                         String s = ascii.GetString(bt);
@@ -3035,19 +3035,19 @@ namespace Evlelia.Maintenance.ViewModel
                         communication.ExecCmd(s, 20); 
                         return;
                     }
-                    recMH = communication.SSHGetReceiveMsgForSecond(1);
+                    echo = communication.SSHGetReceiveMsgForSecond(1);
 
-                    String trehish = recMH;
-                    trehish = trehish.Replace("Successful", "");
-                    double successfoiusSum = (recMH.Length - trehish.Length) / 10;
-                    CASConfigQureyPara.GatherInfoProgress += successfoiusSum * 1.5;
+                    String echoWithoutSuccessful = echo;
+                    echoWithoutSuccessful = echoWithoutSuccessful.Replace("Successful", "");
+                    double successfulCount = (echo.Length - echoWithoutSuccessful.Length) / 10;
+                    CASConfigQureyPara.GatherInfoProgress += successfulCount * 1.5;
 
-                    if (recMH != "")
+                    if (echo != "")
                     {
-                        CASConfigQureyPara.ConfigQueryDetails += recMH;
+                        CASConfigQureyPara.ConfigQueryDetails += echo;
                     }
                 }
-                if (!recMH.Contains("ZALMETIX CAS-getConf Successful"))
+                if (!echo.Contains("ZALMETIX CAS-getConf Successful"))
                 {
                     retStatus = string.Format("设备:{0}执行Python脚本失败,请确保CAS设备版本在3.0以上，或查看联机帮助。", CASConfigQureyPara.ConfigQueryDeviceName); ;
                     CASConfigQureyPara.ConfigQueryState = 2;
@@ -3056,7 +3056,7 @@ namespace Evlelia.Maintenance.ViewModel
                     CASConfigQureyPara.GatherInfoProgress = 0;
                     return;
                 }
-                Lgr.DebugFormat("Python文件执行完毕{0}!", recMH);
+                Lgr.DebugFormat("Python文件执行完毕{0}!", echo);
 
                 retStatus = string.Format("设备:{0}执行Python脚本完成！", CASConfigQureyPara.ConfigQueryDeviceName);
                 CASConfigQureyPara.ConfigQueryResultDecription = CASConfigQureyPara.ConfigQueryResultDecription + "\n" + retStatus;

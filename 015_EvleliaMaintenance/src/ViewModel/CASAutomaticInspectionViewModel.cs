@@ -12,7 +12,7 @@ using Microsoft.Practices.ServiceLocation;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// CAS automatic inspection (job 5): choose CAS hosts, inspect each (CASInspection), export.
+    /// CAS automatic inspection: choose CAS hosts, inspect each (CASInspection), export.
     /// This part holds the state the module's entry points (context menu, MaintenanceLoad, the view) read and set.
     /// </summary>
     public partial class CASAutomaticInspectionViewModel : ViewModelBase

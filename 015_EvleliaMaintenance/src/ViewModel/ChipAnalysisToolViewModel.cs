@@ -1695,7 +1695,7 @@ namespace Evlelia.Maintenance.ViewModel
                             proxyConfig.SetProxyNumber(vm.ProxiesVm.ResultProxies.Count);
                             foreach (var proxyCfg in vm.ProxiesVm.ResultProxies)
                             {
-                                proxyConfig.SetProxyConfig((int)proxyCfg.ProxyLevel, Mapper.MapProxyLoginModeShortToEnum(proxyCfg.LoginMode).ToString().ToLower(), proxyCfg.IP, proxyCfg.Port.ToString(), proxyCfg.UserName, SecretHelper.DecryptPasswordStr(proxyCfg.Password), Mapper.MapProxyTypeShortToEnum(proxyCfg.ProxyType).ToString());
+                                proxyConfig.SetProxyConfig(proxyCfg.ProxyLevel, Mapper.MapProxyLoginModeShortToEnum(proxyCfg.LoginMode).ToString().ToLower(), proxyCfg.IP, proxyCfg.Port.ToString(), proxyCfg.UserName, SecretHelper.DecryptPasswordStr(proxyCfg.Password), Mapper.MapProxyTypeShortToEnum(proxyCfg.ProxyType).ToString());
                             }
                             deviceCommunication = new NewDeviceCommunication(config, proxyConfig);
                         }
@@ -1717,7 +1717,7 @@ namespace Evlelia.Maintenance.ViewModel
                             proxyConfig.SetProxyNumber(vm.ProxiesVm.ResultProxies.Count);
                             foreach (var proxyCfg in vm.ProxiesVm.ResultProxies)
                             {
-                                proxyConfig.SetProxyConfig((int)proxyCfg.ProxyLevel, Mapper.MapProxyLoginModeShortToEnum(proxyCfg.LoginMode).ToString().ToLower(), proxyCfg.IP, proxyCfg.Port.ToString(), proxyCfg.UserName, SecretHelper.DecryptPasswordStr(proxyCfg.Password), Mapper.MapProxyTypeShortToEnum(proxyCfg.ProxyType).ToString());
+                                proxyConfig.SetProxyConfig(proxyCfg.ProxyLevel, Mapper.MapProxyLoginModeShortToEnum(proxyCfg.LoginMode).ToString().ToLower(), proxyCfg.IP, proxyCfg.Port.ToString(), proxyCfg.UserName, SecretHelper.DecryptPasswordStr(proxyCfg.Password), Mapper.MapProxyTypeShortToEnum(proxyCfg.ProxyType).ToString());
                             }
                             deviceCommunication = new NewDeviceCommunication(config, proxyConfig);
                         }

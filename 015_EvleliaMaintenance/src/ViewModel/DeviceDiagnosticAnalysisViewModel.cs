@@ -3044,23 +3044,23 @@ namespace Evlelia.Maintenance.ViewModel
             string content = string.Empty;
             try
             {
-                string result1;
+                string line;
                 bool beginAppend = false;
                 using (StreamReader read_result = new StreamReader(filePath, Encoding.Default))
                 {
-                    while ((result1 = read_result.ReadLine()) != null)
+                    while ((line = read_result.ReadLine()) != null)
                     {
                         if (beginAppend)
                         {
-                            if (result1.Contains("display"))
+                            if (line.Contains("display"))
                             {
                                 break;
                             }
-                            content = content + result1 + "\n";
+                            content = content + line + "\n";
                         }
                         else
                         {
-                            if (result1.Contains("display version"))
+                            if (line.Contains("display version"))
                             {
                                 beginAppend = true;
                             }

@@ -12,7 +12,7 @@ using Microsoft.Practices.ServiceLocation;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// Device security check (job 2): choose devices or configuration files, check them (SecurityCheckService), export the report.
+    /// Device security check: choose devices or configuration files, check them (SecurityCheckService), export the report.
     /// This part holds the state the module's entry points (context menu, MaintenanceLoad, the view) read and set.
     /// </summary>
     public partial class DeviceSecurityCheckViewModel : ViewModelBase

@@ -1147,13 +1147,13 @@ namespace Evlelia.Maintenance.ViewModel
         private Dictionary<string, string> SetTipsList()
         {
             Dictionary<string, string> tipsList = new Dictionary<string, string>();
-            string str1 = "小技巧- 数据库状态图表类型和样式";
+            string title1 = "小技巧- 数据库状态图表类型和样式";
             string content1 = "";
             content1 = "1，点击图表类型下拉框，可选择柱状图、饼状图、散点图；\r\n" +
                        "                            <img src=\"/Evlelia.Maintenance.Resources.TipImages.imcinspection1_1.png\" />\r\n" +
                        "                                2，点击图表样式下拉框，可选择2D图、3D图；\r\n" +
                        "                            <img src=\"/Evlelia.Maintenance.Resources.TipImages.imcinspection1_2.png\" />";
-            tipsList.Add(str1, content1);
+            tipsList.Add(title1, content1);
 
 
             return tipsList;

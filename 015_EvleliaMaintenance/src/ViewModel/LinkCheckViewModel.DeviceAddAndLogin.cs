@@ -37,7 +37,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             NewDeviceCommunication communication = null;
             object devId=null;
-            List<string> listbirdip = null;
+            List<string> interfaceBriefList = null;
             isSelectDevice = true;
 
             try
@@ -77,9 +77,9 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                if (CheckDevicePreConditon(communication, device, out listbirdip))
+                                if (CheckDevicePreConditon(communication, device, out interfaceBriefList))
                                 {
-                                    AddToDeviceList(device, listbirdip);
+                                    AddToDeviceList(device, interfaceBriefList);
                                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                                     {
                                         this.StepOneResult = StepFlowStatisticsEnum.Success;
@@ -146,9 +146,9 @@ namespace Evlelia.Maintenance.ViewModel
                         }
                         else
                         {
-                            if (CheckDevicePreConditon(communication, device, out listbirdip))
+                            if (CheckDevicePreConditon(communication, device, out interfaceBriefList))
                             {
-                                AddToDeviceList(device, listbirdip);
+                                AddToDeviceList(device, interfaceBriefList);
                                 //添加临时设备登录信息
                                 tempDevVM.SelectedConnectionType = newTempDevViewModel.SelectedConnectionType;
                                 tempDevVM.TelnetVm = new TelnetConnectionViewModel(null);
@@ -347,7 +347,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         deviceProxy.SetProxyConfig
                         (
-                            (int)item.ProxyLevel,
+                            item.ProxyLevel,
                             item.LoginType.ToString().ToLower(),
                             item.ProxyAddress,
                             item.ProxyPort.ToString(),
@@ -474,7 +474,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         deviceProxy.SetProxyConfig
                         (
-                            (int)item.ProxyLevel,
+                            item.ProxyLevel,
                             item.LoginMode.MapProxyLoginModeShortToEnum().ToString().ToLower(),
                             item.IP,
                             item.Port.ToString(),

@@ -300,10 +300,10 @@ namespace Evlelia.Maintenance.ViewModel
                {
                    try
                    {
-                       string str;
+                       string enterStr;
                        if ("PortProtocolEnter".Equals(DataSourceType))
                        {
-                           str = devicedataList.EnterPortProtocolStr;
+                           enterStr = devicedataList.EnterPortProtocolStr;
                            devicedataList.EnterPortProtocolStr = "";
                            foreach (var portNumber in PortProtocolEnterList)
                            {
@@ -316,7 +316,7 @@ namespace Evlelia.Maintenance.ViewModel
                            {
                                devicedataList.EnterPortProtocolStr = "无";
                            }
-                           if (!str.Equals(devicedataList.EnterPortProtocolStr))
+                           if (!enterStr.Equals(devicedataList.EnterPortProtocolStr))
                            {
                                FlowStatisticsDisplaysPositive.Clear();
                                FlowStatisticsDisplaysNegative.Clear();
@@ -542,8 +542,8 @@ namespace Evlelia.Maintenance.ViewModel
         /// </summary>
         public event CloseWindowEventHandler CloseWindowEvent
         {
-            add { this.tt += value; }
-            remove { this.tt -= value; }
+            add { this._closeWindowEvent += value; }
+            remove { this._closeWindowEvent -= value; }
         }
 
         /// <summary>
@@ -552,8 +552,8 @@ namespace Evlelia.Maintenance.ViewModel
         public void CloseWindow()
         {
             //只有事件不为null的时候才去do something
-            if (tt != null)
-                this.tt();
+            if (_closeWindowEvent != null)
+                this._closeWindowEvent();
         }
 
         /// <summary>

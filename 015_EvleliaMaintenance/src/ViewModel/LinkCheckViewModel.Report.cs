@@ -58,7 +58,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                 if (flag)
                 {
-                    Application.Current.Dispatcher.Invoke((Action)delegate()
+                    Application.Current.Dispatcher.Invoke(delegate()
                     {
                         this.StepThreeResult = StepFlowStatisticsEnum.Success;
                         this.StepThreeFailString = "导出报告成功";
@@ -85,7 +85,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Application.Current.Dispatcher.Invoke((Action)delegate()
+                    Application.Current.Dispatcher.Invoke(delegate()
                     {
                         this.StepThreeResult = StepFlowStatisticsEnum.Fail;
                         this.StepThreeFailString = "导出报告失败";
@@ -96,7 +96,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                Application.Current.Dispatcher.Invoke((Action)delegate()
+                Application.Current.Dispatcher.Invoke(delegate()
                 {
                     this.StepThreeResult = StepFlowStatisticsEnum.Fail;
                     this.StepThreeFailString = "导出报告失败";

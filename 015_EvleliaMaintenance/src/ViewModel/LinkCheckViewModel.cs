@@ -169,7 +169,7 @@ namespace Evlelia.Maintenance.ViewModel
         private RelayCommand _minimizeCommand;
         private RelayCommand _confirmCommand;
         private RelayCommand _closeCommand;
-        private CloseWindowEventHandler tt;
+        private CloseWindowEventHandler _closeWindowEvent;
         private ObservableCollection<DeviceDataList> _listBoxDataList = new ObservableCollection<DeviceDataList>();
         private DeviceDataList dvlist = new DeviceDataList();
         #endregion

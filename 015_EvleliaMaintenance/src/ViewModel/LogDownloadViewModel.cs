@@ -419,16 +419,16 @@ namespace Evlelia.Maintenance.ViewModel
                     bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(JobBizDownLoadNewestThreeComplete);
 
                     ResDevice rd = new ResDevice(item.TargetDevice, bw, ResUsageType.Login, string.Format(_messageManager.GetMessage("maintenance_logDown_downingLogFile"), item.ItemName));
-                    String tmpStrRet = String.Empty;
+                    String resError = String.Empty;
                     item.StepInfo = "";
-                    if (!_resService.TryAddRes(rd, out tmpStrRet))
+                    if (!_resService.TryAddRes(rd, out resError))
                     {
-                        Lgr.Error(tmpStrRet);
-                        item.ErrorInfo = tmpStrRet;
+                        Lgr.Error(resError);
+                        item.ErrorInfo = resError;
                         item.DownloadState = ProcessState.Trouble;
                         item.DownLoadInfo = _messageManager.GetMessage("maintenance_logDown_downloadFaile");
-                        item.StepInfo = item.StepInfo + _messageManager.GetMessage("maintenance_device") + item.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logDown_startDownloadFaileAndWhy") + tmpStrRet + "\n";
-                        errorListInfo.Add(item, tmpStrRet);
+                        item.StepInfo = item.StepInfo + _messageManager.GetMessage("maintenance_device") + item.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logDown_startDownloadFaileAndWhy") + resError + "\n";
+                        errorListInfo.Add(item, resError);
                     }
                     else
                     {
@@ -607,16 +607,16 @@ namespace Evlelia.Maintenance.ViewModel
                     bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(JobBizDownLoadNewestOneComplete);
 
                     ResDevice rd = new ResDevice(item.TargetDevice, bw, ResUsageType.Login, string.Format(_messageManager.GetMessage("maintenance_logDown_downingLogFile"), item.ItemName));
-                    String tmpStrRet = String.Empty;
+                    String resError = String.Empty;
                     item.StepInfo = "";
-                    if (!_resService.TryAddRes(rd, out tmpStrRet))
+                    if (!_resService.TryAddRes(rd, out resError))
                     {
-                        Lgr.Error(tmpStrRet);
-                        item.ErrorInfo = tmpStrRet;
+                        Lgr.Error(resError);
+                        item.ErrorInfo = resError;
                         item.DownloadState = ProcessState.Trouble;
                         item.DownLoadInfo = _messageManager.GetMessage("maintenance_logDown_downloadFaile");
-                        item.StepInfo = item.StepInfo + _messageManager.GetMessage("maintenance_device") + item.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logDown_startDownloadFaileAndWhy") + tmpStrRet + "\n";
-                        errorListInfo.Add(item, tmpStrRet);
+                        item.StepInfo = item.StepInfo + _messageManager.GetMessage("maintenance_device") + item.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logDown_startDownloadFaileAndWhy") + resError + "\n";
+                        errorListInfo.Add(item, resError);
                     }
                     else
                     {

@@ -302,14 +302,14 @@ namespace Evlelia.Maintenance.ViewModel
                 List<DataGridItemDeviceLogRecveive> stopingedDevsDataGridItems = new List<DataGridItemDeviceLogRecveive>();
                 List<DataGridItemDeviceLogRecveive> startingDevsDataGridItems = new List<DataGridItemDeviceLogRecveive>(); 
                 List<string> nameList = new List<string>();
-                string sCDevName = _messageManager.GetMessage("maintenance_device");
+                string deviceNames = _messageManager.GetMessage("maintenance_device");
                 int errorNum = 0;
                 foreach (var p in items)
                 {
                     if (p.ReceiveState == ProcessState.Starting)
                     {
                         errorNum++;
-                        sCDevName = sCDevName + p.TargetDevice.DeviceName + "、";
+                        deviceNames = deviceNames + p.TargetDevice.DeviceName + "、";
                         var errorMsg = _messageManager.GetMessage("maintenance_device") + p.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logReceive_isStarting").Replace("。", "；");
                         nameList.Add(errorMsg);
                         startedDevsDataGridItems.Add(p);
@@ -317,7 +317,7 @@ namespace Evlelia.Maintenance.ViewModel
                     else if (p.ReceiveState == ProcessState.Processing)
                     {
                         errorNum++;
-                        sCDevName = sCDevName + p.TargetDevice.DeviceName + "、";
+                        deviceNames = deviceNames + p.TargetDevice.DeviceName + "、";
                         var errorMsg = _messageManager.GetMessage("maintenance_device") + p.TargetDevice.DeviceName +
                                        _messageManager.GetMessage("maintenance_logReceive_isReceiving").Replace("。", "；");
                         nameList.Add(errorMsg);
@@ -326,7 +326,7 @@ namespace Evlelia.Maintenance.ViewModel
                     else if (p.ReceiveState == ProcessState.Stopping)
                     {
                         errorNum++;
-                        sCDevName = sCDevName + p.TargetDevice.DeviceName + "、";
+                        deviceNames = deviceNames + p.TargetDevice.DeviceName + "、";
                         var errorMsg = _messageManager.GetMessage("maintenance_device") + p.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logReceive_stopWorking").Replace("。", "；");
                         nameList.Add(errorMsg);
                         stopingedDevsDataGridItems.Add(p);
@@ -338,7 +338,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 if (errorNum >= 1)
                 {
-                    sCDevName = sCDevName.Substring(0, sCDevName.LastIndexOf('、'));
+                    deviceNames = deviceNames.Substring(0, deviceNames.LastIndexOf('、'));
                 }
 
                 string msg = "";
@@ -348,13 +348,13 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         msg = GetErrorMessage(nameList, errorNum);
                     }
-                    _notifyService.ShowError(sCDevName + _messageManager.GetMessage("maintenance_logDown_handleFailWhy") + msg, "错误");
+                    _notifyService.ShowError(deviceNames + _messageManager.GetMessage("maintenance_logDown_handleFailWhy") + msg, "错误");
                     return true;
                 }
                 if (errorNum > 0)
                 {
                     msg = GetErrorMessage(nameList, errorNum);
-                    _notifyService.ShowError(sCDevName + _messageManager.GetMessage("maintenance_logDown_handleFailWhy") + msg, "错误");
+                    _notifyService.ShowError(deviceNames + _messageManager.GetMessage("maintenance_logDown_handleFailWhy") + msg, "错误");
                 }
             }
             return false;
@@ -442,18 +442,18 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                 }
             }
-            string msg2 = "";
+            string failReasons = "";
             string deviceListName = _messageManager.GetMessage("maintenance_device");
             foreach (var keyItem in logReceiveErrorDictionary.Keys)
             {
                 deviceListName = deviceListName + keyItem.TargetDevice.DeviceName + "、";
-                msg2 = msg2 + logReceiveErrorDictionary[keyItem].Replace("。", "") + "；";
+                failReasons = failReasons + logReceiveErrorDictionary[keyItem].Replace("。", "") + "；";
             }
             if (logReceiveErrorDictionary.Count > 0)
             {
                 deviceListName = deviceListName.Substring(0, deviceListName.LastIndexOf('、'));
-                msg2 = msg2.Substring(0, msg2.LastIndexOf('；'));
-                _notifyService.ShowError(deviceListName + _messageManager.GetMessage("maintenance_logReceive_handleFailWhy") + msg2 + "。", "错误");
+                failReasons = failReasons.Substring(0, failReasons.LastIndexOf('；'));
+                _notifyService.ShowError(deviceListName + _messageManager.GetMessage("maintenance_logReceive_handleFailWhy") + failReasons + "。", "错误");
             }
         }
 
@@ -509,10 +509,10 @@ namespace Evlelia.Maintenance.ViewModel
 
         private void ShowErrorMessage(JobBizReceiveLog jobBizReceiveLog, string msg)
         {
-            var runningItem2 = _receivingDevices[jobBizReceiveLog.device.DeviceId];
-            runningItem2.ReceiveState = ProcessState.Trouble;
-            runningItem2.ReceiveStateInfo = _messageManager.GetMessage("maintenance_logReceive_startReceiveFaile");
-            runningItem2.StepInfo += msg + "\n";
+            var runningItem = _receivingDevices[jobBizReceiveLog.device.DeviceId];
+            runningItem.ReceiveState = ProcessState.Trouble;
+            runningItem.ReceiveStateInfo = _messageManager.GetMessage("maintenance_logReceive_startReceiveFaile");
+            runningItem.StepInfo += msg + "\n";
             Lgr.Error(msg);
         }
 
@@ -659,7 +659,7 @@ namespace Evlelia.Maintenance.ViewModel
                 List<DataGridItemDeviceLogRecveive> stopedDevsDataGridItems = new List<DataGridItemDeviceLogRecveive>();
                 List<DataGridItemDeviceLogRecveive> stoppingDevsDataGridItems = new List<DataGridItemDeviceLogRecveive>();
                 List<string> nameList = new List<string>();
-                string sCDevName = _messageManager.GetMessage("maintenance_device");
+                string deviceNames = _messageManager.GetMessage("maintenance_device");
                 int errorNum = 0;
 
                 foreach (var p in items)
@@ -667,7 +667,7 @@ namespace Evlelia.Maintenance.ViewModel
                     if (p.ReceiveState == ProcessState.Stopped || p.ReceiveState == ProcessState.Trouble || p.ReceiveState == ProcessState.WaitConfig || p.ReceiveState == ProcessState.Completed)
                     {
                         errorNum++;
-                        sCDevName = sCDevName + p.TargetDevice.DeviceName + "、";
+                        deviceNames = deviceNames + p.TargetDevice.DeviceName + "、";
                         var errorMsg = _messageManager.GetMessage("maintenance_device") + p.TargetDevice.DeviceName +
                                        _messageManager.GetMessage("maintenance_logReceive_notWorking").Replace("。", "；");
                         nameList.Add(errorMsg);
@@ -676,7 +676,7 @@ namespace Evlelia.Maintenance.ViewModel
                     else if (p.ReceiveState == ProcessState.Stopping)
                     {
                         errorNum++;
-                        sCDevName = sCDevName + p.TargetDevice.DeviceName + "、";
+                        deviceNames = deviceNames + p.TargetDevice.DeviceName + "、";
                         var errorMsg = _messageManager.GetMessage("maintenance_device") + p.TargetDevice.DeviceName + _messageManager.GetMessage("maintenance_logReceive_stopWorking").Replace("。", "；");
                         nameList.Add(errorMsg);
                         stoppingDevsDataGridItems.Add(p);
@@ -688,20 +688,20 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 if (errorNum >= 1)
                 {
-                    sCDevName = sCDevName.Substring(0, sCDevName.LastIndexOf('、'));
+                    deviceNames = deviceNames.Substring(0, deviceNames.LastIndexOf('、'));
                 }
 
                 string msg = "";
                 if (stopedDevsDataGridItems.Count + stoppingDevsDataGridItems.Count == items.Length)
                 {
                     msg = GetErrorMessage(nameList, errorNum);
-                    _notifyService.ShowError(sCDevName + _messageManager.GetMessage("maintenance_logReceive_handleFailWhy") + msg, "错误");
+                    _notifyService.ShowError(deviceNames + _messageManager.GetMessage("maintenance_logReceive_handleFailWhy") + msg, "错误");
                     return true;
                 }
                 if (errorNum > 0)
                 {
                     msg = GetErrorMessage(nameList, errorNum);
-                    _notifyService.ShowError(sCDevName + _messageManager.GetMessage("maintenance_logReceive_handleFailWhy") + msg, "错误");
+                    _notifyService.ShowError(deviceNames + _messageManager.GetMessage("maintenance_logReceive_handleFailWhy") + msg, "错误");
                 }
             }
             return false;
@@ -768,8 +768,8 @@ namespace Evlelia.Maintenance.ViewModel
                 var jobBizStopReceiveLog = (JobBizStopReceiveLog)e.Argument;
                 if (_receivingDevices.ContainsKey(jobBizStopReceiveLog.device.DeviceId))
                 {
-                    var runningItem2 = _receivingDevices[jobBizStopReceiveLog.device.DeviceId];
-                    e.Result = _logModuleService.DoWork_StopReceiveLog(jobBizStopReceiveLog, bw, e, runningItem2);
+                    var runningItem = _receivingDevices[jobBizStopReceiveLog.device.DeviceId];
+                    e.Result = _logModuleService.DoWork_StopReceiveLog(jobBizStopReceiveLog, bw, e, runningItem);
                 }
             }
             catch (EvleliaException e2)

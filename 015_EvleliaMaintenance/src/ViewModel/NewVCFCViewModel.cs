@@ -93,7 +93,7 @@ namespace Evlelia.Maintenance.ViewModel
                             item.DeviceNum += 1;
                         }
 
-                        VCFCDevices.Insert((int)p.DeviceNum, new VCFCDevice
+                        VCFCDevices.Insert(p.DeviceNum, new VCFCDevice
                         {
                             DeviceNum = Convert.ToInt16(p.DeviceNum + 1),
                         });

@@ -1290,27 +1290,27 @@ namespace Evlelia.Maintenance.ViewModel
             int i = 0;
             for (int j = 0; j < orgPolicyCount; j++)
             {
-                string ser1 = Regex.Match(orgPassRule[j], @"service (\S+)").Groups[1].Value;
-                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1) || !Regex.IsMatch(ser1, @"[a-zA-Z]+\d+"))
+                string serviceName = Regex.Match(orgPassRule[j], @"service (\S+)").Groups[1].Value;
+                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + serviceName) || !Regex.IsMatch(serviceName, @"[a-zA-Z]+\d+"))
                 {
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgPassRule[j], @"rule \d+", "rule " + i) + "\r\n";
                     i++;
                     continue;
                 }
-                string templey = Regex.Match(ser1, @"([a-zA-Z]+)\d+").Groups[1].Value;
+                string servicePrefix = Regex.Match(serviceName, @"([a-zA-Z]+)\d+").Groups[1].Value;
 
-                string temp1 = Regex.Match(DomainProlicyConstant.strServiceObjectGroup, @"object-group service " + templey + @"(\d*)").Groups[1].Value;
+                string groupNumber = Regex.Match(DomainProlicyConstant.strServiceObjectGroup, @"object-group service " + servicePrefix + @"(\d*)").Groups[1].Value;
 
-                if (!String.IsNullOrEmpty(temp1))
+                if (!String.IsNullOrEmpty(groupNumber))
                 {
-                    orgPassRule[j] = Regex.Replace(orgPassRule[j], @"service \S+", @"service " + templey + temp1);
+                    orgPassRule[j] = Regex.Replace(orgPassRule[j], @"service \S+", @"service " + servicePrefix + groupNumber);
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgPassRule[j], @"rule \d+", "rule " + i) + "\r\n";
                     i++;
                     continue;
                 }
-                orgPassRule[j] = Regex.Replace(orgPassRule[j], @"service \S+", @"service " + templey);
+                orgPassRule[j] = Regex.Replace(orgPassRule[j], @"service \S+", @"service " + servicePrefix);
                 //获取这条线根组相符的地址
                 DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgPassRule[j], @"rule \d+", "rule " + i) + "\r\n";
                 i++;
@@ -1318,25 +1318,25 @@ namespace Evlelia.Maintenance.ViewModel
             }
             for (int j = 0; j < orgDropCount; j++)
             {
-                string ser1 = Regex.Match(orgDropList[j], @"service (\S+)").Groups[1].Value;
-                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1) || !Regex.IsMatch(ser1, @"[a-zA-Z]+\d+"))
+                string serviceName = Regex.Match(orgDropList[j], @"service (\S+)").Groups[1].Value;
+                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + serviceName) || !Regex.IsMatch(serviceName, @"[a-zA-Z]+\d+"))
                 {
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgDropList[j], @"rule \d+", "rule " + i) + "\r\n";
                     i++;
                     continue;
                 }
-                string templey = Regex.Match(ser1, @"([a-zA-Z]+)\d+").Groups[1].Value;
-                string temp1 = Regex.Match(DomainProlicyConstant.strServiceObjectGroup, @"object-group service " + templey + @"(\d*)").Groups[1].Value;
-                if (!String.IsNullOrEmpty(temp1))
+                string servicePrefix = Regex.Match(serviceName, @"([a-zA-Z]+)\d+").Groups[1].Value;
+                string groupNumber = Regex.Match(DomainProlicyConstant.strServiceObjectGroup, @"object-group service " + servicePrefix + @"(\d*)").Groups[1].Value;
+                if (!String.IsNullOrEmpty(groupNumber))
                 {
-                    orgDropList[j] = Regex.Replace(orgDropList[j], @"service \S+", @"service " + templey + temp1);
+                    orgDropList[j] = Regex.Replace(orgDropList[j], @"service \S+", @"service " + servicePrefix + groupNumber);
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgDropList[j], @"rule \d+", "rule " + i) + "\r\n";
                     i++;
                     continue;
                 }
-                orgDropList[j] = Regex.Replace(orgDropList[j], @"service \S+", @"service " + templey);
+                orgDropList[j] = Regex.Replace(orgDropList[j], @"service \S+", @"service " + servicePrefix);
                 //获取这条线根组相符的地址
                 DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgDropList[j], @"rule \d+", "rule " + i) + "\r\n";
                 i++;
@@ -1344,26 +1344,26 @@ namespace Evlelia.Maintenance.ViewModel
             }
             for (int j = 0; j < orgInspectCount; j++)
             {
-                string ser1 = Regex.Match(orgInspect[j], @"service (\S+)").Groups[1].Value;
-                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + ser1) || !Regex.IsMatch(ser1, @"[a-zA-Z]+\d+"))
+                string serviceName = Regex.Match(orgInspect[j], @"service (\S+)").Groups[1].Value;
+                if (DomainProlicyConstant.strServiceObjectGroup.Contains("object-group service " + serviceName) || !Regex.IsMatch(serviceName, @"[a-zA-Z]+\d+"))
                 {
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgInspect[j], @"rule \d+", "rule " + i) + "\r\n";
                     i++;
                     continue;
                 }
-                string templey = Regex.Match(ser1, @"([a-zA-Z]+)\d+").Groups[1].Value;
-                string temp1 = Regex.Match(DomainProlicyConstant.strServiceObjectGroup, @"object-group service " + templey + @"(\d*)").Groups[1].Value;
-                if (!String.IsNullOrEmpty(temp1))
+                string servicePrefix = Regex.Match(serviceName, @"([a-zA-Z]+)\d+").Groups[1].Value;
+                string groupNumber = Regex.Match(DomainProlicyConstant.strServiceObjectGroup, @"object-group service " + servicePrefix + @"(\d*)").Groups[1].Value;
+                if (!String.IsNullOrEmpty(groupNumber))
                 {
-                    orgInspect[j] = Regex.Replace(orgInspect[j], @"service \S+", @"service " + templey + temp1);
+                    orgInspect[j] = Regex.Replace(orgInspect[j], @"service \S+", @"service " + servicePrefix + groupNumber);
                     //获取这条线根组相符的地址
                     DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgInspect[j], @"rule \d+", "rule " + i) + "\r\n";
                     i++;
                     continue;
                 }
 
-                orgInspect[j] = Regex.Replace(orgInspect[j], @"service \S+", @"service " + templey);
+                orgInspect[j] = Regex.Replace(orgInspect[j], @"service \S+", @"service " + servicePrefix);
                 //获取这条线根组相符的地址
                 DomainProlicyConstant.strPolicyObject += " " + Regex.Replace(orgInspect[j], @"rule \d+", "rule " + i) + "\r\n";
                 i++;

@@ -201,8 +201,8 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             try
                             {
-                                Thread td = new Thread(() => { Process.Start(dialog.SelectedPath); });   
-                                td.Start();
+                                Thread openThread = new Thread(() => { Process.Start(dialog.SelectedPath); });   
+                                openThread.Start();
 
                                 Thread.Sleep(1000);
                             }

@@ -7,7 +7,7 @@ using Evlelia.Common.ServicesExport.Interface;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// Server inspection tab (job 16). Of the job, the module holds the supported-model list
+    /// Server inspection tab. Of the inspection, the module holds the supported-model list
     /// (ServerInspectionDeviceListViewModel), the check-log and export windows' view models and the
     /// result models, but no way to inspect a server (no service, protocol or command): the tab shows
     /// the supported models.

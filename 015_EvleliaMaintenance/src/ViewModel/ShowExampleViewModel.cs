@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight;
 
 namespace Evlelia.Maintenance.ViewModel
 {
-    /// <summary>Sample configuration file window of the switch common-failure analysis (job 17); registered by MaintenanceVmLocator.</summary>
+    /// <summary>Sample configuration file window of the switch common-failure analysis; registered by MaintenanceVmLocator.</summary>
     public partial class ShowExampleViewModel : ViewModelBase
     {
     }

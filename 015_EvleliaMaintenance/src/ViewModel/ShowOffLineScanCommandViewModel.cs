@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight;
 
 namespace Evlelia.Maintenance.ViewModel
 {
-    /// <summary>Window listing the commands of the offline bulletin scan (job 1); registered by MaintenanceVmLocator.</summary>
+    /// <summary>Window listing the commands of the offline bulletin scan; registered by MaintenanceVmLocator.</summary>
     public partial class ShowOffLineScanCommandViewModel : ViewModelBase
     {
     }

@@ -12,7 +12,7 @@ using Microsoft.Practices.ServiceLocation;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// Switch abnormal-reboot check (job 8): choose devices, collect, check, export.
+    /// Switch abnormal-reboot check: choose devices, collect, check, export.
     /// This part holds the state the module's entry points (context menu, MaintenanceLoad, the view) read and set.
     /// </summary>
     public partial class SwitchAbnormalRebootCheckViewModel : ViewModelBase

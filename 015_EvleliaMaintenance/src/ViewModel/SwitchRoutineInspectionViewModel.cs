@@ -12,7 +12,7 @@ using Microsoft.Practices.ServiceLocation;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// Switch routine inspection (job 17): choose devices and an inspection template, inspect, export.
+    /// Switch routine inspection: choose devices and an inspection template, inspect, export.
     /// This part holds the state the module's entry points (context menu, MaintenanceLoad, the view) read and set.
     /// </summary>
     public partial class SwitchRoutineInspectionViewModel : ViewModelBase

@@ -23,7 +23,7 @@ using Microsoft.Practices.ServiceLocation;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// Technical-bulletin check: the jobs the steps in TechnologyAnnouncementViewModel.cs/.2.cs call —
+    /// Technical-bulletin check: the jobs the steps in TechnologyAnnouncementViewModel.cs/.NextStepAndCheck.cs call —
     /// logging in to the device, reading its type and version, listing the bulletins of the library
     /// that apply to it, the applicability check, running a bulletin's scripts, the review lists after
     /// a (stopped) run and the report export. The VCFC bulletin check (VCFCTechAnnoViewModel) does the

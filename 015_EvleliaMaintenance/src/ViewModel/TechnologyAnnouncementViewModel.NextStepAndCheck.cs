@@ -224,8 +224,8 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Thread lianjieThread = new Thread(UserDataRecordThread);
-                    lianjieThread.Start();
+                    Thread userRecordThread = new Thread(UserDataRecordThread);
+                    userRecordThread.Start();
                     if (techAnnounce.TechAnnoName.Trim() == @"恭喜，技术公告库中暂无涉及此设备的技术公告，请放心使用！")
                     {
 
@@ -274,50 +274,50 @@ namespace Evlelia.Maintenance.ViewModel
             ResBase resObj = null;
             NewDeviceCommunication newDevCommunication = null;
 
-            var per = (TechAnnounce)objPara;
+            var techAnnounce = (TechAnnounce)objPara;
             TechAnnoContent techAnnoContentWrong = null;
             try
             {
-                per.TechAnnoCheckState = 0;
-                device = GetDeviceByCompositeName(per.TechAnnoDeviceName);
-                string script_checkCpuMemory = per.TechAnnoScriptPath + ".checkCpuMemory.py";
-                string script_preCondition = per.TechAnnoScriptPath + ".preCondition.py";
-                string script_analysis = per.TechAnnoScriptPath + ".analysis.py";
+                techAnnounce.TechAnnoCheckState = 0;
+                device = GetDeviceByCompositeName(techAnnounce.TechAnnoDeviceName);
+                string script_checkCpuMemory = techAnnounce.TechAnnoScriptPath + ".checkCpuMemory.py";
+                string script_preCondition = techAnnounce.TechAnnoScriptPath + ".preCondition.py";
+                string script_analysis = techAnnounce.TechAnnoScriptPath + ".analysis.py";
 
-                string preConScript_ext =  per.TechAnnoScriptPath + ".preConditionExt.txt";            //前置条件xml化、结构化文件
-                string preConScriptPY_ext = per.TechAnnoScriptPath + ".preConditionExt.py";           //前置条件py化后的文件                
+                string preConScript_ext =  techAnnounce.TechAnnoScriptPath + ".preConditionExt.txt";            //前置条件xml化、结构化文件
+                string preConScriptPY_ext = techAnnounce.TechAnnoScriptPath + ".preConditionExt.py";           //前置条件py化后的文件                
 
-                string deviceTechAnnoVersion = per.TechAnnoDeviceVersion;
+                string deviceTechAnnoVersion = techAnnounce.TechAnnoDeviceVersion;
                 
 //准备规则库客户端与设备的通讯材料
-                per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始资源互斥检查", per.TargetDevice.DeviceName);
-                if ((per.TargetDevice.IsTempDevice == true) && (tempDeviceVm.ConnectionType == ConnectionType.COM))
+                techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始资源互斥检查", techAnnounce.TargetDevice.DeviceName);
+                if ((techAnnounce.TargetDevice.IsTempDevice == true) && (tempDeviceVm.ConnectionType == ConnectionType.COM))
                 {
-                    resObj = new ResDeviceCom(tempDeviceVm.ComVm.Port, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(230030036, per.TargetDevice.CompositeName));
+                    resObj = new ResDeviceCom(tempDeviceVm.ComVm.Port, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(230030036, techAnnounce.TargetDevice.CompositeName));
                 }
                 else
                 {
-                    resObj = new ResDevice(per.TargetDevice, usedObj, ResUsageType.Update, LocalMessageManager.Instance.GetMessage(230030035, per.TargetDevice.CompositeName));
+                    resObj = new ResDevice(techAnnounce.TargetDevice, usedObj, ResUsageType.Update, LocalMessageManager.Instance.GetMessage(230030035, techAnnounce.TargetDevice.CompositeName));
                 }
                 string resIntraMsg = string.Empty;
                 if (!_resService.TryAddRes(resObj, ref resIntraMsg))
                 {
 
                     Lgr.Info(resIntraMsg);
-                    per.TechAnnoCheckState = 2;
-                    checkRes = string.Format(@"设备名：{0}技术公告扫描失败，原因：{1}", per.TargetDevice.CompositeName, resIntraMsg);
-                    per.TechAnnoCheckResultDecription += "\n" + checkRes;
+                    techAnnounce.TechAnnoCheckState = 2;
+                    checkRes = string.Format(@"设备名：{0}技术公告扫描失败，原因：{1}", techAnnounce.TargetDevice.CompositeName, resIntraMsg);
+                    techAnnounce.TechAnnoCheckResultDecription += "\n" + checkRes;
                     techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        per.TechAnnoContentList.Add(techAnnoContentWrong);
+                        techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                     }));
 
                     return;
                 }
                 else
                 {
-                    per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}资源互斥检查成功", per.TargetDevice.DeviceName);
+                    techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}资源互斥检查成功", techAnnounce.TargetDevice.DeviceName);
                 }
 
                 //通过设备连接管理器连接设备   
@@ -353,7 +353,7 @@ namespace Evlelia.Maintenance.ViewModel
                 //如果是其它设管设备还需用到脚本检查
                 else
                 {
-                    per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始检查设备适用状态", per.TargetDevice.DeviceName);
+                    techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始检查设备适用状态", techAnnounce.TargetDevice.DeviceName);
                     //加载检查设备连接脚本
                     _apply = CheckDeviceApplicableState(newDevCommunication, device, script_checkCpuMemory);
                 }
@@ -361,39 +361,39 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     case 1:
                         checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_deviceIsChangeInfo");
-                        per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 设备已经变更", per.TargetDevice.DeviceName);
+                        techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 设备已经变更", techAnnounce.TargetDevice.DeviceName);
                         break;
                     case 0:
                         checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_deviceIsDownInfo");
-                        per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 设备连接已断开", per.TargetDevice.DeviceName);
+                        techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 设备连接已断开", techAnnounce.TargetDevice.DeviceName);
                         break;
                     case 3:
                         checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_deviceBadCpuMemoryInfo");
-                        per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 该设备Cpu或内存利用率过高", per.TargetDevice.DeviceName);
+                        techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 该设备Cpu或内存利用率过高", techAnnounce.TargetDevice.DeviceName);
                         break;
                     default:
                         checkRes = "";
-                        per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 设备正常", per.TargetDevice.DeviceName);
+                        techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}适用状态 - 设备正常", techAnnounce.TargetDevice.DeviceName);
                         break;
                 }
 
                 if (!string.IsNullOrWhiteSpace(checkRes))
                 {
-                    per.TechAnnoCheckState = 2;
-                    per.TechAnnoCheckResultDecription = checkRes;
+                    techAnnounce.TechAnnoCheckState = 2;
+                    techAnnounce.TechAnnoCheckResultDecription = checkRes;
                     // 适用性检查的扫描结果 
                     techAnnoContentWrong = new TechAnnoContent(
                         string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        per.TechAnnoContentList.Add(techAnnoContentWrong);
+                        techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                     }));
                     return;
                 }
 
-                per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始处理公告脚本", per.TargetDevice.DeviceName);
+                techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始处理公告脚本", techAnnounce.TargetDevice.DeviceName);
                 if (Model.InitScripts.instance.resourceNameList.Contains(preConScript_ext)){
-                        Lgr.Info(""+string.Format(@"进入新流程****", per.TargetDevice.DeviceName));
+                        Lgr.Info(""+string.Format(@"进入新流程****", techAnnounce.TargetDevice.DeviceName));
                         checkRes = HandlePreConditonFileExt(device, newDevCommunication, preConScript_ext, preConScriptPY_ext);
                         Lgr.Info("" + string.Format(@"进入新流程返回结果{0}****",checkRes));
                 }
@@ -402,34 +402,34 @@ namespace Evlelia.Maintenance.ViewModel
                     checkRes = HandlePreConditonPyFile(device, newDevCommunication, script_preCondition);
                 }
                 
-                per.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}公告脚本处理完成", per.TargetDevice.DeviceName);
+                techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}公告脚本处理完成", techAnnounce.TargetDevice.DeviceName);
                 if (!checkRes.ToLower().Trim().Equals( @"false"))
                 {
-                    Thread lianjieThread = new Thread(UserAnnounceDataRecordThread);
-                    lianjieThread.Start(per.TechAnnoName);
-                    per.TechAnnoCheckState = 4;
+                    Thread userRecordThread = new Thread(UserAnnounceDataRecordThread);
+                    userRecordThread.Start(techAnnounce.TechAnnoName);
+                    techAnnounce.TechAnnoCheckState = 4;
 
                     //资源库中存在的扫描结果
-                    per.TechAnnoCheckResultDecription = string.Format(@"设备{0}存在该技术公告描述的问题。", per.TargetDevice.DeviceName);
+                    techAnnounce.TechAnnoCheckResultDecription = string.Format(@"设备{0}存在该技术公告描述的问题。", techAnnounce.TargetDevice.DeviceName);
                     techAnnoContentWrong = GetTechAnnoContent(script_analysis, checkRes);
-                    techAnnoContentWrong.TechAnnoHeader = per.TechAnnoName;
+                    techAnnoContentWrong.TechAnnoHeader = techAnnounce.TechAnnoName;
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        per.TechAnnoContentList.Add(techAnnoContentWrong);
+                        techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                     }));
                 }
                 else
                 {
-                    per.TechAnnoCheckState = 1;
+                    techAnnounce.TechAnnoCheckState = 1;
                     checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkCompletedNoTechInfo");
-                    per.TechAnnoCheckResultDecription = checkRes;
+                    techAnnounce.TechAnnoCheckResultDecription = checkRes;
 
                     // 有技术公告的异常扫描时，结果为空 
                     techAnnoContentWrong = new TechAnnoContent(
-                       per.TechAnnoName, checkRes, checkRes, checkRes, checkRes, string.Empty);
+                       techAnnounce.TechAnnoName, checkRes, checkRes, checkRes, checkRes, string.Empty);
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        per.TechAnnoContentList.Add(techAnnoContentWrong);
+                        techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                     }));
 
                 }
@@ -438,40 +438,40 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException e)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(e.ErrorCode, e.Reason)));
-                per.TechAnnoCheckState = 2;
+                techAnnounce.TechAnnoCheckState = 2;
                 checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
-                per.TechAnnoCheckResultDecription = checkRes;
+                techAnnounce.TechAnnoCheckResultDecription = checkRes;
                 techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    per.TechAnnoContentList.Add(techAnnoContentWrong);
+                    techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                 }));
             }
             catch (EvleliaException e)
             {
                 Lgr.Error(LocalMessageManager.Instance.GetMessage(e.ErrorCode));
-                per.TechAnnoCheckState = 2;
+                techAnnounce.TechAnnoCheckState = 2;
                 checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
-                per.TechAnnoCheckResultDecription = checkRes;
+                techAnnounce.TechAnnoCheckResultDecription = checkRes;
                 techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    per.TechAnnoContentList.Add(techAnnoContentWrong);
+                    techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                 }));
             }
             catch (Exception e)
             {
                 Lgr.Error(e.Message);
-                per.TechAnnoCheckState = 2;
+                techAnnounce.TechAnnoCheckState = 2;
                 checkRes = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
-                per.TechAnnoCheckResultDecription += checkRes;
+                techAnnounce.TechAnnoCheckResultDecription += checkRes;
                 techAnnoContentWrong = new TechAnnoContent(string.Empty, checkRes, checkRes, checkRes, checkRes, string.Empty);
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    per.TechAnnoContentList.Add(techAnnoContentWrong);
+                    techAnnounce.TechAnnoContentList.Add(techAnnoContentWrong);
                 }));
             }
             finally

@@ -19,7 +19,7 @@ namespace Evlelia.Maintenance.ViewModel
     /// <summary>
     /// Technical-bulletin check: the view model's state (services, chosen and temporary devices, the
     /// three steps' flags and texts, the bulletin lists and the commands' fields) and the small
-    /// helpers that set it. The steps themselves are in TechnologyAnnouncementViewModel.cs and .2.cs.
+    /// helpers that set it. The steps themselves are in TechnologyAnnouncementViewModel.cs and .NextStepAndCheck.cs.
     /// </summary>
     public partial class TechnologyAnnouncementViewModel
     {

@@ -633,7 +633,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                                  // type value of 1, instead of a type mapped from a
                                                                  // selection. Its login mode, proxy and admin flags
                                                                  // come from tempCasDeviceVm.ResultDevice.
-                                                                 tempDevice = new Evlelia.Common.Model.DbMap.Device(-20L, -20L, tempCasDeviceVm.DeviceName, tempCasDeviceVm.DeviceAddress, tempCasDeviceVm.ResultDevice.LoginMode, tempCasDeviceVm.ResultDevice.ProxyEnabled, tempCasDeviceVm.ResultDevice.AdminAccessEnabled, DateTime.Now, (short)1, false, false);
+                                                                 tempDevice = new Evlelia.Common.Model.DbMap.Device(-20L, -20L, tempCasDeviceVm.DeviceName, tempCasDeviceVm.DeviceAddress, tempCasDeviceVm.ResultDevice.LoginMode, tempCasDeviceVm.ResultDevice.ProxyEnabled, tempCasDeviceVm.ResultDevice.AdminAccessEnabled, DateTime.Now, 1, false, false);
                                                                  tempDevice.IsCASDevice = true;
                                                                  isTempDevice = false;
                                                                  isTempCas = true;

@@ -15,7 +15,7 @@ using Microsoft.Practices.ServiceLocation;
 namespace Evlelia.Maintenance.ViewModel
 {
     /// <summary>
-    /// Rail-transit traffic analysis (job 13): the user names the MR files (ImportMRInfoView) and the
+    /// Rail-transit traffic analysis: the user names the MR files (ImportMRInfoView) and the
     /// AC's AP list (ImportACInfoView); they go into a "采集信息" folder under the names
     /// TrackTrafficAnalysisService reads, which analyses them and writes the chart workbook into the
     /// "报告" folder beside it. MaintenanceLoad.CanCloseApplication reads isTrackTrafficWorking.

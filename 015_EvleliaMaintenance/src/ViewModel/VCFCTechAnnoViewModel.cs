@@ -521,7 +521,7 @@ namespace Evlelia.Maintenance.ViewModel
                             string mutiSelecyMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_selectedTip");
                             string repeaterSelectMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_repeaterSelectedTp");
                             vm.InitParam(selectDeviceWin, checkedDevices == null || checkedDevices.Count == 0 ? mutiSelecyMsg : repeaterSelectMsg, checkedDevices);
-                            if (!((bool)_notifyService.ShowPopupEx(selectDeviceWin))) return;
+                            if (!_notifyService.ShowPopupEx(selectDeviceWin)) return;
                             InitDirtyDataForRepeatStepOne();
                             SetCheckedDevChildrenCompositeNames(vm.CheckedDevChildren);
                             if (!string.IsNullOrWhiteSpace(CheckedDevChildrenCompositeNames))
@@ -621,7 +621,7 @@ namespace Evlelia.Maintenance.ViewModel
                                 vcfcDeviceWin = new NewCasDeviceView();
                                 var vm = vcfcDeviceWin.DataContext as NewCasDeviceViewModel;
                                 vm.InitParam(vcfcDeviceWin, null, "创建VCFC");
-                                if (!((bool)_notifyService.ShowPopupEx(vcfcDeviceWin))) return;
+                                if (!_notifyService.ShowPopupEx(vcfcDeviceWin)) return;
                                 InitDirtyDataForRepeatStepOne();
                                 tempVCFCDeviceVm.SelectedConnectionType = vm.SelectedConnectionType;
                                 tempVCFCDeviceVm.SshVm = new SshConnectionForCasViewModel(null)
@@ -832,7 +832,7 @@ namespace Evlelia.Maintenance.ViewModel
                             {
                                 item.IsTechAnnoCheck = false;
                             }
-                            Application.Current.Dispatcher.Invoke((Action)(() =>
+                            Application.Current.Dispatcher.Invoke(() =>
                             {
                                 foreach (var item in TechAnnoCheckedList)
                                 {
@@ -856,7 +856,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                                 SetStepThreeExpanderStatus();
                                 StartCheckEnabled = true;
-                            })
+                            }
                                 );
 
                         }
@@ -1074,10 +1074,10 @@ namespace Evlelia.Maintenance.ViewModel
                                 {
                                     const string msg = "扫描结果为空，不能导出，请重新扫描！";
 
-                                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                                    Application.Current.Dispatcher.Invoke(() =>
                                     {
                                         StepThreeOperateString = msg;
-                                    }));
+                                    });
                                     _notifyService.ShowError(msg, "错误");
                                     ShallExpandStepTwo = true;
                                     return;
@@ -1148,7 +1148,7 @@ namespace Evlelia.Maintenance.ViewModel
 
         void vm_TechAnnExportEvent()
         {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            Application.Current.Dispatcher.BeginInvoke(() =>
             {
 
                 try
@@ -1159,10 +1159,10 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             const string msg = "扫描结果为空，不能导出，请重新扫描！";
 
-                            Application.Current.Dispatcher.Invoke((Action)(() =>
+                            Application.Current.Dispatcher.Invoke(() =>
                             {
                                 StepThreeOperateString = msg;
-                            }));
+                            });
                             _notifyService.ShowError(msg, "错误");
                             ShallExpandStepTwo = true;
                             return;
@@ -1206,7 +1206,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                 }
 
-            }));
+            });
         }
 
 
@@ -1246,10 +1246,10 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         tipMsg = string.Format("正在初步筛选设备\"{0}\"的公告...（当前是第 {1} 台设备，共 {2} 台设备.）", devicePara.CompositeName, devNum, CheckedDevices.Count);
                     }
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         StepTwoOperateString = tipMsg; StepTwoResult = StepTwoResultEnum.Running;
-                    }));
+                    });
                     resObj = new ResDevice(devicePara, resId, ResUsageType.TechAnnoSearch, LocalMessageManager.Instance.GetMessage(230030036, tipMsg));
                     string objReason = string.Empty;
                     if (!_resService.TryAddRes(resObj, ref objReason))
@@ -1364,7 +1364,7 @@ namespace Evlelia.Maintenance.ViewModel
                     isChecking = false;
                     return;
                 }
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     StepTwoOperateString =
                         string.Format(
@@ -1373,7 +1373,7 @@ namespace Evlelia.Maintenance.ViewModel
                     StepTwoResult = StepTwoResultEnum.Running;
                     SelectedTechAnnoItem = techAnnounce;
 
-                }));
+                });
 
 
 
@@ -1418,10 +1418,10 @@ namespace Evlelia.Maintenance.ViewModel
                     string msg = "恭喜，技术公告库中暂无涉及此设备的技术公告信息，请放心使用！";
                     techAnnounce.TechAnnoCheckResultDecription = msg;
                     var oTechAnnoContent = new TechAnnoContent("", msg, msg, msg, msg, "");
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         SelectedTechAnnoItem.TechAnnoContentList.Add(oTechAnnoContent);
-                    }));
+                    });
                     continue;
                 }
                 this.ExecuteStartCheck(SelectedTechAnnoItem);
@@ -1477,10 +1477,10 @@ namespace Evlelia.Maintenance.ViewModel
                     oTechAnnounce.TechAnnoCheckResultDecription += "\n" + successMsg;
                     oTechAnnoContent = new TechAnnoContent("", successMsg, successMsg, successMsg,
                         successMsg, "");
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
-                    }));
+                    });
                     return;
                 }
                 else
@@ -1515,10 +1515,10 @@ namespace Evlelia.Maintenance.ViewModel
                     oTechAnnounce.TechAnnoCheckResultDecription = string.Format("设备{0}存在该技术公告描述的问题。", oTechAnnounce.TargetDevice.DeviceName);
                     oTechAnnoContent = this.GetTechAnnoContent(analysisPyPathTemp, preConditionStr);
                     oTechAnnoContent.TechAnnoHeader = oTechAnnounce.TechAnnoName;
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
-                    }));
+                    });
                 }
                 else
                 {
@@ -1526,10 +1526,10 @@ namespace Evlelia.Maintenance.ViewModel
                     successMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkCompletedNoTechInfo");
                     oTechAnnounce.TechAnnoCheckResultDecription = successMsg;
                     oTechAnnoContent = new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
-                    }));
+                    });
                 }
             }
             catch (EvleliaDeviceConnException hce)
@@ -1539,10 +1539,10 @@ namespace Evlelia.Maintenance.ViewModel
                 successMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 oTechAnnounce.TechAnnoCheckResultDecription = successMsg;
                 oTechAnnoContent = oTechAnnoContent ?? new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
-                }));
+                });
             }
             catch (EvleliaException he)
             {
@@ -1551,10 +1551,10 @@ namespace Evlelia.Maintenance.ViewModel
                 successMsg = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_checkFailedForErrorInfo");
                 oTechAnnounce.TechAnnoCheckResultDecription = successMsg;
                 oTechAnnoContent = oTechAnnoContent ?? new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
-                }));
+                });
             }
             catch (Exception ex)
             {
@@ -1564,10 +1564,10 @@ namespace Evlelia.Maintenance.ViewModel
                 oTechAnnounce.TechAnnoCheckResultDecription += successMsg;
                 oTechAnnoContent = oTechAnnoContent ?? new TechAnnoContent(oTechAnnounce.TechAnnoName, successMsg, successMsg, successMsg, successMsg, "");
 
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     oTechAnnounce.TechAnnoContentList.Add(oTechAnnoContent);
-                }));
+                });
             }
             finally
             {
@@ -1926,11 +1926,11 @@ namespace Evlelia.Maintenance.ViewModel
         /// </summary>
         private void InitDataForGotoNextStepCommand()
         {
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 _checkedDeviceItems.Clear();
                 TechAnnounceList.Clear();
-            }));
+            });
             SetRepeaterGotoNextStepStatus();
             StepTwoOperateString = string.Empty;
             StepTwoResult = StepTwoResultEnum.Default;
@@ -1957,14 +1957,14 @@ namespace Evlelia.Maintenance.ViewModel
                 checkedDevicesBeforeStop.Clear(); checkedDevicesAfterStop.Clear();
             }
             if (TechAnnounceList.Count > 0)
-            { Application.Current.Dispatcher.Invoke((Action)(() => TechAnnounceList.Clear())); }
+            { Application.Current.Dispatcher.Invoke(() => TechAnnounceList.Clear()); }
             if (TechAnnoCheckedList.Count > 0)
             {
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     TechAnnoCheckedList.Clear();
                     TechAnnoCheckedObserList.Clear();
-                }));
+                });
             }
             InitExpanderStatus();
         }
@@ -2145,10 +2145,10 @@ namespace Evlelia.Maintenance.ViewModel
             oTechAnnounce.TechAnnoDeviceLinkStateDecription = errorInfo;
             oTechAnnounce.TargetDevice = checkDevicePara;
             oTechAnnounce.TechAnnoDeviceLinkStateDecription += "\n" + LocalMessageManager.Instance.GetMessage("maintenance_techAnno_devicePreCheckFailedTip");
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 TechAnnounceList.Add(oTechAnnounce);
-            }));
+            });
         }
         /// <summary>
         /// 根据设备型号版本得到的脚本地址列表得到得到扫描公告数据
@@ -2181,10 +2181,10 @@ namespace Evlelia.Maintenance.ViewModel
                                                                        LocalMessageManager.Instance.GetMessage(
                                                                            "maintenance_techAnno_devicePreCheckSuccessTip");
                 }
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     TechAnnounceList.Add(oTechAnnounce);
-                }));
+                });
                 return;
             }
 
@@ -2233,10 +2233,10 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                     
                     Lgr.Info(string.Format("获取文件{0}公告信息", descriptionFile));
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         TechAnnounceList.Add(oTechAnnounce);
-                    }));
+                    });
                 }
             }
             catch (EvleliaException he)
@@ -2303,10 +2303,10 @@ namespace Evlelia.Maintenance.ViewModel
                             break;
                         }
                 }
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     TechAnnounceList.Add(oTechAnnounce);
-                }));
+                });
             }
             catch (EvleliaException he)
             {
@@ -2402,7 +2402,7 @@ namespace Evlelia.Maintenance.ViewModel
             deviceValueListTemp = deviceTypeValuesPara.Split(new Char[] { ',' }).ToList();
             for (int i = 0; i < deviceValueListTemp.Count; i++)
             {
-                string deviceTemp = (string)deviceValueListTemp[i];
+                string deviceTemp = deviceValueListTemp[i];
                 if (deviceTemp.Contains("\r\n"))
                     deviceValueListTemp[i] = deviceTemp.Replace("\r\n", "").Trim();
             }
@@ -2589,11 +2589,11 @@ namespace Evlelia.Maintenance.ViewModel
         /// </summary>
         private void InitDataForStartCheckCommand()
         {
-            foreach (var td in TechAnnounceList)
+            foreach (var techAnno in TechAnnounceList)
             {
-                td.TechAnnoCheckState = 3;
-                td.TechAnnoContentList.Clear();
-                td.TechAnnoCheckResultDecription = "未扫描";
+                techAnno.TechAnnoCheckState = 3;
+                techAnno.TechAnnoContentList.Clear();
+                techAnno.TechAnnoCheckResultDecription = "未扫描";
             }
             SetRepeaterStartCheckStatus();
             StepTwoOperateString = string.Empty;
@@ -2649,11 +2649,11 @@ namespace Evlelia.Maintenance.ViewModel
             CheckedDevicesAfterStop.Clear();
             if (TechAnnoCheckedList.Count > 0)
             {
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     TechAnnoCheckedList.Clear();
                     TechAnnoCheckedObserList.Clear();
-                }));
+                });
             }
 
             //扫描完成的设备=taken(0, i)
