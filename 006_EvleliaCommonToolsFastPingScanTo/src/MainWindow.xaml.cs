@@ -58,7 +58,7 @@ namespace Evlelia.CommonTools.FastPingScanTool
         /// Set when HandleIpText removes a '.', so that the TextChanged event raised by that change
         /// is skipped once; the PreviewKeyDown handlers clear it before each key press.
         /// </summary>
-        private bool _isDoc;
+        private bool _isRemovingDot;
         /// <summary>
         /// Stop request shared across threads: pingLoop and pingAction read it, StopPing_Click sets
         /// it, and stopPing clears it once all running workers have finished.
@@ -379,9 +379,9 @@ namespace Evlelia.CommonTools.FastPingScanTool
         /// <param name="e"></param> 
         private void IpFirst_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // Clears both flags before each key press so that a leftover _isDoc cannot make
+            // Clears both flags before each key press so that a leftover _isRemovingDot cannot make
             // HandleIpText skip the next real edit.
-            this._isDoc = false;
+            this._isRemovingDot = false;
             this._overNum = false;
             // Right arrow, the main-keyboard period or the keypad decimal key moves to the next
             // box only when the caret is at the end, so these keys still move the caret inside the
@@ -402,7 +402,7 @@ namespace Evlelia.CommonTools.FastPingScanTool
         /// <param name="e"></param> 
         private void IpSecond_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            this._isDoc = false;
+            this._isRemovingDot = false;
             this._overNum = false;
             if (e.Key == Key.Right || e.Key == Key.OemPeriod || e.Key == Key.Decimal)
             {
@@ -427,7 +427,7 @@ namespace Evlelia.CommonTools.FastPingScanTool
         /// <param name="e"></param> 
         private void IpThird_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            this._isDoc = false;
+            this._isRemovingDot = false;
             this._overNum = false;
             // This box only moves backwards, because the fourth-octet boxes have no PreviewKeyDown
             // handler to move forward into.
@@ -505,22 +505,22 @@ namespace Evlelia.CommonTools.FastPingScanTool
                     {
                         // This call came from the '.' removal below, so it is skipped once and the
                         // flag is cleared.
-                        if (this._isDoc)
+                        if (this._isRemovingDot)
                         {
-                            this._isDoc = false;
+                            this._isRemovingDot = false;
                             return;
                         }
                         // Removes the dot and moves the caret to the end, so "12." becomes "12";
                         // the flag makes the call caused by this change return at once.
                         if (num != 3 && textBoxName.Text.Contains("."))
                         {
-                            this._isDoc = true;
+                            this._isRemovingDot = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
                             textBoxName.SelectionStart = textBoxName.Text.Length;
                         }
                         else if (num == 3 && textBoxName.Text.Contains("."))
                         {
-                            this._isDoc = true;
+                            this._isRemovingDot = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
                             textBoxName.SelectionStart = textBoxName.Text.Length;
                         }

@@ -4,7 +4,7 @@
  * and periods, clamps three-digit values to 255 and moves focus on. For the first box,
  * HandleFirstText then names the address class and may move the slider. Each slider change reaches
  * SliderValueChanged, which maps the first octet to a class size so that DifIpInfo can build a new
- * MainShow and rebind the labels. Setting Text or Value re-raises the same events, so _isDoc and
+ * MainShow and rebind the labels. Setting Text or Value re-raises the same events, so _isRemovingDot and
  * _overNum steer these nested calls, and each key press clears them.
  */
 #region using directives
@@ -70,7 +70,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
         /// <summary>
         /// is doc is veriable
         /// </summary>
-        private bool _isDoc;
+        private bool _isRemovingDot;
 
         #endregion Declaration
 
@@ -465,12 +465,12 @@ namespace Evlelia.CommonTools.IpAddressDivided
                     // three-digit handling and goes straight on to classification.
                     if (textBoxName.Text.Length <= 3)
                     {
-                        // _isDoc is set just before a '.' is removed below. The nested TextChanged
+                        // _isRemovingDot is set just before a '.' is removed below. The nested TextChanged
                         // from that change lands here, clears the flag and returns, so only the
                         // outer call goes on to classify the box.
-                        if (_isDoc)
+                        if (_isRemovingDot)
                         {
-                            _isDoc = false;
+                            _isRemovingDot = false;
                             return;
                         }
 
@@ -479,11 +479,11 @@ namespace Evlelia.CommonTools.IpAddressDivided
                         {
                             // PreviewKeyDown does not mark the period key handled, so its
                             // character can still arrive in a box and is removed here.
-                            _isDoc = true;
+                            _isRemovingDot = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
 
                             // If the box held only '.', the outer call stops here too. The nested
-                            // call returned early, so _isDoc stays set until the next
+                            // call returned early, so _isRemovingDot stays set until the next
                             // PreviewKeyDown clears it.
                             if (textBoxName.Text == "")
                             {
@@ -492,7 +492,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
                         }
                         else if (boxPosition == 4 && textBoxName.Text.Contains("."))
                         {
-                            _isDoc = true;
+                            _isRemovingDot = true;
                             textBoxName.Text = textBoxName.Text.Replace(".", "");
                             // In the fourth box the caret is also put back at the end after the
                             // removal.
@@ -779,7 +779,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
         {
             // Both flags only matter for the text changes of one keystroke, so every key press
             // clears them first.
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             // Right arrow, or the main or keypad period key, moves on only when the caret is
             // already at the end of the text.
@@ -794,7 +794,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
 
         private void IpSecond_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             if (e.Key == Key.Right || e.Key == Key.OemPeriod || e.Key == Key.Decimal)
             {
@@ -817,7 +817,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
 
         private void IpThird_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             if (e.Key == Key.Right || e.Key == Key.OemPeriod || e.Key == Key.Decimal)
             {
@@ -840,7 +840,7 @@ namespace Evlelia.CommonTools.IpAddressDivided
 
         private void IpFourth_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            _isDoc = false;
+            _isRemovingDot = false;
             _overNum = false;
             if (e.Key == Key.Left || e.Key == Key.Back)
             {
