@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Evlelia.Tests.CommonTools
 {
-    // Job 2 (custom tools): the page keeps the user's tools in Conf\CommonToolsConfig.xml, which
+    // Custom tools: the page keeps the user's tools in Conf\CommonToolsConfig.xml, which
     // CommonToolsInit reads back as configuration/<tool>/add[@key='picPath'|'toolName'].
     // CommonToolsInit itself, ToolService and CommonToolsLoad (launch, CanCloseApplication) cannot
     // load under Mono: the Tool model holds PresentationCore/PresentationFramework types.

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Evlelia.Tests.CommonTools
 {
-    // Job 4: a tool records its use under the ID the embedded tool_dic.xml gives its name.
+    // A tool records its use under the ID the embedded tool_dic.xml gives its name.
     public class ToolRecordServiceTests
     {
         [Fact]

@@ -1,4 +1,4 @@
-// Module 015, rail traffic analysis (job 13): the files TrackTrafficViewModel gathers from the MR and AC import dialogs,
+// Module 015, rail traffic analysis: the files TrackTrafficViewModel gathers from the MR and AC import dialogs,
 // analysed by ITrackTrafficAnalysisService as the view model runs it. MakeChart (the workbook through the Excel stand-in)
 // then opens the report folder with Process.Start on a thread of its own, which throws under Mono: not run here.
 using System;
