@@ -286,7 +286,7 @@ namespace Evlelia.PilotDeployment.Service
                         // Each entry is placed by its proxy level cast to int. The stored password
                         // is decrypted first, the login mode is mapped to its enum name in lower
                         // case, and the proxy type to its enum name as is.
-                        proxyCommunicationConfig.SetProxyConfig((int)p.ProxyLevel, p.LoginMode.MapProxyLoginModeShortToEnum().ToString().ToLower(), p.IP, p.Port.ToString(), p.UserName, SecretHelper.DecryptPasswordStr(p.Password), p.ProxyType.MapProxyTypeShortToEnum().ToString());
+                        proxyCommunicationConfig.SetProxyConfig(p.ProxyLevel, p.LoginMode.MapProxyLoginModeShortToEnum().ToString().ToLower(), p.IP, p.Port.ToString(), p.UserName, SecretHelper.DecryptPasswordStr(p.Password), p.ProxyType.MapProxyTypeShortToEnum().ToString());
                     }
                     NewDeviceCommunication newComm = new NewDeviceCommunication(communicationConfig, proxyCommunicationConfig);
                     // Unlike the Device overload, every result other than Success is treated as a

@@ -65,12 +65,12 @@ namespace Evlelia.PilotDeployment.Service
                 // Newlines are removed so that a prompt split across lines can still match a
                 // single-line pattern; any one "confirm" pattern matching is enough.
                 retStr = retStr.Replace("\n", "").Trim();
-                List<string> regStr = this.GetXmlValue(deviceType, mode, "confirm");
+                List<string> confirmPatterns = this.GetXmlValue(deviceType, mode, "confirm");
                 bool CmdToDeviceFalg = false;
-                foreach (string e in regStr)
+                foreach (string e in confirmPatterns)
                 {
-                    Regex regStr1 = new Regex(e);
-                    if (regStr1.IsMatch(retStr))
+                    Regex confirmReg = new Regex(e);
+                    if (confirmReg.IsMatch(retStr))
                     {
                         CmdToDeviceFalg = true;
                         break;
@@ -81,9 +81,9 @@ namespace Evlelia.PilotDeployment.Service
                     // Answers the prompt with "y"; only the first "success" pattern is checked
                     // against the reply to that answer.
                     string ConfirmFeedback = dc.ExecCmd("y", 20);
-                    List<string> regStr1 = this.GetXmlValue(deviceType, mode, "success");
-                    Regex success3 = new Regex(regStr1.First());
-                    if (success3.IsMatch(ConfirmFeedback))
+                    List<string> successPatterns = this.GetXmlValue(deviceType, mode, "success");
+                    Regex successReg = new Regex(successPatterns.First());
+                    if (successReg.IsMatch(ConfirmFeedback))
                     {
                         return true;
                     }
@@ -98,10 +98,10 @@ namespace Evlelia.PilotDeployment.Service
                     cmd = "delete " + cmd.Substring(cmd.LastIndexOf("#") + 1);
                     retStr = dc.ExecCmd(cmd, 20);
                     retStr = retStr.Replace("\n", "").Trim();
-                    foreach (string e in regStr)
+                    foreach (string e in confirmPatterns)
                     {
-                        Regex regStr1 = new Regex(e);
-                        if (regStr1.IsMatch(retStr))
+                        Regex confirmReg = new Regex(e);
+                        if (confirmReg.IsMatch(retStr))
                         {
                             CmdToDeviceFalg = true;
                             break;
@@ -110,9 +110,9 @@ namespace Evlelia.PilotDeployment.Service
                     if (CmdToDeviceFalg)
                     {
                         string ConfirmFeedback = dc.ExecCmd("y", 20);
-                        List<string> regStr1 = this.GetXmlValue(deviceType, mode, "success");
-                        Regex success2 = new Regex(regStr1.First());
-                        if (success2.IsMatch(ConfirmFeedback))
+                        List<string> successPatterns = this.GetXmlValue(deviceType, mode, "success");
+                        Regex successReg = new Regex(successPatterns.First());
+                        if (successReg.IsMatch(ConfirmFeedback))
                         {
                             return true;
                         }
@@ -156,8 +156,7 @@ namespace Evlelia.PilotDeployment.Service
             try
             {
                 doc.Load("OperateCommand.xml");
-                XmlElement root = doc.DocumentElement;
-                return root;
+                return doc.DocumentElement;
             }
             catch (EvleliaException)
             {
@@ -206,46 +205,46 @@ namespace Evlelia.PilotDeployment.Service
                     return false;
                 }
 
-                string cmd0 = utilCmd.First().Replace("$fileName", name);
+                string mainCmd = utilCmd.First().Replace("$fileName", name);
                 List<string> cmdlist = new List<string>();
-                cmdlist.Add(cmd0);
+                cmdlist.Add(mainCmd);
                 // For example, "x main" also yields "x backup"; Replace changes every occurrence
                 // of "main" in the command.
                 if (isBackup)
                 {
-                    cmdlist.Add(cmd0.Replace("main", "backup"));
+                    cmdlist.Add(mainCmd.Replace("main", "backup"));
                 }
 
                 foreach (string cmd in cmdlist)
                 {
-                    string cmd1 = cmd;
-                    string retStr = dc.ExecCmd(cmd1, 20);
-                    Lgr.Info(cmd1 + "命令回显：" + retStr);
+                    string sentCmd = cmd;
+                    string retStr = dc.ExecCmd(sentCmd, 20);
+                    Lgr.Info(sentCmd + "命令回显：" + retStr);
                     // A literal '^' anywhere in the reply triggers one retry of that command, and
                     // the retry's reply is the one that gets judged.
-                    string regStr = "\\^";
-                    Regex regStr1 = new Regex(regStr);
-                    if (regStr1.IsMatch(retStr))
+                    string caretPattern = "\\^";
+                    Regex caretReg = new Regex(caretPattern);
+                    if (caretReg.IsMatch(retStr))
                     {
                         // The test is made on the unmodified command, so the main command is
                         // retried without "main" and the backup command without "backup".
                         if (cmd.Contains("main"))
                         {
-                            cmd1 = cmd1.Replace("main", "");
-                            retStr = dc.ExecCmd(cmd1, 20);
-                            Lgr.Info(cmd1 + "命令1回显：" + retStr);
+                            sentCmd = sentCmd.Replace("main", "");
+                            retStr = dc.ExecCmd(sentCmd, 20);
+                            Lgr.Info(sentCmd + "命令1回显：" + retStr);
                         }
                         else
                         {
-                            cmd1 = cmd1.Replace("backup", "");
-                            retStr = dc.ExecCmd(cmd1, 20);
-                            Lgr.Info(cmd1 + "命令2回显：" + retStr);
+                            sentCmd = sentCmd.Replace("backup", "");
+                            retStr = dc.ExecCmd(sentCmd, 20);
+                            Lgr.Info(sentCmd + "命令2回显：" + retStr);
                         }
                     }
                     // initNum counts the commands whose reply matched. success alone is not
                     // enough, because it stays true once any command has succeeded.
-                    List<string> utilConfirm2 = GetXmlValue(mode, type, successType);
-                    foreach (string rex in utilConfirm2)
+                    List<string> successPatterns = GetXmlValue(mode, type, successType);
+                    foreach (string rex in successPatterns)
                     {
                         Regex regex = new Regex(rex);
                         if (regex.IsMatch(retStr))
@@ -356,9 +355,9 @@ namespace Evlelia.PilotDeployment.Service
                         Lgr.InfoFormat("设备上含有该文件，进行覆盖操作！");
                         string confirmConfirm = dc.ExecCmd("y", 20);
                         Lgr.InfoFormat("复制文件覆盖输入y后回显：{0}", confirmConfirm);
-                        List<string> confirmConfirm2 = this.GetXmlValue(type, mode, "copySuccess");
-                        Regex regex3 = new Regex(confirmConfirm2.First());
-                        if (regex3.IsMatch(confirmConfirm))
+                        List<string> successPatterns = this.GetXmlValue(type, mode, "copySuccess");
+                        Regex successReg = new Regex(successPatterns.First());
+                        if (successReg.IsMatch(confirmConfirm))
                         {
                             Lgr.InfoFormat("复制文件{0}到{1}成功！", name, path);
                             success = true;
@@ -372,9 +371,9 @@ namespace Evlelia.PilotDeployment.Service
                     {
                         // With no overwrite prompt, the reply to the first "y" is checked
                         // directly, and a mismatch returns false without raising an error.
-                        List<string> confirmConfirm2 = GetXmlValue(type, mode, "copySuccess");
-                        Regex regex3 = new Regex(confirmConfirm2.First());
-                        if (regex3.IsMatch(overWriteConfirm))
+                        List<string> successPatterns = GetXmlValue(type, mode, "copySuccess");
+                        Regex successReg = new Regex(successPatterns.First());
+                        if (successReg.IsMatch(overWriteConfirm))
                         {
                             Lgr.InfoFormat("复制文件{0}到{1}成功！", name, path);
                             success = true;
@@ -420,40 +419,40 @@ namespace Evlelia.PilotDeployment.Service
             try
             {
                 string specialFile = "";
-                long rule2 = 0L;
+                long newestNumber = 0L;
                 for (int i = 0; i < filesList.Count; i++)
                 {
                     string fileItem = filesList[i];
                     long current_number;
-                    Regex re = new Regex(@"(?:current|saved)_([0-9]+).*");
-                    if (re.IsMatch(fileItem))
+                    Regex stampReg = new Regex(@"(?:current|saved)_([0-9]+).*");
+                    if (stampReg.IsMatch(fileItem))
                     {
                         // A 14-digit stamp fits in a long; a digit run too long for a long makes
                         // long.Parse throw, and that is reported as code 220000017.
-                        current_number = long.Parse(re.Match(fileItem).Groups[1].ToString());
-                        // The first entry seeds the pick only when it matches; otherwise rule2
+                        current_number = long.Parse(stampReg.Match(fileItem).Groups[1].ToString());
+                        // The first entry seeds the pick only when it matches; otherwise newestNumber
                         // stays 0 and later entries compete against 0.
                         if (i == 0)
                         {
-                            rule2 = current_number;
+                            newestNumber = current_number;
                             specialFile = fileItem;
                         }
 
                         if (i > 0)
                         {
-                            if (current_number.CompareTo(rule2) == 0)
+                            if (current_number.CompareTo(newestNumber) == 0)
                             {
-                                Regex re2 = new Regex(@"current_([0-9]+).*");
-                                if (re2.IsMatch(fileItem))
+                                Regex currentReg = new Regex(@"current_([0-9]+).*");
+                                if (currentReg.IsMatch(fileItem))
                                 {
-                                    rule2 = current_number;
+                                    newestNumber = current_number;
                                     specialFile = fileItem;
                                 }
                             }
 
-                            if (current_number.CompareTo(rule2) > 0)
+                            if (current_number.CompareTo(newestNumber) > 0)
                             {
-                                rule2 = current_number;
+                                newestNumber = current_number;
                                 specialFile = fileItem;
                             }
                         }

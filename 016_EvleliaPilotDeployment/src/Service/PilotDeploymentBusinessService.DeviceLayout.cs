@@ -196,12 +196,12 @@ namespace Evlelia.PilotDeployment.Service
                     }
                 }
                 // As a last rule, a number followed later on the same line by "Master", when no
-                // earlier rule fitted, is taken as a single distributed device. Only regex1 is
+                // earlier rule fitted, is taken as a single distributed device. Only masterRegex is
                 // tested.
-                Regex regex1 = new Regex(@"[0-9]+ .*Master");
-                Regex regex2 = new Regex(@"[0-9]+ .*Slave");
-                Regex regex3 = new Regex(@"[0-9]+ .*Standby");
-                if (regex1.IsMatch(result))
+                Regex masterRegex = new Regex(@"[0-9]+ .*Master");
+                Regex slaveRegex = new Regex(@"[0-9]+ .*Slave");
+                Regex standbyRegex = new Regex(@"[0-9]+ .*Standby");
+                if (masterRegex.IsMatch(result))
                 {
                     Lgr.Info("当前设备堆叠类型为8：" + DeviceStuckType.DistributedUnstuck);
                     return DeviceStuckType.DistributedUnstuck;

@@ -101,7 +101,7 @@ namespace Evlelia.PilotDeployment.Service
                 Regex saveConfigRg_scu = new Regex(saveConfig_scu);
 
                 //结果
-                string result1 = "";
+                string saveEcho = "";
                 Lgr.Info("公共重启获取保存配置确认：" + saveConfig_scu);
                 // The save branch runs only when the device asks whether to save its
                 // configuration. Otherwise the flow goes straight to the reboot confirmation with
@@ -163,14 +163,14 @@ namespace Evlelia.PilotDeployment.Service
                     {
                         // Answers yes to the save prompt; the echo decides whether an overwrite
                         // prompt and a file-name prompt follow.
-                        result1 = ssh.ExecCmd("y", 20);
+                        saveEcho = ssh.ExecCmd("y", 20);
 
 
                         // Looser than the earlier check: any text between "at" and "position"
                         // counts as a rejected reply, and the user is shown an error.
-                        Regex reg1 = new Regex("command found at.*position");
-                        Lgr.Info("公共重启保存配置回显：" + result1);
-                        if (reg1.IsMatch(result1))
+                        Regex rejectedReg = new Regex("command found at.*position");
+                        Lgr.Info("公共重启保存配置回显：" + saveEcho);
+                        if (rejectedReg.IsMatch(saveEcho))
                         {
                             _notifyService.ShowError(
                                 LocalMessageManager.Instance.GetMessage("pilotdeploy_devicereboot_operatetimeout"), "错误");
@@ -182,30 +182,30 @@ namespace Evlelia.PilotDeployment.Service
 
                         // Newlines are removed before matching, so a pattern can match a prompt
                         // that the device split across lines.
-                        result1 = result1.Replace("\n", "");
+                        saveEcho = saveEcho.Replace("\n", "");
 
 
 
                         //覆盖
                         string overwrite_scu = GetXmlValue("reboot", "", "overwrite").FirstOrDefault();
                         // The overwrite pattern is only checked, not required. If it does not
-                        // match, result1 keeps the previous echo for the config-name check.
+                        // match, saveEcho keeps the previous echo for the config-name check.
                         Lgr.Info("公共重启覆盖命令：" + overwrite_scu);
                         saveConfigRg_scu = new Regex(overwrite_scu.Trim());
-                        if (saveConfigRg_scu.IsMatch(result1))
+                        if (saveConfigRg_scu.IsMatch(saveEcho))
                         {
                             Lgr.Info("公共重启需要覆盖");
 
 
 
-                            // Confirms the overwrite; the new echo replaces result1 and is then
+                            // Confirms the overwrite; the new echo replaces saveEcho and is then
                             // tested against the config-name prompt.
-                            result1 = ssh.ExecCmd("y", 20);
+                            saveEcho = ssh.ExecCmd("y", 20);
                         }
 
 
 
-                        result1 = result1.Replace("\n", "");
+                        saveEcho = saveEcho.Replace("\n", "");
 
                         //保存配置
                         string saveConfigR_scu = GetXmlValue("reboot", "", "config").FirstOrDefault();
@@ -214,7 +214,7 @@ namespace Evlelia.PilotDeployment.Service
                         // is sent. Its echo replaces result, so the reboot-confirm check looks at
                         // the reply after saving.
                         saveConfigRg_scu = new Regex(saveConfigR_scu.Trim());
-                        if (saveConfigRg_scu.IsMatch(result1))
+                        if (saveConfigRg_scu.IsMatch(saveEcho))
                         {
                             Lgr.Info("公共重启保存配置");
                             result = ssh.ExecCmd(confileName, 20);
@@ -232,10 +232,10 @@ namespace Evlelia.PilotDeployment.Service
                 }
                 // Like the other patterns, confirm is trimmed and used as a regex; only the first
                 // confirm value is used here, although InitXml keeps all of them.
-                string reboot1 = GetXmlValue("reboot", "", "confirm").FirstOrDefault().Trim();
-                Regex change = new Regex(reboot1);
+                string rebootConfirm = GetXmlValue("reboot", "", "confirm").FirstOrDefault().Trim();
+                Regex change = new Regex(rebootConfirm);
                 string szResult = "";
-                Lgr.Info("重启确认信息：" + reboot1);
+                Lgr.Info("重启确认信息：" + rebootConfirm);
                 Lgr.Info("回显：" + result);
                 // If the confirm prompt does not appear, no "y" is sent and the reboot fails.
                 if (change.IsMatch(result))

@@ -1015,25 +1015,25 @@ namespace Evlelia.PilotDeployment.Service
                         // Group 1 takes the whole final number of an entry and the named group
                         // the number before it, if any. For "Chassis1#Slot2" group 1 is "2" and
                         // the chassis "1".
-                        Regex regex1 = new Regex(@"(?:(?<chassis>[0-9]+)\D+)?([0-9]+)$");
+                        Regex entryRegex = new Regex(@"(?:(?<chassis>[0-9]+)\D+)?([0-9]+)$");
                         foreach (string line in lines)
                         {
                             var linereplace = line.Replace("\r", "");
                             if (regex.IsMatch(linereplace))
                             {
-                                foreach (string line1 in TempDeviceChassisSlot)
+                                foreach (string slotEntry in TempDeviceChassisSlot)
                                 {
-                                    Lgr.Info(line1);
-                                    if (regex1.IsMatch(line1) && regex.Match(linereplace).Groups[1].ToString() == regex1.Match(line1).Groups[1].ToString()
-                                        && (!regex.Match(linereplace).Groups["chassis"].Success || regex.Match(linereplace).Groups["chassis"].ToString() == regex1.Match(line1).Groups["chassis"].ToString()))
+                                    Lgr.Info(slotEntry);
+                                    if (entryRegex.IsMatch(slotEntry) && regex.Match(linereplace).Groups[1].ToString() == entryRegex.Match(slotEntry).Groups[1].ToString()
+                                        && (!regex.Match(linereplace).Groups["chassis"].Success || regex.Match(linereplace).Groups["chassis"].ToString() == entryRegex.Match(slotEntry).Groups["chassis"].ToString()))
                                     {
                                         // The entry is the helper's text plus "#<image>". A helper
                                         // entry "Chassis1#Slot2" and board 2 give
                                         // "Chassis1#Slot2#x.app", and several entries with the
                                         // same final number each receive the image when the
                                         // line names no chassis.
-                                        runningSoftwares.Add(line1 + "#" + regex.Match(linereplace).Groups[2].ToString());
-                                        Lgr.Info("9当前运行软件为为：" + (line1 + "#" + regex.Match(linereplace).Groups[2].ToString()));
+                                        runningSoftwares.Add(slotEntry + "#" + regex.Match(linereplace).Groups[2].ToString());
+                                        Lgr.Info("9当前运行软件为为：" + (slotEntry + "#" + regex.Match(linereplace).Groups[2].ToString()));
                                     }
                                 }
                             }

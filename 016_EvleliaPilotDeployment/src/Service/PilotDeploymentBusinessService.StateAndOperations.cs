@@ -326,12 +326,12 @@ namespace Evlelia.PilotDeployment.Service
                 Lgr.Info("开始升级方法！");
 
                 //获取直通上传的目录
-                String spacePath1 = spacePath.FirstOrDefault();
+                String firstSpacePath = spacePath.FirstOrDefault();
 
 
-                // spacePath1 is the first upload location and is used only by the
+                // firstSpacePath is the first upload location and is used only by the
                 // CentralizedUnstuck branch; it is null when spacePath is empty.
-                Lgr.Info("spacePath.First" + spacePath1);
+                Lgr.Info("spacePath.First" + firstSpacePath);
 
                 //升级成功标示
                 bool updateSuccess = false;
@@ -349,7 +349,7 @@ namespace Evlelia.PilotDeployment.Service
                         Lgr.Info("command" + command);
                         // The template placeholder is "$" + operate + "File"; it becomes the first
                         // upload path followed by name.
-                        command = command.Replace("$" + operate + "File", spacePath1 + name);
+                        command = command.Replace("$" + operate + "File", firstSpacePath + name);
 
                         //集中部署 不堆叠 新os 命令中需要添加卡槽
                         int slotIndex = 0;
@@ -372,12 +372,12 @@ namespace Evlelia.PilotDeployment.Service
 
 
                         //命令回显判断
-                        string command1 = "\\^";
+                        string caretPattern = "\\^";
                         // A caret in the reply is taken as the device marking the command as
                         // invalid. The command is rebuilt from the template with only name, no
                         // path prefix, and with the slot placeholder removed, then sent again.
-                        Regex reg1 = new Regex(command1);
-                        if (reg1.IsMatch(returnMessage))
+                        Regex caretReg = new Regex(caretPattern);
+                        if (caretReg.IsMatch(returnMessage))
                         {
                             Lgr.Info("回显命令匹配到'^'!");
 
@@ -412,15 +412,15 @@ namespace Evlelia.PilotDeployment.Service
                                 Lgr.Info("匹配到升级确认信息！输入y");
                                 // Answering the confirm prompt; the reply decides whether an
                                 // overwrite prompt follows.
-                                string returnMessage2 = dc.ExecCmd("y", 20);
+                                string confirmReply = dc.ExecCmd("y", 20);
 
                                 List<string> overwriteList = GetXmlValue(operate, type, "overwrite");
-                                Lgr.Info("匹配到升级确认信息！输入y后回显" + returnMessage2);
+                                Lgr.Info("匹配到升级确认信息！输入y后回显" + confirmReply);
                                 foreach (string overwrite in overwriteList)
                                 {
                                     Lgr.Info("覆盖信息：" + overwrite);
                                     reg = new Regex(overwrite);
-                                    if (reg.IsMatch(returnMessage2))
+                                    if (reg.IsMatch(confirmReply))
                                     {
                                         Lgr.Info("匹配到升级覆盖信息！输入y");
 
@@ -430,14 +430,14 @@ namespace Evlelia.PilotDeployment.Service
                                         // The overwrite answer gets a timeout of 300 rather than
                                         // 20, as the device may take much longer to reply once it
                                         // starts writing the file.
-                                        returnMessage2 = dc.ExecCmd("y", 300);
+                                        confirmReply = dc.ExecCmd("y", 300);
                                         List<string> successList = GetXmlValue(operate, type, "success");
-                                        Lgr.Info("覆盖后回显" + returnMessage2);
+                                        Lgr.Info("覆盖后回显" + confirmReply);
                                         foreach (string success in successList)
                                         {
                                             Lgr.Info("成功信息：" + success);
                                             reg = new Regex(success);
-                                            if (reg.IsMatch(returnMessage2))
+                                            if (reg.IsMatch(confirmReply))
                                             {
                                                 Lgr.Info("匹配到升级成功确认信息！");
 
@@ -462,14 +462,14 @@ namespace Evlelia.PilotDeployment.Service
                                 if (needOverwriteFlag) break;
                                 Lgr.Info("没有覆盖，判断成功！");
 
-                                List<String> successList2 = GetXmlValue(operate, type, "success");
+                                List<String> successPatterns = GetXmlValue(operate, type, "success");
 
-                                Lgr.Info("没有覆盖后回显" + returnMessage2);
-                                foreach (string success in successList2)
+                                Lgr.Info("没有覆盖后回显" + confirmReply);
+                                foreach (string success in successPatterns)
                                 {
                                     Lgr.Info("判断成功信息：" + success);
                                     reg = new Regex(success);
-                                    if (reg.IsMatch(returnMessage2))
+                                    if (reg.IsMatch(confirmReply))
                                     {
                                         Lgr.Info("匹配到升级成功确认信息！");
                                         updateSuccess = true;
@@ -561,20 +561,20 @@ namespace Evlelia.PilotDeployment.Service
                             // For example, "chassis1#slot3" gives group 1 "1" and group 2 "3", and
                             // the command gets "Chassis 1 Slot 3". If neither the path nor the
                             // fallback file matches, "$slotID" stays in the command unchanged.
-                            Regex reg1 = new Regex("chassis([0-9]+)#slot([0-9]+)");
+                            Regex chassisSlotReg = new Regex("chassis([0-9]+)#slot([0-9]+)");
 
-                            if (reg1.IsMatch(pathList[0].ToLower()))
+                            if (chassisSlotReg.IsMatch(pathList[0].ToLower()))
                             {
-                                chassisIndex = reg1.Match(pathList[0].ToLower()).Groups[1].ToString();
-                                slotId = reg1.Match(pathList[0].ToLower()).Groups[2].ToString();
+                                chassisIndex = chassisSlotReg.Match(pathList[0].ToLower()).Groups[1].ToString();
+                                slotId = chassisSlotReg.Match(pathList[0].ToLower()).Groups[2].ToString();
                                 command = command.Replace("$slotID",
                                     "Chassis " + chassisIndex + " Slot " + slotId);
                                 Lgr.Info("升级命令chassis1：" + command);
                             }
-                            else if (reg1.IsMatch(defaultUpdateFile.ToLower()))
+                            else if (chassisSlotReg.IsMatch(defaultUpdateFile.ToLower()))
                             {
-                                chassisIndex = reg1.Match(defaultUpdateFile.ToLower()).Groups[1].ToString();
-                                slotId = reg1.Match(defaultUpdateFile.ToLower()).Groups[2].ToString();
+                                chassisIndex = chassisSlotReg.Match(defaultUpdateFile.ToLower()).Groups[1].ToString();
+                                slotId = chassisSlotReg.Match(defaultUpdateFile.ToLower()).Groups[2].ToString();
                                 command = command.Replace("$slotID",
                                     "Chassis " + chassisIndex + " Slot " + slotId);
                                 Lgr.Info("升级命令chassis2：" + command);
@@ -588,7 +588,7 @@ namespace Evlelia.PilotDeployment.Service
                             // "slot2#x" gives "Slot 2". The fallback file only needs "slot"
                             // followed by digits. If neither matches, "$slotID" is left as is.
                             Regex repslot = new Regex("slot([0-9]+)#(.*)");
-                            Regex repslot2 = new Regex("slot([0-9]+)");
+                            Regex fallbackSlotReg = new Regex("slot([0-9]+)");
 
                             if (repslot.IsMatch(pathList[0].ToLower()))
                             {
@@ -596,9 +596,9 @@ namespace Evlelia.PilotDeployment.Service
                                 command = command.Replace("$slotID", "Slot " + slotId);
                                 Lgr.Info("升级命令slot1：" + command);
                             }
-                            else if (repslot2.IsMatch(defaultUpdateFile.ToLower()))
+                            else if (fallbackSlotReg.IsMatch(defaultUpdateFile.ToLower()))
                             {
-                                slotId = repslot2.Match(defaultUpdateFile.ToLower()).Groups[1].ToString();
+                                slotId = fallbackSlotReg.Match(defaultUpdateFile.ToLower()).Groups[1].ToString();
                                 command = command.Replace("$slotID", "Slot " + slotId);
                                 Lgr.Info("升级命令slot2：" + command);
                             }
@@ -627,11 +627,11 @@ namespace Evlelia.PilotDeployment.Service
                             if (confirmReg.IsMatch(returnMessage))
                             {
                                 Lgr.Info("堆叠匹配到升级确认信息！输入y");
-                                string returnMessage2 = dc.ExecCmd("y", 20);
+                                string confirmReply = dc.ExecCmd("y", 20);
 
                                 List<string> stuckOverwriteList = GetXmlValue(operate, "CentralizedStuckDistributedUnstuck", operate + "Overwrite");
 
-                                Lgr.Info("匹配到升级确认信息！输入y后回显" + returnMessage2);
+                                Lgr.Info("匹配到升级确认信息！输入y后回显" + confirmReply);
                                 // This loop keeps going after a match, so later overwrite patterns
                                 // are tested against the reply to the overwrite answer.
                                 foreach (string overwriteString in stuckOverwriteList)
@@ -640,7 +640,7 @@ namespace Evlelia.PilotDeployment.Service
                                     confirmReg = new Regex(overwriteString);
 
                                     //是否需要覆盖
-                                    if (confirmReg.IsMatch(returnMessage2))
+                                    if (confirmReg.IsMatch(confirmReply))
                                     {
                                         Lgr.Info("堆叠匹配到升级覆盖信息！输入y");
 
@@ -648,14 +648,14 @@ namespace Evlelia.PilotDeployment.Service
                                         needOverwriteFlg = true;
                                         // Same long timeout of 300 as in the other branch once the
                                         // overwrite is confirmed.
-                                        returnMessage2 = dc.ExecCmd("y", 300);
+                                        confirmReply = dc.ExecCmd("y", 300);
                                         List<string> stuckSuccessList = GetXmlValue(operate, "CentralizedStuckDistributedUnstuck", operate + "Success");
 
-                                        Lgr.Info("匹配到升级覆盖信息！输入y后回显" + returnMessage2);
+                                        Lgr.Info("匹配到升级覆盖信息！输入y后回显" + confirmReply);
                                         foreach (string successString in stuckSuccessList)
                                         {
                                             confirmReg = new Regex(successString);
-                                            if (confirmReg.IsMatch(returnMessage2))
+                                            if (confirmReg.IsMatch(confirmReply))
                                             {
                                                 Lgr.Info("堆叠匹配到升级成功确认信息！");
                                                 updateSuccess = true;
@@ -682,7 +682,7 @@ namespace Evlelia.PilotDeployment.Service
                                 {
                                     Lgr.Info("升级命令没有覆盖");
 
-                                    Lgr.Info("匹配到没有覆盖信息！输入y后回显" + returnMessage2);
+                                    Lgr.Info("匹配到没有覆盖信息！输入y后回显" + confirmReply);
 
                                     List<string> stuckSuccessList = GetXmlValue(operate, "CentralizedStuckDistributedUnstuck", operate + "Success");
                                     updateSuccess = false;
@@ -691,7 +691,7 @@ namespace Evlelia.PilotDeployment.Service
                                     {
                                         Lgr.Info("堆叠升级成功确认信息：" + successString);
                                         confirmReg = new Regex(successString);
-                                        if (confirmReg.IsMatch(returnMessage2))
+                                        if (confirmReg.IsMatch(confirmReply))
                                         {
                                             Lgr.Info("堆叠匹配到升级成功确认信息！");
                                             updateSuccess = true;
@@ -861,31 +861,31 @@ namespace Evlelia.PilotDeployment.Service
                     deviceBackupUpload.StepInfo = deviceBackupUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_devicereboot_step_savecfg");
                     // Unlike the upgrade dialogue, the confirm prompt here is answered with an
                     // uppercase "Y".
-                    string returnMessage2 = deviceComm.ExecCmd("Y", 20);
-                    Lgr.Info("确认：" + returnMessage2);
+                    string lastReply = deviceComm.ExecCmd("Y", 20);
+                    Lgr.Info("确认：" + lastReply);
                     // A looser error pattern than the literal check above; it is applied after
                     // every answer that follows.
                     Regex errorReg = new Regex("command found at.*position");
-                    if (errorReg.IsMatch(returnMessage2))
+                    if (errorReg.IsMatch(lastReply))
                     {
                         EvleliaExceptionThrowHelper.Throw(220010011);
                     }
                     bw.ReportProgress(45, device);
 
                     //有些os版本需要确认执行save命令
-                    returnMessage2 = returnMessage2.Replace("\n", "");
+                    lastReply = lastReply.Replace("\n", "");
 
-                    string confirmString2 = GetXmlValue("save", "", "config").FirstOrDefault();
-                    reg = new Regex(confirmString2.Trim());
+                    string configString = GetXmlValue("save", "", "config").FirstOrDefault();
+                    reg = new Regex(configString.Trim());
                     // The config prompt is optional. When it appears, an empty line is sent to
-                    // accept it. When it does not, returnMessage2 is carried unchanged into the
+                    // accept it. When it does not, lastReply is carried unchanged into the
                     // overwrite check.
-                    if (reg.IsMatch(returnMessage2))
+                    if (reg.IsMatch(lastReply))
                     {
-                        returnMessage2 = deviceComm.ExecCmd("", 20);
-                        Lgr.Info("确认保存：" + returnMessage2);
+                        lastReply = deviceComm.ExecCmd("", 20);
+                        Lgr.Info("确认保存：" + lastReply);
                     }
-                    if (errorReg.IsMatch(returnMessage2))
+                    if (errorReg.IsMatch(lastReply))
                     {
                         EvleliaExceptionThrowHelper.Throw(220010011);
                     }
@@ -893,17 +893,17 @@ namespace Evlelia.PilotDeployment.Service
                     bw.ReportProgress(60, device);
 
                     //是否覆盖
-                    returnMessage2 = returnMessage2.Replace("\n", "");
+                    lastReply = lastReply.Replace("\n", "");
                     string overwriteString = GetXmlValue("save", "", "overwrite").FirstOrDefault();
                     reg = new Regex(overwriteString.Trim());
                     // The overwrite prompt is optional too and is answered with "y" only when it
                     // matches; otherwise the earlier reply carries forward.
-                    if (reg.IsMatch(returnMessage2))
+                    if (reg.IsMatch(lastReply))
                     {
-                        returnMessage2 = deviceComm.ExecCmd("y", 20);
-                        Lgr.Info("是否覆盖：" + returnMessage2);
+                        lastReply = deviceComm.ExecCmd("y", 20);
+                        Lgr.Info("是否覆盖：" + lastReply);
                     }
-                    if (errorReg.IsMatch(returnMessage2))
+                    if (errorReg.IsMatch(lastReply))
                     {
                         EvleliaExceptionThrowHelper.Throw(220010011);
                     }
@@ -911,12 +911,12 @@ namespace Evlelia.PilotDeployment.Service
                     bw.ReportProgress(75, device);
 
                     //确认匹配返回值是否成功
-                    returnMessage2 = returnMessage2.Replace("\n", "");
+                    lastReply = lastReply.Replace("\n", "");
                     string returnString = GetXmlValue("save", "", "success").FirstOrDefault();
                     reg = new Regex(returnString.Trim());
                     // Success is judged on the last reply received, whichever of the optional
                     // prompts appeared; no match fails the save.
-                    if (reg.IsMatch(returnMessage2))
+                    if (reg.IsMatch(lastReply))
                     {
                         deviceBackupUpload.StepInfo = deviceBackupUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_saveDevicecfg_savesuccess");
                         Lgr.Info("保存配置成功");

@@ -787,7 +787,7 @@ namespace Evlelia.PilotDeployment.Service
                     List<String> backupRunningSoftName = GetCurrentRunningSoftName(device, "backup", dc);
 
                     // The same command reply is reused to protect the backup entries.
-                    String returnString1 = jobBizVersionUpload.commandMainReturn;
+                    String mainCommandReturn = jobBizVersionUpload.commandMainReturn;
 
                     // Repeats the reply check for the backup list. A second notice is joined to
                     // the first with a comma.
@@ -796,7 +796,7 @@ namespace Evlelia.PilotDeployment.Service
                         foreach (String taskItem in backupRunningSoftName)
                         {
                             // Compares the part after the first '/', as for the current list.
-                            if (returnString1.Contains(taskItem.Substring(taskItem.IndexOf("/") + 1)))
+                            if (mainCommandReturn.Contains(taskItem.Substring(taskItem.IndexOf("/") + 1)))
                             {
                                 if (IsDelBackupSoft == true)
                                 {
@@ -852,13 +852,13 @@ namespace Evlelia.PilotDeployment.Service
                         // Deletes the old backup only if no check cleared IsDelBackupSoft, and
                         // only if the device still lists a backup entry.
                         deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_delbackuprun");
-                        List<String> backupStartSoftName1 = GetCurrentRunningSoftName(device, "backup", dc);
-                        if (backupStartSoftName1.Count > 0)
+                        List<String> backupStartSoftNames = GetCurrentRunningSoftName(device, "backup", dc);
+                        if (backupStartSoftNames.Count > 0)
                         {
                             deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_delcurback");
                             try
                             {
-                                DelCurOrBackupStartSoft(device, backupStartSoftName1, dc);
+                                DelCurOrBackupStartSoft(device, backupStartSoftNames, dc);
                             }
                             catch (Exception)
                             {

@@ -112,12 +112,12 @@ namespace Evlelia.PilotDeployment.Service
                     EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.DEVICE_NOT_LOGIN);
                 }
                 // Defaults for values a connection type may not set: a serial link leaves userName
-                // and password empty, and only SSH and Telnet fill tempPassword2.
+                // and password empty, and only SSH and Telnet fill protocol.
                 string port = "";
                 string userName = "";
                 string password = "";
-                string tempPassword2 = "";
-                string tempPassword1 = "";
+                string protocol = "";
+                string adminPassword = "";
                 // Marks a serial (tty) session, which later decides whether the privilege raise
                 // gets the admin password or an empty string.
                 bool isTtyType = false;
@@ -149,7 +149,7 @@ namespace Evlelia.PilotDeployment.Service
                         // The serial port name is lower-cased and passed as the port argument of
                         // SetLoginDeviceConfig.
                         port = device.ConnectionCom().Port.ToLower();
-                        tempPassword1 = device.ConnectionCom().Port.ToLower();
+                        adminPassword = device.ConnectionCom().Port.ToLower();
                         // Serial line settings go to SetComConfig as strings. Stop bits use the
                         // ToStringEx extension, not ToString.
                         deviceCommConfig.SetComConfig(device.ConnectionCom().BaudRate.ToString(),
@@ -159,17 +159,17 @@ namespace Evlelia.PilotDeployment.Service
                     case ConnectionType.Ssh:
                         password = device.ConnectionSsh().Password;
                         userName = device.ConnectionSsh().UserName;
-                        tempPassword1 = device.ConnectionSsh().AdminPassword;
+                        adminPassword = device.ConnectionSsh().AdminPassword;
                         // The protocol word goes into SetLoginDeviceConfig as its second argument,
                         // next to the port.
-                        tempPassword2 = "ssh";
+                        protocol = "ssh";
                         port = device.ConnectionSsh().Port.ToString();
                         break;
                     case ConnectionType.Telnet:
                         password = device.ConnectionTelnet().Password;
                         userName = device.ConnectionTelnet().UserName;
-                        tempPassword1 = device.ConnectionTelnet().AdminPassword;
-                        tempPassword2 = "telnet";
+                        adminPassword = device.ConnectionTelnet().AdminPassword;
+                        protocol = "telnet";
                         port = device.ConnectionTelnet().Port.ToString();
                         break;
                 }
@@ -192,7 +192,7 @@ namespace Evlelia.PilotDeployment.Service
                 // server is started for them.
                 if (device.ConnectionType == ConnectionType.Com)
                 {
-                    deviceCommConfig.SetLoginDeviceConfig(port, tempPassword2, device.DeviceAddress, userName, password, null, null);
+                    deviceCommConfig.SetLoginDeviceConfig(port, protocol, device.DeviceAddress, userName, password, null, null);
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace Evlelia.PilotDeployment.Service
                     // session, so the device is given the real port.
                     string listenPort = ftpServerCommon.GetListenPort(commonUtils.GetlocalIp(int.Parse(port), device.DeviceAddress)).ToString();
                     Lgr.Info("启动ftp server port: " + listenPort);
-                    deviceCommConfig.SetLoginDeviceConfig(port.ToLower(), tempPassword2, device.DeviceAddress, userName, password,
+                    deviceCommConfig.SetLoginDeviceConfig(port.ToLower(), protocol, device.DeviceAddress, userName, password,
                         commonUtils.GetlocalIp(int.Parse(port), device.DeviceAddress), listenPort);
                 }
 
@@ -278,7 +278,7 @@ namespace Evlelia.PilotDeployment.Service
                 if (isTtyType == false)
                 {
                     NewDeviceCommunication.DeviceCommunicationEnum pri3State
-                            = dc.GetLevel3Privilege(tempPassword1);
+                            = dc.GetLevel3Privilege(adminPassword);
 
                     // A failed privilege raise is not fatal. It is logged and recorded in
                     // isGet3Success, and the session is still returned so the caller can keep
@@ -286,7 +286,7 @@ namespace Evlelia.PilotDeployment.Service
                     if (pri3State == NewDeviceCommunication.DeviceCommunicationEnum.Enable3Failed)
                     {
                         isGet3Success = false;
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage((int)ExceptionErrorCodeEnum.COMMON_GET_3_PRIVILEGE));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(ExceptionErrorCodeEnum.COMMON_GET_3_PRIVILEGE));
                     }
                 }
                 else
@@ -297,7 +297,7 @@ namespace Evlelia.PilotDeployment.Service
                     if (pri3State == NewDeviceCommunication.DeviceCommunicationEnum.Enable3Failed)
                     {
                         isGet3Success = false;
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage((int)ExceptionErrorCodeEnum.COMMON_GET_3_PRIVILEGE));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(ExceptionErrorCodeEnum.COMMON_GET_3_PRIVILEGE));
                     }
                 }
 
@@ -414,10 +414,10 @@ namespace Evlelia.PilotDeployment.Service
                 {
                     if (!isGet3Success)
                     {
-                        Lgr.Error((int)ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
+                        Lgr.Error(ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
                         EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
                     }
-                    Lgr.Error((int)ExceptionErrorCodeEnum.COMMAND_NOT_FOUND);
+                    Lgr.Error(ExceptionErrorCodeEnum.COMMAND_NOT_FOUND);
 
                     EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.COMMAND_NOT_FOUND, "display version");
                 }
@@ -432,22 +432,22 @@ namespace Evlelia.PilotDeployment.Service
                     deviceVersion = dvRegex.Match(displayVersion).Groups[1].ToString() + ",";
                 }
 
-                Regex dvRegex2 = new Regex(
+                Regex cmwVersionRegex = new Regex(
                     "Comware Software,\\s*Version (3.*|5.20.*|(7.[0-9\\.]+))\\s*,\\s*(((Beta|Test|Release|Feature|Customer|ESS|Feture) ([^\\s,]+).*)|([A-Z][0-9]+.*))Copyright");
 
                 displayVersion = displayVersion.Replace("\n", "");
 
-                if (dvRegex2.IsMatch(displayVersion))
+                if (cmwVersionRegex.IsMatch(displayVersion))
                 {
                     deviceVersion = deviceVersion +
                                     "CMW" +
-                                    dvRegex2.Match(displayVersion).Groups[1] + "-" +
-                                    dvRegex2.Match(displayVersion).Groups[3];
+                                    cmwVersionRegex.Match(displayVersion).Groups[1] + "-" +
+                                    cmwVersionRegex.Match(displayVersion).Groups[3];
                 }
                 else
                 {
                     // Unlike the model part, a missing version banner is a hard failure.
-                    Lgr.Error((int)ExceptionErrorCodeEnum.EXEC_COMMAND_FAIL);
+                    Lgr.Error(ExceptionErrorCodeEnum.EXEC_COMMAND_FAIL);
                     EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.EXEC_COMMAND_FAIL);
                 }
 
@@ -676,10 +676,10 @@ namespace Evlelia.PilotDeployment.Service
                     {
                         if (!isGet3Success)
                         {
-                            Lgr.Error((int)ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
+                            Lgr.Error(ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
                             EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
                         }
-                        Lgr.Error((int)ExceptionErrorCodeEnum.COMMAND_NOT_FOUND);
+                        Lgr.Error(ExceptionErrorCodeEnum.COMMAND_NOT_FOUND);
 
                         EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.COMMAND_NOT_FOUND, "dir ?");
                     }
@@ -826,10 +826,10 @@ namespace Evlelia.PilotDeployment.Service
                 {
                     if (!isGet3Success)
                     {
-                        Lgr.Error((int)ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
+                        Lgr.Error(ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
                         EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.USER_NO_3_PRIVILEGE);
                     }
-                    Lgr.Error((int)ExceptionErrorCodeEnum.COMMAND_NOT_FOUND);
+                    Lgr.Error(ExceptionErrorCodeEnum.COMMAND_NOT_FOUND);
 
                     EvleliaExceptionThrowHelper.Throw(ExceptionErrorCodeEnum.COMMAND_NOT_FOUND, "dir ?");
                 }
@@ -906,7 +906,7 @@ namespace Evlelia.PilotDeployment.Service
                 // Paths whose names contain neither the marker word "slot" nor "chassis" make up
                 // the default storage group. For example "flash:" joins this group, while
                 // "slot2#flash:" is left out.
-                ObservableCollection<string> tempPathList2 = new ObservableCollection<string>();
+                ObservableCollection<string> defaultPathList = new ObservableCollection<string>();
                 foreach (string path in tempPathList)
                 {
                     if (!path.ToLower().Contains(slotOrChassis.ToLower()))
@@ -920,8 +920,8 @@ namespace Evlelia.PilotDeployment.Service
                             space = space / 1024;
                             space = Math.Round(space, 2);
                             string defaultCentralizedStuckSpace = path + "/ (剩余" + space + "M)";
-                            tempPathList2.Add(defaultCentralizedStuckSpace);
-                            foreach (var item in tempPathList2)
+                            defaultPathList.Add(defaultCentralizedStuckSpace);
+                            foreach (var item in defaultPathList)
                             {
                                     Lgr.InfoFormat("含有存储：{0}", item);
                             }
@@ -934,7 +934,7 @@ namespace Evlelia.PilotDeployment.Service
                 // is not returned. An empty default group can still be added under that name.
                 if (slotSurplusList.Count != 0)
                 {
-                    spaceForChassisOrSlot.Add(slotSurplusList.First(), tempPathList2);
+                    spaceForChassisOrSlot.Add(slotSurplusList.First(), defaultPathList);
                     Lgr.InfoFormat("堆叠默认存储空间：{0}",slotSurplusList.First());
                 }
                 return spaceForChassisOrSlot;

@@ -76,7 +76,7 @@ namespace Evlelia.PilotDeployment.Util
                     var notifyService = ServiceLocator.Current.GetInstance<INotifyService>();
                     var shareDataService = ServiceLocator.Current.GetInstance<IShareDataService>();
                     var bc = ServiceLocator.Current.GetInstance<CfgBackupUploadViewModel>();
-                    var x = ServiceLocator.Current.GetInstance<PilotDeploymentMainPageViewModel>();
+                    var mainPageVm = ServiceLocator.Current.GetInstance<PilotDeploymentMainPageViewModel>();
 
                     var runDevice = pilotDeploymentBusinessService.GetRunDeviceID();
 
@@ -103,7 +103,7 @@ namespace Evlelia.PilotDeployment.Util
                     bc.SwitchDataContext(devs.First().ParentNode);
                     // Passes "0" to the main page view model, where the version-upgrade entry
                     // passes "1".
-                    x.getSelectItem("0");
+                    mainPageVm.getSelectItem("0");
                     // Clears every row first, so that only the devices in this request end up
                     // selected.
                     foreach (DataGridItemDeviceBackupUpload i in bc.DeviceItems)

@@ -72,7 +72,7 @@ namespace Evlelia.PilotDeployment.Util
                 var businessService = ServiceLocator.Current.GetInstance<IPilotDeploymentBusinessService>();
 
                 var vm = ServiceLocator.Current.GetInstance<FileSystemManagementViewModel>();
-                var vm1 = ServiceLocator.Current.GetInstance<PilotDeploymentMainPageViewModel>();
+                var mainPageVm = ServiceLocator.Current.GetInstance<PilotDeploymentMainPageViewModel>();
          
                 businessService.GetRunDeviceID();
                 // The device's parent node is added to the collection GetNode returns before the
@@ -82,7 +82,7 @@ namespace Evlelia.PilotDeployment.Util
                 // main page select item "3" and the module get activated by its tag.
                 vm.SwitchDataContext();
                 vm.GetFileSys(devs[0]);
-                vm1.getSelectItem("3");
+                mainPageVm.getSelectItem("3");
                 Messenger.Default.Send(new ModuleActivateRequestMessage(Helper.PilotDeploymentIdentifyTag));
             };
         }

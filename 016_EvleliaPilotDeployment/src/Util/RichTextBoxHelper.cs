@@ -46,7 +46,7 @@ namespace Evlelia.PilotDeployment.Util
                         richTextBox.Document = doc;
 
                         // When the document changes update the source
-                        range.Changed += (obj2, e2) =>
+                        range.Changed += (sender, args) =>
                         {
                             // A handler stays attached to the range of every earlier document, so
                             // this check lets only the document currently shown write back.

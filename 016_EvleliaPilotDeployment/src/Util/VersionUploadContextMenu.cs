@@ -92,12 +92,12 @@ namespace Evlelia.PilotDeployment.Util
                     }
                     pilotDeploymentBusinessService.GetNode().Add(devs.First().ParentNode);
                     var bv = ServiceLocator.Current.GetInstance<DeviceVersionUploadViewModel>();
-                    var x = ServiceLocator.Current.GetInstance<PilotDeploymentMainPageViewModel>();
+                    var mainPageVm = ServiceLocator.Current.GetInstance<PilotDeploymentMainPageViewModel>();
                     // Fills DeviceItems for the parent node, which the matching loop below depends
                     // on.
                     bv.SwitchDataContext(devs.First().ParentNode);
                     // "1" is passed here, where the backup entry passes "0".
-                    x.getSelectItem("1");
+                    mainPageVm.getSelectItem("1");
                     // Rows match the first device on both name and address. No row's IsSelected
                     // flag is touched, only SelectedDataGridItem, and with duplicate matches the
                     // last row wins.

@@ -1188,9 +1188,9 @@ namespace Evlelia.PilotDeployment.ViewModel
                 Thread uploadThread = new Thread(new ThreadStart(UserDataRecordThread));
                 uploadThread.Start();
 
-                // flag records any failed reservation, error collects their messages, and index
+                // allReserved records any failed reservation, error collects their messages, and index
                 // counts them for the re-enable check after the loop.
-                bool flag = true;
+                bool allReserved = true;
                 string error = "";
                 int index = 0;
                 //循环备份多个设备
@@ -1233,7 +1233,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 item.StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicename") + item.TargetDevice.DeviceName + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_backupfailresaion") + resErrorCode.Substring(resErrorCode.IndexOf(',') + 1);
                             }
                             index++;
-                            flag = false;
+                            allReserved = false;
                             continue;
                         }
 
@@ -1269,7 +1269,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     catch (EvleliaException hammEx)
                     {
                         // A failure while queuing one device sets its messages and moves on to the
-                        // next, without counting it in flag or index.
+                        // next, without counting it in allReserved or index.
                         Lgr.Error(LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode));
                         item.ErrorInfo = LocalMessageManager.Instance.GetMessage(220010001);//220010001, 备份失败。
                         item.StepInfo = LocalMessageManager.Instance.GetMessage(hammEx.ErrorCode);
@@ -1281,7 +1281,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                         item.StepInfo = LocalMessageManager.Instance.GetMessage(220010001);
                     }
                 }
-                if (!flag)
+                if (!allReserved)
                 {
                     // When every device failed to reserve and the collected text lacks the phrase
                     // carried by backup descriptions, nothing was queued and the button is
@@ -1538,7 +1538,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 Thread uploadThread = new Thread(new ThreadStart(UserDataRecordThread));
                 uploadThread.Start();
 
-                bool flag = true;
+                bool allReserved = true;
                 string error = "";
                 //循环备份多个设备
                 foreach (DataGridItemDeviceBackupUpload item in devItems)
@@ -1570,7 +1570,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 item.ErrorInfo = errorInfo.Substring(errorInfo.IndexOf(",") + 1);
                                 item.StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_common_devicename") + item.TargetDevice.DeviceName + LocalMessageManager.Instance.GetMessage("pilotdeploy_common_savefailresaion") + resErrorCode.Substring(resErrorCode.IndexOf(',') + 1);
                             }
-                            flag = false;
+                            allReserved = false;
                             continue;
                         }
 
@@ -1609,7 +1609,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     }
                 }
                 // Reservation failures are collected and shown together in one error dialog.
-                if (!flag)
+                if (!allReserved)
                 {
                     _notifyService.ShowError(error);
                 }
@@ -1825,16 +1825,16 @@ namespace Evlelia.PilotDeployment.ViewModel
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.Load(Util.Helper.PilotDeploymentConfPath);
                     // Looks for nodePath elements directly under the root element.
-                    XmlNodeList topM = xmlDoc.DocumentElement.SelectNodes("nodePath");
+                    XmlNodeList nodePathNodes = xmlDoc.DocumentElement.SelectNodes("nodePath");
 
-                    foreach (XmlNode nodes in topM)
+                    foreach (XmlNode nodePathNode in nodePathNodes)
                     {
                         // Matching is by node name, and the first entry with that name wins; an
                         // element without nodeName or path throws, which the outer catch logs
                         // before returning empty.
-                        if (nodes.Attributes["nodeName"].Value == node.NodeName)
+                        if (nodePathNode.Attributes["nodeName"].Value == node.NodeName)
                         {
-                            path = nodes.Attributes["path"].Value;
+                            path = nodePathNode.Attributes["path"].Value;
                             break;
                         }
                     }
@@ -1915,28 +1915,28 @@ namespace Evlelia.PilotDeployment.ViewModel
         private Dictionary<string, string> SetTipsList()
         {
             //key:标题 value:标提示信息
-            Dictionary<string, string> _tipsInfo = new Dictionary<string, string>();
+            Dictionary<string, string> tipsInfo = new Dictionary<string, string>();
             // The three titles are distinct, as Dictionary.Add would throw on a repeated key.
-            string title2 = "小技巧- 1.配置备份设置文件保存路径";
+            string savePathTipTitle = "小技巧- 1.配置备份设置文件保存路径";
 
-            string infoNormalFault2 = @"点击“设置”按钮，在设置窗口中选择配置文件保存路径，并按需勾选“启用设置”项，若勾选该项，配置文件会保存至所选路径，若不勾选则仍保存至默认设备目录；
+            string savePathTipInfo = @"点击“设置”按钮，在设置窗口中选择配置文件保存路径，并按需勾选“启用设置”项，若勾选该项，配置文件会保存至所选路径，若不勾选则仍保存至默认设备目录；
                         <img src=""/Evlelia.PilotDeployment.Resources.TipImages.cfgbackup1_1.png"" />";
-            _tipsInfo.Add(title2, infoNormalFault2);
+            tipsInfo.Add(savePathTipTitle, savePathTipInfo);
 
-            string tilte1 = "小技巧- 2.批量保存配置";
+            string batchSaveTipTitle = "小技巧- 2.批量保存配置";
 
-            string info1 = @"点击“批量保存配置”按钮，对选中设备批量下发‘save’命令，保存设备当前配置；
+            string batchSaveTipInfo = @"点击“批量保存配置”按钮，对选中设备批量下发‘save’命令，保存设备当前配置；
                         <img src=""/Evlelia.PilotDeployment.Resources.TipImages.cfgbackup1_2.png"" />";
-            _tipsInfo.Add(tilte1, info1);
+            tipsInfo.Add(batchSaveTipTitle, batchSaveTipInfo);
 
-            string title = "小技巧- 3.比较两个备份的配置文件";
+            string compareTipTitle = "小技巧- 3.比较两个备份的配置文件";
 
-            string info = @"如果想要查看做过的历史配置变更，可以选择备份的两个历史配置文件，加入对比，然后点击“对比”按钮进行查看；
+            string compareTipInfo = @"如果想要查看做过的历史配置变更，可以选择备份的两个历史配置文件，加入对比，然后点击“对比”按钮进行查看；
                         <img src=""/Evlelia.PilotDeployment.Resources.TipImages.cfgbackup1_3.png"" />
                         <img src=""/Evlelia.PilotDeployment.Resources.TipImages.cfgbackup1_4.png"" />";
-            _tipsInfo.Add(title, info);
+            tipsInfo.Add(compareTipTitle, compareTipInfo);
 
-            return _tipsInfo;
+            return tipsInfo;
         }
     }
 }

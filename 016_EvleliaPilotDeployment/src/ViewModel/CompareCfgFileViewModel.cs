@@ -409,7 +409,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                     // "a" means lines were added on the right, "d" that lines were deleted from
                     // the left, and "c" that a left range was replaced by a right range.
-                    var tat = reg.Match(sresult).Groups[4].ToString(); //差异类型
+                    var diffTag = reg.Match(sresult).Groups[4].ToString(); //差异类型
 
 
                     // For "d" hunks this is the right line after which the deleted lines would
@@ -434,7 +434,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                         endLine2 = startLine2;
                     }
                     //判断出现添加还是删除
-                    if (tat == "a")
+                    if (diffTag == "a")
                     {
                         var flag = true;
                         // An added block is kept only if some added line is non-blank and not a
@@ -457,7 +457,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     }
 
                     //判断出现修改
-                    if (tat == "c")
+                    if (diffTag == "c")
                     {
                         var flag = true;
                         if ((endLine2 - startLine2) > (endLine1 - startLine1))
@@ -508,7 +508,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                         }
                     }
 
-                    if (tat == "d")
+                    if (diffTag == "d")
                     {
                         var flag = true;
                         // A deletion is kept only if some removed left line holds more than a
@@ -566,8 +566,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                     checkLine++;
 
                     //准备要写入的内容
-                    var tat1 = "";
-                    var tat2 = "";
+                    var leftText = "";
+                    var rightText = "";
 
                     //根据当前是增加还是修改，再分情况判断要拼接的字符串内容
                     if (arrDiffLineIndexList[i].DiffTag == "a")
@@ -581,9 +581,9 @@ namespace Evlelia.PilotDeployment.ViewModel
                             }
                             // Added lines appear on the right with an empty left cell; only
                             // non-comment, non-blank lines are highlighted.
-                            tat2 = afterCompareStrings[j];
+                            rightText = afterCompareStrings[j];
                             leftPara = new Paragraph(new Run(""));
-                            rightPara = new Paragraph(new Run(tat2));
+                            rightPara = new Paragraph(new Run(rightText));
                             leftPara.FontSize = 14;
                             rightPara.FontSize = 14;
                             leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -620,8 +620,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                             {
                                 checkLine = InsertAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, checkLine, outputTable);
                             }
-                            tat1 = beforeCompareStrings[j];
-                            leftPara = new Paragraph(new Run(tat1));
+                            leftText = beforeCompareStrings[j];
+                            leftPara = new Paragraph(new Run(leftText));
                             rightPara = new Paragraph(new Run(""));
                             rows1 = new[] { leftPara, rightPara };
                             leftPara.FontSize = 14;
@@ -659,19 +659,19 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 {
                                     checkLine = InsertAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, checkLine, outputTable);
                                 }
-                                tat1 = beforeCompareStrings[j];
+                                leftText = beforeCompareStrings[j];
                                 // Offset pairing: for left 4..6 against right 4..4, left 4 pairs
                                 // with right 4, and left 5 and 6 pair with "".
                                 if ((j - arrDiffLineIndexList[i].CurStartLine) <= (arrDiffLineIndexList[i].SavEndLine - arrDiffLineIndexList[i].SavStartLine))
                                 {
-                                    tat2 = afterCompareStrings[(arrDiffLineIndexList[i].SavStartLine + j - arrDiffLineIndexList[i].CurStartLine)];
+                                    rightText = afterCompareStrings[(arrDiffLineIndexList[i].SavStartLine + j - arrDiffLineIndexList[i].CurStartLine)];
                                 }
                                 else
                                 {
-                                    tat2 = "";
+                                    rightText = "";
                                 }
-                                leftPara = new Paragraph(new Run(tat1));
-                                rightPara = new Paragraph(new Run(tat2));
+                                leftPara = new Paragraph(new Run(leftText));
+                                rightPara = new Paragraph(new Run(rightText));
                                 leftPara.FontSize = 14;
                                 rightPara.FontSize = 14;
                                 leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -708,19 +708,19 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 {
                                     checkLine = InsertAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, checkLine, outputTable);
                                 }
-                                tat2 = afterCompareStrings[j];
+                                rightText = afterCompareStrings[j];
                                 // Same offset pairing mirrored: for right 4..6 against left 4..4,
                                 // right 5 and 6 pair with an empty left cell.
                                 if ((j - arrDiffLineIndexList[i].SavStartLine) <= (arrDiffLineIndexList[i].CurEndLine - arrDiffLineIndexList[i].CurStartLine))
                                 {
-                                    tat1 = beforeCompareStrings[(arrDiffLineIndexList[i].CurStartLine + j - arrDiffLineIndexList[i].SavStartLine)];
+                                    leftText = beforeCompareStrings[(arrDiffLineIndexList[i].CurStartLine + j - arrDiffLineIndexList[i].SavStartLine)];
                                 }
                                 else
                                 {
-                                    tat1 = "";
+                                    leftText = "";
                                 }
-                                leftPara = new Paragraph(new Run(tat1));
-                                rightPara = new Paragraph(new Run(tat2));
+                                leftPara = new Paragraph(new Run(leftText));
+                                rightPara = new Paragraph(new Run(rightText));
                                 leftPara.FontSize = 14;
                                 rightPara.FontSize = 14;
                                 leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -751,10 +751,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                 var successLine = 1;
                 //开始左右行增加标志
                 var lineNum = 0;
-                // j1 and k1 are zero-based read positions in the left and right arrays for the
+                // leftIndex and rightIndex are zero-based read positions in the left and right arrays for the
                 // full listing; unchanged lines are copied from both in step.
-                var j1 = 0;
-                var k1 = 0;
+                var leftIndex = 0;
+                var rightIndex = 0;
                 // The last unchanged left line copied; InsertSuccessAbovePara compares against it
                 // so the line just printed is not repeated as context.
                 var preInfo = "";
@@ -774,28 +774,28 @@ namespace Evlelia.PilotDeployment.ViewModel
                     successLine = successLine + 1;
 
                     //有删有加的情况
-                    var cur = "";
-                    var rig = "";
+                    var leftText = "";
+                    var rightText = "";
                     //根据当前是增加还是修改，再分情况判断要拼接的字符串内容
                     if (arrDiffLineIndexList[i].DiffTag == "a")
                     {
                         //判断前面没有相同的行，需要新加
-                        //如果没有相等的行，j1为右边从前一条结束行数加1开始算，左边行数不变
-                        for (int j = j1; j < arrDiffLineIndexList[i].CurStartLine; j++)
+                        //如果没有相等的行，leftIndex为右边从前一条结束行数加1开始算，左边行数不变
+                        for (int j = leftIndex; j < arrDiffLineIndexList[i].CurStartLine; j++)
                         {
                             // Unchanged lines before an "a" hunk stop short of CurStartLine, so
                             // the anchor line is printed later by InsertSuccessAbovePara with its
                             // right partner.
                             lineNum = lineNum + 1;
-                            leftPara = new Paragraph(new Run(lineNum + ". " + beforeCompareStrings[j1++]));
-                            rightPara = new Paragraph(new Run(lineNum + ". " + afterCompareStrings[k1++]));
+                            leftPara = new Paragraph(new Run(lineNum + ". " + beforeCompareStrings[leftIndex++]));
+                            rightPara = new Paragraph(new Run(lineNum + ". " + afterCompareStrings[rightIndex++]));
                             leftPara.FontSize = 14;
                             rightPara.FontSize = 14;
                             leftPara.FontFamily = new FontFamily("Times New Roman");
                             rightPara.FontFamily = new FontFamily("Times New Roman");
                             // Remembered so InsertSuccessAbovePara can see whether its context
                             // line was just printed.
-                            preInfo = beforeCompareStrings[j1 - 1];
+                            preInfo = beforeCompareStrings[leftIndex - 1];
                             rows = new[] { leftPara, rightPara };
                             okParagraphList.Add(rows);
                             AddTableRow(outputTable1, rows);
@@ -805,23 +805,23 @@ namespace Evlelia.PilotDeployment.ViewModel
                         if (arrDiffLineIndexList[i].CurEndLine == 0)
                         {
                             //当只添加了一行的时候，不需要将指针下移2位
-                            j1 = arrDiffLineIndexList[i].CurStartLine + 1;
+                            leftIndex = arrDiffLineIndexList[i].CurStartLine + 1;
                         }
                         else
                         {
                             //右指针移动到结束行位置，防止多次循环109-100=9次
-                            j1 = arrDiffLineIndexList[i].CurEndLine + 1;
+                            leftIndex = arrDiffLineIndexList[i].CurEndLine + 1;
                         }
 
                         // Right pointer moves past the right range in the same way, so the next
                         // equal-lines copy stays in step on both sides.
                         if (arrDiffLineIndexList[i].SavEndLine == 0)
                         {
-                            k1 = arrDiffLineIndexList[i].SavStartLine + 1;
+                            rightIndex = arrDiffLineIndexList[i].SavStartLine + 1;
                         }
                         else
                         {
-                            k1 = arrDiffLineIndexList[i].SavEndLine + 1;
+                            rightIndex = arrDiffLineIndexList[i].SavEndLine + 1;
 
                         }
 
@@ -833,14 +833,14 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 // preInfo; it returns the updated running row number.
                                 lineNum = InsertSuccessAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, successLine, outputTable1, lineNum, preInfo);
                             }
-                            rig = afterCompareStrings[j];
+                            rightText = afterCompareStrings[j];
 
                             // Every listing row, changed or not, takes the next number in one
                             // sequence shared by both columns.
                             lineNum = lineNum + 1;
 
                             leftPara = new Paragraph(new Run(lineNum + ". "));
-                            rightPara = new Paragraph(new Run(lineNum + ". " + rig));
+                            rightPara = new Paragraph(new Run(lineNum + ". " + rightText));
                             leftPara.FontSize = 14;
                             rightPara.FontSize = 14;
                             leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -864,12 +864,12 @@ namespace Evlelia.PilotDeployment.ViewModel
                     if (arrDiffLineIndexList[i].DiffTag == "d")
                     {
                         //判断前面没有相同的行，需要新加
-                        //如果没有相等的行，j1为左边从前一条结束行数加1开始算，右边行数不变
-                        for (int j = j1; j < arrDiffLineIndexList[i].CurStartLine; j++)
+                        //如果没有相等的行，leftIndex为左边从前一条结束行数加1开始算，右边行数不变
+                        for (int j = leftIndex; j < arrDiffLineIndexList[i].CurStartLine; j++)
                         {
                             lineNum = lineNum + 1;
-                            rightPara = new Paragraph(new Run(lineNum + ". " + afterCompareStrings[k1++]));
-                            leftPara = new Paragraph(new Run(lineNum + ". " + beforeCompareStrings[j1++]));
+                            rightPara = new Paragraph(new Run(lineNum + ". " + afterCompareStrings[rightIndex++]));
+                            leftPara = new Paragraph(new Run(lineNum + ". " + beforeCompareStrings[leftIndex++]));
                             leftPara.FontSize = 14;
                             rightPara.FontSize = 14;
                             leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -877,28 +877,28 @@ namespace Evlelia.PilotDeployment.ViewModel
                             rows = new[] { leftPara, rightPara };
 
 
-                            preInfo = beforeCompareStrings[j1 - 1];
+                            preInfo = beforeCompareStrings[leftIndex - 1];
                             okParagraphList.Add(rows);
                             AddTableRow(outputTable1, rows);
                         }
                         if (arrDiffLineIndexList[i].CurEndLine == 0)
                         {
                             //当只添加了一行的时候，不需要将指针下移2位
-                            j1 = arrDiffLineIndexList[i].CurStartLine + 1;
+                            leftIndex = arrDiffLineIndexList[i].CurStartLine + 1;
                         }
                         else
                         {
                             //右指针移动到结束行位置，防止多次循环109-100=9次
-                            j1 = arrDiffLineIndexList[i].CurEndLine + 1;
+                            leftIndex = arrDiffLineIndexList[i].CurEndLine + 1;
                         }
                         if (arrDiffLineIndexList[i].SavEndLine == 0)
                         {
 
-                            k1 = arrDiffLineIndexList[i].SavStartLine + 1;
+                            rightIndex = arrDiffLineIndexList[i].SavStartLine + 1;
                         }
                         else
                         {
-                            k1 = arrDiffLineIndexList[i].SavEndLine + 1;
+                            rightIndex = arrDiffLineIndexList[i].SavEndLine + 1;
                         }
 
                         // The context row is inserted at the first deleted line, then each deleted
@@ -910,8 +910,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 lineNum = InsertSuccessAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, successLine, outputTable1, lineNum, preInfo);
                             }
                             lineNum = lineNum + 1;
-                            cur = beforeCompareStrings[j];
-                            leftPara = new Paragraph(new Run(lineNum + ". " + cur));
+                            leftText = beforeCompareStrings[j];
+                            leftPara = new Paragraph(new Run(lineNum + ". " + leftText));
                             rightPara = new Paragraph(new Run(lineNum + ". "));
                             leftPara.FontSize = 14;
                             rightPara.FontSize = 14;
@@ -936,37 +936,37 @@ namespace Evlelia.PilotDeployment.ViewModel
                     if (arrDiffLineIndexList[i].DiffTag == "c")
                     {
                         //判断前面没有相同的行，需要新加
-                        //如果没有相等的行，j1为左边从前一条结束行数加1开始算，右边行数不变
-                        for (int j = j1; j < arrDiffLineIndexList[i].CurStartLine; j++)
+                        //如果没有相等的行，leftIndex为左边从前一条结束行数加1开始算，右边行数不变
+                        for (int j = leftIndex; j < arrDiffLineIndexList[i].CurStartLine; j++)
                         {
                             lineNum = lineNum + 1;
-                            leftPara = new Paragraph(new Run(lineNum + ". " + beforeCompareStrings[j1++]));
-                            rightPara = new Paragraph(new Run(lineNum + ". " + afterCompareStrings[k1++]));
+                            leftPara = new Paragraph(new Run(lineNum + ". " + beforeCompareStrings[leftIndex++]));
+                            rightPara = new Paragraph(new Run(lineNum + ". " + afterCompareStrings[rightIndex++]));
                             leftPara.FontSize = 14;
                             rightPara.FontSize = 14;
                             leftPara.FontFamily = new FontFamily("Times New Roman");
                             rightPara.FontFamily = new FontFamily("Times New Roman");
                             rows = new[] { leftPara, rightPara };
-                            preInfo = beforeCompareStrings[j1 - 1];
+                            preInfo = beforeCompareStrings[leftIndex - 1];
                             okParagraphList.Add(rows);
                             AddTableRow(outputTable1, rows);
                         }
                         if (arrDiffLineIndexList[i].CurEndLine == 0)
                         {
-                            j1 = arrDiffLineIndexList[i].CurStartLine + 1;
+                            leftIndex = arrDiffLineIndexList[i].CurStartLine + 1;
                         }
                         else
                         {
-                            j1 = arrDiffLineIndexList[i].CurEndLine + 1;
+                            leftIndex = arrDiffLineIndexList[i].CurEndLine + 1;
                         }
 
                         if (arrDiffLineIndexList[i].SavEndLine == 0)
                         {
-                            k1 = arrDiffLineIndexList[i].SavStartLine + 1;
+                            rightIndex = arrDiffLineIndexList[i].SavStartLine + 1;
                         }
                         else
                         {
-                            k1 = arrDiffLineIndexList[i].SavEndLine + 1;
+                            rightIndex = arrDiffLineIndexList[i].SavEndLine + 1;
                         }
 
                         // Same longer-side choice as in the first pass, so both views pair lines
@@ -979,20 +979,20 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 {
                                     lineNum = InsertSuccessAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, successLine, outputTable1, lineNum, preInfo);
                                 }
-                                cur = beforeCompareStrings[j];
+                                leftText = beforeCompareStrings[j];
                                 if ((j - arrDiffLineIndexList[i].CurStartLine) <= (arrDiffLineIndexList[i].SavEndLine - arrDiffLineIndexList[i].SavStartLine))
                                 {
                                     // The right line at the same offset from the range start, or
                                     // "" once the shorter right range is used up.
-                                    rig = afterCompareStrings[(arrDiffLineIndexList[i].SavStartLine + j - arrDiffLineIndexList[i].CurStartLine)];
+                                    rightText = afterCompareStrings[(arrDiffLineIndexList[i].SavStartLine + j - arrDiffLineIndexList[i].CurStartLine)];
                                 }
                                 else
                                 {
-                                    rig = "";
+                                    rightText = "";
                                 }
                                 lineNum = lineNum + 1;
-                                leftPara = new Paragraph(new Run(lineNum + ". " + cur));
-                                rightPara = new Paragraph(new Run(lineNum + ". " + rig));
+                                leftPara = new Paragraph(new Run(lineNum + ". " + leftText));
+                                rightPara = new Paragraph(new Run(lineNum + ". " + rightText));
                                 leftPara.FontSize = 14;
                                 rightPara.FontSize = 14;
                                 leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -1023,18 +1023,18 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 {
                                     lineNum = InsertSuccessAbovePara(arrDiffLineIndexList[i], beforeCompareStrings, afterCompareStrings, successLine, outputTable1, lineNum, preInfo);
                                 }
-                                rig = afterCompareStrings[j];
+                                rightText = afterCompareStrings[j];
                                 if ((j - arrDiffLineIndexList[i].SavStartLine) <= (arrDiffLineIndexList[i].CurEndLine - arrDiffLineIndexList[i].CurStartLine))
                                 {
-                                    cur = beforeCompareStrings[(arrDiffLineIndexList[i].CurStartLine + j - arrDiffLineIndexList[i].SavStartLine)];
+                                    leftText = beforeCompareStrings[(arrDiffLineIndexList[i].CurStartLine + j - arrDiffLineIndexList[i].SavStartLine)];
                                 }
                                 else
                                 {
-                                    cur = "";
+                                    leftText = "";
                                 }
                                 lineNum = lineNum + 1;
-                                leftPara = new Paragraph(new Run(lineNum + ". " + cur));
-                                rightPara = new Paragraph(new Run(lineNum + ". " + rig));
+                                leftPara = new Paragraph(new Run(lineNum + ". " + leftText));
+                                rightPara = new Paragraph(new Run(lineNum + ". " + rightText));
                                 leftPara.FontSize = 14;
                                 rightPara.FontSize = 14;
                                 leftPara.FontFamily = new FontFamily("Times New Roman");
@@ -1063,39 +1063,39 @@ namespace Evlelia.PilotDeployment.ViewModel
                 //右边最后遗留未打印的行
                 while (true)
                 {
-                    // Tail loop: prints the lines left after the last hunk, pairing left j1 with
-                    // right k1 and using "" on a side that has run out.
-                    string cur1 = string.Empty;
-                    string rig1 = string.Empty;
+                    // Tail loop: prints the lines left after the last hunk, pairing leftIndex with
+                    // rightIndex and using "" on a side that has run out.
+                    string leftText = string.Empty;
+                    string rightText = string.Empty;
                     // Stops only when both pointers have passed their array ends; the shorter file
                     // contributes empty cells until then.
-                    if ((j1 >= beforeCompareStrings.Count()) && (k1 >= afterCompareStrings.Count()))
+                    if ((leftIndex >= beforeCompareStrings.Count()) && (rightIndex >= afterCompareStrings.Count()))
                     {
                         break;
                     }
-                    if (j1 >= beforeCompareStrings.Count())
+                    if (leftIndex >= beforeCompareStrings.Count())
                     {
-                        cur1 = string.Empty;
+                        leftText = string.Empty;
                     }
                     else
                     {
-                        cur1 = beforeCompareStrings[j1];
+                        leftText = beforeCompareStrings[leftIndex];
                     }
-                    if (k1 >= afterCompareStrings.Count())
+                    if (rightIndex >= afterCompareStrings.Count())
                     {
-                        rig1 = string.Empty;
+                        rightText = string.Empty;
 
                     }
                     else
                     {
-                        rig1 = afterCompareStrings[k1];
+                        rightText = afterCompareStrings[rightIndex];
                     }
                     // Rows where both sides are empty are not printed, but both pointers still
                     // advance; this drops the trailing "" from the line split.
-                    if (cur1 == string.Empty && rig1 == string.Empty)
+                    if (leftText == string.Empty && rightText == string.Empty)
                     {
-                        j1 = j1 + 1;
-                        k1 = k1 + 1;
+                        leftIndex = leftIndex + 1;
+                        rightIndex = rightIndex + 1;
                         continue;
                     }
                     else
@@ -1103,16 +1103,16 @@ namespace Evlelia.PilotDeployment.ViewModel
                         // Tail rows set font size only, so they keep the document's default font
                         // family.
                         lineNum = lineNum + 1;
-                        Paragraph leftPara1 = new Paragraph(new Run(lineNum + ". " + cur1));
-                        Paragraph rightPara1 = new Paragraph(new Run(lineNum + ". " + rig1));
+                        Paragraph leftPara1 = new Paragraph(new Run(lineNum + ". " + leftText));
+                        Paragraph rightPara1 = new Paragraph(new Run(lineNum + ". " + rightText));
                         leftPara1.FontSize = 14;
                         rightPara1.FontSize = 14;
                         Paragraph[] rows3 = new[] { leftPara1, rightPara1 };
                         okParagraphList.Add(rows3);
                         AddTableRow(outputTable1, rows3);
                         successLine = successLine + 1;
-                        j1 = j1 + 1;
-                        k1 = k1 + 1;
+                        leftIndex = leftIndex + 1;
+                        rightIndex = rightIndex + 1;
                         continue;
                     }
                 }

@@ -746,7 +746,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     // A device with a live reboot row reuses that row, so its state, texts and
                     // disabled flag survive navigation; otherwise a new row gets the stored
                     // version info and the state mapped above.
-                    DataGridItems.Add((DataGridItemBase)((_rebootingDevices.ContainsKey(item.DeviceId)) ? _rebootingDevices[item.DeviceId] : new DataGridItemDeviceRebootDevice(item) { VersionInfo = _dbService.GetVersionInfo(item.DeviceId), RebootState = initState }));
+                    DataGridItems.Add((_rebootingDevices.ContainsKey(item.DeviceId)) ? _rebootingDevices[item.DeviceId] : new DataGridItemDeviceRebootDevice(item) { VersionInfo = _dbService.GetVersionInfo(item.DeviceId), RebootState = initState });
                 }
             }
         }

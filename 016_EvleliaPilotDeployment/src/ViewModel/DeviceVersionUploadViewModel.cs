@@ -818,9 +818,9 @@ namespace Evlelia.PilotDeployment.ViewModel
         private void UpdateNavigateBar(Node node)
         {
             ParentNodesToArea = new ObservableCollection<Node>();
-            foreach (Node node1 in node.ParentNodesToAreaReadonly)
+            foreach (Node parentNode in node.ParentNodesToAreaReadonly)
             {
-                ParentNodesToArea.Add(node1);
+                ParentNodesToArea.Add(parentNode);
             }
         }
 

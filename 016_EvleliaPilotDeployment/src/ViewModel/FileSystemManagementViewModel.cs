@@ -647,7 +647,7 @@ namespace Evlelia.PilotDeployment.ViewModel
         {
             try
             {
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     if (SessionList.Count > 1)
                     {
@@ -659,7 +659,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     BackLogoVisibility = Visibility.Visible;
 
                     IsRefreshConnEnabled = false;
-                }));
+                });
 
             }
             catch (Exception ex)
@@ -730,7 +730,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                     // The view, its view model and the session item are built on the UI thread,
                     // since they end up in the bound SessionList.
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         var fileManagementDetailView = new FileSystemManagementDetailView();
                         var fileManagementDetailVm = new FileSystemManagementDetailViewModel(_notifyService, _fileSysManagementService);
@@ -767,7 +767,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                         // item is added.
                         item.Header = _fileSysManagementService.SetSessionHeader(SessionList, item);
                         AddSessionItem(item);
-                    }));
+                    });
                 }
                 else if(!string.IsNullOrWhiteSpace(result.FailReason))
                 {
@@ -792,7 +792,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                 // caller is always removed. The logo is hidden only when a session exists; a
                 // failed first load leaves the list empty and the logo visible. Refresh is enabled
                 // in every case.
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     TableControlVisibility = Visibility.Visible;
                     if (SessionList.Count > 0)
@@ -805,7 +805,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                     }
                     IsRefreshConnEnabled = true;
                     _notifyService.ShowBusy(Application.Current.MainWindow, false, "请稍等...");
-                }));
+                });
             }
 
         }
@@ -832,10 +832,10 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// </summary>
         private void vm_reloadFileListEvent(object sender, EventArgs e)
         {
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 _notifyService.ShowBusy(Application.Current.MainWindow, true, "请稍等...");
-            }));
+            });
 
             Thread refreshInfoThread = new Thread(LoadDetailViewData);
             refreshInfoThread.Start(sender);
@@ -900,7 +900,7 @@ namespace Evlelia.PilotDeployment.ViewModel
             try
             {
                 var result = _fileSysManagementService.FileSysGetFilesList(SelectedSessionItem.TaskInfo.DeviceInfo, SelectedSessionItem.IsTempDevice,SelectedSessionItem.TempDeviceVM);
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                     {
                         // The selected tab's control must carry a
                         // FileSystemManagementDetailViewModel as its DataContext; otherwise the as
@@ -915,7 +915,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                         vm.reloadFileListEvent += ReLoadDetailViewData;
                         string xmlPath = Path.Combine(vm.baseFileListxmlPath, result.XmlName);
                         vm.InitParam(xmlPath, null);
-                    }));
+                    });
             }
             catch (Exception ex)
             {

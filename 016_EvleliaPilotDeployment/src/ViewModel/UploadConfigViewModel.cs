@@ -1325,19 +1325,19 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                 // The file comes from the matching deviceList row: the first CfgFiles entry marked
                 // selected, or else the row's CfgInfo. If several rows match, the last one wins.
-                foreach (var itemi in deviceList)
+                foreach (var deviceRow in deviceList)
                 {
-                    if (itemi.TargetDevice.DeviceAddress == device.DeviceAddress &&
-                        itemi.TargetDevice.DeviceName == device.DeviceName)
+                    if (deviceRow.TargetDevice.DeviceAddress == device.DeviceAddress &&
+                        deviceRow.TargetDevice.DeviceName == device.DeviceName)
                     {
-                        if (itemi.CfgFiles.FirstOrDefault(file => file.IsSelected == true) != null)
+                        if (deviceRow.CfgFiles.FirstOrDefault(file => file.IsSelected == true) != null)
                         {
-                            jobBizCfgRecoveryInit.updateFile = itemi.CfgFiles
+                            jobBizCfgRecoveryInit.updateFile = deviceRow.CfgFiles
                                 .FirstOrDefault(file => file.IsSelected == true).FileName;
                         }
                         else
                         {
-                            jobBizCfgRecoveryInit.updateFile = itemi.CfgInfo;
+                            jobBizCfgRecoveryInit.updateFile = deviceRow.CfgInfo;
                         }
                     }
                 }
@@ -1733,21 +1733,21 @@ namespace Evlelia.PilotDeployment.ViewModel
                                        var deviceName = item.TargetDevice.DeviceName;
 
 
-                                       foreach (var itemj in DevicesToUpload)
+                                       foreach (var slotRow in DevicesToUpload)
                                        {
                                            // Every slot row of the device is checked. A row
                                            // missing any gathered value, the chosen file or a
                                            // selected directory marks the device Error and drops
                                            // it. Removing a device that an earlier row already
                                            // dropped has no effect.
-                                           if (deviceName.Equals(itemj.TargetDevice.DeviceName))
+                                           if (deviceName.Equals(slotRow.TargetDevice.DeviceName))
                                            {
-                                               if (itemj.DeviceName == string.Empty ||
-                                                   itemj.DeviceChassisIDSlotID == string.Empty ||
-                                                   itemj.CfgFileToUpload == string.Empty ||
-                                                   itemj.ItemSerial == string.Empty ||
-                                                   itemj.FileUploadDirs.Count == 0 ||
-                                                   itemj.SelectedFileUploadDir == string.Empty)
+                                               if (slotRow.DeviceName == string.Empty ||
+                                                   slotRow.DeviceChassisIDSlotID == string.Empty ||
+                                                   slotRow.CfgFileToUpload == string.Empty ||
+                                                   slotRow.ItemSerial == string.Empty ||
+                                                   slotRow.FileUploadDirs.Count == 0 ||
+                                                   slotRow.SelectedFileUploadDir == string.Empty)
                                                {
                                                    item.RunningState = DeviceBackupState.Error;
                                                    item.StepInfo = "获取信息不完整，初始化失败！";
@@ -1760,21 +1760,21 @@ namespace Evlelia.PilotDeployment.ViewModel
                                                {
                                                    // Free space is parsed from the selected directory
                                                    // text as the number after 剩余 and before M,
-                                                   // following a colon; with no match ss stays 0.
+                                                   // following a colon; with no match spaceNum stays 0.
                                                    // Example: text ending in ":剩余123.5M" gives 123.5.
-                                                   string path3 = itemj.SelectedFileUploadDir;
-                                                   double ss = 0;
-                                                   Regex regex1 = new Regex(":.*剩余([0-9]+.?[0-9]*)\\s*M");
-                                                   if (regex1.IsMatch(path3))
-                                                       ss = double.Parse(regex1.Match(path3).Groups[1]
+                                                   string spaceDir = slotRow.SelectedFileUploadDir;
+                                                   double spaceNum = 0;
+                                                   Regex freeSpaceReg = new Regex(":.*剩余([0-9]+.?[0-9]*)\\s*M");
+                                                   if (freeSpaceReg.IsMatch(spaceDir))
+                                                       spaceNum = double.Parse(freeSpaceReg.Match(spaceDir).Groups[1]
                                                            .ToString());
 
                                                    // File size in megabytes, rounded to two places,
                                                    // where the first division by 1024 is an integer
                                                    // division. Example: 3670016 bytes gives 3584, then
                                                    // 3.5. A 2000-byte file gives 1, then about 0.001,
-                                                   // which rounds to 0 and passes even when ss is 0.
-                                                   FileInfo file = new FileInfo(itemj.CfgFilePath);
+                                                   // which rounds to 0 and passes even when spaceNum is 0.
+                                                   FileInfo file = new FileInfo(slotRow.CfgFilePath);
                                                    double filelenth =
                                                        file.Length / 1024 / 1024d;
                                                    var thufilelenth = Math.Round(
@@ -1782,7 +1782,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                                                    // Too little space drops only this device, and its
                                                    // message is added to the combined error text.
-                                                   if (ss.CompareTo(thufilelenth) < 0)
+                                                   if (spaceNum.CompareTo(thufilelenth) < 0)
                                                    {
                                                        ErrorInfo = string.Format(LocalMessageManager.Instance.GetMessage("pilotdeploy_recoverycfg_nospacerecoveryfail"), item.TargetDevice.DeviceName);
                                                        str += ErrorInfo;

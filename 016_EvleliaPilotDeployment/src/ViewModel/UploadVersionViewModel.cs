@@ -382,11 +382,11 @@ namespace Evlelia.PilotDeployment.ViewModel
                         if (ofd.ShowDialog() == true)
                         {
                             var filePath = Path.GetFullPath(ofd.FileName);
-                            var fi = new FileInfo(filePath);
+                            var fileInfo = new FileInfo(filePath);
                             // Size in MB: the byte count is divided by 1024 as a long first, then
                             // by 1024D, then rounded to two places. Example: 5,000,000 bytes gives
                             // 4882, then 4.767…, then 4.77, shown as "4.77M".
-                            var fileLenth = Math.Round(fi.Length / 1024 / 1024D, 2);
+                            var fileLenth = Math.Round(fileInfo.Length / 1024 / 1024D, 2);
                             var size = fileLenth + "M";
                             VersionChosen = string.Format(LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_fileversionandsize"), filePath, size);
                             // The extension test is case-insensitive and accepts .bin, .ipe and
@@ -542,10 +542,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                         // the fixed marker text, the number before M. An entry whose text ends in
                         // the marker followed by "120.5M" gives 120.5. If the pattern does not
                         // match, spaceNum stays 0, so any file of 0.01 MB or more is rejected.
-                        var re = new Regex(":.*剩余([0-9]+.?[0-9]*)\\s*M");
-                        if (re.IsMatch(spaceDir))
+                        var freeSpaceReg = new Regex(":.*剩余([0-9]+.?[0-9]*)\\s*M");
+                        if (freeSpaceReg.IsMatch(spaceDir))
                         {
-                            spaceNum = double.Parse(re.Match(spaceDir).Groups[1].ToString());
+                            spaceNum = double.Parse(freeSpaceReg.Match(spaceDir).Groups[1].ToString());
                         }
                         // A slot passes when its free space is at least the rounded file size,
                         // e.g. 120.5 against 4.77. The first slot that falls short stops the whole
@@ -1197,10 +1197,10 @@ namespace Evlelia.PilotDeployment.ViewModel
                     {
                         // deviceType, from GetDeviceVersion, goes into ItemSerial on every row;
                         // ConfirmCommand requires it to be non-empty.
-                        foreach (var devi in DevicesToUpload)
+                        foreach (var uploadItem in DevicesToUpload)
                         {
-                            devi.ItemSerial = jobBizDeviceUpdateInit.deviceType;
-                            devi.GatherInfoProgress = e.ProgressPercentage;
+                            uploadItem.ItemSerial = jobBizDeviceUpdateInit.deviceType;
+                            uploadItem.GatherInfoProgress = e.ProgressPercentage;
                         }
                         _uploadingDevices[jobBizDeviceUpdateInit.device.DeviceId].StepInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_getdevicetypesuccess");
                     }));
@@ -1284,8 +1284,8 @@ namespace Evlelia.PilotDeployment.ViewModel
                             }
                             dev.GatherInfoProgress = e.ProgressPercentage;
                         }
-                        var item1 = _uploadingDevices[jobBizDeviceUpdateInit.device.DeviceId];
-                        item1.StepInfo = item1.StepInfo + "\n" +LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_getcurrunsoftsuccess");
+                        var uploadingItem = _uploadingDevices[jobBizDeviceUpdateInit.device.DeviceId];
+                        uploadingItem.StepInfo = uploadingItem.StepInfo + "\n" +LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_getcurrunsoftsuccess");
                     }));
                 }
                 else
@@ -1324,8 +1324,8 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                             dev.GatherInfoProgress = e.ProgressPercentage;
                         }
-                        var item1 = _uploadingDevices[jobBizDeviceUpdateInit.device.DeviceId];
-                        item1.StepInfo = item1.StepInfo + "\n" +LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_getuploadpathsuccess"); 
+                        var uploadingItem = _uploadingDevices[jobBizDeviceUpdateInit.device.DeviceId];
+                        uploadingItem.StepInfo = uploadingItem.StepInfo + "\n" +LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_getuploadpathsuccess"); 
                         // Both flags are set only here. _isShowAllInfo unlocks ConfirmCommand, and
                         // isFinish ends the wait loop in DeviceUploadInit, which keeps the worker
                         // alive until this step has been applied.
@@ -1514,11 +1514,11 @@ namespace Evlelia.PilotDeployment.ViewModel
                 jobBizDeviceUpdateInit.path = new Dictionary<string, ObservableCollection<string>>();
                 jobBizDeviceUpdateInit.slotIDLIst = new List<string>();
                 jobBizDeviceUpdateInit.deviceCuRunFile = new List<string>();
-                var irfBool = true;
+                var isGet3Success = true;
 
-                // irfBool is filled by LoginDevice and later passed to
+                // isGet3Success is filled by LoginDevice and later passed to
                 // GetSpaceForChassisOrSlotList. A null session is reported as error 220010008.
-                var telnetTrans = _businessService.LoginDevice(_deviceVersionUpload.TargetDevice, false, false, out irfBool);
+                var telnetTrans = _businessService.LoginDevice(_deviceVersionUpload.TargetDevice, false, false, out isGet3Success);
                 if (null == telnetTrans)
                 {
                     Lgr.Error(LocalMessageManager.Instance.GetMessage(220010008));
@@ -1537,12 +1537,12 @@ namespace Evlelia.PilotDeployment.ViewModel
                 // 220000001, and a missing version line throws 220000002. The model text before
                 // "uptime" gets a fixed prefix if it lacks one and is only logged.
                 var retInfo = telnetTrans.ExecCmd("display version", 20);
-                var reg1 = new Regex(@".*(Comware\s+Software\s*,\s*Version\s.+)", RegexOptions.IgnoreCase);
+                var versionReg = new Regex(@".*(Comware\s+Software\s*,\s*Version\s.+)", RegexOptions.IgnoreCase);
                 var uptimeReg = new Regex(@"(.*?)\s+uptime\s+is\s+.*days?,.*hours?,.*minutes?.*", RegexOptions.Multiline);
 
                 if (uptimeReg.IsMatch(retInfo))
                 {
-                    if (reg1.IsMatch(retInfo))
+                    if (versionReg.IsMatch(retInfo))
                     {
                         var modelList = uptimeReg.Match(retInfo).Groups[1].ToString();
                         if (!modelList.ToUpper().StartsWith("ZALMETIX "))
@@ -1564,7 +1564,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
                 // One entry per chassis or slot, keyed by slot id and holding that slot's storage
                 // paths with free space; the entry count sets how many rows are created.
-                var everyDeviceSpaceList = _businessService.GetSpaceForChassisOrSlotList(_deviceVersionUpload.TargetDevice, telnetTrans, irfBool);
+                var everyDeviceSpaceList = _businessService.GetSpaceForChassisOrSlotList(_deviceVersionUpload.TargetDevice, telnetTrans, isGet3Success);
                 jobBizDeviceUpdateInit.size = everyDeviceSpaceList.Count;
                 Lgr.Info("升级初始化个数：" + jobBizDeviceUpdateInit.size);
 
@@ -1617,9 +1617,9 @@ namespace Evlelia.PilotDeployment.ViewModel
                     return;
                 }
                 var slotIDLIst = new List<string>();
-                foreach (var item1 in everyDeviceSpaceList)
+                foreach (var slot in everyDeviceSpaceList)
                 {
-                    slotIDLIst.Add(item1.Key);
+                    slotIDLIst.Add(slot.Key);
                 }
                 jobBizDeviceUpdateInit.slotIDLIst = slotIDLIst;
                 if (_businessService.CheckJobUploadStoping(bw, e, _deviceVersionUpload))
