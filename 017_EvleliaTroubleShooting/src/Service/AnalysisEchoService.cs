@@ -24,22 +24,22 @@ namespace Evlelia.TroubleShooting.Service
             if (regData5600HPComware.Match(echoInfo).Success)
             {
                 //because ZALMETIX 5100EI the show version and show device regex same as 5600HP, so frist regex device , then regex version.
-                Regex regex2 = new Regex(@".*(Comware\s+Software\s*,\s*Version\s.+)", RegexOptions.Multiline);
+                Regex versionRegex = new Regex(@".*(Comware\s+Software\s*,\s*Version\s.+)", RegexOptions.Multiline);
                 // The lazy group takes the text before " uptime is" on that line. For example,
                 // "S5600 uptime is 3 weeks, 2 days, 1 hour, 5 minutes" yields "S5600".
-                Regex regex3 = new Regex(@"(.*?)\s+uptime\s+is\s+.*days?,.*hours?,.*minutes?.*", RegexOptions.Multiline);
+                Regex uptimeRegex = new Regex(@"(.*?)\s+uptime\s+is\s+.*days?,.*hours?,.*minutes?.*", RegexOptions.Multiline);
 
-                Match m2 = regex2.Match(echoInfo);
-                if (m2.Success)
+                Match versionMatch = versionRegex.Match(echoInfo);
+                if (versionMatch.Success)
                 {
-                    GroupCollection gc = m2.Groups;
+                    GroupCollection gc = versionMatch.Groups;
 
                     deviceTypeVersion[0] = gc[1].ToString().Trim();
                 }
-                Match m3 = regex3.Match(echoInfo);
-                if (m3.Success)
+                Match uptimeMatch = uptimeRegex.Match(echoInfo);
+                if (uptimeMatch.Success)
                 {
-                    GroupCollection gc = m3.Groups;
+                    GroupCollection gc = uptimeMatch.Groups;
                     deviceTypeVersion[1] = gc[1].ToString().Trim();
                     // The prefix is added only when the name does not already start with it
                     // (case-insensitive), so "S5600" becomes "ZALMETIX S5600".
@@ -51,22 +51,22 @@ namespace Evlelia.TroubleShooting.Service
             }
             else
             {
-                Regex regex = new Regex(@".*Product\s+Version\s+(.*)", RegexOptions.Multiline);
+                Regex versionRegex = new Regex(@".*Product\s+Version\s+(.*)", RegexOptions.Multiline);
                 // Also accepts the "day(s)", "hour(s)" and "minute(s)" spellings that the other
                 // branch does not.
-                Regex regex1 = new Regex(@"(.*?)\s+uptime\s+is\s+.*day(?:s|\(s\))?,.*hour(?:s|\(s\))?,.*minute(?:s|\(s\))?.*", RegexOptions.Multiline);
+                Regex uptimeRegex = new Regex(@"(.*?)\s+uptime\s+is\s+.*day(?:s|\(s\))?,.*hour(?:s|\(s\))?,.*minute(?:s|\(s\))?.*", RegexOptions.Multiline);
 
-                Match m = regex.Match(echoInfo);
-                if (m.Success)
+                Match versionMatch = versionRegex.Match(echoInfo);
+                if (versionMatch.Success)
                 {
-                    GroupCollection gc = m.Groups;
+                    GroupCollection gc = versionMatch.Groups;
                     // For example, "Product Version  V100R001" gives "V100R001".
                     deviceTypeVersion[0] = gc[1].ToString().Trim();
                 }
-                Match m1 = regex1.Match(echoInfo);
-                if (m1.Success)
+                Match uptimeMatch = uptimeRegex.Match(echoInfo);
+                if (uptimeMatch.Success)
                 {
-                    GroupCollection gc = m1.Groups;
+                    GroupCollection gc = uptimeMatch.Groups;
                     deviceTypeVersion[1] = gc[1].ToString().Trim();
                     if (!deviceTypeVersion[1].ToUpper().StartsWith("ZALMETIX "))
                     {

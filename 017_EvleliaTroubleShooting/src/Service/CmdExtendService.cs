@@ -160,9 +160,9 @@ namespace Evlelia.TroubleShooting.Service
                                         string tmpSubSysCmd = subSysCmd[i];
                                         if (i == 0)
                                         {
-                                            foreach (KeyValuePair<string, string> el2 in el)
+                                            foreach (KeyValuePair<string, string> pair in el)
                                             {
-                                                tmpSubSysCmd = replaceFirstKey(tmpSubSysCmd, el2.Key, el2.Value);
+                                                tmpSubSysCmd = replaceFirstKey(tmpSubSysCmd, pair.Key, pair.Value);
                                             }
 
                                             if (tmpSubSysCmd.Contains("@@"))
@@ -238,11 +238,11 @@ namespace Evlelia.TroubleShooting.Service
                 List<CommandItem> tmpList = new List<CommandItem>();
                 CommandUtil cmdUtilObj = new CommandUtil();
 
-                // tmplist1 starts with the raw line and, after each key, holds every partly filled
-                // variant; swaplist1 is scratch space for the next round.
-                List<string> tmplist1 = new List<string>();
-                tmplist1.Add(cmdStr);
-                List<string> swaplist1 = new List<string>();
+                // variants starts with the raw line and, after each key, holds every partly filled
+                // variant; nextVariants is scratch space for the next round.
+                List<string> variants = new List<string>();
+                variants.Add(cmdStr);
+                List<string> nextVariants = new List<string>();
 
                 Regex reg = new Regex("@@(.*?)@@", RegexOptions.IgnoreCase);
 
@@ -262,23 +262,23 @@ namespace Evlelia.TroubleShooting.Service
                             if (preConditionInfolist[i].keyName.ToUpper().Equals(key.ToUpper()))
                             {
                                 //根据条件替换cmd,得到的所有替换后list
-                                foreach (string el in tmplist1)
+                                foreach (string el in variants)
                                 {
-                                    // An empty value list leaves swaplist1 empty, so the line then
+                                    // An empty value list leaves nextVariants empty, so the line then
                                     // expands to no commands at all.
                                     foreach (string value in preConditionInfolist[i].valueList)
                                     {
-                                        swaplist1.Add(replaceFirstKey(el, key, value));
+                                        nextVariants.Add(replaceFirstKey(el, key, value));
                                     }
                                 }
 
 
-                                tmplist1.RemoveRange(0, tmplist1.Count);
-                                foreach (string el in swaplist1)
+                                variants.RemoveRange(0, variants.Count);
+                                foreach (string el in nextVariants)
                                 {
-                                    tmplist1.Add(el);
+                                    variants.Add(el);
                                 }
-                                swaplist1.RemoveRange(0, swaplist1.Count);
+                                nextVariants.RemoveRange(0, nextVariants.Count);
                                 break;
                             }
 
@@ -290,7 +290,7 @@ namespace Evlelia.TroubleShooting.Service
 
                     }
 
-                    foreach (string cmdElement in tmplist1)
+                    foreach (string cmdElement in variants)
                     {
                         // Each expanded string must parse into a CommandItem; a null result is
                         // logged with the offending text and ends the expansion with 200010060.

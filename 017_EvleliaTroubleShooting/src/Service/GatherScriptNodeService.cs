@@ -392,10 +392,10 @@ namespace Evlelia.TroubleShooting.Service
                     // such folder, empty ones included, becomes a node; the node is attached only
                     // after its subfolders are walked.
                     GatherScriptNodeCustom nodeTmp = new GatherScriptNodeCustom(currentDir.Name, fatherNode, currentDir.FullName);
-                    foreach (DirectoryInfo dir1 in childrenSonDir)
+                    foreach (DirectoryInfo childDir in childrenSonDir)
                     {
                         //递归调用，取得当前文件夹下的子文件夹的子文件夹（，当前还是会有的子文件夹）
-                        getCustomScriptsInfo(dir1, nodeTmp);
+                        getCustomScriptsInfo(childDir, nodeTmp);
                     }
 
                     fatherNode.AddNode(nodeTmp);

@@ -312,16 +312,16 @@ namespace Evlelia.TroubleShooting.Service
             }
             catch (Exception e)
             {
-                string abcs = e.Message;
+                string errorMessage = e.Message;
                 // A Python error whose message starts, after trimming, with "@@checkCpuError:"
                 // carries a detail text. The marker is removed, and the rest is logged and passed
                 // as the argument of ERROR_CODE_200010069; for example, "@@checkCpuError:no data"
                 // yields "no data". Other failures map to ERROR_CODE_200010010 without any detail.
-                if (abcs.Trim().StartsWith("@@checkCpuError:"))
+                if (errorMessage.Trim().StartsWith("@@checkCpuError:"))
                 {
-                    string[] abc ={abcs.Replace("@@checkCpuError:","")};
-                    Lgr.Error(abc[0].ToString());
-                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010069,abc);
+                    string[] errorArgs ={errorMessage.Replace("@@checkCpuError:","")};
+                    Lgr.Error(errorArgs[0].ToString());
+                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010069,errorArgs);
                 }
                 else
                 {
@@ -388,15 +388,15 @@ namespace Evlelia.TroubleShooting.Service
             }
             catch (Exception e)
             {
-                string abcs = e.Message;
+                string errorMessage = e.Message;
                 // Messages marked "@@checkMemoryError:" supply a detail for ERROR_CODE_200010068
                 // once the marker is stripped. All other failures are logged in full and reported
                 // as ERROR_CODE_200010011.
-                if (abcs.Trim().StartsWith("@@checkMemoryError:"))
+                if (errorMessage.Trim().StartsWith("@@checkMemoryError:"))
                 {
-                    string[] abc = { abcs.Replace("@@checkMemoryError:", "") };
-                    Lgr.Error(abc[0].ToString());
-                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010068, abc);
+                    string[] errorArgs = { errorMessage.Replace("@@checkMemoryError:", "") };
+                    Lgr.Error(errorArgs[0].ToString());
+                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010068, errorArgs);
                 }
                 else
                 {
@@ -450,7 +450,7 @@ namespace Evlelia.TroubleShooting.Service
                         }
                         if (i >= transferList.Count)
                         {
-                            Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010018), strLine));
+                            Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010018), strLine));
                             EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010052);
                         }
                     }
@@ -461,18 +461,18 @@ namespace Evlelia.TroubleShooting.Service
                 // COMMAND word. The literal LABLE must appear as written, and matching ignores
                 // case.
                 rg = new Regex("^pre\\s+\\*\\*KEY:(.+?);TYPE:(.+?);LABLE:(.*?);\\*\\*\\s+\\$\\$parseMethod:(.+?);param:(.*?);\\$\\$\\s+(COMMAND.+)", RegexOptions.IgnoreCase);
-                Match m1 = rg.Match(strLine);
-                if (m1.Success)
+                Match commandMatch = rg.Match(strLine);
+                if (commandMatch.Success)
                 {
                     //key_name是要从上一个命令获取的值，本命令没有返回值时给它一个默认值
-                    GroupCollection gc1 = m1.Groups;
-                    preCondition.keyName = gc1[1].ToString().Trim();
-                    preCondition.type = gc1[2].ToString().Trim();
-                    preCondition.label = gc1[3].ToString().Trim();
+                    GroupCollection commandGroups = commandMatch.Groups;
+                    preCondition.keyName = commandGroups[1].ToString().Trim();
+                    preCondition.type = commandGroups[2].ToString().Trim();
+                    preCondition.label = commandGroups[3].ToString().Trim();
                     preCondition.valueList = new List<string>();
-                    string key_parseMethod = gc1[4].ToString().Trim();
-                    string toCommandParam = gc1[5].ToString().Trim();
-                    string key_paramValue = gc1[6].ToString().Trim();
+                    string key_parseMethod = commandGroups[4].ToString().Trim();
+                    string toCommandParam = commandGroups[5].ToString().Trim();
+                    string key_paramValue = commandGroups[6].ToString().Trim();
                     // Each '^'-separated command is parsed into a CommandItem and run on the
                     // device, and the echoes come back in command order.
                     List<CommandItem> command = getCommandItems(key_paramValue);
@@ -504,7 +504,7 @@ namespace Evlelia.TroubleShooting.Service
                         {
                             Lgr.Error(s);
                         }
-                        Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010021), strLine));
+                        Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010021), strLine));
                         EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010056);
                     }
                     else if (txt.ToLower().Equals("none"))
@@ -542,32 +542,32 @@ namespace Evlelia.TroubleShooting.Service
                     // stretching over ";VALUE:…". Example: "pre
                     // **KEY:n;TYPE:textBox;LABLE:Name;VALUE:x;**" gives defauleValue x; without
                     // "VALUE:x;" the line matches only the second pattern.
-                    Regex rg11 = new Regex("^pre\\s+\\*\\*KEY:(.+?);TYPE:(.+?);LABLE:(.*?);VALUE:(.*?);\\*\\*$", RegexOptions.IgnoreCase);
-                    Match m11 = rg11.Match(strLine);
-                    Regex rg22 = new Regex("^pre\\s+\\*\\*KEY:(.+?);TYPE:(.+?);LABLE:(.*?);\\*\\*$", RegexOptions.IgnoreCase);
-                    Match m22 = rg22.Match(strLine);
-                    if (m11.Success)
+                    Regex valueRegex = new Regex("^pre\\s+\\*\\*KEY:(.+?);TYPE:(.+?);LABLE:(.*?);VALUE:(.*?);\\*\\*$", RegexOptions.IgnoreCase);
+                    Match valueMatch = valueRegex.Match(strLine);
+                    Regex noValueRegex = new Regex("^pre\\s+\\*\\*KEY:(.+?);TYPE:(.+?);LABLE:(.*?);\\*\\*$", RegexOptions.IgnoreCase);
+                    Match noValueMatch = noValueRegex.Match(strLine);
+                    if (valueMatch.Success)
                     {
-                        GroupCollection gc11 = m11.Groups;
-                        preCondition.keyName = gc11[1].ToString().Trim();
-                        preCondition.type = gc11[2].ToString().Trim();
-                        preCondition.label = gc11[3].ToString().Trim();
-                        preCondition.defauleValue = gc11[4].ToString().Trim();
+                        GroupCollection valueGroups = valueMatch.Groups;
+                        preCondition.keyName = valueGroups[1].ToString().Trim();
+                        preCondition.type = valueGroups[2].ToString().Trim();
+                        preCondition.label = valueGroups[3].ToString().Trim();
+                        preCondition.defauleValue = valueGroups[4].ToString().Trim();
                         preCondition.valueList = new List<string>();
                     }
-                    else if (m22.Success)
+                    else if (noValueMatch.Success)
                     {
-                        GroupCollection gc22 = m22.Groups;
-                        preCondition.keyName = gc22[1].ToString().Trim();
-                        preCondition.type = gc22[2].ToString().Trim();
-                        preCondition.label = gc22[3].ToString().Trim();
+                        GroupCollection noValueGroups = noValueMatch.Groups;
+                        preCondition.keyName = noValueGroups[1].ToString().Trim();
+                        preCondition.type = noValueGroups[2].ToString().Trim();
+                        preCondition.label = noValueGroups[3].ToString().Trim();
                         preCondition.valueList = new List<string>();
                     }
                     else
                     {
                         // A line that matches none of the three forms is logged with the message
                         // for ERROR_CODE_200010022 and reported as ERROR_CODE_200010053.
-                        Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010022), strLine));
+                        Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010022), strLine));
                         EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010053);
                     }  
                 }
@@ -586,19 +586,19 @@ namespace Evlelia.TroubleShooting.Service
             }
             catch (Exception e)
             {
-                string abcs = e.Message;
+                string errorMessage = e.Message;
                 // A Python failure whose message starts with "@@preConditionError:" becomes
                 // ERROR_CODE_200010063, with the text after the marker as its argument. There is
                 // no trim here, so leading spaces prevent the match. Everything else logs the
                 // echoes, the exception and the line, then maps to ERROR_CODE_200010057.
-                if (abcs.StartsWith("@@preConditionError:"))
+                if (errorMessage.StartsWith("@@preConditionError:"))
                 {
                     foreach (string item in echoXmlList)
                     {
                         Lgr.Error(item);
                     }
-                    string[] abc = { abcs.Replace("@@preConditionError:", "") };
-                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010063, abc);
+                    string[] errorArgs = { errorMessage.Replace("@@preConditionError:", "") };
+                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010063, errorArgs);
                 }
                 else
                 {
@@ -607,7 +607,7 @@ namespace Evlelia.TroubleShooting.Service
                         Lgr.Error(item);
                     }
                     Lgr.Error(e.ToString());
-                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010020), strLine));
+                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010020), strLine));
                     EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010057);
                 }
                 return null;
@@ -683,7 +683,7 @@ namespace Evlelia.TroubleShooting.Service
                             }
                             if (i >= transferList.Count)
                             {
-                                Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010018), strLine));
+                                Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010018), strLine));
                                 EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010052);
                             }
                         }
@@ -692,15 +692,15 @@ namespace Evlelia.TroubleShooting.Service
                     // $$parseMethod:m;param:p;$$ COMMAND… The result carries only a key and
                     // values, with no TYPE or LABLE.
                     rg = new Regex("^post\\s+\\*\\*KEY:(.+?);\\*\\*\\s+\\$\\$parseMethod:(.+?);param:(.*?);\\$\\$\\s+(COMMAND.+)", RegexOptions.IgnoreCase);
-                    Match m1 = rg.Match(strLine);
-                    if (m1.Success)
+                    Match commandMatch = rg.Match(strLine);
+                    if (commandMatch.Success)
                     {
-                        GroupCollection gc1 = m1.Groups;
-                        preCondition.keyName = gc1[1].ToString().Trim();
+                        GroupCollection commandGroups = commandMatch.Groups;
+                        preCondition.keyName = commandGroups[1].ToString().Trim();
                         preCondition.valueList = new List<string>();
-                        string key_parseMethod = gc1[2].ToString().Trim();
-                        string toCommandParam = gc1[3].ToString().Trim();
-                        string key_paramValue = gc1[4].ToString().Trim();
+                        string key_parseMethod = commandGroups[2].ToString().Trim();
+                        string toCommandParam = commandGroups[3].ToString().Trim();
+                        string key_paramValue = commandGroups[4].ToString().Trim();
                         List<CommandItem> command = getCommandItems(key_paramValue);
                         echoXmlList = commandUtil.getEchoByCommand(command, deviceCommuniaction);
                         // As in GetCondition, literal params split on '^' are appended after the
@@ -708,9 +708,9 @@ namespace Evlelia.TroubleShooting.Service
                         if (!toCommandParam.Equals(""))
                         {
                             string[] toCommandParams = toCommandParam.Split("^^".ToArray(), StringSplitOptions.RemoveEmptyEntries);
-                            foreach (string item2 in toCommandParams)
+                            foreach (string commandParam in toCommandParams)
                             {
-                                echoXmlList.Add(item2.Trim());
+                                echoXmlList.Add(commandParam.Trim());
                             }
                         }
                         string[] param = new string[echoXmlList.Count];
@@ -726,7 +726,7 @@ namespace Evlelia.TroubleShooting.Service
                             {
                                 Lgr.Error(s);
                             }
-                            Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010021), strLine));
+                            Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010021), strLine));
                             EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010056);
                         }
                         // Post replies are always parsed as XML. The none, hide and notify
@@ -740,34 +740,34 @@ namespace Evlelia.TroubleShooting.Service
                         // section must end the line, and param must hold at least one non-blank
                         // value; those values alone become the Python arguments.
                         rg = new Regex("^post\\s+\\*\\*KEY:(.+?);\\*\\*\\s+\\$\\$parseMethod:(.+?);param:(.+?);\\$\\$$", RegexOptions.IgnoreCase);
-                        Match m2 = rg.Match(strLine);
-                        if (m2.Success)
+                        Match noCommandMatch = rg.Match(strLine);
+                        if (noCommandMatch.Success)
                         {
-                            GroupCollection gc2 = m2.Groups;
-                            preCondition.keyName = gc2[1].ToString().Trim();
+                            GroupCollection noCommandGroups = noCommandMatch.Groups;
+                            preCondition.keyName = noCommandGroups[1].ToString().Trim();
                             preCondition.valueList = new List<string>();
-                            string key_parseMethod = gc2[2].ToString().Trim();
-                            string toCommandParam = gc2[3].ToString().Trim();
-                            List<string> param1 = new List<string>();
+                            string key_parseMethod = noCommandGroups[2].ToString().Trim();
+                            string toCommandParam = noCommandGroups[3].ToString().Trim();
+                            List<string> paramList = new List<string>();
                             if (!toCommandParam.Equals(""))
                             {
                                 string[] toCommandParams = toCommandParam.Split("^^".ToArray(), StringSplitOptions.RemoveEmptyEntries);
-                                foreach (string item1 in toCommandParams)
+                                foreach (string commandParam in toCommandParams)
                                 {
-                                    param1.Add(item1.Trim());
+                                    paramList.Add(commandParam.Trim());
                                 }
                             }
                             else
                             {
                                 // An empty param in this form is logged under ERROR_CODE_200010027
                                 // and reported as ERROR_CODE_200010058.
-                                Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010027), strLine));
+                                Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010027), strLine));
                                 EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010058);
                             }
-                            string[] param = new string[param1.Count];
-                            for (int i = 0; i < param1.Count; i++)
+                            string[] param = new string[paramList.Count];
+                            for (int i = 0; i < paramList.Count; i++)
                             {
-                                param[i] = param1[i];
+                                param[i] = paramList[i];
                             }
                             dynamic ironPython = initRuntime.GetDPython();
                             string txt = ironPython.callPython(ironPython, key_parseMethod, param);
@@ -777,14 +777,14 @@ namespace Evlelia.TroubleShooting.Service
                                 {
                                     Lgr.Error(s);
                                 }
-                                Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010021), strLine));
+                                Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010021), strLine));
                                 EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010056);
                             }
                             parseTransferXml(preCondition, txt);
                         }
                         else
                         {
-                            Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010022), strLine));
+                            Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010022), strLine));
                             EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010053);
                         }
                     }
@@ -803,18 +803,18 @@ namespace Evlelia.TroubleShooting.Service
             }
             catch (Exception e)
             {
-                string abcs = e.Message;
+                string errorMessage = e.Message;
                 // Error handling matches GetCondition, except that generic failures are logged
                 // with the message for ERROR_CODE_200010026 before being mapped to
                 // ERROR_CODE_200010057.
-                if (abcs.StartsWith("@@preConditionError:"))
+                if (errorMessage.StartsWith("@@preConditionError:"))
                 {
                     foreach (string item in echoXmlList)
                     {
                         Lgr.Error(item);
                     }
-                    string[] abc ={abcs.Replace("@@preConditionError:","")};
-                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010063, abc);
+                    string[] errorArgs ={errorMessage.Replace("@@preConditionError:","")};
+                    EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010063, errorArgs);
                 }
                 else
                 {
@@ -823,7 +823,7 @@ namespace Evlelia.TroubleShooting.Service
                         Lgr.Error(item);
                     }
                     Lgr.Error(e.ToString());
-                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010026), strLine));
+                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010026), strLine));
                     EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010057);
                 }
             }
@@ -851,8 +851,7 @@ namespace Evlelia.TroubleShooting.Service
                     // and is reported as ERROR_CODE_200010028, like any Python failure.
                     throw new Exception();
                 }
-                string[] result = returnResult.Split(new char[] { ':' });
-                return result;
+                return returnResult.Split(new char[] { ':' });
             }
             catch (Exception e)
             {
@@ -876,7 +875,7 @@ namespace Evlelia.TroubleShooting.Service
                 CommandItem cmdItem = cUtil.parseCommandItem(item.Trim());
                 if (cmdItem == null)
                 { 
-                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage((int)ErrorCode.ERROR_CODE_200010109), item));
+                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(ErrorCode.ERROR_CODE_200010109), item));
                     EvleliaExceptionThrowHelper.Throw(ErrorCode.ERROR_CODE_200010054);                  
                 }
                 else

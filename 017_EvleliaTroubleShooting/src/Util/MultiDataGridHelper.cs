@@ -170,10 +170,10 @@ namespace Evlelia.TroubleShooting.Util
                 if (isList)
                 {
                     //遍历子节点，将子节点添加到集合中
-                    list.AddRange(item.Elements().Select(item1 => !item1.HasElements
-                                                                    ? item1.Value.Trim()
+                    list.AddRange(item.Elements().Select(child => !child.HasElements
+                                                                    ? child.Value.Trim()
                                                                     //递归
-                                                                    : GetExpandoFromXml(null, item1)));
+                                                                    : GetExpandoFromXml(null, child)));
                 }
                 else
                 {

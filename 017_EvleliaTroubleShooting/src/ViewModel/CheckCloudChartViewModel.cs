@@ -365,10 +365,10 @@ namespace Evlelia.TroubleShooting.ViewModel
                             string sY = (relativeY / yRatio).ToString(System.Globalization.CultureInfo.InvariantCulture);
                             // The text before the '.' is the integer part, so the pixel
                             // coordinates are truncated toward zero.
-                            string[] result = sX.Split('.');
-                            string[] result2 = sY.Split('.');
-                            int x = int.Parse(result[0]);
-                            int y = int.Parse(result2[0]);
+                            string[] xParts = sX.Split('.');
+                            string[] yParts = sY.Split('.');
+                            int x = int.Parse(xParts[0]);
+                            int y = int.Parse(yParts[0]);
                             int cropWidth = Math.Min(800, ImagePath.PixelWidth);//截取的宽度
                             int cropHeight = Math.Min(1150, ImagePath.PixelHeight);//截取的高度
                             int cropXCoordinate = 0;//截取区域左上角的X轴坐标

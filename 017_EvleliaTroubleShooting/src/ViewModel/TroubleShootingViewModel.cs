@@ -793,13 +793,13 @@ namespace Evlelia.TroubleShooting.ViewModel
         {
             get { return _clickProgressBarCommand ?? (_clickProgressBarCommand = new RelayCommand<MouseButtonEventArgs>(p =>
             {
-                var cs = ProcessStage;
+                var currentStage = ProcessStage;
                 // The clicked element's nearest ContentControl ancestor names the stage, for
                 // example "Stage2". CheckProcessStageCanClick allows only stages before the
                 // current one, and clicks are ignored while a gather or analysis thread runs.
-                var ccc = p.OriginalSource as System.Windows.DependencyObject;
-                var c = UiTools.FindAncestor<ContentControl>(ccc, null);
-                if (c == null || !CheckProcessStageCanClick(cs, c.Name))
+                var source = p.OriginalSource as System.Windows.DependencyObject;
+                var stageControl = UiTools.FindAncestor<ContentControl>(source, null);
+                if (stageControl == null || !CheckProcessStageCanClick(currentStage, stageControl.Name))
                 {
                     return;
                 }
@@ -808,11 +808,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                     return;
                 }
                 IsShowSelectScriptPopup = false;
-                if (c != null && c.Name.Any())
+                if (stageControl != null && stageControl.Name.Any())
                 {
                     // Only the last character is passed on, so "Stage2" reaches GotoStage(char) as
                     // '2'.
-                    GotoStage(c.Name.Last());
+                    GotoStage(stageControl.Name.Last());
                 }
             })); }
         }
@@ -910,23 +910,23 @@ namespace Evlelia.TroubleShooting.ViewModel
                 deleteResouce(devResId, scrResId);
 
                 //标杆设备分支
-                var device1 = ob as Device;
-                if (device1 != null)
+                var savedDevice = ob as Device;
+                if (savedDevice != null)
                 {
                     // A Permanent device entry under a fresh id; if the resource service refuses
                     // it, its message becomes stage one's failure text.
                     devResId = new object();
-                    var res = new ResDevice(device1, devResId, ResUsageType.Permanent, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_oneStep"), device1.CompositeName));
+                    var res = new ResDevice(savedDevice, devResId, ResUsageType.Permanent, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_oneStep"), savedDevice.CompositeName));
                     string resMessage = "";
                     if (_resService.TryAddRes(res, ref resMessage))
                     {
                         // Login and the version query both run before SelectedDevice is set, so a
                         // failure leaves the previous selection untouched until the stage-one
                         // reset in the catch blocks.
-                        deviceCommuniaction = loginDevice(device1);
+                        deviceCommuniaction = loginDevice(savedDevice);
 
                         //继续后续操作
-                        getTypeAndVersion(device1, deviceCommuniaction);
+                        getTypeAndVersion(savedDevice, deviceCommuniaction);
                     }
                     else
                     {
@@ -984,18 +984,18 @@ namespace Evlelia.TroubleShooting.ViewModel
                         tempDevVM.DeviceName = vm.DeviceName;
                         tempDevVM.IsProxyEnabled = vm.IsProxyEnabled;
                         tempDevVM.IsAdminEnable = vm.IsAdminEnable;
-                        var modelVm1= new List<DeviceProxy>();
+                        var proxies= new List<DeviceProxy>();
                         foreach (var m in vm.ProxiesVm.ResultProxies)
                         {
                             // Each proxy is rebuilt as a DeviceProxy with id -20, so
                             // tempDevVM.ProxiesVm can be constructed from the list.
-                            var x = new DeviceProxy(-20, m.ProxyLevel, m.ProxyType, m.LoginMode, m.IP, m.Port,
+                            var proxy = new DeviceProxy(-20, m.ProxyLevel, m.ProxyType, m.LoginMode, m.IP, m.Port,
                                 m.UserName, m.Password); 
-                            modelVm1.Add(x);
+                            proxies.Add(proxy);
                         }
 
 
-                        tempDevVM.ProxiesVm = new ProxiesViewModel(modelVm1, null);
+                        tempDevVM.ProxiesVm = new ProxiesViewModel(proxies, null);
 
                         deviceCommuniaction = loginDevice(vm);
 
@@ -1209,8 +1209,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                     Thread thread = new Thread(UserDataRecordThread);
                     thread.Start();
                     //上传脚本数据
-                    Thread thread2 = new Thread(UserScriptDataRecordThread);
-                    thread2.Start(selectScript.ScriptName);
+                    Thread scriptDataThread = new Thread(UserScriptDataRecordThread);
+                    scriptDataThread.Start(selectScript.ScriptName);
                     //确认后的显示界面
                     var gatherTypeList = new List<string>();
                     foreach (var k in selectScriptTemp.TypeDic)
@@ -1322,30 +1322,30 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 // folder matched to the device.
                                 if (selectScriptTemp.TypeDic.First().Value.Count > 0)
                                 {
-                                    var ui = new ObservableCollection<ScriptDetail>();
-                                    var ss = selectScriptTemp.TypeDic.First().Value;
-                                    foreach (var t in ss)
+                                    var scriptDetails = new ObservableCollection<ScriptDetail>();
+                                    var typeNames = selectScriptTemp.TypeDic.First().Value;
+                                    foreach (var t in typeNames)
                                     {
-                                        var s1 = new ScriptDetail();
-                                        s1.TargetDeviceType = t+".gather.txt";
-                                        s1.ScriptContent = util.readGatherCmd(selectScriptTemp.ScriptDir + "." + selectScriptTemp.TypeDic.First().Key + "." + t+".gather.txt");
-                                        ui.Add(s1);
+                                        var scriptDetail = new ScriptDetail();
+                                        scriptDetail.TargetDeviceType = t+".gather.txt";
+                                        scriptDetail.ScriptContent = util.readGatherCmd(selectScriptTemp.ScriptDir + "." + selectScriptTemp.TypeDic.First().Key + "." + t+".gather.txt");
+                                        scriptDetails.Add(scriptDetail);
                                     }
                                     var page = new CheckFrozenScriptView();
                                     var pageVM = page.DataContext as CheckFrozenScriptViewModel;
-                                    pageVM.InitParams(page, ui, "预览脚本");
+                                    pageVM.InitParams(page, scriptDetails, "预览脚本");
                                     _notifyService.ShowPopup(page);
                                 }
                                 else
                                 {
-                                    var ui = new ObservableCollection<ScriptDetail>();
-                                    var s1 = new ScriptDetail();
-                                    s1.TargetDeviceType = "gather.txt";
-                                    s1.ScriptContent = util.readGatherCmd(selectScriptTemp.ScriptDir + "." + selectScriptTemp.TypeDic.First().Key+".gather.txt");
-                                    ui.Add(s1);
+                                    var scriptDetails = new ObservableCollection<ScriptDetail>();
+                                    var scriptDetail = new ScriptDetail();
+                                    scriptDetail.TargetDeviceType = "gather.txt";
+                                    scriptDetail.ScriptContent = util.readGatherCmd(selectScriptTemp.ScriptDir + "." + selectScriptTemp.TypeDic.First().Key+".gather.txt");
+                                    scriptDetails.Add(scriptDetail);
                                     var page = new CheckFrozenScriptView();
                                     var pageVM = page.DataContext as CheckFrozenScriptViewModel;
-                                    pageVM.InitParams(page, ui, "预览脚本");
+                                    pageVM.InitParams(page, scriptDetails, "预览脚本");
                                     _notifyService.ShowPopup(page);
                                 }
                             }
@@ -1353,12 +1353,12 @@ namespace Evlelia.TroubleShooting.ViewModel
                             {
                                 // A custom script previews its single gather.txt in the custom
                                 // preview dialog.
-                                var s1 = new ScriptDetail();
-                                s1.TargetDeviceType = SelectedScript.ScriptName;
-                                s1.ScriptContent = util.readGatherCmd(SelectedScript.ScriptDir + "\\gather.txt");
+                                var scriptDetail = new ScriptDetail();
+                                scriptDetail.TargetDeviceType = SelectedScript.ScriptName;
+                                scriptDetail.ScriptContent = util.readGatherCmd(SelectedScript.ScriptDir + "\\gather.txt");
                                 var page = new CheckCustomScriptView();
                                 var pageVM = page.DataContext as CheckCustomScriptViewModel;
-                                pageVM.InitParams(page, s1, "预览脚本");
+                                pageVM.InitParams(page, scriptDetail, "预览脚本");
                                 _notifyService.ShowPopup(page);
                             }
                         }
@@ -1702,13 +1702,13 @@ namespace Evlelia.TroubleShooting.ViewModel
                 }
                 var resMessage = "";
                 scrResId = new object();
-                var res1 = new ResScript(SelectedScript, scrResId, ResUsageType.Temporary, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_threeStep_scr"), SelectedScript.ScriptName));
-                var resMessage1 = "";
+                var scriptRes = new ResScript(SelectedScript, scrResId, ResUsageType.Temporary, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_threeStep_scr"), SelectedScript.ScriptName));
+                var scriptResMessage = "";
                 if (_resService.TryAddRes(res, ref resMessage))
                 {
                     // The script entry is added without checking its result; only the device entry
                     // decides whether the step proceeds.
-                    _resService.TryAddRes(res1, ref resMessage1);
+                    _resService.TryAddRes(scriptRes, ref scriptResMessage);
                     //检验内存和Cpu利用率是否满足要求
 
                     bool IsCpuUseful = _iprPreContionService.ISCPURate(deviceCommuniaction, pythonRuntime);
@@ -1728,11 +1728,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                         {
                             //1.如果是冻结脚本且有角色文件夹，读preCondition.txt获取role
 
-                            GatherScriptFrozen temp1 = (GatherScriptFrozen)SelectedScript;
+                            GatherScriptFrozen frozenScript = (GatherScriptFrozen)SelectedScript;
                             // Role subfolders: the first prompt is a single combo box keyed
                             // "^^role" listing the role names, shown as small step 0. Choosing a
                             // role selects the preCondition and gather files in confirmStart.
-                            if (temp1.TypeDic.First().Value.Count > 0)
+                            if (frozenScript.TypeDic.First().Value.Count > 0)
                             {
                                 Lgr.Debug("如果存在角色文件夹");
                                 var firstinfo = new TransferInfo();
@@ -1740,7 +1740,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 firstinfo.label = "请选择设备角色";
                                 firstinfo.type = "comboBox";
                                 firstinfo.valueList = new List<string>();
-                                foreach (var p in temp1.TypeDic.First().Value)
+                                foreach (var p in frozenScript.TypeDic.First().Value)
                                 {
                                     firstinfo.valueList.Add(p);
                                 }
@@ -1998,10 +1998,10 @@ namespace Evlelia.TroubleShooting.ViewModel
 
 
             // The step number and its answers travel to the worker as a one-entry dictionary.
-            var a = new Dictionary<int, System.Collections.Generic.List<TransferInfo>>();
-            a.Add(step, infos);
+            var stepAnswers = new Dictionary<int, System.Collections.Generic.List<TransferInfo>>();
+            stepAnswers.Add(step, infos);
             thread = new Thread(confirmStart);
-            thread.Start(a);
+            thread.Start(stepAnswers);
         }
 
         private void confirmStart(object obj)
@@ -2012,7 +2012,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             {
                 int max = -1;
 
-                var a = (Dictionary<int, System.Collections.Generic.List<TransferInfo>>)obj;
+                var stepAnswers = (Dictionary<int, System.Collections.Generic.List<TransferInfo>>)obj;
                 //0.初始化
                 if (receiveList.Count != 0)
                 {
@@ -2025,8 +2025,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                 }
                 // receiveList is re-pointed at this block's answers after the previous lists were
                 // emptied in place.
-                receiveList = a.Values.First();
-                int step = a.Keys.First();
+                receiveList = stepAnswers.Values.First();
+                int step = stepAnswers.Keys.First();
 
                 //登陆设备
                 //如果是标杆设备
@@ -2138,11 +2138,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                     // max is the last key of preConditionDic, taken as the final small step. Saved
                     // answers from this step onward are discarded, stopping at the first missing
                     // step: with steps 1 to 4 saved, confirming step 2 again drops 2, 3 and 4.
-                    for (int step2 = step; step2 <= max; step2++)
+                    for (int laterStep = step; laterStep <= max; laterStep++)
                     {
-                        if (saveStepsDic.ContainsKey(step2))
+                        if (saveStepsDic.ContainsKey(laterStep))
                         {
-                            saveStepsDic.Remove(step2);
+                            saveStepsDic.Remove(laterStep);
                         }
                         else
                         {
@@ -2344,7 +2344,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             try
             {
                 int max = -1;
-                var a = (Dictionary<int, System.Collections.Generic.List<TransferInfo>>)obj;
+                var stepAnswers = (Dictionary<int, System.Collections.Generic.List<TransferInfo>>)obj;
                 //0.初始化
                 if (receiveList.Count != 0)
                 {
@@ -2356,8 +2356,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                     sendList.RemoveRange(0, sendList.Count);
                 }
 
-                receiveList = a.Values.First();
-                int step = a.Keys.First();
+                receiveList = stepAnswers.Values.First();
+                int step = stepAnswers.Keys.First();
 
                 //登陆设备
                 //如果是标杆设备
@@ -2450,11 +2450,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                 {
                     //1.1如果有保存之前步骤，删除下一步在保存中的数据
                     max = preConditionDic.Keys.Last();
-                    for (int step2 = step; step2 <= max; step2++)
+                    for (int laterStep = step; laterStep <= max; laterStep++)
                     {
-                        if (saveStepsDic.ContainsKey(step2))
+                        if (saveStepsDic.ContainsKey(laterStep))
                         {
-                            saveStepsDic.Remove(step2);
+                            saveStepsDic.Remove(laterStep);
                         }
                         else
                         {
@@ -2652,8 +2652,8 @@ namespace Evlelia.TroubleShooting.ViewModel
             }
             var resMessage = "";
             scrResId = new object();
-            var res1 = new ResScript(SelectedScript, scrResId, ResUsageType.Temporary, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_fourStep_scr"), SelectedScript.ScriptName));
-            var resMessage1 = "";
+            var scriptRes = new ResScript(SelectedScript, scrResId, ResUsageType.Temporary, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_fourStep_scr"), SelectedScript.ScriptName));
+            var scriptResMessage = "";
             if (_resService.TryAddRes(res, ref resMessage))
             {
                 // Buttons for a running gather: pause and stop on; start, preview and analysis
@@ -2667,7 +2667,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 IsStop = false;
 
                 //1.1添加采集资源
-                _resService.TryAddRes(res1, ref resMessage1);
+                _resService.TryAddRes(scriptRes, ref scriptResMessage);
                 StreamReader reader = null;
 
                
@@ -2722,10 +2722,10 @@ namespace Evlelia.TroubleShooting.ViewModel
                                      "\\gatherResult\\" + SelectedScript.ScriptName;
                     }
                     string path = resultPath + "\\" + dateStr + ".txt";
-                    DirectoryInfo folder1 = new DirectoryInfo(resultPath);
-                    if (!folder1.Exists)
+                    DirectoryInfo resultFolder = new DirectoryInfo(resultPath);
+                    if (!resultFolder.Exists)
                     {
-                        folder1.Create();
+                        resultFolder.Create();
                     }
                     // Opened for appending with UTF-8; the file is rewritten with a header after
                     // the loop.
@@ -3030,8 +3030,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                         // otherwise it sleeps until the next minute boundary. With totalTime 300
                         // and 50 s elapsed, 110 < 300, so at second 37 the thread sleeps 23 s. The
                         // default of 60 always stops after one pass.
-                        var span2 = DateTime.Now.Subtract(startTime);
-                        timeRecord = span2.TotalSeconds;
+                        var elapsed = DateTime.Now.Subtract(startTime);
+                        timeRecord = elapsed.TotalSeconds;
                         if (timeRecord + 60 >= totalTime)
                         {
                             break;
@@ -3204,16 +3204,16 @@ namespace Evlelia.TroubleShooting.ViewModel
                     }
                     else
                     {
-                        var span2 = DateTime.Now.Subtract(startTime);
-                        if (span2.TotalSeconds >= g.arg)
+                        var elapsed = DateTime.Now.Subtract(startTime);
+                        if (elapsed.TotalSeconds >= g.arg)
                         {
                             StepFourGatherDetails += "暂停结束\n";
                             IsPauseGather = false;
                             return;
                         }
-                        else if ((int)span2.TotalSeconds % 10 < 2)
+                        else if ((int)elapsed.TotalSeconds % 10 < 2)
                         {
-                            StepFourGatherDetails += "还剩" + (g.arg - (int)span2.TotalSeconds) + "秒自动继续采集\n";
+                            StepFourGatherDetails += "还剩" + (g.arg - (int)elapsed.TotalSeconds) + "秒自动继续采集\n";
                         }
                     }
                     System.Threading.Thread.Sleep(2000);//两秒检查一次
@@ -3314,10 +3314,10 @@ namespace Evlelia.TroubleShooting.ViewModel
                         }
                         if (IsSetTime)
                         {
-                            var span2 = DateTime.Now.Subtract(startTime);
+                            var elapsed = DateTime.Now.Subtract(startTime);
                             // A timed capture ends by clearing the pause flag, which the next turn
                             // treats as a resume; the buttons stay off until finally.
-                            if (span2.TotalSeconds >= debugItem.arg)
+                            if (elapsed.TotalSeconds >= debugItem.arg)
                             {
                                 Lgr.Debug("超时：debugItem.arg：" + debugItem.arg);
                                 IsPauseGather = false;
@@ -3331,8 +3331,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 // showTime is reset each time a line is logged. Since each turn
                                 // reads for about 2 seconds, the next line appears when the
                                 // seconds part of the time since then reaches 10 or 11.
-                                StepFourGatherDetails += "debug还剩" + (debugItem.arg - (int)span2.TotalSeconds) + "秒\n";
-                                Lgr.Debug(string.Format("离debug完成还差时间{0}s", debugItem.arg - (int)span2.TotalSeconds));
+                                StepFourGatherDetails += "debug还剩" + (debugItem.arg - (int)elapsed.TotalSeconds) + "秒\n";
+                                Lgr.Debug(string.Format("离debug完成还差时间{0}s", debugItem.arg - (int)elapsed.TotalSeconds));
                             }
                         }
                     }
@@ -3581,9 +3581,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                     // Start, analysis and direct analysis stay disabled until startAnalysis
                     // finishes.
                     scrResId = new object();
-                    var res1 = new ResScript(SelectedScript, scrResId, ResUsageType.Temporary, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_fiveStep_scr"), SelectedScript.ScriptName));
-                    var resMessage1 = "";
-                    _resService.TryAddRes(res1, ref resMessage1);
+                    var scriptRes = new ResScript(SelectedScript, scrResId, ResUsageType.Temporary, String.Format(LocalMessageManager.Instance.GetMessage("TroubleShoot_fiveStep_scr"), SelectedScript.ScriptName));
+                    var scriptResMessage = "";
+                    _resService.TryAddRes(scriptRes, ref scriptResMessage);
                     IsStartGather = false;
                     IsStartAnalysis = false;
                     IsDirectlyAnalyze = false;
@@ -4068,18 +4068,18 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // Only backward moves are taken: '2' gives 5 + (2 − 1) × 20 = 25, which is
                 // accepted only while progress is above 25. A non-digit character makes Convert
                 // throw, and the exception is logged.
-                var ddd = DefaultProcessProgress + ((Convert.ToInt32(stage.ToString())) - 1) * ProcessStep;
-                if (ddd < ProcessProgress)
+                var targetProgress = DefaultProcessProgress + ((Convert.ToInt32(stage.ToString())) - 1) * ProcessStep;
+                if (targetProgress < ProcessProgress)
                 {
                     // Going back to stage three runs StepTwoNextStepCommand again, so the prompts
                     // are rebuilt from the device instead of reusing the old blocks.
-                    if (ProcessStageHelper.ValueToStage(ddd) == ProcessStage.Stage3)
+                    if (ProcessStageHelper.ValueToStage(targetProgress) == ProcessStage.Stage3)
                     {
                         StepTwoNextStepCommand.Execute(null);
                     }
                     else
                     {
-                        ProcessProgress = ddd;
+                        ProcessProgress = targetProgress;
                         ShallExpandStepOne = ProcessStageHelper.ValueToStage(ProcessProgress) == ProcessStage.Stage1;
                         ShallExpandStepTwo = ProcessStageHelper.ValueToStage(ProcessProgress) == ProcessStage.Stage2;
                         ShallExpandStepThree = ProcessStageHelper.ValueToStage(ProcessProgress) == ProcessStage.Stage3;
@@ -4346,7 +4346,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     deviceProxy.SetProxyNumber(device.DeviceProxies().Count);
                     foreach (var p in device.DeviceProxies())
                     {
-                        deviceProxy.SetProxyConfig((int)p.ProxyLevel, p.LoginType.ToString().ToLower(), p.ProxyAddress,
+                        deviceProxy.SetProxyConfig(p.ProxyLevel, p.LoginType.ToString().ToLower(), p.ProxyAddress,
                             p.ProxyPort.ToString(), p.ProxyUsername, p.ProxyPassword, p.ProxyType.ToString());
                     }
                     deviceCommuniaction = new NewDeviceCommunication(devconfig, deviceProxy);
@@ -4449,7 +4449,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     {
                         // Proxy login mode and type are stored in short form and mapped to enums
                         // here, and each stored proxy password is decrypted before use.
-                        deviceProxy.SetProxyConfig((int)p.ProxyLevel, p.LoginMode.MapProxyLoginModeShortToEnum().ToString().ToLower(), p.IP,
+                        deviceProxy.SetProxyConfig(p.ProxyLevel, p.LoginMode.MapProxyLoginModeShortToEnum().ToString().ToLower(), p.IP,
                             p.Port.ToString(), p.UserName, SecretHelper.DecryptPasswordStr(p.Password), p.ProxyType.MapProxyTypeShortToEnum().ToString());
                     }
                     deviceCommuniaction = new NewDeviceCommunication(devconfig, deviceProxy);

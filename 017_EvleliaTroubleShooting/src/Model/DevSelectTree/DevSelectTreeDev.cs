@@ -26,9 +26,9 @@ namespace Evlelia.TroubleShooting.Model.DevSelectTree
 
         public bool UpdateVisibility(string text)
         {
-            var text1 = text.ToLower();
-            ShallVisible = TargetDevice.DeviceAddress.ToLower().Contains(text1) ||
-                           TargetDevice.DeviceName.ToLower().Contains(text1);
+            var matchText = text.ToLower();
+            ShallVisible = TargetDevice.DeviceAddress.ToLower().Contains(matchText) ||
+                           TargetDevice.DeviceName.ToLower().Contains(matchText);
             return ShallVisible;
         }
     }
