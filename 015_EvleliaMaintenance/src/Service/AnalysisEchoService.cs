@@ -85,7 +85,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error("python解析失败："+e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030047);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.TECHANNOCONTENT_GET_FAILED);
                 return null;   
             }
         }

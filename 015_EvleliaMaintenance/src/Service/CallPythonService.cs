@@ -32,7 +32,7 @@ namespace Evlelia.Maintenance.Service
                 //若没有匹配到，则返回""
                 if (scriptFileName.Equals(""))
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030004);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.SELECT_DEVVICE_SCRIPT_NOTMATCH);
                 }
                 return path + "\\" + scriptFileName;
             }
@@ -43,7 +43,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030005);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOCATE_TROUBLESCRIPT_BYTYPE_FAILED);
                 return null;
             }
         }

@@ -8,6 +8,7 @@ using Evlelia.Maintenance.Model.preContidion;
 using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Maintenance.Util;
 using log4net;
+using Evlelia.Maintenance.Model;
 
 namespace Evlelia.Maintenance.Service
 {
@@ -46,7 +47,7 @@ namespace Evlelia.Maintenance.Service
                         if (subSysTitle.Equals("") || subSysTempList.Count == 0 || !subSysTempList[0].Contains("@@")
                             || (!subSysTempList[0].ToUpper().StartsWith("SUBSYS_COMMAND")))
                         {
-                            EvleliaExceptionThrowHelper.Throw(230030006);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.SUBSYSTEM_COMMAND_ERROR);
                             continue;
                         }
                         //截取2个@@之间的关键字
@@ -109,7 +110,7 @@ namespace Evlelia.Maintenance.Service
                         else
                         {
                             //子系统模板命令格式不正确
-                            EvleliaExceptionThrowHelper.Throw(230030007);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.SUB_SYSTEM_STR_MUST_DYNAMICKEY);
                         }
                         subSysTempList.Clear();
                         variableValues.Clear();
@@ -133,7 +134,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030008);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXTEND_GATHERCMD_FAILED);
                 return null;
             }
         }
@@ -189,7 +190,7 @@ namespace Evlelia.Maintenance.Service
                         CommandItem cmdItem = commandUtil.parseCommandItem(gatherCmdStr);
                         if (cmdItem == null)
                         {
-                            EvleliaExceptionThrowHelper.Throw(230030011);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.PARSE_PRECONDITION_COMMAND_FAILED);
                             continue;
                         }
                         gatherCmdList.Add(cmdItem);
@@ -199,7 +200,7 @@ namespace Evlelia.Maintenance.Service
                 CommandItem commandItem = commandUtil.parseCommandItem(cmdStr);
                 if (commandItem == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030011);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.PARSE_PRECONDITION_COMMAND_FAILED);
                     return gatherCmdList;
                 }
                 gatherCmdList.Add(commandItem);
@@ -212,7 +213,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030009);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXTEND_GATHERONECMD_FAILED);
                 return null;
             }
         }

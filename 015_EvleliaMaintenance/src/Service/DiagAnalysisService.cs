@@ -54,7 +54,7 @@ namespace Evlelia.Maintenance.Service
             {
                 if (device == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030038);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
                 }
 
                 string port = "";
@@ -146,7 +146,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (loginstate == NewDeviceCommunication.DeviceCommunicationEnum.失败)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030038); //登入设备失败。
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL); //登入设备失败。
                 }
                 if (device.IsAdminAccessEnable)
                 {
@@ -170,7 +170,7 @@ namespace Evlelia.Maintenance.Service
                     if (level != NewDeviceCommunication.DeviceCommunicationEnum.成功)
                     {
                         is3PreSuccess = false;
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEGE_FAILED));
                     }
                 }
                 return dc;
@@ -188,7 +188,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230030038, e);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL, e);
                 return null;
             }
         }
@@ -285,7 +285,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (loginstate != NewDeviceCommunication.DeviceCommunicationEnum.成功)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230000002); //登入设备失败。
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED); //登入设备失败。
                 }
                 if (vm.IsAdminEnable)
                 {
@@ -309,7 +309,7 @@ namespace Evlelia.Maintenance.Service
                     if (level != NewDeviceCommunication.DeviceCommunicationEnum.成功)
                     {
                         is3PreSuccess = false;
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEGE_FAILED));
                     }
                 }
                 return dc;
@@ -327,7 +327,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230030049);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.TEMP_DEVICE_PARAM_LOAD_FAILED);
                 return null;
             }
         }
@@ -392,12 +392,12 @@ namespace Evlelia.Maintenance.Service
                         }
                         else
                         {
-                            errorCode = 230050041;
+                            errorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_UNSUPPORT_PLAT_ERROR;
                         }
                     }
                     else
                     {
-                        errorCode = 230050038;
+                        errorCode = EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_VERSION_ERROR;
                     }
                     if (errorCode != 0)
                     {
@@ -414,12 +414,12 @@ namespace Evlelia.Maintenance.Service
                             }
                             else
                             {
-                                EvleliaExceptionThrowHelper.Throw(230050041);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_UNSUPPORT_PLAT_ERROR);
                             }
                         }
                         else
                         {
-                            EvleliaExceptionThrowHelper.Throw(230050038);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_VERSION_ERROR);
                         }
                     }
                     else if (errorCode != 0)
@@ -429,7 +429,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 else
                 {
-                    EvleliaExceptionThrowHelper.Throw(230050021);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_CONNECT_DEVICE_ERROR);
                 }
 
                 return res;
@@ -497,14 +497,14 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (version == "")
                 {
-                    EvleliaExceptionThrowHelper.Throw(230040016);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_GET_DEVICE_VERSION_FAIL);
                 }
                 return version;
             }
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230040016);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_GET_DEVICE_VERSION_FAIL);
                 return null;
             }
         }
@@ -558,7 +558,7 @@ namespace Evlelia.Maintenance.Service
                     if (failMsg != "")
                     {
                         Lgr.Info(failMsg);
-                        EvleliaExceptionThrowHelper.Throw(230050043, failMsg);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_CPUORMEMORY_FAIL, failMsg);
                     }
 
 
@@ -567,13 +567,13 @@ namespace Evlelia.Maintenance.Service
                     diagCollectDevice.StorageInfo = GetStorageInfo(back);
                     if (string.IsNullOrWhiteSpace(diagCollectDevice.StorageInfo))
                     {
-                        EvleliaExceptionThrowHelper.Throw(230050044);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_GETSTORAGE_FAIL);
                     }
 
                     string checkStorage = CheckStorage(diagCollectDevice.StorageInfo);
                     if (!string.IsNullOrWhiteSpace(checkStorage))
                     {
-                        EvleliaExceptionThrowHelper.Throw(230050045, checkStorage);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_LOWSTORAGE, checkStorage);
                     }
                 }
                 catch (EvleliaException)
@@ -583,7 +583,7 @@ namespace Evlelia.Maintenance.Service
                 catch (Exception ex)
                 {
                     Lgr.Error(ex);
-                    EvleliaExceptionThrowHelper.Throw(230050046);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_GETCPUMEMSTOR_FAIL);
                 }
                 #endregion
 
@@ -609,8 +609,8 @@ namespace Evlelia.Maintenance.Service
                 {
                     //230050022  Only one user can display diagnostic information at the same time.
                     //maintenance_diag_diagnostic_limit  Only one user can display diagnostic information at the same time.
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230050022));
-                    EvleliaExceptionThrowHelper.Throw(230050022);
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ONLY_ONE_USER_CAN_DISPLAY_SAME_TIME));
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ONLY_ONE_USER_CAN_DISPLAY_SAME_TIME);
                 }
                 else
                 {
@@ -665,7 +665,7 @@ namespace Evlelia.Maintenance.Service
                             }
                             else
                             {
-                                EvleliaExceptionThrowHelper.Throw(230050026);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_SUPPORT_DEVICE);
                             }
                         }
                         else//New traffic diagnostic in DM
@@ -689,7 +689,7 @@ namespace Evlelia.Maintenance.Service
                             }
                             else
                             {
-                                EvleliaExceptionThrowHelper.Throw(230050026);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_SUPPORT_DEVICE);
                             }
 
                         }
@@ -711,7 +711,7 @@ namespace Evlelia.Maintenance.Service
                             DeleteDeviceDiagFile(deviceCommunication, NewDeviceCommunication.DeviceCommunicationEnum.Login_Not_Start, deviceFileName);
 
                             Lgr.Error(e);
-                            EvleliaExceptionThrowHelper.Throw(230050027);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_GENERATE_DIAG_TIMEOUT);
                         }
 
                         //Adjust if device space is not enough in 24 10/16
@@ -726,8 +726,8 @@ namespace Evlelia.Maintenance.Service
                                 if (new Regex(xn.InnerText, RegexOptions.IgnoreCase).IsMatch(outInfo))
                                 {
                                     DeleteDeviceDiagFile(deviceCommunication, NewDeviceCommunication.DeviceCommunicationEnum.Login_Not_Start, deviceFileName);
-                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230050029));
-                                    EvleliaExceptionThrowHelper.Throw(230050029);
+                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_MEMORY_INSUFFICIENT));
+                                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_MEMORY_INSUFFICIENT);
                                 }
                             }
                         }
@@ -744,8 +744,8 @@ namespace Evlelia.Maintenance.Service
 
                         if (outInfo.Contains("Only one user can display diagnostic information at the same time."))
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230050022));
-                            EvleliaExceptionThrowHelper.Throw(230050022);
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ONLY_ONE_USER_CAN_DISPLAY_SAME_TIME));
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ONLY_ONE_USER_CAN_DISPLAY_SAME_TIME);
                         }
                         else
                         {
@@ -769,8 +769,8 @@ namespace Evlelia.Maintenance.Service
                                 catch (Exception e)
                                 {
                                     Lgr.Error(e);
-                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230050030));
-                                    EvleliaExceptionThrowHelper.Throw(230050030);
+                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_GENERATE_DIAG_ERROR));
+                                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_GENERATE_DIAG_ERROR);
                                 }
 
                                 if (currentWorker.CancellationPending)
@@ -877,22 +877,22 @@ namespace Evlelia.Maintenance.Service
                                             }
                                             else
                                             {
-                                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050028));
-                                                EvleliaExceptionThrowHelper.Throw(230050028);
+                                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DOWNLOAD_DIAGNOSTIC_FILE_ERROR));
+                                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DOWNLOAD_DIAGNOSTIC_FILE_ERROR);
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230050028));
-                                        EvleliaExceptionThrowHelper.Throw(230050028);
+                                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DOWNLOAD_DIAGNOSTIC_FILE_ERROR));
+                                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DOWNLOAD_DIAGNOSTIC_FILE_ERROR);
                                     }
                                 }
                                 else
                                 {
                                     //230020007	登入FTP服务器失败
-                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230020007));
-                                    EvleliaExceptionThrowHelper.Throw(230020007);
+                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_FTP_FAILED));
+                                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_FTP_FAILED);
                                 }
                             }
                             catch (EvleliaException e)
@@ -903,7 +903,7 @@ namespace Evlelia.Maintenance.Service
                             catch (Exception e)
                             {
                                 Lgr.Error(e);
-                                EvleliaExceptionThrowHelper.Throw(230050028);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DOWNLOAD_DIAGNOSTIC_FILE_ERROR);
                             }
                             finally
                             {
@@ -957,7 +957,7 @@ namespace Evlelia.Maintenance.Service
                             catch (Exception ex)
                             {
                                 Lgr.Error(ex);
-                                EvleliaExceptionThrowHelper.Throw(230050037);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_COLLECT_COPY_FTP_TEMP_FILE_ERROR);
                             }
 
 
@@ -1005,8 +1005,8 @@ namespace Evlelia.Maintenance.Service
                     }
                     else//wrong command 
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230050020));
-                        EvleliaExceptionThrowHelper.Throw(230050020);
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DISPLAY_COMMAND_NO_REPONSE));
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DISPLAY_COMMAND_NO_REPONSE);
                         //230050020	未捕捉到搜集命令的响应，搜集诊断信息执行失败！
                     }
                 }
@@ -1033,7 +1033,7 @@ namespace Evlelia.Maintenance.Service
                 res.ErrorDesc = me.Message;
                 if (!is3PreSuccess)
                 {
-                    res.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050040) + "\n" + res.ErrorDesc;
+                    res.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.MAINTENANCE_GET_3_PRIVILEGE_FAILED) + "\n" + res.ErrorDesc;
                 }
 
                 if (currentWorker.CancellationPending)
@@ -1051,7 +1051,7 @@ namespace Evlelia.Maintenance.Service
                 res.ErrorDesc = e.Message;
                 if (!is3PreSuccess)
                 {
-                    res.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050040) + "\n" + res.ErrorDesc;
+                    res.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.MAINTENANCE_GET_3_PRIVILEGE_FAILED) + "\n" + res.ErrorDesc;
                 }
 
                 if (currentWorker.CancellationPending)
@@ -1134,7 +1134,7 @@ namespace Evlelia.Maintenance.Service
             }
             else
             {
-                EvleliaExceptionThrowHelper.Throw(230050047);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_GETCPU_FAIL);
             }
             return false;
 
@@ -1166,7 +1166,7 @@ namespace Evlelia.Maintenance.Service
             }
             else
             {
-                EvleliaExceptionThrowHelper.Throw(230050048);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_GETMEMORY_FAIL);
             }
             return false;
         }
@@ -1333,16 +1333,16 @@ namespace Evlelia.Maintenance.Service
                         {
                             if (outPutData.Contains("Unknown Comware version device.") || outPutData.Contains("It's not a valid diagnostic-info file. Check the file please.") || !File.Exists(xmlFile))
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050023));
-                                EvleliaExceptionThrowHelper.Throw(230050023);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE);
                             }
                         }
                         else
                         {
                             if (outPutData.Contains("Unknown Comware version device.") || outPutData.Contains("It's not a valid diagnostic-info file. Check the file please.") || !File.Exists(xmlFile))
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050026));
-                                EvleliaExceptionThrowHelper.Throw(230050026);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_SUPPORT_DEVICE));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_SUPPORT_DEVICE);
                             }
                         }
                     }
@@ -1370,7 +1370,7 @@ namespace Evlelia.Maintenance.Service
                             Lgr.Debug(e2);
                         }
                         Lgr.Error(e);
-                        EvleliaExceptionThrowHelper.Throw(230050024);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_START_ANALYSIS_PROCESS_FAILED);
                     }
                     try
                     {
@@ -1466,13 +1466,13 @@ namespace Evlelia.Maintenance.Service
                     catch (Exception e)
                     {
                         Lgr.Error(e);
-                        EvleliaExceptionThrowHelper.Throw(230050009, e);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_XML_ANALYSIS_ERROR, e);
                     }
                 }
                 else
                 {
-                    Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(230050010), fileName));
-                    EvleliaExceptionThrowHelper.Throw(230050010, fileName);
+                    Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING), fileName));
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING, fileName);
                 }
                 return res;
             }
@@ -1595,8 +1595,8 @@ namespace Evlelia.Maintenance.Service
                             if (outPutData.Contains("Unknown Comware version device.") || outPutData.Contains("It's not a valid diagnostic-info file. Check the file please.") || !File.Exists(Path.Combine(targetDir,outFileName)))
                             {
                                 //230050023	诊断工具未能识别该诊断文件。
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050023));
-                                EvleliaExceptionThrowHelper.Throw(230050023);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE);
                             }
                         }
                         else
@@ -1604,8 +1604,8 @@ namespace Evlelia.Maintenance.Service
                             if (outPutData.Contains("Unknown Comware version device.") || outPutData.Contains("It's not a valid diagnostic-info file. Check the file please.") || !File.Exists(Path.Combine(targetDir, outFileName)))
                             {
                                 //230050026	设备诊断文件可能发生了变化，请重新采集后再试。
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050026));
-                                EvleliaExceptionThrowHelper.Throw(230050026);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_SUPPORT_DEVICE));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_SUPPORT_DEVICE);
                             }
                         }
                     }
@@ -1633,14 +1633,14 @@ namespace Evlelia.Maintenance.Service
                             Lgr.Debug(e2);
                         }
                         Lgr.Error(e);
-                        EvleliaExceptionThrowHelper.Throw(230050024);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_START_ANALYSIS_PROCESS_FAILED);
                     }
                 }
                 else
                 {
-                    Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(230050018), fileName));
+                    Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_INFOR_FILE_MISSING), fileName));
                     //230050018 设备诊断文件{0}不存在，无法执行诊断导出任务。
-                    EvleliaExceptionThrowHelper.Throw(230050018, fileName);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_INFOR_FILE_MISSING, fileName);
                 }
 
                 return res;
@@ -1753,7 +1753,7 @@ namespace Evlelia.Maintenance.Service
             {
                 if (dc == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230020013);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DEVICEOMMUNICATION_CANNOT_NULL);
                 }
 
                 List<string> v5RouteList = new List<string>();
@@ -1813,13 +1813,13 @@ namespace Evlelia.Maintenance.Service
             catch (EvleliaException he)
             {
                 //230000019	判断设备版本失败。
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230000019) + he);
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_VERSION_FAILED) + he);
                 throw he;
             }
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230000019);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_VERSION_FAILED);
                 return false;
             }
         }
@@ -1876,7 +1876,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (logInfo == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230050036);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_COLLECT_GET_FILE_INFO_ERROR);
                     return null;
                 }
                 else
@@ -1887,7 +1887,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230050036);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_COLLECT_GET_FILE_INFO_ERROR);
                 return null;
             }
         }

@@ -62,12 +62,12 @@ namespace Evlelia.Maintenance.Service
                 {
                     object[] arg = { ex_message.Replace("@@checkCpuError:", "") };
                     Lgr.Error(arg[0].ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030014, arg);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_CPU_RATE_FAILED, arg);
                 }
                 else
                 {
                     Lgr.Error(ex.ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030014);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_CPU_RATE_FAILED);
                 }
                 return false;
             }
@@ -260,12 +260,12 @@ namespace Evlelia.Maintenance.Service
                 {
                     object[] arg = { ex_message.Replace("@@checkMemoryError:", "") };
                     Lgr.Error(arg[0].ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030015, arg);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_MEMORY_RATE_FAILED, arg);
                 }
                 else
                 {
                     Lgr.Error(ex.ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030015);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_MEMORY_RATE_FAILED);
                 }
                 return false;
             }
@@ -656,7 +656,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030023);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.PRECONDITION_CHECK_LEGAL_ERROR);
                 return null;
             }
         }
@@ -828,12 +828,12 @@ namespace Evlelia.Maintenance.Service
                 {
                     object[] arg = { ex_message.Replace("@@checkCpuError:", "") };
                     Lgr.Error(arg[0].ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030014, arg);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_CPU_RATE_FAILED, arg);
                 }
                 else
                 {
                     Lgr.Error(ex.ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030014);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_CPU_RATE_FAILED);
                 }
                 return false;
             }
@@ -878,12 +878,12 @@ namespace Evlelia.Maintenance.Service
                 {
                     object[] arg = { ex_message.Replace("@@checkMemoryError:", "") };
                     Lgr.Error(arg[0].ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030015, arg);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_MEMORY_RATE_FAILED, arg);
                 }
                 else
                 {
                     Lgr.Error(ex.ToString());
-                    EvleliaExceptionThrowHelper.Throw(230030015);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_MEMORY_RATE_FAILED);
                 }
                 return false;
             }

@@ -139,7 +139,7 @@ namespace Evlelia.Maintenance.Service
                 if (deviceComEnum != NewDeviceCommunication.DeviceCommunicationEnum.New_Success)
                 {
                     // "设备连接失败！";
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                     return null;
                 }
 
@@ -148,7 +148,7 @@ namespace Evlelia.Maintenance.Service
                     if (deviceCommuniaction.GetLevel3Privilege(adminPassword) != NewDeviceCommunication.DeviceCommunicationEnum.New_Success)
                     {
                         //  "获取三级用户权限失败！";
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                         return deviceCommuniaction;
                     }
                     return deviceCommuniaction;
@@ -156,7 +156,7 @@ namespace Evlelia.Maintenance.Service
                 else
                 {
                     //  "未开启超级模式！";
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030067));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHOOSE_ADMINPERMISSION_TIP));
                     return deviceCommuniaction;
                 }
             }
@@ -187,7 +187,7 @@ namespace Evlelia.Maintenance.Service
             {
                 if (device == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030038);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
                 }
                 device.DeviceLinkState = 0;
                 string connConfigPortStr = "";
@@ -246,9 +246,9 @@ namespace Evlelia.Maintenance.Service
                 Lgr.DebugFormat(@"vm.LoginDevice{0}", deviceComEnum);
                 if (deviceComEnum != NewDeviceCommunication.DeviceCommunicationEnum.New_Success)
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));// "设备连接失败！"
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));// "设备连接失败！"
                     device.DeviceLinkState = 2;
-                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
+                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);//   "设备连接失败！";
                     return null;
                 }
 
@@ -257,7 +257,7 @@ namespace Evlelia.Maintenance.Service
                     var deviceComEnum3 = deviceCommuniaction.GetLevel3Privilege(deviceAdminPasswordStr);
                     if (deviceComEnum3 == NewDeviceCommunication.DeviceCommunicationEnum.New_Level3PrivilegeFail)
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));//  "获取三级用户权限失败！"
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));//  "获取三级用户权限失败！"
                         device.DeviceLinkState = 1;
                         device.DeviceLinkStateDescription =
                             LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithSuperFailTip");
@@ -271,7 +271,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030087));//   "没有设置Super密码！"
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.NOTSET_3_PRIVILEDGE_FAILED));//   "没有设置Super密码！"
                     device.DeviceLinkState = 1;
                     device.DeviceLinkStateDescription =
                         LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithoutSuperTip");
@@ -284,15 +284,15 @@ namespace Evlelia.Maintenance.Service
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ee.ErrorCode, ee.Reason)));
                 TryLogout(deviceCommuniaction);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);//   "设备连接失败！";
                 return null;
             }
             catch (EvleliaException)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));//   "设备连接失败！"
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));//   "设备连接失败！"
                 TryLogout(deviceCommuniaction);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);//   "设备连接失败！";
                 return null;
             }
             catch (Exception e)
@@ -300,7 +300,7 @@ namespace Evlelia.Maintenance.Service
                 Lgr.Error(e);
                 TryLogout(deviceCommuniaction);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);//   "设备连接失败！";
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);//   "设备连接失败！";
                 return null;
             }
         }
@@ -664,7 +664,7 @@ namespace Evlelia.Maintenance.Service
                     }
                     if (version == "")
                     {
-                        EvleliaExceptionThrowHelper.Throw(230040016);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_GET_DEVICE_VERSION_FAIL);
                     }
 
                     return version;
@@ -674,7 +674,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception exception)
             {
                 Lgr.Error(exception.ToString());
-                EvleliaExceptionThrowHelper.Throw(230040016);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_GET_DEVICE_VERSION_FAIL);
                 return null;
             }
         }

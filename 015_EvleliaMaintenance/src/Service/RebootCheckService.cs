@@ -73,7 +73,7 @@ namespace Evlelia.Maintenance.Service
             {
                 if (device == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030038);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
                 }
                 string port, loginType, userName, password, adminPassword;
                 port = "";
@@ -143,7 +143,7 @@ namespace Evlelia.Maintenance.Service
                 if (ret == NewDeviceCommunication.DeviceCommunicationEnum.Failed)
                 {
                     //连接通信模块错误
-                    EvleliaExceptionThrowHelper.Throw(230030038);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
                 }
                 if (device.IsAdminAccessEnable == true)
                 {
@@ -168,7 +168,7 @@ namespace Evlelia.Maintenance.Service
                     if (preDevice != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                     {
                         is3PreSuccess = false;
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEGE_FAILED));
                     }
                 }
                 return newDevice;
@@ -186,7 +186,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230030038, e);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL, e);
                 return null;
             }
         }
@@ -269,7 +269,7 @@ namespace Evlelia.Maintenance.Service
                         new NewDeviceCommunication(configuration, proxyConfiguration);
                     if (newDevice.Login() != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                     {
-                        EvleliaExceptionThrowHelper.Throw(230000002);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED);
                     }
                     if (vm.IsAdminEnable)
                     {
@@ -293,7 +293,7 @@ namespace Evlelia.Maintenance.Service
                         if (preDevice != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                         {
                             is3PreSuccess = false;
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEGE_FAILED));
                         }
                     }
                     return newDevice;
@@ -303,7 +303,7 @@ namespace Evlelia.Maintenance.Service
                     NewDeviceCommunication newDevice = new NewDeviceCommunication(configuration, null);
                     if (newDevice.Login() != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                     {
-                        EvleliaExceptionThrowHelper.Throw(230000002);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED);
                     }
                     if (vm.IsAdminEnable)
                     {
@@ -327,7 +327,7 @@ namespace Evlelia.Maintenance.Service
                         if (preDevice != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                         {
                             is3PreSuccess = false;
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEGE_FAILED));
                         }
                     }
                     return newDevice;
@@ -346,7 +346,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230030049);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.TEMP_DEVICE_PARAM_LOAD_FAILED);
                 return null;
             }
         }
@@ -408,18 +408,18 @@ namespace Evlelia.Maintenance.Service
                         }
                         else
                         {
-                            EvleliaExceptionThrowHelper.Throw(230070012);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_DEVICE_UNSUPPORT_PLAT_ERROR);
                         }
                     }
                     else
                     {
-                        EvleliaExceptionThrowHelper.Throw(230070013);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_DEVICE_VERSION_ERROR);
                     }
                 }
                 else
                 {
                     //脚本获取版本失败
-                    EvleliaExceptionThrowHelper.Throw(230070014);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_CONNECT_DEVICE_ERROR);
                 }
             }
             catch (EvleliaDeviceConnException je)
@@ -508,13 +508,13 @@ namespace Evlelia.Maintenance.Service
                 }
                 if (ret == "")
                 {
-                    EvleliaExceptionThrowHelper.Throw(230040016);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_GET_DEVICE_VERSION_FAIL);
                 }
             }
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230040016);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_GET_DEVICE_VERSION_FAIL);
                 return null;
             }
             return ret;
@@ -560,7 +560,7 @@ namespace Evlelia.Maintenance.Service
                 if (cpuEcho != "1" || memoryEcho != "1")
                 {
                     Lgr.Info("CPU或内存不满足要求！");
-                    EvleliaExceptionThrowHelper.Throw(230042006);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CPUORMEMORY_FAIL);
                 }
                 #endregion
 
@@ -662,7 +662,7 @@ namespace Evlelia.Maintenance.Service
                 }
                 else
                 {
-                    EvleliaExceptionThrowHelper.Throw(230070020);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_INSTALL_VERSION_FAIL);
                 }
                 if (!nextStep)
                 {
@@ -701,7 +701,7 @@ namespace Evlelia.Maintenance.Service
                 Lgr.Info("信息收集3" + processInfo);
                 if (string.IsNullOrWhiteSpace(processInfo) || processInfo.Contains("^"))
                 {
-                    EvleliaExceptionThrowHelper.Throw(230070023);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GET_PROCESS_TIME_FAIL);
                 }
                 var processArr = processInfo.Split('\n');
                 Regex processRegex = new Regex(@".*\s+(\d{2}:\d{2}:\d{2}|[1-9]\d{2,}h)\s+[^\[\]]*$");
@@ -852,7 +852,7 @@ namespace Evlelia.Maintenance.Service
                     //没有获取指定文件，上传，再获取验证
                     if (!File.Exists(Constants.APP_START_PATH + "\\FtpServerTemp\\check248.tcl"))
                     {
-                        EvleliaExceptionThrowHelper.Throw(230070019);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_SCRIPT_FILE_MISSING);
                     }
                     string remoteFile__bin = fileName;
                     string remoteFile__cfa0 = fileName;
@@ -951,8 +951,8 @@ namespace Evlelia.Maintenance.Service
                                 catch (Exception e)
                                 {
                                     Lgr.Error(e);
-                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230070016));
-                                    EvleliaExceptionThrowHelper.Throw(230070016);
+                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR));
+                                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR);
                                 }
                                 Lgr.Debug("downloadstate: " + uploadState);
                                 Thread.Sleep(1000);
@@ -1009,8 +1009,8 @@ namespace Evlelia.Maintenance.Service
                             catch (Exception e)
                             {
                                 Lgr.Error(e);
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230070016));
-                                EvleliaExceptionThrowHelper.Throw(230070016);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR);
                             }
                             FileInfo fileInfo1 = new FileInfo(Constants.APP_START_PATH + "\\FtpServerTemp\\" + fileName);
                             if (fileInfo1.Length == logFile.Size)
@@ -1020,8 +1020,8 @@ namespace Evlelia.Maintenance.Service
                             }
                             else
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230070016));
-                                EvleliaExceptionThrowHelper.Throw(230070016);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR);
                             }
                         }
                         else
@@ -1034,8 +1034,8 @@ namespace Evlelia.Maintenance.Service
                             {
                                 Lgr.Error(le);
                             }
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230070016));
-                            EvleliaExceptionThrowHelper.Throw(230070016);
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR));
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GENERATE_SCRIPT_ERROR);
                         }
 
                     }
@@ -1093,7 +1093,7 @@ namespace Evlelia.Maintenance.Service
 
                 if (string.IsNullOrWhiteSpace(scriptInfo) || scriptInfo.Contains("^"))
                 {
-                    { EvleliaExceptionThrowHelper.Throw(230070022); }
+                    { EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GET_PROCESS_EXACT_TIME_FAIL); }
                 }
                 var timeArr = scriptInfo.Split('\n');
                 Regex runregex = new Regex(@".*\s+(\d+)/(\d{2}):\d{2}:\d{2}\s*");
@@ -1146,12 +1146,12 @@ namespace Evlelia.Maintenance.Service
                 }
                 else
                 {
-                    EvleliaExceptionThrowHelper.Throw(230070021);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GET_SYSTEM_TIME_FAIL);
                 }
                 if (deviceTime == 0)
                 {
                     {
-                        EvleliaExceptionThrowHelper.Throw(230070021);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GET_SYSTEM_TIME_FAIL);
                     }
                 }
                 try
@@ -1220,7 +1220,7 @@ namespace Evlelia.Maintenance.Service
                 ret.ErrorDesc = he.Message;
                 if (!is3PreSuccess)
                 {
-                    ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050040) + "\n" + ret.ErrorDesc;
+                    ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.MAINTENANCE_GET_3_PRIVILEGE_FAILED) + "\n" + ret.ErrorDesc;
                 }
                 if (currentWorker.CancellationPending == true)
                 {
@@ -1245,7 +1245,7 @@ namespace Evlelia.Maintenance.Service
                 ret.ErrorDesc = e.Message;
                 if (!is3PreSuccess)
                 {
-                    ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050040) + "\n" + ret.ErrorDesc;
+                    ret.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.MAINTENANCE_GET_3_PRIVILEGE_FAILED) + "\n" + ret.ErrorDesc;
                 }
                 if (currentWorker.CancellationPending == true)
                 {
@@ -1452,7 +1452,7 @@ namespace Evlelia.Maintenance.Service
                 if (dc == null)
                 {
                     //参数传递无设备通道连接空指针异常
-                    EvleliaExceptionThrowHelper.Throw(230020013);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DEVICEOMMUNICATION_CANNOT_NULL);
                 }
                 List<string> v7FlagList = new List<string>();
                 v7FlagList.Add("CR16");
@@ -1501,13 +1501,13 @@ namespace Evlelia.Maintenance.Service
             }
             catch (EvleliaException he)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230000019) + he);
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_VERSION_FAILED) + he);
                 throw he;
             }
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(230000019);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_VERSION_FAILED);
                 return false;
             }
         }
@@ -1563,7 +1563,7 @@ namespace Evlelia.Maintenance.Service
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230070017);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REBOOT_GET_FILE_INFO_ERROR);
                 return null;
             }
 

@@ -164,7 +164,7 @@ namespace Evlelia.Maintenance.Service
                 if (adminAccess && newDevice.GetLevel3Privilege(adminPassword) != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                 {
                     is3PreSuccess = false;
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230000003));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEGE_FAILED));
                 }
             }
             catch

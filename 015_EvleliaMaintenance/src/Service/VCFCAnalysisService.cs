@@ -447,7 +447,7 @@ namespace Evlelia.Maintenance.Service
                     catch (Exception ex)
                     {
                         Lgr.Error(ex);
-                        EvleliaExceptionThrowHelper.Throw(230050023);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE);
                     }
                 }
 
@@ -653,15 +653,15 @@ namespace Evlelia.Maintenance.Service
                         catch (Exception ex)
                         {
                             Lgr.Error(ex);
-                            EvleliaExceptionThrowHelper.Throw(230050023);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE);
                         }
                     }
                     return jobResult;
                 }
                 else
                 {
-                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(230050018), diagFileName));
-                    EvleliaExceptionThrowHelper.Throw(230050018, diagFileName);
+                    Lgr.Error(String.Format(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_INFOR_FILE_MISSING), diagFileName));
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_INFOR_FILE_MISSING, diagFileName);
                     return jobResult;
                 }
             }

@@ -85,7 +85,7 @@ namespace Evlelia.Maintenance.SyslogServer
             //判断日志是否为空
             if (list == null)
             {
-                Lgr.Error(_messageManager.GetMessage(230010009));
+                Lgr.Error(_messageManager.GetMessage(EvleliaMaintenanceErrorCode.ADD_RULES_DEVICE_LIST_CAN_NOT_NULL));
                 Common.Model.CustomException.EvleliaExceptionThrowHelper.Throw(EvleliaExceptionIdentify.GatherCASReceiveLogIsEmpty);
                 return;
             }
@@ -192,7 +192,7 @@ namespace Evlelia.Maintenance.SyslogServer
             //判断设备是否为空
             if (device == null)
             {
-                Lgr.Error(_messageManager.GetMessage(230000006));
+                Lgr.Error(_messageManager.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_CAN_NOT_NULL));
                 Common.Model.CustomException.EvleliaExceptionThrowHelper.Throw(EvleliaExceptionIdentify.EvleliaArgumentNull);
                 return;
             }

@@ -16,6 +16,7 @@ using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Common.Utils.Communication;
 using log4net;
 using Evlelia.Maintenance.Service;
+using Evlelia.Maintenance.Model;
 
 namespace Evlelia.Maintenance.Util
 {
@@ -247,7 +248,7 @@ namespace Evlelia.Maintenance.Util
                     }
                     else
                     {
-                        EvleliaExceptionThrowHelper.Throw(230030024);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.PRECONDITION_VIEW_NOTLEDGE);
                     }
                 }
             }
@@ -360,7 +361,7 @@ namespace Evlelia.Maintenance.Util
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030010);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.PARSE_ANAYLSISRESULT_XML_ERROR);
                 return null;
             }
         }
@@ -474,7 +475,7 @@ namespace Evlelia.Maintenance.Util
                     else
                     {
                         /// 如果表格类型无法识别出来，直接抛异常
-                        EvleliaExceptionThrowHelper.Throw(230030025);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ANALYSISRESULT_TABLE_NOTLEDGE);
                     }
 
                     /// 最后一个表格insertBreak操作插入一个空白页，导致doc出问题
@@ -497,7 +498,7 @@ namespace Evlelia.Maintenance.Util
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(230030026);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXPORT_ANALYSIS_REPORT_ERROR);
                 return false;
             }
         }

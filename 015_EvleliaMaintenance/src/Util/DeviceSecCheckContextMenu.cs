@@ -67,7 +67,7 @@ namespace Evlelia.Maintenance.Util
                         {
                             if (v.SecurityCheckState == 0)
                             {
-                                string strMsg = LocalMessageManager.Instance.GetMessage(230042001);
+                                string strMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                                 ins.ShowInfo(strMsg.Substring(strMsg.IndexOf(",") + 1), "通知");
                                 return;
                             }
@@ -77,14 +77,14 @@ namespace Evlelia.Maintenance.Util
 
                 if (dscvm.isNextStep || dscvm.isChecking || dscvm.isExporting)
                 {
-                    string strMsg2 = LocalMessageManager.Instance.GetMessage(230042001);
+                    string strMsg2 = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                     ins.ShowInfo(strMsg2.Substring(strMsg2.IndexOf(",") + 1), "通知");
                     return;
                 }
 
                 if (dscvm.StepThreeState == StepThreeStateEnum.Running)
                 {
-                    string strMsg3 = LocalMessageManager.Instance.GetMessage(230043001);
+                    string strMsg3 = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                     ins.ShowInfo(strMsg3.Substring(strMsg3.IndexOf(",") + 1), "通知");
                     return;
                 }

@@ -5,6 +5,7 @@ using System.Xml;
 
 using Evlelia.Common.IFrame;
 using Evlelia.Common.Model.CustomException;
+using Evlelia.Maintenance.Model;
 
 namespace Evlelia.Maintenance.Util
 {
@@ -33,7 +34,7 @@ namespace Evlelia.Maintenance.Util
          catch (Exception)
          {
             //获取业务数据表同步属性异常，请升级硬件平台！
-            EvleliaExceptionThrowHelper.Throw(230000016);
+            EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_MAINTENANCE_TO_CLOULDSYNC_FAILED);
          }
          return null;
       }

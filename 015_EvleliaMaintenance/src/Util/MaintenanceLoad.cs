@@ -15,6 +15,7 @@ using Evlelia.Maintenance.Service.Interface;
 using Evlelia.Common.Model.LocalResource;
 using System.Collections.Generic;
 using Evlelia.Maintenance.Model.DataGridItem;
+using Evlelia.Maintenance.Model;
 
 namespace Evlelia.Maintenance.Util
 {
@@ -108,12 +109,12 @@ namespace Evlelia.Maintenance.Util
           {
              if (receives[key].ReceiveState == ProcessState.Processing || receives[key].ReceiveState == ProcessState.Starting)
              {
-                msg = _messageManager.GetMessage(230010016);
+                msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.NOW_HAVE_DEV_IS_RECEIVING);
                 return false;
              }
              else if (receives[key].ReceiveState == ProcessState.Stopping)
              {
-                msg = _messageManager.GetMessage(230010017);
+                msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.NOW_HAVE_DEV_IS_STOPPING);
                 return false;
              }
           }
@@ -122,17 +123,17 @@ namespace Evlelia.Maintenance.Util
           {
              if (downloads[key].WindowLoadState == WindowLoadState.InitStopping)
              {
-                msg = _messageManager.GetMessage(230020020);
+                msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.NOW_HAVE_DEV_IS_STOPPINGCOLLECTCONFIG);
                 return false;
              }
              else if (downloads[key].DownloadState == ProcessState.Processing || downloads[key].DownloadState == ProcessState.Starting)
              {
-                msg = _messageManager.GetMessage(230020019);
+                msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.NOW_HAVE_DEV_IS_DOWNLOADING);
                 return false;
              }
              else if (downloads[key].DownloadState == ProcessState.Stopping)
              {
-                msg = _messageManager.GetMessage(230020021);
+                msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.NOW_HAVE_DEV_IS_STOPPINGDOWNLOAD);
                 return false;
              }
           }

@@ -262,7 +262,7 @@ namespace Evlelia.Maintenance.Util
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030085);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.READ_DLL_FILECONTENT_FAILED);
                 return contentStr;
             }
         }

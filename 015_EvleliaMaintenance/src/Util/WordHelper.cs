@@ -421,7 +421,7 @@ namespace Evlelia.Maintenance.Util
             {
                 // A EvleliaException raised in the try is logged with the localized message for
                 // code 230030064 and passed on to the caller.
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030064));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED));
                 flag = false;
                 throw ex;
             }
@@ -432,7 +432,7 @@ namespace Evlelia.Maintenance.Util
                 // here only if that call returns.
                 Lgr.Error(ex.Message);
                 flag = false;
-                EvleliaExceptionThrowHelper.Throw(230030064);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
             }
 
             // The result is true after a successful save, and false when the export path was
@@ -1220,7 +1220,7 @@ namespace Evlelia.Maintenance.Util
             {
                 // A EvleliaException is logged with the localized text for code 230030064 and
                 // passed on.
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030064));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED));
                 flag = false;
                 throw ex;
             }
@@ -1230,7 +1230,7 @@ namespace Evlelia.Maintenance.Util
                 // EvleliaExceptionThrowHelper.Throw, as in the chip report.
                 Lgr.Error(ex.Message);
                 flag = false;
-                EvleliaExceptionThrowHelper.Throw(230030064);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
             }
 
             return flag;
@@ -1470,7 +1470,7 @@ namespace Evlelia.Maintenance.Util
             }
             catch (EvleliaException ex)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030064));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED));
                 flag = false;
                 // A EvleliaException is logged with the localized message and passed on unchanged.
                 throw ex;
@@ -1481,7 +1481,7 @@ namespace Evlelia.Maintenance.Util
                 flag = false;
                 // Other exceptions log their message and go through the same helper with code
                 // 230030064.
-                EvleliaExceptionThrowHelper.Throw(230030064);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
             }
 
             return flag;
@@ -2044,7 +2044,7 @@ namespace Evlelia.Maintenance.Util
             {
                 // A EvleliaException is logged with the localized message for code 230030064 and
                 // passed on.
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030064));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED));
                 flag = false;
                 throw ex;
             }
@@ -2054,7 +2054,7 @@ namespace Evlelia.Maintenance.Util
                 // 230030064 goes to the throw helper.
                 Lgr.Error(ex.Message);
                 flag = false;
-                EvleliaExceptionThrowHelper.Throw(230030064);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
             }
 
             // The result is false for a blank path, and true when either branch finished and the

@@ -1523,7 +1523,7 @@ namespace Evlelia.Maintenance.ViewModel
                 else if (exportFailedNum == this.ConfigQueryList.Count)
                 {
                     this.StepThreeResult = StepThreeResultEnum.Fail;
-                    this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                    this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                     exportFiledDiciceNames = DisplayFailedExportName(failedExporConfigQueryes);
                     exportFailedMessage = string.Format("报告导出失败，原因：当前正导出的所有设备（{0}）可能都已经删除。", exportFiledDiciceNames);
                     this._notifyService.ShowError(exportFailedMessage, "错误");
@@ -1585,7 +1585,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex.Message);
                 this.StepThreeResult = StepThreeResultEnum.Fail;
-                this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                 isConfigQueryBusying = false;
                 ExportAllReportEnabled = true;
                 ReviewResultEnabled = true;
@@ -2529,9 +2529,9 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.DebugFormat("vm.LoginDevice{0}", login);
                 if (login != NewDeviceCommunication.DeviceCommunicationEnum.LoginOk)
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                     device.DeviceLinkState = 2;
-                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                     return null;
                 }
 
@@ -2540,7 +2540,7 @@ namespace Evlelia.Maintenance.ViewModel
                     var privilage = loginResult.GetLevel3Privilege(AdminPassword);
                     if (privilage == NewDeviceCommunication.DeviceCommunicationEnum.Existed)
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                         device.DeviceLinkState = 1;
                         device.DeviceLinkStateDescription =
                             LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithSuperFailTip");
@@ -2551,7 +2551,7 @@ namespace Evlelia.Maintenance.ViewModel
                         LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithSuperTip");
                     return loginResult;
                 }
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030087));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.NOTSET_3_PRIVILEDGE_FAILED));
                 device.DeviceLinkState = 1;
                 device.DeviceLinkStateDescription =
                     LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithoutSuperTip");
@@ -2562,15 +2562,15 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hex.ErrorCode, hex.Reason)));
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription =
-                    LocalMessageManager.Instance.GetMessage(230030065);
+                    LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (EvleliaException)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription =
-                    LocalMessageManager.Instance.GetMessage(230030065);
+                    LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (Exception ex)
@@ -2578,7 +2578,7 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(ex.ToString());
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription =
-                    LocalMessageManager.Instance.GetMessage(230030065);
+                    LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             
@@ -2621,7 +2621,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hex.ErrorCode, hex.Reason)));
                 tempDevice.DeviceLinkState = 2;
-                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (EvleliaException hex)
@@ -2629,7 +2629,7 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(hex);
                 tempDevice.DeviceLinkState = 2;
                 tempDevice.DeviceLinkStateDescription =
-                    LocalMessageManager.Instance.GetMessage(230030065);
+                    LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (Exception ex)
@@ -2637,7 +2637,7 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(ex.ToString());
                 tempDevice.DeviceLinkState = 2;
                 tempDevice.DeviceLinkStateDescription =
-                    LocalMessageManager.Instance.GetMessage(230030065);
+                    LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
         }

@@ -530,7 +530,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         Lgr.Error(ex.Message);
                         StepTwoResult = StepTwoResultEnum.Fail;
-                        StepTwoSummary = LocalMessageManager.Instance.GetMessage(230030060);
+                        StepTwoSummary = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECKE_TECHANNOFORDEVICE_FAILED);
                         isChecking = false;
                     }
                 }));
@@ -596,7 +596,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         Lgr.Error(ex.Message);
                         this.StepThreeResult = StepThreeResultEnum.Fail;
-                        this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                        this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                         this.isExporting = false;
                         this.ExportReportEnabled = true;
                         this.ReviewResultEnabled = true;
@@ -698,7 +698,7 @@ namespace Evlelia.Maintenance.ViewModel
                 else if (exportFailNum == ChipLossAnalysisList.Count)
                 {
                     this.StepThreeResult = StepThreeResultEnum.Fail;
-                    this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                    this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                     reportPath = this.DisplayFailedExportName(failedList);
                     displayFailResultStr = string.Format("报告导出失败，原因：当前正导出的所有设备（{0}）可能都已经删除。", reportPath);
                     _notifyService.ShowError(displayFailResultStr, "错误");
@@ -765,7 +765,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex.Message);
                 this.StepThreeResult = StepThreeResultEnum.Fail;
-                this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                 this.isExporting = false;
                 this.ExportReportEnabled = true;
                 this.ReviewResultEnabled = true;
@@ -843,7 +843,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         Lgr.Error(ex.Message);
                         StepThreeResult = StepThreeResultEnum.Fail;
-                        StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030062);
+                        StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED);
                     }
                 }));
             }
@@ -1077,11 +1077,11 @@ namespace Evlelia.Maintenance.ViewModel
                     //创建资源
                     if (devicePara.IsTempDevice && devicePara.ConnectionType == ConnectionType.Com)
                     {
-                        res = new ResDeviceCom(tempDeviceVm.ComVm.Port, resId, ResUsageType.Maintenance, LocalMessageManager.Instance.GetMessage(230030036, deviceName));
+                        res = new ResDeviceCom(tempDeviceVm.ComVm.Port, resId, ResUsageType.Maintenance, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, deviceName));
                     }
                     else
                     {
-                        res = new ResDevice(devicePara, resId, ResUsageType.Maintenance, LocalMessageManager.Instance.GetMessage(230030036, deviceName));
+                        res = new ResDevice(devicePara, resId, ResUsageType.Maintenance, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, deviceName));
                     }
 
                     string resFailCause = string.Empty;
@@ -1169,7 +1169,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    errorInfo = LocalMessageManager.Instance.GetMessage(230041003);
+                    errorInfo = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION_FAIL);
                     Lgr.Error(ex.Message);
                     DisplayTechAnnoceListFilterForError(devicePara, errorInfo);
                 }
@@ -1203,16 +1203,16 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                     catch (EvleliaException)
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030061));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED));
                         StepTwoResult = StepTwoResultEnum.Fail;
-                        StepTwoSummary = LocalMessageManager.Instance.GetMessage(230030061);
+                        StepTwoSummary = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED);
                         isChecking = false;
                     }
                     catch (Exception ex)
                     {
                         Lgr.Error(ex.Message);
                         StepTwoResult = StepTwoResultEnum.Fail;
-                        StepTwoSummary = LocalMessageManager.Instance.GetMessage(230030061);
+                        StepTwoSummary = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED);
                         isChecking = false;
                     }
                 }));
@@ -1295,7 +1295,7 @@ namespace Evlelia.Maintenance.ViewModel
                       {
                           Lgr.Error(ex.Message);
                           this.StepThreeResult = StepThreeResultEnum.Fail;
-                          this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                          this.StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                           this.isExporting = false;
                           this.ExportReportEnabled = true;
                           this.ReviewResultEnabled = true;
@@ -1343,12 +1343,12 @@ namespace Evlelia.Maintenance.ViewModel
                 if (oTechAnnounce.TargetDevice.IsTempDevice && this.tempDeviceVm.ConnectionType == ConnectionType.Com)
                 {
                     //创建资源
-                    res = new ResDeviceCom(tempDeviceVm.ComVm.Port, resId, ResUsageType.Maintenance, LocalMessageManager.Instance.GetMessage(230030036, oTechAnnounce.TargetDevice.CompositeName));
+                    res = new ResDeviceCom(tempDeviceVm.ComVm.Port, resId, ResUsageType.Maintenance, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, oTechAnnounce.TargetDevice.CompositeName));
                 }
                 else
                 {
                     //创建资源
-                    res = new ResDevice(oTechAnnounce.TargetDevice, resId, ResUsageType.Analysis, LocalMessageManager.Instance.GetMessage(230030035, oTechAnnounce.TargetDevice.CompositeName));
+                    res = new ResDevice(oTechAnnounce.TargetDevice, resId, ResUsageType.Analysis, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRESTARTCHECK_RUNNING, oTechAnnounce.TargetDevice.CompositeName));
                 }
                 
                 string resFailCause = string.Empty;
@@ -1551,7 +1551,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 if (device == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030038);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
                 }
 
                 device.DeviceLinkState = 0;
@@ -1611,9 +1611,9 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.DebugFormat("vm.LoginDevice{0}", loginResult);
                 if (loginResult != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                     device.DeviceLinkState = 2;
-                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                     return null;
                 }
 
@@ -1621,7 +1621,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     if (deviceCommunication.GetLevel3Privilege(adminPassword) == NewDeviceCommunication.DeviceCommunicationEnum.PrivilegeFailed)
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                         device.DeviceLinkState = 1;
                         device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithSuperFailTip");
                         return deviceCommunication;
@@ -1632,7 +1632,7 @@ namespace Evlelia.Maintenance.ViewModel
                     return deviceCommunication;
                 }
 
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030087));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.NOTSET_3_PRIVILEDGE_FAILED));
                 device.DeviceLinkState = 1;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithoutSuperTip");
                 return deviceCommunication;
@@ -1642,21 +1642,21 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hdcEx.ErrorCode, hdcEx.Reason)));
                 LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (EvleliaException)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
         }
@@ -1731,8 +1731,8 @@ namespace Evlelia.Maintenance.ViewModel
                 var loginResult = deviceCommunication.Login();
                 if (loginResult != NewDeviceCommunication.DeviceCommunicationEnum.Success)
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
-                    TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
+                    TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                     TempDevice.DeviceLinkState = 2;
                     return null;
                 }
@@ -1746,13 +1746,13 @@ namespace Evlelia.Maintenance.ViewModel
                         return deviceCommunication;
                     }
 
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                     TempDevice.DeviceLinkState = 1;
                     TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithSuperFailTip");
                     return deviceCommunication;
                 }
 
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030067));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHOOSE_ADMINPERMISSION_TIP));
                 TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_chooseAdminPermissionTip");
                 TempDevice.DeviceLinkState = 1;
                 return deviceCommunication;
@@ -1762,21 +1762,21 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hdcEx.ErrorCode, hdcEx.Reason)));
                 LogoutQuietly(deviceCommunication);
                 TempDevice.DeviceLinkState = 2;
-                TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (EvleliaException hex)
             {
                 Lgr.Error(hex);
                 TempDevice.DeviceLinkState = 2;
-                TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
                 TempDevice.DeviceLinkState = 2;
-                TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                TempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
         }
@@ -1801,7 +1801,7 @@ namespace Evlelia.Maintenance.ViewModel
             string chipPath = "";
             if (string.IsNullOrWhiteSpace(devicTypePara))
             {
-                EvleliaExceptionThrowHelper.Throw(230030039);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DEVICEVERSION_NULL_ERROR);
             }
 
             try
@@ -1813,7 +1813,7 @@ namespace Evlelia.Maintenance.ViewModel
                 XmlElement root = xmlDoc.DocumentElement;
                 if (root == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030042);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.THECANNOSCRIPTNODE_GET_FAILED);
                 }
 
                 if (root.HasChildNodes)
@@ -1841,7 +1841,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030040);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.THECHANNOPATH_GET_FAILED);
             }
             return chipPath;
         }
@@ -1850,7 +1850,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
 
             try
@@ -1892,7 +1892,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030044);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.TECHANNOLIST_DISPLAY_ERROR);
             }
         }
 
@@ -1930,14 +1930,14 @@ namespace Evlelia.Maintenance.ViewModel
                 CommandUtil.DeviceStatusEnum deviceCheckResult = util.CheckDeviceStatus(newDeviceCommunication, devicePara.DeviceTechAnnoType, devicePara.DeviceTechAnnoVersion);
                 if (deviceCheckResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_ISDOWN))
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030045));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISDOWN));
                     flag = ZERO;
                     return flag;
                 }
 
                 if (deviceCheckResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_CHANGE))
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030046));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISCHANGE));
                     flag = ONE;
                     return flag;
                 }
@@ -1972,7 +1972,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hdcException)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hdcException.ErrorCode, hdcException.Reason)));
-                EvleliaExceptionThrowHelper.Throw(230030074);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_TECHANNOFORDEVICESTATE_TIP);
             }
             catch (EvleliaException hex)
             {
@@ -1982,7 +1982,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030074);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_TECHANNOFORDEVICESTATE_TIP);
             }
 
             return flag;
@@ -2010,7 +2010,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030075);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.HANDLE_PRECONDITIONSCRIPT_FAILED);
             }
             return resultList;
         }
@@ -2186,13 +2186,13 @@ namespace Evlelia.Maintenance.ViewModel
             }
             catch (EvleliaException hex)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030062));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED));
                 throw hex;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030062);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED);
             }
 
         }
@@ -2226,7 +2226,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030076);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GEE_TECHANNOFROSCRIPT_FAILED);
                 return techAnnoContent;
             }
         }
@@ -2525,7 +2525,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     device.DeviceTechAnnoVersion = strs[0];
                     device.DeviceTechAnnoType = strs[1];
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030001));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD));
                     device.DeviceLinkState = 2;
                     device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_failedToGetVersionTypeTip");
 
@@ -2549,12 +2549,12 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hdcEx)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hdcEx.ErrorCode, hdcEx.Reason)));
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
             }
         }
 
@@ -2590,7 +2590,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
 
             try
@@ -2637,7 +2637,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030068);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DISPLAY_TECHANNOLIST_FAILED);
             }
         }
 
@@ -2645,7 +2645,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
 
             try
@@ -2693,7 +2693,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030068);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DISPLAY_TECHANNOLIST_FAILED);
             }
         }
 
@@ -2726,7 +2726,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030068);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DISPLAY_TECHANNOLIST_FAILED);
             }
         }
         private void DisplayTechAnnoceListFilterListDeviceType(Device checkDevicePara)
@@ -2757,7 +2757,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030068);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DISPLAY_TECHANNOLIST_FAILED);
             }
         }
         private void InitDataForStartCheckCommand()

@@ -1433,8 +1433,8 @@ namespace Evlelia.Maintenance.ViewModel
                             if (errorInfo != string.Empty)
                             {
                                 errorInfo = errorInfo.Remove(errorInfo.LastIndexOf(","));
-                                Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(230050010), errorInfo));
-                                EvleliaExceptionThrowHelper.Throw(230050010,
+                                Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING), errorInfo));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING,
                                     errorInfo);
                             }
                         }
@@ -1479,8 +1479,8 @@ namespace Evlelia.Maintenance.ViewModel
                             {
                                 FileAnalysisEnabled = true;
                             }
-                            StepThreeSummaryToolTip = LocalMessageManager.Instance.GetMessage(230050008);
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(230050008), "错误");
+                            StepThreeSummaryToolTip = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED);
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED), "错误");
                         }
                     }));
             }
@@ -1643,7 +1643,7 @@ namespace Evlelia.Maintenance.ViewModel
                         ResDevice resDevice = new ResDevice(diagCollectDevices[i].TargetDevice,
                             bws[i],
                             ResUsageType.Manual,
-                            LocalMessageManager.Instance.GetMessage(230050001, diagCollectDevices[i].ItemName));
+                            LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_IS_IN_COLLECTING, diagCollectDevices[i].ItemName));
                         string reason = "";
                         if (!_resService.TryAddRes(resDevice, out reason))
                         {
@@ -1692,7 +1692,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                EvleliaExceptionThrowHelper.Throw(230050034);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_CONNECT_JOB_ERROR);
             }
         }
 
@@ -1718,8 +1718,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jobRes = new JobResult();
-                jobRes.ErrorCode = 230050032;
-                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050032);
+                jobRes.ErrorCode = EvleliaMaintenanceErrorCode.START_CONNECT_JOB_ERROR;
+                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_CONNECT_JOB_ERROR);
                 e.Result = jobRes;
             }
         }
@@ -1916,7 +1916,7 @@ namespace Evlelia.Maintenance.ViewModel
                         ResDevice resDevice = new ResDevice(diagCollectDevices[i].TargetDevice,
                             bws[i],
                             ResUsageType.Manual,
-                            LocalMessageManager.Instance.GetMessage(230050001, diagCollectDevices[i].ItemName));
+                            LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_IS_IN_COLLECTING, diagCollectDevices[i].ItemName));
                         string reason = "";
                         if (!_resService.TryAddRes(resDevice, out reason))
                         {
@@ -1981,7 +1981,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                EvleliaExceptionThrowHelper.Throw(230050003);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_COLLECT_JOB_ERROR);
             }
         }
 
@@ -2225,8 +2225,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jobRes = new JobResult();
-                jobRes.ErrorCode = 230050004;
-                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050004);
+                jobRes.ErrorCode = EvleliaMaintenanceErrorCode.START_COLLECT_JOB_ERROR;
+                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_COLLECT_JOB_ERROR);
                 e.Result = jobRes;
             }
         }
@@ -2387,7 +2387,7 @@ namespace Evlelia.Maintenance.ViewModel
                         }
                         else if (!File.Exists(session.DiagName))
                         {
-                            session.ErrorInfo = LocalMessageManager.Instance.GetMessage(230050010, session.DiagName);
+                            session.ErrorInfo = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING, session.DiagName);
                         }
                     }
                     else
@@ -2398,14 +2398,14 @@ namespace Evlelia.Maintenance.ViewModel
                         if (!File.Exists(session.DiagName))
                         {
                             Lgr.Error(session.DiagName + " is not existing!");
-                            session.ErrorInfo = LocalMessageManager.Instance.GetMessage(230050010, session.DiagName);
+                            session.ErrorInfo = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING, session.DiagName);
                         }
                         else
                         {
                             string startFileContent = ReadFromFile(d.DiagFileName);
                             if (string.IsNullOrWhiteSpace(startFileContent))
                             {
-                                session.ErrorInfo = LocalMessageManager.Instance.GetMessage(230050023);
+                                session.ErrorInfo = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_NOT_VALID_DIAG_FILE);
                             }
                             else
                             {
@@ -2467,12 +2467,12 @@ namespace Evlelia.Maintenance.ViewModel
                                         }
                                         else
                                         {
-                                            session.ErrorInfo = LocalMessageManager.Instance.GetMessage(230050041);
+                                            session.ErrorInfo = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_UNSUPPORT_PLAT_ERROR);
                                         }
                                     }
                                     else
                                     {
-                                        session.ErrorInfo = LocalMessageManager.Instance.GetMessage(230050038);
+                                        session.ErrorInfo = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_DEVICE_VERSION_ERROR);
 
                                     }
                                 }
@@ -2560,7 +2560,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                EvleliaExceptionThrowHelper.Throw(230050007, ex);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_ANALYSIS_JOB_ERROR, ex);
             }
         }
         private void JobBizDiagnosticAnalysisStart(object sender, DoWorkEventArgs e)
@@ -2596,8 +2596,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jobRes = new JobResult();
-                jobRes.ErrorCode = 230050011;
-                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050011);
+                jobRes.ErrorCode = EvleliaMaintenanceErrorCode.START_ANALYSIS_JOB_ERROR;
+                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_ANALYSIS_JOB_ERROR);
                 e.Result = jobRes;
             }
         }
@@ -2625,8 +2625,8 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050008));
-                                EvleliaExceptionThrowHelper.Throw(230050008);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED);
                             }
                         }
                     }
@@ -2644,8 +2644,8 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050008));
-                                EvleliaExceptionThrowHelper.Throw(230050008);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED);
                             }
                         }
                     }
@@ -2760,8 +2760,8 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230050013));
-                    EvleliaExceptionThrowHelper.Throw(230050013);
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_NO_FILE));
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_NO_FILE);
                 }
             }
             catch (EvleliaException ex)
@@ -2772,7 +2772,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                EvleliaExceptionThrowHelper.Throw(230050014, ex);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_EXPORT_JOB_ERROR, ex);
             }
         }
 
@@ -2798,8 +2798,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jobRes = new JobResult();
-                jobRes.ErrorCode = 230050015;
-                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050015);
+                jobRes.ErrorCode = EvleliaMaintenanceErrorCode.START_EXPORT_JOB_ERROR;
+                jobRes.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_EXPORT_JOB_ERROR);
                 e.Result = jobRes;
             }
         }

@@ -20,6 +20,7 @@ using Evlelia.Maintenance.ViewModel.ConnectionViewModel;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Windows.Shell;
+using Evlelia.Maintenance.Model;
 
 namespace Evlelia.Maintenance.ViewModel
 {
@@ -567,18 +568,18 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (string.IsNullOrWhiteSpace(devicePortPara))
             {
-                EvleliaExceptionThrowHelper.Throw(230030080);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALIDATE_PORTNULL_ERROR);
             }
 
             if (!System.Text.RegularExpressions.Regex.IsMatch(devicePortPara, numberReg))
             {
-                EvleliaExceptionThrowHelper.Throw(230030081);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALIDATE_PORTNOTNUM_ERROR);
             }
 
             int devicePort;
             if (!int.TryParse(devicePortPara, out devicePort) || devicePort < minPort || maxPort < devicePort)
             {
-                EvleliaExceptionThrowHelper.Throw(230030082);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALATE_PORTEXCEEDAREA_ERROR);
             }
 
         }

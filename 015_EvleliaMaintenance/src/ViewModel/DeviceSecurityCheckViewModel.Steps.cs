@@ -140,7 +140,7 @@ namespace Evlelia.Maintenance.ViewModel
                         if (Busy()) return;
                         var tempDeviceView = new NewTempDeviceView();
                         var vm = tempDeviceView.DataContext as NewTempDeviceViewModel;
-                        vm.InitParam(tempDeviceView, null, LocalMessageManager.Instance.GetMessage(230040004), false);
+                        vm.InitParam(tempDeviceView, null, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_CREATE_TEMP_DEVICE), false);
                         if (!_notifyService.ShowPopupEx(tempDeviceView))
                         {
                             return;
@@ -235,7 +235,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     var view = new ShowSecurityCommandView();
                     var vm = view.DataContext as ShowSecurityCommandViewModel;
-                    vm.InitParams(view, string.Join("\r\n", _securityCheckService.GetCommandList()), LocalMessageManager.Instance.GetMessage(230042002));
+                    vm.InitParams(view, string.Join("\r\n", _securityCheckService.GetCommandList()), LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFO_FILE_AGAIN_CHOOSE));
                     _notifyService.ShowPopupEx(view);
                 }));
             }
@@ -285,7 +285,7 @@ namespace Evlelia.Maintenance.ViewModel
                             {
                                 Lgr.Error(ex);
                                 item.DeviceLinkState = 2;
-                                item.DeviceLinkStateDecription = LocalMessageManager.Instance.GetMessage(230040009);
+                                item.DeviceLinkStateDecription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_LOGIN_DEVICE_FAIL);
                             }
                             finally
                             {
@@ -381,7 +381,7 @@ namespace Evlelia.Maintenance.ViewModel
                         bool ok = e.Error == null && (bool)e.Result;
                         StepThreeState = ok ? StepThreeStateEnum.Success : StepThreeStateEnum.Fail;
                         StepThreeSuccessString = LocalMessageManager.Instance.GetMessage(ok ? 230043002 : 230043003);
-                        if (ok && results.Count > 0 && _notifyService.ShowConfirm(LocalMessageManager.Instance.GetMessage(230043004), "请确认"))
+                        if (ok && results.Count > 0 && _notifyService.ShowConfirm(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_ISORNOT_OPEN_REPORT_PATH), "请确认"))
                         {
                             System.Diagnostics.Process.Start(System.IO.Path.GetDirectoryName(results[0].SecFileName));
                         }

@@ -1033,8 +1033,8 @@ namespace Evlelia.Maintenance.ViewModel
                             if (devCombinedName != string.Empty)
                             {
                                 devCombinedName.Remove(devCombinedName.LastIndexOf(","));
-                                Lgr.Error(string.Format(Evlelia.Common.Model.LocalResource.LocalMessageManager.Instance.GetMessage(230050010), devCombinedName));
-                                EvleliaExceptionThrowHelper.Throw(230050010, devCombinedName);
+                                Lgr.Error(string.Format(Evlelia.Common.Model.LocalResource.LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING), devCombinedName));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_INFOR_FILE_MISSING, devCombinedName);
                             }
 
                         }
@@ -1065,8 +1065,8 @@ namespace Evlelia.Maintenance.ViewModel
                             StartAnalysisEnabled = true;
                             CollectAllEnabled = true;
                             IsNextStepEnabled = true;
-                            StepThreeSummaryToolTip = LocalMessageManager.Instance.GetMessage(230050008);
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(230050008), "错误");
+                            StepThreeSummaryToolTip = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED);
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED), "错误");
 
                         }
                     }));
@@ -1222,7 +1222,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230050034);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_CONNECT_JOB_ERROR);
             }
         }
         public void CleanEarlierResults()
@@ -1292,8 +1292,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jr = new JobResult();
-                jr.ErrorCode = 230050032;
-                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050032);
+                jr.ErrorCode = EvleliaMaintenanceErrorCode.START_CONNECT_JOB_ERROR;
+                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_CONNECT_JOB_ERROR);
                 e.Result = jr;
             }
         }
@@ -1471,7 +1471,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230050003);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_COLLECT_JOB_ERROR);
             }
         }
 
@@ -1520,8 +1520,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jr = new JobResult();
-                jr.ErrorCode = 230050004;
-                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050004);
+                jr.ErrorCode = EvleliaMaintenanceErrorCode.START_COLLECT_JOB_ERROR;
+                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_COLLECT_JOB_ERROR);
                 e.Result = jr;
             }
 
@@ -1752,7 +1752,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch(Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230050007, e);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_ANALYSIS_JOB_ERROR, e);
             }
         }
 
@@ -1788,8 +1788,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jr = new JobResult();
-                jr.ErrorCode = 230050011;
-                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050011);
+                jr.ErrorCode = EvleliaMaintenanceErrorCode.START_ANALYSIS_JOB_ERROR;
+                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_ANALYSIS_JOB_ERROR);
                 e.Result = jr;
             }
         }
@@ -1816,8 +1816,8 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050008));
-                                EvleliaExceptionThrowHelper.Throw(230050008);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED);
                             }
                         }
                     }
@@ -1834,8 +1834,8 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(230050008));
-                                EvleliaExceptionThrowHelper.Throw(230050008);
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED));
+                                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_ANALYSIS_FAILED);
                             }
                         }
                     }
@@ -1943,8 +1943,8 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230050013));
-                    EvleliaExceptionThrowHelper.Throw(230050013);
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_NO_FILE));
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DIAGNOSTIC_EXPORT_NO_FILE);
                 }
             }
             catch (EvleliaException e)
@@ -1955,7 +1955,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception e)
             {
                 Lgr.Error(e);
-                EvleliaExceptionThrowHelper.Throw(230050014, e);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ADD_DIAG_EXPORT_JOB_ERROR, e);
             }
         }
 
@@ -1981,8 +1981,8 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex);
                 JobResult jr = new JobResult();
-                jr.ErrorCode = 230050015;
-                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(230050015);
+                jr.ErrorCode = EvleliaMaintenanceErrorCode.START_EXPORT_JOB_ERROR;
+                jr.ErrorDesc = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.START_EXPORT_JOB_ERROR);
                 e.Result = jr;
             }
         }

@@ -118,11 +118,11 @@ namespace Evlelia.Maintenance.ViewModel
                     ResBase resDevice = null;
                     if (device.ConnectionType == ConnectionType.Com)
                     {
-                        resDevice = new ResDeviceCom(newTempDevViewModel.ComVm.Port, devId, ResUsageType.AllOps, string.Format(LocalMessageManager.Instance.GetMessage(230030027), string.Format("{0}({1})", device.DeviceName, newTempDevViewModel.ComVm.Port)));
+                        resDevice = new ResDeviceCom(newTempDevViewModel.ComVm.Port, devId, ResUsageType.AllOps, string.Format(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.TROUBLESHOOT_ONESTEP), string.Format("{0}({1})", device.DeviceName, newTempDevViewModel.ComVm.Port)));
                     }
                     else
                     {
-                        resDevice = new ResDevice(device, devId, ResUsageType.AllOps, string.Format(LocalMessageManager.Instance.GetMessage(230030027), device.CompositeName));
+                        resDevice = new ResDevice(device, devId, ResUsageType.AllOps, string.Format(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.TROUBLESHOOT_ONESTEP), device.CompositeName));
                     }
 
                     string errMesg = "";
@@ -251,7 +251,7 @@ namespace Evlelia.Maintenance.ViewModel
                     catch (EvleliaDeviceConnException hmDevEx)
                     {
                         Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hmDevEx.ErrorCode), hmDevEx.Reason));
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030092));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.RELEASE_HAMMERCONN_FAILED));
                     }
                 }
                 this.deleteResouce(devId, string.Empty);
@@ -366,7 +366,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                 if (devCommunication.Login() != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230000002);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED);
                 }
 
                 if (device.IsAdminAccessEnable)
@@ -375,7 +375,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         if (devCommunication.GetLevel3Privilege(adminpassword) != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                         }
                     }
                     catch
@@ -493,7 +493,7 @@ namespace Evlelia.Maintenance.ViewModel
 
                 if (devCommunication.Login() != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230000002);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED);
                 }
 
                 if (vm.IsAdminEnable)
@@ -502,7 +502,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         if (devCommunication.GetLevel3Privilege(adminpassword) != NewDeviceCommunication.DeviceCommunicationEnum.LOGIN_SUCCESS)
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                         }
                     }
                     catch
@@ -612,7 +612,7 @@ namespace Evlelia.Maintenance.ViewModel
                     var resultList = _analysisEcoService.GetDeviceTypeAndVersion(resultStr);
                     if (resultList[0]==null|| resultList[1] == null)
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030001));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD));
                         oDevice.DeviceLinkState = 1;
                         oDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_failedToGetVersionTypeTip");
                     }
@@ -625,7 +625,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230000002));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                 }
             }
             catch (EvleliaException hmEx)
@@ -636,12 +636,12 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hmDeviceEx)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hmDeviceEx.ErrorCode, hmDeviceEx.Reason)));
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
             }
         }
         #endregion
@@ -700,13 +700,13 @@ namespace Evlelia.Maintenance.ViewModel
                 CommandUtil.DeviceStatusEnum deviceStatus = util.CheckDeviceStatus(deviceCommuniactionPara, devicePara.DeviceTechAnnoType, devicePara.DeviceTechAnnoVersion);
                 if (deviceStatus.Equals(CommandUtil.DeviceStatusEnum.DEVICE_ISDOWN))
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030045));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISDOWN));
                     toLink = 0;
                     return toLink;
                 }
                 else if (deviceStatus.Equals(CommandUtil.DeviceStatusEnum.DEVICE_CHANGE))
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030046));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISCHANGE));
                     toLink = 1;
                     return toLink;
                 }
@@ -727,7 +727,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hmDevEx)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hmDevEx.ErrorCode, hmDevEx.Reason)));
-                EvleliaExceptionThrowHelper.Throw(230030074);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_TECHANNOFORDEVICESTATE_TIP);
             }
             catch (EvleliaException hmEx)
             {
@@ -737,7 +737,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030074);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_TECHANNOFORDEVICESTATE_TIP);
             }
             return toLink;
         }
@@ -757,7 +757,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230000002));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                 }
                 return null;
             }

@@ -48,7 +48,7 @@ namespace Evlelia.Maintenance.ViewModel
                     //设备连接失败的情况
                     else
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230000002));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                         return false;
                     }
                 }
@@ -69,7 +69,7 @@ namespace Evlelia.Maintenance.ViewModel
                     //设备连接失败的情况
                     else
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230000002));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                         return false;
                     }
                 }
@@ -472,7 +472,7 @@ namespace Evlelia.Maintenance.ViewModel
                 //设备连接失败的情况
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230000002));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                     throw new Exception("设备连接失败");
                 }
 

@@ -308,14 +308,14 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     //临时设备，通过串口连接
                     res = new ResDeviceCom(tempDevVM.ComVm.Port, userObj, ResUsageType.Normal,
-                        LocalMessageManager.Instance.GetMessage(230030036,
+                        LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING,
                             device.CompositeName));
                 }
                 else
                 {
                     //资源中包含的是IP
                     res = new ResDevice(device, userObj, ResUsageType.Operation,
-                        LocalMessageManager.Instance.GetMessage(230030035,
+                        LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRESTARTCHECK_RUNNING,
                             device.CompositeName));
                 }
                 var reason = string.Empty;
@@ -631,7 +631,7 @@ namespace Evlelia.Maintenance.ViewModel
                              string.Format(
                                  LocalMessageManager.Instance.GetMessage(ex1.ErrorCode),
                                  ex1.Reason));
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(230030092));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.RELEASE_HAMMERCONN_FAILED));
                         }
 
                     }
@@ -701,7 +701,7 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                     return true;
                 }
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230000002));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                 return false;
             }
             catch (Exception ex)

@@ -483,7 +483,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error("还原流量统计配置时：" + LocalMessageManager.Instance.GetMessage(230000002));
+                    Lgr.Error("还原流量统计配置时：" + LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                     throw new Exception("还原配置时,设备断开连接");
                 }
             }
@@ -508,7 +508,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error("清空端口计数时：" + LocalMessageManager.Instance.GetMessage(230000002));
+                    Lgr.Error("清空端口计数时：" + LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                     throw new Exception("清空端口计数时,设备断开连接");
                 }
             }
@@ -596,11 +596,11 @@ namespace Evlelia.Maintenance.ViewModel
                 }));
                 if (device.IsTempDevice && tempDevVM.ConnectionType == ConnectionType.Com)
                 {
-                    resBase = new ResDeviceCom(tempDevVM.ComVm.Port, resource, ResUsageType.SHARE, LocalMessageManager.Instance.GetMessage(230030036, device.CompositeName));                   
+                    resBase = new ResDeviceCom(tempDevVM.ComVm.Port, resource, ResUsageType.SHARE, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, device.CompositeName));                   
                 }
                 else
                 {
-                    resBase = new ResDevice(device, resource, ResUsageType.SINGLE, LocalMessageManager.Instance.GetMessage(230030035, device.CompositeName));
+                    resBase = new ResDevice(device, resource, ResUsageType.SINGLE, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRESTARTCHECK_RUNNING, device.CompositeName));
                 }
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(delegate
                 {
@@ -767,7 +767,7 @@ namespace Evlelia.Maintenance.ViewModel
                     catch (EvleliaDeviceConnException er)
                     {
                         Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(er.ErrorCode), er.Reason));
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030092));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.RELEASE_HAMMERCONN_FAILED));
                     }
                 }
                 deleteResouce(resource, string.Empty);
@@ -794,7 +794,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 else
                 {
-                    Lgr.Error("保存流量统计端口计数时：" + LocalMessageManager.Instance.GetMessage(230000002));
+                    Lgr.Error("保存流量统计端口计数时：" + LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DEVICE_FAILED));
                     throw new Exception("保存流量统计端口计数时,设备断开连接");
                 }
             }

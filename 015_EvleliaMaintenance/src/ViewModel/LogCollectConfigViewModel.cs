@@ -377,7 +377,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception)
             {
                 _devDownload.DownloadState = ProcessState.Trouble;
-                _devDownload.DownLoadInfo = _messageManager.GetMessage(230020012);
+                _devDownload.DownLoadInfo = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.STOP_LOGCOLLECT_CONFIG_INIT_FAILED);
                 _devDownload.StepInfo += (_devDownload.DownLoadInfo + "\n");
             }
         }
@@ -400,8 +400,8 @@ namespace Evlelia.Maintenance.ViewModel
             }
             catch (EvleliaException)
             {
-                Lgr.Error(_messageManager.GetMessage(230020012));
-                devItem.DownLoadInfo = _messageManager.GetMessage(230020012);
+                Lgr.Error(_messageManager.GetMessage(EvleliaMaintenanceErrorCode.STOP_LOGCOLLECT_CONFIG_INIT_FAILED));
+                devItem.DownLoadInfo = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.STOP_LOGCOLLECT_CONFIG_INIT_FAILED);
             }
             catch (Exception e)
             {

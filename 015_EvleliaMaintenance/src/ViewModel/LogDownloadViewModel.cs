@@ -353,7 +353,7 @@ namespace Evlelia.Maintenance.ViewModel
                     catch (Exception ex)
                     {
                         Lgr.Error(ex);
-                        _notifyService.ShowError(_messageManager.GetMessage(230020004), "错误", null);
+                        _notifyService.ShowError(_messageManager.GetMessage(EvleliaMaintenanceErrorCode.OPEN_LOG_DIR_FAILED), "错误", null);
                     }
 
                 }));
@@ -394,7 +394,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (selectedDeviceItems == null || !selectedDeviceItems.Any())
             {
-                String _useropItemsNull = _messageManager.GetMessage(230000001);
+                String _useropItemsNull = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.AT_LEAST_CHOOSE_ONE_DEVICE);
                 _notifyService.ShowError(_useropItemsNull.Split(',')[1], "错误", null);
                 return;
             }
@@ -514,7 +514,7 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                String downError =_messageManager.GetMessage(230020005);
+                                String downError =_messageManager.GetMessage(EvleliaMaintenanceErrorCode.DOWNLOAD_NEWEST_THREE_FAILED);
                                 if (!item.StepInfo.Contains(downError))
                                 {
                                     item.DownloadState = ProcessState.Trouble;
@@ -583,7 +583,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (selectedDeviceItems == null || !selectedDeviceItems.Any())
             {
-                String _notStrat = _messageManager.GetMessage(230000001);
+                String _notStrat = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.AT_LEAST_CHOOSE_ONE_DEVICE);
                 _notifyService.ShowError(_notStrat.Split(',')[1], "错误", null);
                 return;
             }
@@ -799,7 +799,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             item.ErrorInfo = e.Error.ToString();
                             item.DownloadState = ProcessState.Trouble;
-                            item.DownLoadInfo = _messageManager.GetMessage(230020006);
+                            item.DownLoadInfo = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.DOWNLOAD_NEWEST_ONE_FAILED);
                             item.StepInfo = item.StepInfo + item.DownLoadInfo + "\n";
                         }
                         //如果被取消
@@ -823,7 +823,7 @@ namespace Evlelia.Maintenance.ViewModel
                             }
                             else
                             {
-                                String downError = _messageManager.GetMessage(230020006);
+                                String downError = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.DOWNLOAD_NEWEST_ONE_FAILED);
                                 if (!item.StepInfo.Contains(downError))
                                 {
                                     item.DownloadState = ProcessState.Trouble;
@@ -843,7 +843,7 @@ namespace Evlelia.Maintenance.ViewModel
                     if (item != null)
                     {
                         item.DownloadState = ProcessState.Trouble;
-                        item.DownLoadInfo = _messageManager.GetMessage(230020006);
+                        item.DownLoadInfo = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.DOWNLOAD_NEWEST_ONE_FAILED);
                         item.StepInfo = item.StepInfo + item.DownLoadInfo + "\n";
                     }
                 }
@@ -909,7 +909,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     if (CurSelectedDeviceItems == null || !CurSelectedDeviceItems.Any())
                     {
-                        String _useropItemsNull = _messageManager.GetMessage(230000001);
+                        String _useropItemsNull = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.AT_LEAST_CHOOSE_ONE_DEVICE);
                         _notifyService.ShowError(_useropItemsNull.Split(',')[1], "错误", null);
                         return;
                     }

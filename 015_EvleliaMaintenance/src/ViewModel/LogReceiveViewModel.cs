@@ -364,7 +364,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (selectedDeviceItems == null || !selectedDeviceItems.Any())
             {
-                var msg = _messageManager.GetMessage(230000001);
+                var msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.AT_LEAST_CHOOSE_ONE_DEVICE);
                 _notifyService.ShowError(msg.Split(',')[1]);
                 return;
             }
@@ -437,7 +437,7 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                     catch (Exception)
                     {
-                        Lgr.Error(_messageManager.GetMessage(230010001));
+                        Lgr.Error(_messageManager.GetMessage(EvleliaMaintenanceErrorCode.START_RECEIVE_LOG_FAILED));
                         ReleaseStartingItem(item);
                     }
                 }
@@ -712,7 +712,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (selectedDeviceItems == null || !selectedDeviceItems.Any())
             {
-                var msg = _messageManager.GetMessage(230000001);
+                var msg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.AT_LEAST_CHOOSE_ONE_DEVICE);
                 _notifyService.ShowError(msg.Split(',')[1]);
                 return;
             }
@@ -750,7 +750,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 catch (Exception)
                 {
-                    Lgr.Error(_messageManager.GetMessage(230010010));
+                    Lgr.Error(_messageManager.GetMessage(EvleliaMaintenanceErrorCode.STOP_RECEIVE_LOG_FAILED));
                 }
             }
         }
@@ -861,7 +861,7 @@ namespace Evlelia.Maintenance.ViewModel
                 if (logReceiveDeviceSrc != null)
                 {
                     logReceiveDeviceSrc.ReceiveState = ProcessState.Trouble;
-                    logReceiveDeviceSrc.ReceiveStateInfo = _messageManager.GetMessage(230010010);
+                    logReceiveDeviceSrc.ReceiveStateInfo = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.STOP_RECEIVE_LOG_FAILED);
                     logReceiveDeviceSrc.StepInfo += logReceiveDeviceSrc.ReceiveStateInfo + "\n";
                     Lgr.Error(ex);
                 }
@@ -887,7 +887,7 @@ namespace Evlelia.Maintenance.ViewModel
                                 var path = _logModuleService.GetLogReceivePath(dev.TargetDevice);
                                 if (string.IsNullOrEmpty(path))
                                 {
-                                    EvleliaExceptionThrowHelper.Throw(230010025);
+                                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_RECEIVE_LOG_PATH_FAILED);
                                 }
                                 if (!Directory.Exists(path))
                                 {
@@ -907,13 +907,13 @@ namespace Evlelia.Maintenance.ViewModel
                             catch (EvleliaException he)
                             {
                                 Lgr.Error(he);
-                                var errMsg = _messageManager.GetMessage(230010025);
+                                var errMsg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_RECEIVE_LOG_PATH_FAILED);
                                 _notifyService.ShowError(errMsg.Substring(errMsg.IndexOf(',') + 1, errMsg.Length - 1 - errMsg.IndexOf(',')));
                             }
                             catch (Exception exp)
                             {
                                 Lgr.Error(exp);
-                                var errMsg = _messageManager.GetMessage(230010007);
+                                var errMsg = _messageManager.GetMessage(EvleliaMaintenanceErrorCode.FILE_DIR_DES_NOT_EXEIST);
                                 _notifyService.ShowError(errMsg.Substring(errMsg.IndexOf(',') + 1, errMsg.Length - 1 - errMsg.IndexOf(',')));
                             }
                         }));

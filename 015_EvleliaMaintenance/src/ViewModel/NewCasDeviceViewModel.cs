@@ -22,6 +22,7 @@ using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Services.Inerfaces;
 using System.Windows.Interop;
 using System.Text.RegularExpressions;
+using Evlelia.Maintenance.Model;
 
 namespace Evlelia.Maintenance.ViewModel
 {
@@ -286,16 +287,16 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (string.IsNullOrWhiteSpace(devicePortPara))
             {
-                EvleliaExceptionThrowHelper.Throw(230030080);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALIDATE_PORTNULL_ERROR);
             }
             if (!Regex.IsMatch(devicePortPara, numberReg))
             {
-                EvleliaExceptionThrowHelper.Throw(230030081);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALIDATE_PORTNOTNUM_ERROR);
             }
             int p;
             if (!int.TryParse(devicePortPara, out p) || p < minPort || p > maxPort)
             {
-                EvleliaExceptionThrowHelper.Throw(230030082);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALATE_PORTEXCEEDAREA_ERROR);
             }
         }
     }

@@ -310,16 +310,16 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (string.IsNullOrWhiteSpace(devicePortPara))
             {
-                EvleliaExceptionThrowHelper.Throw(230030080);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALIDATE_PORTNULL_ERROR);
             }
             if (!Regex.IsMatch(devicePortPara, numberReg))
             {
-                EvleliaExceptionThrowHelper.Throw(230030081);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALIDATE_PORTNOTNUM_ERROR);
             }
             int p;
             if (!int.TryParse(devicePortPara, out p) || p < minPort || p > maxPort)
             {
-                EvleliaExceptionThrowHelper.Throw(230030082);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.VALATE_PORTEXCEEDAREA_ERROR);
             }
         }
     }

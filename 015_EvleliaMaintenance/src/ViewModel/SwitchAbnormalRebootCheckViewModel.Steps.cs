@@ -170,7 +170,7 @@ namespace Evlelia.Maintenance.ViewModel
                         var errors = e.Error == null ? (System.Collections.Generic.List<string>)e.Result : new System.Collections.Generic.List<string> { e.Error.Message };
                         if (errors.Count == 0)
                         {
-                            _notifyService.ShowInfo(Common.Model.LocalResource.LocalMessageManager.Instance.GetMessage(230043002), "通知");
+                            _notifyService.ShowInfo(Common.Model.LocalResource.LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORT_SUCCESS), "通知");
                         }
                         else
                         {

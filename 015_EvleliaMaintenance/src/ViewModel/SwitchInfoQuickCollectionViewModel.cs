@@ -1334,7 +1334,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex);
-                EvleliaExceptionThrowHelper.Throw(230070018);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_REBOOT_CHECK_SCRIPT_FAIL);
             }
         }
 

@@ -63,7 +63,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (device == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030038);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
             }
             if (isTempCas && device == tempDevice)
             {
@@ -93,9 +93,9 @@ namespace Evlelia.Maintenance.ViewModel
                 NewDeviceCommunication dc = new NewDeviceCommunication(config);
                 if (dc.Login() != NewDeviceCommunication.DeviceCommunicationEnum.SuccessEnum)
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                     device.DeviceLinkState = 2;
-                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                     return null;
                 }
                 device.DeviceLinkState = 1;
@@ -111,7 +111,7 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(ex.ToString());
             }
             device.DeviceLinkState = 2;
-            device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+            device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
             return null;
         }
 
@@ -124,7 +124,7 @@ namespace Evlelia.Maintenance.ViewModel
             tempDevice.DeviceLinkState = linked ? 1 : 2;
             tempDevice.DeviceLinkStateDescription = linked
                 ? LocalMessageManager.Instance.GetMessage(adminEnabled ? "maintenance_techAnno_linkDeviceWithSuperTip" : "maintenance_techAnno_linkDeviceWithoutSuperTip")
-                : LocalMessageManager.Instance.GetMessage(230030065);
+                : LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
         }
         #endregion
 
@@ -145,7 +145,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (string.IsNullOrWhiteSpace(device.DeviceTechAnnoType) || string.IsNullOrWhiteSpace(device.DeviceTechAnnoVersion))
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030001));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD));
                 device.DeviceLinkState = 2;
                 device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_failedToGetVersionTypeTip");
             }
@@ -227,7 +227,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
             TechAnnounce techAnnounce = NewTechAnnounce(checkDevicePara);
             if (string.IsNullOrWhiteSpace(checkDevicePara.DeviceTechAnnoType))
@@ -243,7 +243,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
             if (techAnnoListPathPara.Count == 0)
             {
@@ -266,7 +266,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (string.IsNullOrWhiteSpace(devicTypePara))
             {
-                EvleliaExceptionThrowHelper.Throw(230030039);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DEVICEVERSION_NULL_ERROR);
             }
             List<string> paths = new List<string>();
             XmlDocument doc = new XmlDocument();
@@ -274,7 +274,7 @@ namespace Evlelia.Maintenance.ViewModel
             doc.LoadXml(Model.InitScripts.instance.getFileContent(scriptsLibPath));
             if (doc.DocumentElement == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030042);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.THECANNOSCRIPTNODE_GET_FAILED);
             }
             foreach (XmlElement folder in doc.DocumentElement.ChildNodes.OfType<XmlElement>())
             {
@@ -297,12 +297,12 @@ namespace Evlelia.Maintenance.ViewModel
             CommandUtil.DeviceStatusEnum status = util.CheckDeviceStatus(newDeviceCommunication, devicePara.DeviceTechAnnoType, devicePara.DeviceTechAnnoVersion);
             if (status.Equals(CommandUtil.DeviceStatusEnum.DEVICE_ISDOWN))
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030045));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISDOWN));
                 return 0;
             }
             if (status.Equals(CommandUtil.DeviceStatusEnum.DEVICE_CHANGE))
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030046));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISCHANGE));
                 return 1;
             }
             LoadScript(scriptPath);
@@ -496,7 +496,7 @@ namespace Evlelia.Maintenance.ViewModel
                 if (failed.Count == TechAnnoCheckedList.Count)
                 {
                     StepThreeResult = StepThreeResultEnum.Fail;
-                    StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                    StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                     _notifyService.ShowError(string.Format("报告导出失败，原因：当前正导出的所有设备（{0}）可能都已经删除。", string.Join(",", failed)), "错误");
                     return;
                 }
@@ -515,7 +515,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex.Message);
                 StepThreeResult = StepThreeResultEnum.Fail;
-                StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
             }
             finally
             {

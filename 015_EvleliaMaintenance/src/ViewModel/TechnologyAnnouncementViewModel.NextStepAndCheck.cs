@@ -58,11 +58,11 @@ namespace Evlelia.Maintenance.ViewModel
                     //获取资源
                     if (devicePara.IsTempDevice == true && devicePara.ConnectionType == ConnectionType.COM)
                     {
-                        resObj = new ResDeviceCom(tempDeviceVm.ComVm.Port, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(230030036, deviceName));
+                        resObj = new ResDeviceCom(tempDeviceVm.ComVm.Port, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, deviceName));
                     }
                     else
                     {
-                        resObj = new ResDevice(devicePara, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(230030036, deviceName));
+                        resObj = new ResDevice(devicePara, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, deviceName));
                     }
                     string intramsg = string.Empty;
                     
@@ -157,7 +157,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    message = LocalMessageManager.Instance.GetMessage(230041003);
+                    message = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION_FAIL);
                     Lgr.Error(ex.Message);
                     DisplayTechAnnoceListFilterForError(devicePara, message);
                 }
@@ -293,11 +293,11 @@ namespace Evlelia.Maintenance.ViewModel
                 techAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format(@"设备名：{0}开始资源互斥检查", techAnnounce.TargetDevice.DeviceName);
                 if ((techAnnounce.TargetDevice.IsTempDevice == true) && (tempDeviceVm.ConnectionType == ConnectionType.COM))
                 {
-                    resObj = new ResDeviceCom(tempDeviceVm.ComVm.Port, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(230030036, techAnnounce.TargetDevice.CompositeName));
+                    resObj = new ResDeviceCom(tempDeviceVm.ComVm.Port, usedObj, ResUsageType.Normal, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, techAnnounce.TargetDevice.CompositeName));
                 }
                 else
                 {
-                    resObj = new ResDevice(techAnnounce.TargetDevice, usedObj, ResUsageType.Update, LocalMessageManager.Instance.GetMessage(230030035, techAnnounce.TargetDevice.CompositeName));
+                    resObj = new ResDevice(techAnnounce.TargetDevice, usedObj, ResUsageType.Update, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRESTARTCHECK_RUNNING, techAnnounce.TargetDevice.CompositeName));
                 }
                 string resIntraMsg = string.Empty;
                 if (!_resService.TryAddRes(resObj, ref resIntraMsg))

@@ -114,7 +114,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                              // changing the selection.
                                                              if (isNextStep == true)
                                                              {
-                                                                 string nextStepStr = LocalMessageManager.Instance.GetMessage(230041001);
+                                                                 string nextStepStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION);
                                                                  // Only the text after the first comma of the
                                                                  // localized message is shown. For "code,text",
                                                                  // IndexOf returns 4, so Substring(5) yields "text".
@@ -125,13 +125,13 @@ namespace Evlelia.Maintenance.ViewModel
                                                              }
                                                              if (isChecking == true)
                                                              {
-                                                                 string checkingStr = LocalMessageManager.Instance.GetMessage(230042001);
+                                                                 string checkingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                                                                  _notifyService.ShowInfo(checkingStr.Substring(checkingStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
                                                              if (isExporting == true)
                                                              {
-                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
+                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                                                  _notifyService.ShowInfo(exportingStr.Substring(exportingStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
@@ -146,7 +146,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                                  {
                                                                      if (device.DeviceLinkState != (int)DeviceLinkStateEnum.UnConnected && device.DeviceTechAnnoCheckState == (int)DeviceTechAnnoCheckStateEnum.Checking)
                                                                      {
-                                                                         _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230030054), "通知");
+                                                                         _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_HANDLETECHANNO_BUSY), "通知");
                                                                          return;
                                                                      }
 
@@ -157,7 +157,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                              // the full localized message.
                                                              if (StepThreeResult == StepThreeResultEnum.Running)
                                                              {
-                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
+                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                                                  _notifyService.ShowInfo(exportingStr, "通知");
                                                                  return;
                                                              }
@@ -237,13 +237,13 @@ namespace Evlelia.Maintenance.ViewModel
                                                              // error here.
                                                              Lgr.Error(hex.Message);
                                                              StepOneResult = StepResultEnum.Fail;
-                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(230030057);
+                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_EXISTEDDEVICE_FAILED);
                                                          }
                                                          catch (Exception ex)
                                                          {
                                                              Lgr.Error(ex.Message);
                                                              StepOneResult = StepResultEnum.Fail;
-                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(230030057);
+                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_EXISTEDDEVICE_FAILED);
                                                          }
                                                      }));
             }
@@ -283,19 +283,19 @@ namespace Evlelia.Maintenance.ViewModel
                                                              // stored-device command.
                                                              if (isNextStep == true)
                                                              {
-                                                                 string nextStepStr = LocalMessageManager.Instance.GetMessage(230041001);
+                                                                 string nextStepStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION);
                                                                  _notifyService.ShowInfo(nextStepStr.Substring(nextStepStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
                                                              if (isChecking == true)
                                                              {
-                                                                 string checkingStr = LocalMessageManager.Instance.GetMessage(230042001);
+                                                                 string checkingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                                                                  _notifyService.ShowInfo(checkingStr.Substring(checkingStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
                                                              if (isExporting == true)
                                                              {
-                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
+                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                                                  _notifyService.ShowInfo(exportingStr.Substring(exportingStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
@@ -306,7 +306,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                                  {
                                                                      if (device.DeviceLinkState != (int)DeviceLinkStateEnum.UnConnected && device.DeviceTechAnnoCheckState == (int)DeviceTechAnnoCheckStateEnum.Checking)
                                                                      {
-                                                                         _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230030054), "通知");
+                                                                         _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_HANDLETECHANNO_BUSY), "通知");
                                                                          return;
                                                                      }
 
@@ -314,7 +314,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                              }
                                                              if (StepThreeResult == StepThreeResultEnum.Running)
                                                              {
-                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
+                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                                                  _notifyService.ShowInfo(exportingStr, "通知");
                                                                  return;
                                                              }
@@ -469,7 +469,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                          {
                                                              Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.Message));
                                                              StepOneResult = StepResultEnum.Fail;
-                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(230030058);
+                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_TEMPDEVICE_FAILED);
                                                              DeleteResouce(obj);
                                                          }
                                                      }));
@@ -500,19 +500,19 @@ namespace Evlelia.Maintenance.ViewModel
                                                              // other two step-one commands.
                                                              if (isNextStep == true)
                                                              {
-                                                                 string nextStepStr = LocalMessageManager.Instance.GetMessage(230041001);
+                                                                 string nextStepStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION);
                                                                  _notifyService.ShowInfo(nextStepStr.Substring(nextStepStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
                                                              if (isChecking == true)
                                                              {
-                                                                 string checkingStr = LocalMessageManager.Instance.GetMessage(230042001);
+                                                                 string checkingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                                                                  _notifyService.ShowInfo(checkingStr.Substring(checkingStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
                                                              if (isExporting == true)
                                                              {
-                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
+                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                                                  _notifyService.ShowInfo(exportingStr.Substring(exportingStr.IndexOf(",") + 1), "通知");
                                                                  return;
                                                              }
@@ -523,14 +523,14 @@ namespace Evlelia.Maintenance.ViewModel
                                                                  {
                                                                      if (device.DeviceLinkState != (int)DeviceLinkStateEnum.UnConnected && device.DeviceTechAnnoCheckState == (int)DeviceTechAnnoCheckStateEnum.Checking)
                                                                      {
-                                                                         _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230030054), "通知");
+                                                                         _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_HANDLETECHANNO_BUSY), "通知");
                                                                          return;
                                                                      }
                                                                  }
                                                              }
                                                              if (StepThreeResult == StepThreeResultEnum.Running)
                                                              {
-                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(230043001);
+                                                                 string exportingStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                                                  _notifyService.ShowInfo(exportingStr, "通知");
                                                                  return;
                                                              }
@@ -670,7 +670,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                          {
                                                              Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.Message));
                                                              StepOneResult = StepResultEnum.Fail;
-                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(230030058);
+                                                             StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_TEMPDEVICE_FAILED);
                                                              DeleteResouce(obj);
                                                          }
 
@@ -732,7 +732,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                      {
                                                          Lgr.Error(ex.Message);
                                                          StepTwoResult = StepTwoResultEnum.Fail;
-                                                         StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030059);
+                                                         StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SEARCH_TECHANNOFORDEVICE_FAILED);
                                                          isNextStep = false;
                                                      }
                                                      // Control states are refreshed after every attempt,
@@ -794,7 +794,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                          {
                                                              Lgr.Error(ex.Message);
                                                              StepTwoResult = StepTwoResultEnum.Fail;
-                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030060);
+                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECKE_TECHANNOFORDEVICE_FAILED);
                                                              isChecking = false;
                                                          }
                                                      }));
@@ -838,16 +838,16 @@ namespace Evlelia.Maintenance.ViewModel
                                                          }
                                                          catch (EvleliaException)
                                                          {
-                                                             Lgr.Error(LocalMessageManager.Instance.GetMessage(230030061));
+                                                             Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED));
                                                              StepTwoResult = StepTwoResultEnum.Fail;
-                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030061);
+                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED);
                                                              isChecking = false;
                                                          }
                                                          catch (Exception ex)
                                                          {
                                                              Lgr.Error(ex.Message);
                                                              StepTwoResult = StepTwoResultEnum.Fail;
-                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030061);
+                                                             StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED);
                                                              isChecking = false;
                                                          }
                                                      }));
@@ -931,7 +931,7 @@ namespace Evlelia.Maintenance.ViewModel
                                                          {
                                                              Lgr.Error(ex.Message);
                                                              StepThreeResult = StepThreeResultEnum.Fail;
-                                                             StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030062);
+                                                             StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED);
                                                              SetStartCheckEnabled();
                                                          }
                                                      }));

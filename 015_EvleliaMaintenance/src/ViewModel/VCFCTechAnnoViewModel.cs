@@ -464,19 +464,19 @@ namespace Evlelia.Maintenance.ViewModel
                         {//设备检查--公告扫描--导出报告过程中不能进行其他业务操作
                             if (isNextStepExecuting)
                             {
-                                string errorMsg = LocalMessageManager.Instance.GetMessage(230041001);
+                                string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION);
                                 _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                                 return;
                             }
                             if (isChecking)
                             {
-                                string errorMsg = LocalMessageManager.Instance.GetMessage(230042001);
+                                string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                                 _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                                 return;
                             }
                             if (isExporting)
                             {
-                                string errorMsg = LocalMessageManager.Instance.GetMessage(230043001);
+                                string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                 _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                                 return;
                             }
@@ -485,12 +485,12 @@ namespace Evlelia.Maintenance.ViewModel
                                 foreach (var item in CheckedDevices)
                                 {
                                     if (item.DeviceLinkState != ZERO && item.DeviceTechAnnoCheckState == ZERO)
-                                    { _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230030054), "通知"); return; }
+                                    { _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_HANDLETECHANNO_BUSY), "通知"); return; }
                                 }
                             }
                             if (StepThreeResult == StepThreeResultEnum.Running)
                             {
-                                _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230043001), "通知");
+                                _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING), "通知");
                                 return;
                             }
 
@@ -534,13 +534,13 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(he.Message);
                             StepOneResult = StepResultEnum.Fail;
-                            StepOneFailString = LocalMessageManager.Instance.GetMessage(230030057);
+                            StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_EXISTEDDEVICE_FAILED);
                         }
                         catch (Exception ex)
                         {
                             Lgr.Error(ex.Message);
                             StepOneResult = StepResultEnum.Fail;
-                            StepOneFailString = LocalMessageManager.Instance.GetMessage(230030057);
+                            StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_EXISTEDDEVICE_FAILED);
                         }
                     }));
             }
@@ -570,19 +570,19 @@ namespace Evlelia.Maintenance.ViewModel
                                 //设备检查--公告扫描--导出报告过程中不能进行其他业务操作
                                 if (isNextStepExecuting)
                                 {
-                                    string errorMsg = LocalMessageManager.Instance.GetMessage(230041001);
+                                    string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION);
                                     _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                                     return;
                                 }
                                 if (isChecking)
                                 {
-                                    string errorMsg = LocalMessageManager.Instance.GetMessage(230042001);
+                                    string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                                     _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                                     return;
                                 }
                                 if (isExporting)
                                 {
-                                    string errorMsg = LocalMessageManager.Instance.GetMessage(230043001);
+                                    string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                                     _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                                     return;
                                 }
@@ -591,12 +591,12 @@ namespace Evlelia.Maintenance.ViewModel
                                     foreach (var item in CheckedDevices)
                                     {
                                         if (item.DeviceLinkState != ZERO && item.DeviceTechAnnoCheckState == ZERO)
-                                        { _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230030054), "通知"); return; }
+                                        { _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_HANDLETECHANNO_BUSY), "通知"); return; }
                                     }
                                 }
                                 if (StepThreeResult == StepThreeResultEnum.Running)
                                 {
-                                    _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230043001), "通知");
+                                    _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING), "通知");
                                     return;
                                 }
 
@@ -673,7 +673,7 @@ namespace Evlelia.Maintenance.ViewModel
                             {
                                 Lgr.Error(LocalMessageManager.Instance.GetMessage(ex.Message));
                                 StepOneResult = StepResultEnum.Fail;
-                                StepOneFailString = LocalMessageManager.Instance.GetMessage(230030058);
+                                StepOneFailString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SELECT_TEMPDEVICE_FAILED);
                             }
                         }));
             }
@@ -721,7 +721,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(ex.Message);
                             StepTwoResult = StepTwoResultEnum.Fail;
-                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030059);
+                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.SEARCH_TECHANNOFORDEVICE_FAILED);
                             isNextStepExecuting = false;
                         }
                         ModifyControlsStatus();
@@ -759,7 +759,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(ex.Message);
                             StepTwoResult = StepTwoResultEnum.Fail;
-                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030060);
+                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECKE_TECHANNOFORDEVICE_FAILED);
                             isChecking = false;
                         }
                     }));
@@ -796,7 +796,7 @@ namespace Evlelia.Maintenance.ViewModel
                         }
                         catch (EvleliaException)
                         {
-                            string errorStr = LocalMessageManager.Instance.GetMessage(230030061);
+                            string errorStr = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED);
                             Lgr.Error(errorStr);
                             StepTwoResult = StepTwoResultEnum.Fail;
                             StepTwoOperateString = errorStr;
@@ -806,7 +806,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(ex.Message);
                             StepTwoResult = StepTwoResultEnum.Fail;
-                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(230030061);
+                            StepTwoOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.STOP_TECHANNOFORDEVICE_FAILED);
                             isChecking = false;
                         }
                     }));
@@ -871,7 +871,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(ex.Message);
                             StepThreeResult = StepThreeResultEnum.Fail;
-                            StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030062);
+                            StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED);
                             StartCheckEnabled = true;
                         }
                     }));
@@ -978,7 +978,7 @@ namespace Evlelia.Maintenance.ViewModel
                 else if (exportFailNum == TechAnnoCheckedList.Count)
                 {
                     StepThreeResult = StepThreeResultEnum.Fail;
-                    StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                    StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                     failExportNameStr = DisplayFailedExportName(failExportAnoouncesList);
                     exportSuccessOrFailMsg =
                         string.Format("报告导出失败，原因：当前正导出的所有设备（{0}）可能都已经删除。",
@@ -1049,7 +1049,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(ex.Message);
                 StepThreeResult = StepThreeResultEnum.Fail;
-                StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                 isExporting = false;
                 ExportReportEnabled = true;
                 ReviewResultEnabled = true;
@@ -1114,7 +1114,7 @@ namespace Evlelia.Maintenance.ViewModel
                         {
                             Lgr.Error(ex.Message);
                             StepThreeResult = StepThreeResultEnum.Fail;
-                            StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                            StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                             isExporting = false;
                             ExportReportEnabled = true;
                             ReviewResultEnabled = true;
@@ -1199,7 +1199,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     Lgr.Error(ex.Message);
                     StepThreeResult = StepThreeResultEnum.Fail;
-                    StepThreeOperateString = LocalMessageManager.Instance.GetMessage(230030064);
+                    StepThreeOperateString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.EXPORT_REPORT_FAILED);
                     isExporting = false;
                     ExportReportEnabled = true;
                     ReviewResultEnabled = true;
@@ -1250,7 +1250,7 @@ namespace Evlelia.Maintenance.ViewModel
                     {
                         StepTwoOperateString = tipMsg; StepTwoResult = StepTwoResultEnum.Running;
                     });
-                    resObj = new ResDevice(devicePara, resId, ResUsageType.TechAnnoSearch, LocalMessageManager.Instance.GetMessage(230030036, tipMsg));
+                    resObj = new ResDevice(devicePara, resId, ResUsageType.TechAnnoSearch, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRECHECK_RUNNING, tipMsg));
                     string objReason = string.Empty;
                     if (!_resService.TryAddRes(resObj, ref objReason))
                     {
@@ -1328,7 +1328,7 @@ namespace Evlelia.Maintenance.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    errorString = LocalMessageManager.Instance.GetMessage(230041003);
+                    errorString = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION_FAIL);
                     Lgr.Error(ex.Message);
                     DisplayTechAnnoceListFilterForError(devicePara, errorString);
                 }
@@ -1466,7 +1466,7 @@ namespace Evlelia.Maintenance.ViewModel
                 string preConditionExtPYPath = oTechAnnounce.TechAnnoScriptPath + ".preConditionExt.py";
                 string preConditionStr = string.Empty;
                 oTechAnnounce.TechAnnoCheckResultDecription += "\n" + string.Format("设备名：{0}开始资源互斥检查", oTechAnnounce.TargetDevice.DeviceName);
-                resObj = new ResDevice(oTechAnnounce.TargetDevice, resId, ResUsageType.TechAnnoCheck, LocalMessageManager.Instance.GetMessage(230030035, oTechAnnounce.TargetDevice.CompositeName));
+                resObj = new ResDevice(oTechAnnounce.TargetDevice, resId, ResUsageType.TechAnnoCheck, LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.ERROR_CODE_DEVICERES_TECHANNOPRESTARTCHECK_RUNNING, oTechAnnounce.TargetDevice.CompositeName));
                 string objReason = string.Empty;
                 if (!_resService.TryAddRes(resObj, ref objReason))
                 {
@@ -1586,7 +1586,7 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 if (device == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030038);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.ERROR_CODE_CONNECTION_DEVICE_FAIL);
                 }
                 device.DeviceLinkState = 0;
                 var port = "";
@@ -1643,9 +1643,9 @@ namespace Evlelia.Maintenance.ViewModel
 
                 if (loginRes != NewDeviceCommunication.DeviceCommunicationEnum.SuccessEnum)
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                     device.DeviceLinkState = 2;
-                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                     return null;
                 }
                 if (device.IsAdminAccessEnable)
@@ -1658,14 +1658,14 @@ namespace Evlelia.Maintenance.ViewModel
                     }
                     else
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(230030048));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_3_PRIVILEDGE_FAILED));
                         device.DeviceLinkState = 1;
                         device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithSuperFailTip");
                     }
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030087));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.NOTSET_3_PRIVILEDGE_FAILED));
                     device.DeviceLinkState = 1;
                     device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage("maintenance_techAnno_linkDeviceWithoutSuperTip");
                 }
@@ -1677,15 +1677,15 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode, hce.Reason), new object[0]));
                 LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (EvleliaException)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030065));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED));
                 LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
 
             }
@@ -1694,7 +1694,7 @@ namespace Evlelia.Maintenance.ViewModel
                 Lgr.Error(ex.ToString());
                 LogoutQuietly(deviceCommunication);
                 device.DeviceLinkState = 2;
-                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                device.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
         }
@@ -1727,7 +1727,7 @@ namespace Evlelia.Maintenance.ViewModel
                 else
                 {
                     tempDevice.DeviceLinkState = 2;
-                    tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                    tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                     return null;
                 }
                 return deviceCommunication;
@@ -1737,21 +1737,21 @@ namespace Evlelia.Maintenance.ViewModel
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode, hce.Reason), new object[0]));
                 tempDevice.DeviceLinkState = 2;
-                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (EvleliaException he)
             {
                 Lgr.Error(he);
                 tempDevice.DeviceLinkState = 2;
-                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
                 tempDevice.DeviceLinkState = 2;
-                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(230030065);
+                tempDevice.DeviceLinkStateDescription = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.LOGIN_DIVICE_FAILED);
                 return null;
             }
         }
@@ -1903,13 +1903,13 @@ namespace Evlelia.Maintenance.ViewModel
             }
             catch (EvleliaException he)
             {
-                Lgr.Error(LocalMessageManager.Instance.GetMessage(230030062));
+                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED));
                 throw he;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030062);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.REVIEWRESULT_TECHANNOFORDEVICE_FAILED);
 
             }
         }
@@ -2060,13 +2060,13 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hce)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode, hce.Reason), new object[0]));
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
                 return false;
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
                 return false;
             }
         }
@@ -2088,7 +2088,7 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     device.DeviceTechAnnoVersion = deviceVersionTemp[0];
                     device.DeviceTechAnnoType = deviceVersionTemp[1];
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030001));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD));
                     device.DeviceLinkState = 2;
                     device.DeviceLinkStateDescription =
                         LocalMessageManager.Instance.GetMessage("设备连接成功，但无法获取设备型号、版本信息，请确认是否由于权限不够或非H3C品牌设备或VCFC设备选项勾选错误导致。");
@@ -2108,12 +2108,12 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hce)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode, hce.Reason), new object[0]));
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
             }
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
             }
         }
 
@@ -2159,7 +2159,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
 
             TechAnnounce oTechAnnounce = null;
@@ -2247,7 +2247,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030044);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.TECHANNOLIST_DISPLAY_ERROR);
             }
         }
 
@@ -2259,7 +2259,7 @@ namespace Evlelia.Maintenance.ViewModel
         {
             if (checkDevicePara == null)
             {
-                EvleliaExceptionThrowHelper.Throw(230030043);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECKEDDEVICE_GET_FAILED);
             }
             try
             {
@@ -2316,7 +2316,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030068);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DISPLAY_TECHANNOLIST_FAILED);
             }
 
         }
@@ -2329,7 +2329,7 @@ namespace Evlelia.Maintenance.ViewModel
             List<string> techAnnoListPathTemp = new List<string>();
             if (string.IsNullOrWhiteSpace(devicTypePara))
             {
-                EvleliaExceptionThrowHelper.Throw(230030039);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.DEVICEVERSION_NULL_ERROR);
             }
             try
             {
@@ -2340,7 +2340,7 @@ namespace Evlelia.Maintenance.ViewModel
                 XmlElement xmlRootTemp = allScriptsXmlDocTemp.DocumentElement;
                 if (xmlRootTemp == null)
                 {
-                    EvleliaExceptionThrowHelper.Throw(230030042);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.THECANNOSCRIPTNODE_GET_FAILED);
                 }
 
                 //遍历脚本配置目录
@@ -2387,7 +2387,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030040);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.THECHANNOPATH_GET_FAILED);
             }
             return techAnnoListPathTemp;
         }
@@ -2439,13 +2439,13 @@ namespace Evlelia.Maintenance.ViewModel
                 CommandUtil.DeviceStatusEnum tempResult = util.CheckDeviceStatus(newDeviceCommunication, devicePara.DeviceTechAnnoType, devicePara.DeviceTechAnnoVersion);
                 if (tempResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_ISDOWN))
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030045));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISDOWN));
                     result = 0;
                     return result;
                 }
                 else if (tempResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_CHANGE))
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030046));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_ISCHANGE));
                     result = 1;
                     return result;
                 }
@@ -2470,7 +2470,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (EvleliaDeviceConnException hce)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode, hce.Reason)));
-                EvleliaExceptionThrowHelper.Throw(230030074);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_TECHANNOFORDEVICESTATE_TIP);
             }
             catch (EvleliaException he)
             {
@@ -2480,7 +2480,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030074);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.CHECK_TECHANNOFORDEVICESTATE_TIP);
             }
             return result;
         }
@@ -2518,7 +2518,7 @@ namespace Evlelia.Maintenance.ViewModel
                 catch (EvleliaDeviceConnException hce)
                 {
                     Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(hce.ErrorCode), hce.Reason));
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(230030092));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.RELEASE_HAMMERCONN_FAILED));
                 }
             }
         }
@@ -2725,7 +2725,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030075);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.HANDLE_PRECONDITIONSCRIPT_FAILED);
                 return resultTemp;
             }
         }
@@ -2785,7 +2785,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030075);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.HANDLE_PRECONDITIONSCRIPT_FAILED);
             }
             return flag;
         }
@@ -2820,7 +2820,7 @@ namespace Evlelia.Maintenance.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.Message);
-                EvleliaExceptionThrowHelper.Throw(230030076);
+                EvleliaExceptionThrowHelper.Throw(EvleliaMaintenanceErrorCode.GEE_TECHANNOFROSCRIPT_FAILED);
             }
             return oTechAnnoContent;
 
@@ -2923,19 +2923,19 @@ namespace Evlelia.Maintenance.ViewModel
             //设备检查--公告扫描--导出报告过程中不能进行其他业务操作
             if (isNextStepExecuting)
             {
-                string errorMsg = LocalMessageManager.Instance.GetMessage(230041001);
+                string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_GET_DEVICE_INFORMATION);
                 _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                 return false;
             }
             if (isChecking)
             {
-                string errorMsg = LocalMessageManager.Instance.GetMessage(230042001);
+                string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_DEVICE_CHECKING);
                 _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                 return false;
             }
             if (isExporting)
             {
-                string errorMsg = LocalMessageManager.Instance.GetMessage(230043001);
+                string errorMsg = LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING);
                 _notifyService.ShowInfo(errorMsg.Substring((errorMsg.IndexOf(",") + 1)), "通知");
                 return false;
             }
@@ -2945,14 +2945,14 @@ namespace Evlelia.Maintenance.ViewModel
                 {
                     if (item.DeviceLinkState != ZERO && item.DeviceTechAnnoCheckState == ZERO)
                     {
-                        _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230030054), "通知");
+                        _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.DEVICE_HANDLETECHANNO_BUSY), "通知");
                         return false;
                     }
                 }
             }
             if (StepThreeResult == StepThreeResultEnum.Running)
             {
-                _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(230043001), "通知");
+                _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaMaintenanceErrorCode.CHECK_EXPORT_REPORTING), "通知");
                 return false;
             }
             return true;
