@@ -9,6 +9,7 @@ using Evlelia.TroubleShooting.Service.Interface;
 using Evlelia.TroubleShooting.InitPythonRuntime;
 using Evlelia.Common.Model.CustomException;
 using log4net;
+using Evlelia.TroubleShooting.Model;
 
 namespace Evlelia.TroubleShooting.Service
 {
@@ -26,7 +27,7 @@ namespace Evlelia.TroubleShooting.Service
                 string gatherScript = DPython.confirmGather(deviceType, deviceVersion);
                 if (gatherScript == null || gatherScript.Equals(""))
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010005);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SELECT_DEVVICE_SCRIPT_NOTMATCH);
                 }
                 return gatherScript;
             }
@@ -38,7 +39,7 @@ namespace Evlelia.TroubleShooting.Service
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010006);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.LOCATE_TROUBLESCRIPT_BYTYPE_FAILED);
                 return null;
             }
            

@@ -18,6 +18,7 @@ using Evlelia.TroubleShooting.Model.preContidion;
 using Evlelia.TroubleShooting.Util;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Model.LocalResource;
+using Evlelia.TroubleShooting.Model;
 
 namespace Evlelia.TroubleShooting.Service
 {
@@ -58,7 +59,7 @@ namespace Evlelia.TroubleShooting.Service
                     {
                         if (!cmdStr.Contains("@@"))
                         {
-                            EvleliaExceptionThrowHelper.Throw(200010042);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUBSYSTEM_NO_DYNAMICKEY);
                         }
                         isSubSys = true;
                         subMacroKeyTag = cmdStr;
@@ -75,7 +76,7 @@ namespace Evlelia.TroubleShooting.Service
                         // combinations.
                         if(subMacroKeyTag.Equals("") || subSysCmd.Count == 0 || !subSysCmd[0].Contains("@@") || !subSysCmd[0].ToUpper().StartsWith("SUBSYS_COMMAND"))
                         {
-                            EvleliaExceptionThrowHelper.Throw(200010029);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUBSYSTEM_COMMAND_ERROR);
                         }
                         else
                         {
@@ -148,7 +149,7 @@ namespace Evlelia.TroubleShooting.Service
                                     // has this key.
                                     if (i >= preConditionInfolist.Count)
                                     {
-                                        EvleliaExceptionThrowHelper.Throw(200010043);
+                                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUBSYSTEM_NO_DYNAMICKEYVALUE);
                                     }
                                 }
 
@@ -167,7 +168,7 @@ namespace Evlelia.TroubleShooting.Service
 
                                             if (tmpSubSysCmd.Contains("@@"))
                                             {
-                                                EvleliaExceptionThrowHelper.Throw(200010045);
+                                                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUBSYSTEM_COMMAND_DYNAMICKEYMORE);
                                             }
                                         }
                                         collectGatherList(tmpGatherList, extendedOneGatherCmd(preConditionInfolist, tmpSubSysCmd));
@@ -176,7 +177,7 @@ namespace Evlelia.TroubleShooting.Service
                             }
                             else
                             {
-                                EvleliaExceptionThrowHelper.Throw(200010030);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUB_SYSTEM_STR_MUST_DYNAMICKEY);
                             }
                             // Clears the block state so the next SUB_SYSTEM header starts with no
                             // buffered lines or combinations.
@@ -200,7 +201,7 @@ namespace Evlelia.TroubleShooting.Service
                 // END_SUB_SYSTEM.
                 if (subSysCmd.Count > 0 )
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010047);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUBSYSCMD_NOT_END_SUB_SYSTEM);
                 }
 
 
@@ -218,7 +219,7 @@ namespace Evlelia.TroubleShooting.Service
                 // appearing twice in a header, which makes Dictionary.Add throw. EvleliaExceptions
                 // pass through unchanged.
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010031);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.EXTEND_GATHERCMD_FAILED);
                 return null;
             }
 
@@ -285,7 +286,7 @@ namespace Evlelia.TroubleShooting.Service
                         }
                         if (i >= preConditionInfolist.Count)
                         {
-                            EvleliaExceptionThrowHelper.Throw(200010046);
+                            EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.GATHER_COMMAND_DYNAMICKEY_NO_VALUE);
                         }
 
                     }
@@ -297,8 +298,8 @@ namespace Evlelia.TroubleShooting.Service
                         CommandItem cItem = cmdUtilObj.parseCommandItem(cmdElement);
                         if (cItem == null)
                         {
-                            Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(200010109), cmdElement));
-                            EvleliaExceptionThrowHelper.Throw(200010060);
+                            Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.PARSE_COMMANDSTR_FAILED), cmdElement));
+                            EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.PARSE_GATHER_CMD_ERROR);
                         }
                         else
                         {
@@ -313,8 +314,8 @@ namespace Evlelia.TroubleShooting.Service
                     CommandItem cItem = cmdUtilObj.parseCommandItem(cmdStr);
                     if (cItem == null)
                     {
-                        Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(200010109), cmdStr));
-                        EvleliaExceptionThrowHelper.Throw(200010060);
+                        Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.PARSE_COMMANDSTR_FAILED), cmdStr));
+                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.PARSE_GATHER_CMD_ERROR);
                     }
                     else
                     {
@@ -335,8 +336,8 @@ namespace Evlelia.TroubleShooting.Service
                 // Unexpected errors are logged together with the source line and re-raised as
                 // 200010061.
                 Lgr.Error(ex.ToString());
-                Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(200010032), cmdStr));
-                EvleliaExceptionThrowHelper.Throw(200010061);
+                Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.EXTEND_GATHERONECMD_FAILED), cmdStr));
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.EXTEND_GATHERONECMD_ERROR);
                 return null;
             }
 
@@ -356,7 +357,7 @@ namespace Evlelia.TroubleShooting.Service
             int index = cmdStr.IndexOf("@@" + key + "@@");
             if (index == -1)
             {
-                EvleliaExceptionThrowHelper.Throw(200010044);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.SUBSYSTEM_COMMAND_DYNAMICKEYLESS);
 
             }
             // The 4 extra characters are the two @@ delimiters around the key.

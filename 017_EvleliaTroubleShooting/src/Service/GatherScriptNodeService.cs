@@ -214,7 +214,7 @@ namespace Evlelia.TroubleShooting.Service
                 // Unexpected failures are logged and re-raised as 200010041; EvleliaExceptions from
                 // inner calls pass through unchanged.
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010041);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.INIT_SCRIPTS_TREE_FAILED);
                 return null;
             }
         }
@@ -273,7 +273,7 @@ namespace Evlelia.TroubleShooting.Service
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010041);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.INIT_SCRIPTS_TREE_FAILED);
             }
 
 
@@ -378,7 +378,7 @@ namespace Evlelia.TroubleShooting.Service
                         // for it.
                         if (!isGatherScript)
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(200010102));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.CUSTOMER_SCRIPT_DIR_NOT_LEGAL));
                         }
                     }
                     catch (EvleliaException ex)
@@ -404,7 +404,7 @@ namespace Evlelia.TroubleShooting.Service
                 {
                     // A folder holding both files and subfolders becomes neither a script nor a
                     // node.
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(200010102));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.CUSTOMER_SCRIPT_DIR_NOT_LEGAL));
                 }
             }
             catch (Exception ex)

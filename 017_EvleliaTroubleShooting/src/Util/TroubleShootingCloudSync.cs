@@ -9,6 +9,7 @@ using System;
 using System.Reflection;
 using System.Xml;
 using System.ComponentModel.Composition;
+using Evlelia.TroubleShooting.Model;
 
 namespace Evlelia.TroubleShooting.Util
 {
@@ -39,7 +40,7 @@ namespace Evlelia.TroubleShooting.Util
             }
             catch (Exception)
             {
-                EvleliaExceptionThrowHelper.Throw(200020100);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.TROUBLE_SHOOTING_CLOUND_SYNC_ERROR);
                 return null;
             }
         }

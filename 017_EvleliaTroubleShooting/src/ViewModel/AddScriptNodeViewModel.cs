@@ -12,6 +12,7 @@ using Microsoft.Windows.Shell;
 using GalaSoft.MvvmLight;
 using log4net;
 using Evlelia.Common.Model.LocalResource;
+using Evlelia.TroubleShooting.Model;
 
 namespace Evlelia.TroubleShooting.ViewModel
 {
@@ -143,7 +144,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                         else {
                             // A rejected name leaves the dialog open and shows a localized
                             // message.
-                            _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(200020034));
+                            _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GROUP_NAME_NOT_LEGAL));
                         }
                     }
                 },

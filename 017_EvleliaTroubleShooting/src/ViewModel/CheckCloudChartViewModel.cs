@@ -71,7 +71,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     {
                         // A name without that ending raises a numbered EvleliaException, which the
                         // first catch below passes on unchanged.
-                        EvleliaExceptionThrowHelper.Throw(200010065);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.GET_CLOUNDVIEWNAME_FAILED);
                     }
                     // For example, working directory C:\work and name R1 give
                     // C:\work\tempCloudChart\R1.png; two images whose captured segments match
@@ -101,7 +101,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             {
                 // Any other failure is logged in full and replaced by a numbered EvleliaException.
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010105);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.STREAM_TO_IMAGE_FAILED);
             }
         }
         /// <summary>

@@ -383,22 +383,22 @@ namespace Evlelia.TroubleShooting.ViewModel
                                     }
                                     else
                                     {
-                                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200020022));
-                                        _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020022), "错误");
+                                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ADD_NODE_IS_EXISTS));
+                                        _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ADD_NODE_IS_EXISTS), "错误");
 
                                     }
                                 }
                                 else
                                 {
-                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(200020023));
-                                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020023), "错误");
+                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_NODE_NOT_EXISTS));
+                                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_NODE_NOT_EXISTS), "错误");
                                 }
                             }
                         }
                         catch (Exception e)
                         {
                             Lgr.Error(e.ToString());
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020024), "错误");
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ADD_NODE_FAILED), "错误");
                         }
                     }
                            ));
@@ -548,15 +548,15 @@ namespace Evlelia.TroubleShooting.ViewModel
                                     }
                                     else
                                     {
-                                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200020020));
-                                        _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020020), "错误");
+                                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_SCRIPTS_FOLRD_NOTEXISTS));
+                                        _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_SCRIPTS_FOLRD_NOTEXISTS), "错误");
                                     }
 
                                 }
                                 else
                                 {
-                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(200020019));
-                                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020019), "错误");
+                                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHERSCRIPTS_ISEXISTS));
+                                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHERSCRIPTS_ISEXISTS), "错误");
                                 }
                             }
                         }
@@ -569,7 +569,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                         catch (Exception e)
                         {
                             Lgr.Error(e.ToString());
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020021), "错误");
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ADD_GATHERSCRIPTS_FAILED), "错误");
                         }
                     }
                            ));
@@ -714,7 +714,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                EvleliaExceptionThrowHelper.Throw(200020033, dir);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.FORLD_DELETE_FAILED, dir);
             }
 
 
@@ -796,7 +796,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                         catch (Exception e)
                         {
                             Lgr.Error(e.ToString());
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020026), "错误");
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.DELETE_GATHERSCRIPTS_ERROR), "错误");
                         }
                     }
                            ));
@@ -1006,8 +1006,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(200010051));
-                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200010051), "错误");
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SCRIPT_FOLRD_NO_SUBFOLRD));
+                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SCRIPT_FOLRD_NO_SUBFOLRD), "错误");
                 }
             }
             catch (EvleliaException e)
@@ -1019,7 +1019,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (Exception e)
             {
                 Lgr.Error(e.ToString());
-                _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200010050), "错误");
+                _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.VIEW_GATHER_CONTENT_FAILED), "错误");
             }
         }
 
@@ -1126,11 +1126,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // failed; the matching localized message is shown.
                 if (custom.IsBoundToAnalyzeScript)
                 {
-                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020032), "错误");
+                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.DELETE_ANALYSISPY_FAILED), "错误");
                 }
                 else
                 {
-                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020031), "错误");
+                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ADD_ANALYSISPY_FAILED), "错误");
                 }
                 
             }

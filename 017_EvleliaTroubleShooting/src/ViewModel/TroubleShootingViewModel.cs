@@ -1048,7 +1048,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     catch (EvleliaDeviceConnException ex)
                     {
                         Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010120));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.RELEASE_HAMMERCONN_FAILED));
                     }
                 }
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => { StepTwoNextStepCommand.RaiseCanExecuteChanged(); }));
@@ -1075,7 +1075,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 if (result[0] == null || result[1] == null)
                 {
                     Lgr.Error("匹配失败的型号版本回显" + str);
-                    EvleliaExceptionThrowHelper.Throw(200010002);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.GET_DEVICE_TYPE_VERSION_FAILD);
                 }
                 else
                 {
@@ -1203,7 +1203,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     }
                     if (!selectScriptTemp.TypeDic.ContainsKey(deviceName))
                     {
-                        EvleliaExceptionThrowHelper.Throw(200010103);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.DIR_NOT_MATCH);
                     }
                     //上传用户数据
                     Thread thread = new Thread(UserDataRecordThread);
@@ -1370,7 +1370,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                         catch (Exception ex)
                         {
                             Lgr.Error(ex.ToString());
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200010050), "错误", null);
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.VIEW_GATHER_CONTENT_FAILED), "错误", null);
                         }
                     }
                 }));
@@ -1498,7 +1498,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010116);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.PRECONDITION_ERROR);
 
                 return true;
             }
@@ -1526,8 +1526,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                     var gT = util.parseCommandItem(g);
                     if (gT == null)
                     {
-                        Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(200010109), g));
-                        EvleliaExceptionThrowHelper.Throw(200010060);
+                        Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.PARSE_COMMANDSTR_FAILED), g));
+                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.PARSE_GATHER_CMD_ERROR);
                     }
                     result.Add(gT);
                 }
@@ -1541,7 +1541,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010017);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.READ_GATHER_TXT_FAILED);
                 return null;
             }
         }
@@ -1678,11 +1678,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // registered.
                 if (deviceGetResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_ISDOWN))
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010007);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.DEVICE_ISDOWN);
                 }
                 else if (deviceGetResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_CHANGE))
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010008);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.DEVICE_ISCHANGE);
                 }
 
 
@@ -1813,9 +1813,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                                 // gather file below.
                                 initPageIfError(ProcessStage.Stage2);
                                 deleteResouce(devResId, scrResId);
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(200010014));
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.PRECONDITION_TXT_NOTEXISTS));
                                 StepThreeResult = StepResultEnum.Fail;
-                                StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010014);
+                                StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.PRECONDITION_TXT_NOTEXISTS);
                                 return;
                             }
                             pythonRuntime.loadPythonFile(gatherPath.Replace("gather.txt", "preCondition.py"));
@@ -1828,9 +1828,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                             {
                                 initPageIfError(ProcessStage.Stage2);
                                 deleteResouce(devResId, scrResId);
-                                Lgr.Error(LocalMessageManager.Instance.GetMessage(200010013));
+                                Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHER_FILE_NOTEXISTS));
                                 StepThreeResult = StepResultEnum.Fail;
-                                StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010013);
+                                StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHER_FILE_NOTEXISTS);
                                 return;
                             }
                             gatherDic = _iprPreContionService.ReadGather(gatherPath);
@@ -1861,18 +1861,18 @@ namespace Evlelia.TroubleShooting.ViewModel
                         StepThreeResult = StepResultEnum.Fail;
                         if (!IsCpuUseful && !IsMemoryUseful)
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(200010024));
-                            StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010024);
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.CPU_MEMORY_RATE_HIGH));
+                            StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.CPU_MEMORY_RATE_HIGH);
                         }
                         else if (!IsCpuUseful)
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(200010111));
-                            StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010111);
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.CPU_RATE_HIGH));
+                            StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.CPU_RATE_HIGH);
                         }
                         else
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(200010112));
-                            StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010112);
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.MEMORY_RATE_HIGH));
+                            StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.MEMORY_RATE_HIGH);
                         }
 
                     }
@@ -1927,7 +1927,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     catch (EvleliaDeviceConnException ex)
                     {
                         Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010120));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.RELEASE_HAMMERCONN_FAILED));
                     }
                 }
                 // A result still at Run means prompts were shown and no outcome is known yet, so
@@ -1965,7 +1965,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // nothing changes.
                 if (info.valueList == null || info.valueList.Count == 0 || info.valueList[0] == null || info.valueList[0].Equals(""))
                 {
-                    _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(200010110), "通知", null);
+                    _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.PRE_CONDITION_NOT_NULL), "通知", null);
                     return;
                 }
             }
@@ -2049,9 +2049,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                     {
                         // Exactly one role must be chosen; any other count fails stage three and
                         // releases the entries.
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010025));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_ROLE_ERROR));
                         StepThreeResult = StepResultEnum.Fail;
-                        StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010025);
+                        StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_ROLE_ERROR);
                         deleteResouce(devResId, scrResId);
                         return;
                     }
@@ -2264,7 +2264,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                             int gatherStep = _iprPreContionService.getGatherStep(list);
                             if (!gatherDic.ContainsKey(gatherStep))
                             {
-                                EvleliaExceptionThrowHelper.Throw(200010115);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.GATHERSTEP_NOT_EXISTS);
                             }
                             gatherList = gatherDic[gatherStep];
                             gatherCmdList = _iCmdExtendService.getGatherCmdList(list, gatherList);
@@ -2319,7 +2319,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     catch (EvleliaDeviceConnException ex)
                     {
                         Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010120));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.RELEASE_HAMMERCONN_FAILED));
                     }
                 }
                 // Prompts were shown but nothing was decided, so the result reverts to NotDesided.
@@ -2378,9 +2378,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                     //开采集脚本
                     if (receiveList[0].valueList.Count != 1)
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010025));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_ROLE_ERROR));
                         StepThreeResult = StepResultEnum.Fail;
-                        StepThreeFailString = LocalMessageManager.Instance.GetMessage(200010025);
+                        StepThreeFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.SELECT_ROLE_ERROR);
                         deleteResouce(devResId, scrResId);
                         return;
                     }
@@ -2545,7 +2545,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                             int gatherStep = _iprPreContionService.getGatherStep(list);
                             if (!gatherDic.ContainsKey(gatherStep))
                             {
-                                EvleliaExceptionThrowHelper.Throw(200010115);
+                                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.GATHERSTEP_NOT_EXISTS);
                             }
                             gatherList = gatherDic[gatherStep];
                             gatherCmdList = _iCmdExtendService.getGatherCmdList(list, gatherList);
@@ -2596,7 +2596,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     catch (EvleliaDeviceConnException ex)
                     {
                         Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010120));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.RELEASE_HAMMERCONN_FAILED));
                     }
                 }
             }
@@ -2693,11 +2693,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                     CommandUtil.DeviceStatusEnum deviceGetResult = util.CheckDeviceStatus(deviceCommuniaction, deviceType, deviceVersion);
                     if (deviceGetResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_ISDOWN))
                     {
-                        EvleliaExceptionThrowHelper.Throw(200010007);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.DEVICE_ISDOWN);
                     }
                     else if (deviceGetResult.Equals(CommandUtil.DeviceStatusEnum.DEVICE_CHANGE))
                     {
-                        EvleliaExceptionThrowHelper.Throw(200010008);
+                        EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.DEVICE_ISCHANGE);
                     }
 
                     System.Collections.Generic.List<string> gatherNumList = new System.Collections.Generic.List<string>();
@@ -3146,7 +3146,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                         catch (EvleliaDeviceConnException ex)
                         {
                             Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(200010120));
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.RELEASE_HAMMERCONN_FAILED));
                         }
                     }
                     // Runs after stop and failure too. The session is logged out, both files are
@@ -3452,7 +3452,7 @@ namespace Evlelia.TroubleShooting.ViewModel
              DirectoryInfo di = new DirectoryInfo(gatherResultForld);
              if (!di.Exists)
              {
-                 _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(200010066), "通知", null);
+                 _notifyService.ShowInfo(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHER_RESULT_DIR_NOTEXISTS), "通知", null);
                  return;
              }
 
@@ -3594,8 +3594,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(200010033));
-                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200010033), "错误", null);
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHERRESULT_FILE_NOTEXISTS));
+                    _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GATHERRESULT_FILE_NOTEXISTS), "错误", null);
                 }
             }
             catch (EvleliaException ex)
@@ -3655,11 +3655,11 @@ namespace Evlelia.TroubleShooting.ViewModel
                         Lgr.Error(ex.ToString());
                         if (temp.IsBoundToAnalyzeScript)
                         {
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020032), "错误", null);
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.DELETE_ANALYSISPY_FAILED), "错误", null);
                         }
                         else
                         {
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200020031), "错误", null);
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ADD_ANALYSISPY_FAILED), "错误", null);
                         }
                     }
                 }));
@@ -3710,7 +3710,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 string pythoncode = dPython.callPython("analysisGatherResult", TxtPath);
                 if (pythoncode == null || pythoncode.Equals(""))
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010108);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.ANALYSIS_RETURN_STR_IS_NULL);
                 }
                 //这个地方的结果是列表
                 tableList = util.parseAnalysisResult(pythoncode);
@@ -3740,9 +3740,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                 }
                 else
                 {
-                    Lgr.Error(LocalMessageManager.Instance.GetMessage(200010035));
+                    Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ANALYSIS_GATHERRESULT_ERROR));
                     StepFiveResult = StepResultEnum.Fail;
-                    StepFiveFailString = LocalMessageManager.Instance.GetMessage(200010035);
+                    StepFiveFailString = LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ANALYSIS_GATHERRESULT_ERROR);
                 }
                 GotoStage(ProcessStage.Stage5);
             }
@@ -3870,8 +3870,8 @@ namespace Evlelia.TroubleShooting.ViewModel
                         }
                         else
                         {
-                            Lgr.Error(LocalMessageManager.Instance.GetMessage(200010038));
-                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(200010038), "错误", null);
+                            Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ANALYSISRESULT_NODATA));
+                            _notifyService.ShowError(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.ANALYSISRESULT_NODATA), "错误", null);
                         }
 
                     }
@@ -4362,13 +4362,13 @@ namespace Evlelia.TroubleShooting.ViewModel
                 var result = deviceCommuniaction.Login();
                 if (!result.Equals(NewDeviceCommunication.DeviceCommunicationEnum.SUCCESS))
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010001);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.LOGIN_DEVICE_FAILED);
                 }
                 if (device.IsAdminAccessEnable)
                 {
                     if (!deviceCommuniaction.GetLevel3Privilege(Adminpassword).Equals(NewDeviceCommunication.DeviceCommunicationEnum.SUCCESS))
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010119));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GET_3_PRIVILEDGE_FAILED));
                     }
                 }
                 return deviceCommuniaction;
@@ -4379,7 +4379,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                 // EvleliaException. The caller owns the returned session and must log it out, as
                 // every caller's finally does.
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                EvleliaExceptionThrowHelper.Throw(200010001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.LOGIN_DEVICE_FAILED);
                 return null;
             }
             catch (EvleliaException ex)
@@ -4389,7 +4389,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010117);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.FROZEN_DEVICE_PARAM_LOAD_FAILED);
                 return null;
             }
         }
@@ -4462,13 +4462,13 @@ namespace Evlelia.TroubleShooting.ViewModel
                 var result = deviceCommuniaction.Login();
                 if (!result.Equals(NewDeviceCommunication.DeviceCommunicationEnum.SUCCESS))
                 {
-                    EvleliaExceptionThrowHelper.Throw(200010001);
+                    EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.LOGIN_DEVICE_FAILED);
                 }
                 if (vm.IsAdminEnable)
                 {
                     if (!deviceCommuniaction.GetLevel3Privilege(Adminpassword).Equals(NewDeviceCommunication.DeviceCommunicationEnum.SUCCESS))
                     {
-                        Lgr.Error(LocalMessageManager.Instance.GetMessage(200010119));
+                        Lgr.Error(LocalMessageManager.Instance.GetMessage(EvleliaTroubleShootingErrorCode.GET_3_PRIVILEDGE_FAILED));
                     }
                 }
                 return deviceCommuniaction;
@@ -4476,7 +4476,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (EvleliaDeviceConnException ex)
             {
                 Lgr.Error(string.Format(LocalMessageManager.Instance.GetMessage(ex.ErrorCode), ex.Reason));
-                EvleliaExceptionThrowHelper.Throw(200010001);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.LOGIN_DEVICE_FAILED);
                 return null;
             }
             catch (EvleliaException ex)
@@ -4486,7 +4486,7 @@ namespace Evlelia.TroubleShooting.ViewModel
             catch (Exception ex)
             {
                 Lgr.Error(ex.ToString());
-                EvleliaExceptionThrowHelper.Throw(200010118);
+                EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.TEMP_DEVICE_PARAM_LOAD_FAILED);
                 return null;
             }
         }
@@ -4531,7 +4531,7 @@ namespace Evlelia.TroubleShooting.ViewModel
                     case "hide": continue;
                     case "notify": continue;
                     case "edittable": continue;
-                    default: EvleliaExceptionThrowHelper.Throw(200010062, t.type); break;
+                    default: EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.PRECONDITION_TYPE_NOTLEDGE, t.type); break;
                 }
             }
         }
