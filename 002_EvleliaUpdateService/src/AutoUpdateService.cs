@@ -304,15 +304,19 @@ namespace Evlelia.Update.Service
         {
             try
             {
+                // Each new node takes at most one old node of its name, in order; an old sibling
+                // left over is appended.
+                List<XmlNode> usedNewNodes = new List<XmlNode>();
                 foreach (XmlNode tempOldNode in oldNodeList)
                 {
                     bool isExist = false;
 
                     foreach (XmlNode tempNewNode in newNodeList)
                     {
-                        if (tempOldNode.Name == tempNewNode.Name)
+                        if (tempOldNode.Name == tempNewNode.Name && !usedNewNodes.Contains(tempNewNode))
                         {
                             isExist = true;
+                            usedNewNodes.Add(tempNewNode);
                             if (tempOldNode.NodeType != XmlNodeType.Text && tempOldNode.Attributes != null && tempNewNode.Attributes != null)
                             {
                                 //先复制旧的窗口的属性
@@ -337,6 +341,7 @@ namespace Evlelia.Update.Service
                                 if (tempOldNode.HasChildNodes)
                                 {
                                     CopyXmlNode(tempOldNode.ChildNodes, tempNewNode.ChildNodes, tempNewNode, newXmlDocument);
+                                    break;
                                 }
                                 else
                                 {
@@ -354,7 +359,7 @@ namespace Evlelia.Update.Service
                     }
                     if (!isExist)
                     {
-                        newParentNode.AppendChild(newXmlDocument.ImportNode(tempOldNode, true));
+                        usedNewNodes.Add(newParentNode.AppendChild(newXmlDocument.ImportNode(tempOldNode, true)));
                     }
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using Evlelia.Update.Model;
 using Evlelia.Update.Service;
@@ -74,6 +75,22 @@ namespace Evlelia.Tests.Update
                 Assert.Equal("sw1", new SQLiteCommand("select name from device where ip is null", con).ExecuteScalar());
                 Assert.Equal(0L, new SQLiteCommand("select count(*) from sqlite_master where name='old_only'", con).ExecuteScalar());
             }
+        }
+
+        [Fact]
+        public void UserDataLoad_KeepsEachOldSiblingOfTheSameName()
+        {
+            File.WriteAllText(Path.Combine(backup, "Conf", "User.xml"),
+                "<Config><Recent>a.txt</Recent><Recent>b.txt</Recent><Item key=\"a\" value=\"1\" /><Item key=\"b\" value=\"2\" /></Config>");
+            File.WriteAllText(Path.Combine(root, "Conf", "User.xml"),
+                "<Config><Recent>x.txt</Recent><Item key=\"a\" value=\"0\" /><Item key=\"b\" value=\"0\" /><Item key=\"c\" value=\"0\" /></Config>");
+
+            service.UserDataLoad(root, backup, new[] { "Conf/User.xml" }, @"Conf\UpdateSql.xml");
+
+            var merged = new XmlDocument();
+            merged.Load(Path.Combine(root, "Conf", "User.xml"));
+            Assert.Equal(new[] { "a.txt", "b.txt" }, merged.SelectNodes("Config/Recent").Cast<XmlElement>().Select(e => e.InnerText));
+            Assert.Equal(new[] { "a=1", "b=2", "c=0" }, merged.SelectNodes("Config/Item").Cast<XmlElement>().Select(e => e.GetAttribute("key") + "=" + e.GetAttribute("value")));
         }
 
         [Fact]
