@@ -199,7 +199,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
         }
         /// <summary>
         /// Counts shown by the view. CompareCommand copies its local totals into SameLine and
-        /// DifferentLine only at the end of the branch that handles reported differences.
+        /// DifferentLine at the end of each compare.
         /// </summary>
         public int SameLine
         {
@@ -812,7 +812,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                             okParagraphList = new List<Paragraph[]>();
 
                             // Local totals that are copied into SameLine and DifferentLine at the
-                            // end of the branch handling reported differences.
+                            // end of either branch.
                             int lSameLine = 0;
                             int lDiffLine = 0;
 
@@ -918,6 +918,8 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                 flowDocument.Blocks.Add(outputTable);
                                 saveFlowDocument.Blocks.Add(inputTable);
                                 this.ScriptContent.Document = saveFlowDocument;
+                                this.SameLine=lSameLine;
+                                this.DifferentLine=lDiffLine;
 
                             }
                             else
@@ -1379,6 +1381,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                             }
                                             outputStr = afterCompareStrings[index];
                                             sameLineNumber++;
+                                            lDiffLine++;
                                             Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". "));
                                             Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
                                             beforeParagraph.FontSize = 14;
@@ -1444,6 +1447,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                 sameLineNumber = InsertSuccessAbovePara(astDiffLine[indexDiff], beforeCompareStrings, afterCompareStrings, lINdex, outputTable, sameLineNumber, preInfo);
                                             }
                                             sameLineNumber++;
+                                            lDiffLine++;
                                             inputStr = beforeCompareStrings[index];
                                             Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
                                             Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". "));
@@ -1519,6 +1523,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                     outputStr = "";
                                                 }
                                                 sameLineNumber++;
+                                                lDiffLine++;
                                                 Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
                                                 Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
                                                 beforeParagraph.FontSize = 14;
@@ -1559,6 +1564,7 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                                     inputStr = "";
                                                 }
                                                 sameLineNumber++;
+                                                lDiffLine++;
                                                 Paragraph beforeParagraph = new Paragraph(new Run(sameLineNumber + ". " + inputStr));
                                                 Paragraph afterParagraph = new Paragraph(new Run(sameLineNumber + ". " + outputStr));
                                                 beforeParagraph.FontSize = 14;
@@ -1657,8 +1663,9 @@ namespace Evlelia.CommonTools.Compare.ViewModels
                                 // no-difference branch leaves it as it was.
                                 this.ScriptContent.IsToolBarVisible = false;
                                 this.ScriptContent.Document = saveFlowDocument;
-                                // These totals are the locals declared at the start of the
-                                // compare.
+                                // Rows of kept hunks count as different; every other numbered
+                                // row of the full view counts as the same.
+                                lSameLine = sameLineNumber - lDiffLine;
                                 this.SameLine=lSameLine;
                                 this.DifferentLine=lDiffLine;
                             }
