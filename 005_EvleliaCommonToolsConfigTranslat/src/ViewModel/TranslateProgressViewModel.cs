@@ -699,9 +699,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.ViewModel
         {
             try
             {
-                // Matches only the literal sequence local-user tencent, password cipher and
-                // service-type telnet terminal, with nothing but whitespace between them.
-                Regex regexlocaluser = new Regex(@"local-user tencent\s+password cipher\s+service-type telnet terminal");
+                // Matches only the literal sequence local-user tencent, password cipher with its
+                // cipher text (group 1) and service-type telnet terminal, with nothing but
+                // whitespace between them.
+                Regex regexlocaluser = new Regex(@"local-user tencent\s+password cipher\s+(\S+)\s+service-type telnet terminal");
 
                 if (regexlocaluser.IsMatch(sourcePiece))
                 {

@@ -211,6 +211,60 @@ namespace Evlelia.Tests.ConfigTranslationTool
         }
 
         [Fact]
+        public void PortChannelWithoutSwitchport_BecomesRouteAggregation()
+        {
+            // Group 2 holds the switchport line when the port-channel has one.
+            const string pattern = @"^interface Port-channel(\d+)(?=(\n switchport)?)";
+            var routed = RunRule("PresalesTestConfig.LanConfig", "LanTranslatorConfig19", pattern, "", "interface Port-channel2\n no switchport");
+            Assert.Equal("interface route-aggregation 2\n no switchport", routed.DestPiece);
+            var bridged = RunRule("PresalesTestConfig.LanConfig", "LanTranslatorConfig19", pattern, "", "interface Port-channel1\n switchport mode trunk");
+            Assert.Equal("interface bridge-aggregation 1\n switchport mode trunk", bridged.DestPiece);
+        }
+
+        [Fact]
+        public void OspfNonBroadcast_GivesNbmaAndUnicastAfterP2mp()
+        {
+            var nbma = RunRule("RouteConfig.OSPF", "OSPFTranslate12", @"^ ip ospf network (\S+)$", " ospf network-type {0}", " ip ospf network non-broadcast");
+            Assert.Equal(" ospf network-type nbma", nbma.DestPiece);
+            var p2mp = RunRule("RouteConfig.OSPF", "OSPFTranslate12", @"^ ip ospf network (\S+) (\S+)$", " ospf network-type {0}", " ip ospf network point-to-multipoint non-broadcast");
+            Assert.Equal(" ospf network-type p2mp unicast", p2mp.DestPiece);
+        }
+
+        [Fact]
+        public void PrivilegeLevelsTwoAndFourteen_MapToLevelTwo()
+        {
+            foreach (var level in new[] { "2", "7", "14" })
+            {
+                var result = RunRule("Wireless.CLIConfig", "CLIConfigRule3", @"^enable (\d+)$", "super {0}", "enable " + level);
+                Assert.True(result.IsChange);
+                Assert.Equal("super 2", result.DestPiece);
+            }
+        }
+
+        [Fact]
+        public void SourcePieceWithTwoDifferentMatches_KeepsEachMatch()
+        {
+            var nqa = RunRule("SoftConfig.NQAConfig", "NQATranslate4", @"(\S+)-threshold (\d+)", "1 2", "rising-threshold 10\nfalling-threshold 5");
+            Assert.Equal("rising-threshold 10\n\n\nfalling-threshold 5\n\n", nqa.SourcePiece);
+            var aaa = RunRule("SoftConfig.AAAConfig", "AAATranslate5", @"aaa (\S+)", "x", "aaa one\naaa two");
+            Assert.Equal("aaa one\n\n\naaa two\n\n", aaa.SourcePiece);
+            var netstream = RunRule("SoftConfig.NETSTREAMConfig", "NETSTREAMConfigRule27", @"^ip flow-aggregation cache (\S+)$", "ip netstream aggregation 1",
+                "ip flow-aggregation cache as\nip flow-aggregation cache prefix");
+            Assert.Equal("ip flow-aggregation cache as\n\nip flow-aggregation cache prefix\n", netstream.SourcePiece);
+            var image = RunRule("Wireless.ImageConfig", "ImageTranslate1", @"vlan (\d+),(\d+)", "vlan 1,vlan 2", "vlan 10,20\nvlan 30,40");
+            Assert.Equal("vlan 10,20\r\n\nvlan 30,40\r\n", image.SourcePiece);
+        }
+
+        [Fact]
+        public void VlanInterfaceWithoutSpaceBeforeId_IsTranslated()
+        {
+            var result = RunRule("SwitchConfig.VLAN_SwitchConfig", "SwitchTranslate107", @"^interface vlan(\s{0,})(\S+)\r\n([\s\S]*)end",
+                "interface Vlan-interface{2}", "interface vlan10\r\n ip address 10.0.0.1 255.255.255.0\r\nend");
+            Assert.True(result.IsChange);
+            Assert.Equal("interface Vlan-interface10", result.DestPiece);
+        }
+
+        [Fact]
         public void SourceCompareToTaget_PadsShorterSide()
         {
             var source = new ObservableCollection<LineData>();

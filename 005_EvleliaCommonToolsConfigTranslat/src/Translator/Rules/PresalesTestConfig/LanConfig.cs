@@ -567,7 +567,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.PresalesTes
                 {
                     string replace = string.Empty;
                     Match m = reg.Match(cmd_Proto);
-                    if (m.Groups[2].ToString() !=null)
+                    if (m.Groups[2].ToString() !="")
                     {
                         replace = string.Format("interface bridge-aggregation {0}", m.Groups[1].ToString());
                     }

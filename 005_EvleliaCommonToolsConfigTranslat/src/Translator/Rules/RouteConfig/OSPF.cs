@@ -86,7 +86,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                     {
                         string type = string.Empty;
                         // The comparison is exact and case-sensitive on the whole group text.
-                        // broadcast stays broadcast, non-broadcast becomes unicast,
+                        // broadcast stays broadcast, non-broadcast becomes nbma in group 1 and
+                        // unicast after it (point-to-multipoint non-broadcast),
                         // point-to-multipoint becomes p2mp and point-to-point becomes p2p. Text
                         // that matches no case, such as a number, is kept as captured.
                         switch (gc[i].ToString())
@@ -94,7 +95,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.RouteConfig
                             case "broadcast":
                                 type = "broadcast";
                                 break;
-                            case "non-broadcas":
+                            case "non-broadcast" when i == 1:
                                 type = "nbma";
                                 break;
                             case "point-to-multipoint":

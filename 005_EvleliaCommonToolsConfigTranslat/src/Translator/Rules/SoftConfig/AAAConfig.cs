@@ -72,10 +72,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // token while a $ in the captured value was doubled above and stays literal, and
                 // every match in the line is replaced.
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                // The original side puts the first match's text plus a line break in place of
-                // every match, and text outside the matches is kept on both sides. Any $ in the
-                // matched text is doubled so that it is reproduced literally.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString().Replace("$", "$$") + "\n");
+                // The original side puts each match's own text plus a line break in place of it,
+                // and text outside the matches is kept on both sides. $0 reproduces any $ in the
+                // matched text literally.
+                string replaceall = regex.Replace(cmd_Proto, "$0\n");
                 // The success flag is true, the original-side text comes second and the converted
                 // text third.
                 return new TranslatorResult(true, replaceall, replace);
@@ -118,7 +118,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -156,7 +156,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -194,7 +194,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -230,7 +230,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
                 // Example: a match 'abc' becomes 'abc\n\n', leaving one empty line after it.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\n\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\n\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -274,7 +274,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
                 // The original side uses group 0, which also covers the group 2 text that the
                 // conversion leaves out.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -309,7 +309,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
                 // Example: a match 'abc' becomes 'abc\r\n\r\n', one empty line after it.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -347,7 +347,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
                 // Example: a match 'x' becomes 'x\r\n\r\n\r\n', leaving two empty lines after it.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -382,7 +382,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -418,7 +418,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -453,7 +453,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -487,7 +487,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -521,7 +521,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -555,7 +555,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -589,7 +589,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -622,7 +622,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -655,7 +655,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 // Example: template 'a,b' gives ' a\r\n b\r\n', trimmed to 'a\r\n b'.
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -689,7 +689,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -722,7 +722,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // An empty template splits into one empty piece, so the converted text becomes an
                 // empty string and every match is deleted from the line.
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -756,7 +756,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
                 // Both Replace calls start from the untouched input, so the two results do not
                 // depend on each other.
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -790,7 +790,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -825,7 +825,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -859,7 +859,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 // Text outside the matches passes through unchanged, so with one match only that
                 // span of the line changes.
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -891,7 +891,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -923,7 +923,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + " " + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -960,7 +960,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -994,7 +994,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1028,7 +1028,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1070,7 +1070,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1105,7 +1105,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1140,7 +1140,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1175,7 +1175,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1210,7 +1210,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1244,7 +1244,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }
@@ -1280,7 +1280,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     replacestr = replacestr + s + "\r\n";
                 }
                 string replace = regex.Replace(cmd_Proto, replacestr.Trim());
-                string replaceall = regex.Replace(cmd_Proto, match.Groups[0].ToString() + "\r\n");
+                string replaceall = regex.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, replaceall, replace);
 
             }

@@ -742,9 +742,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
                 // Unlike most rules, the source piece is rewritten too: every match is replaced by
-                // the first match's text plus \r\n, which puts a line break after it, while the
+                // its own text plus \r\n, which puts a line break after it, while the
                 // destination replaces every match with the template.
-                return new TranslatorResult(true, reg.Replace(cmd_Proto, status + "\r\n"), reg.Replace(cmd_Proto, h3c));
+                return new TranslatorResult(true, reg.Replace(cmd_Proto, "$0\r\n"), reg.Replace(cmd_Proto, h3c));
             }
             catch (Exception ex)
             {
@@ -856,10 +856,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                     // unchanged.
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }
-                // The source piece gets \n after the matched text, and the destination has each
+                // The source piece gets \n after each matched text, and the destination has each
                 // match replaced by the filled template; both Replace calls act on every match,
                 // while the keyword came from the first one only.
-                return new TranslatorResult(true, reg.Replace(cmd_Proto, m.Groups[0].ToString() + "\n"), reg.Replace(cmd_Proto, h3c));
+                return new TranslatorResult(true, reg.Replace(cmd_Proto, "$0\n"), reg.Replace(cmd_Proto, h3c));
             }
             catch (Exception ex)
             {

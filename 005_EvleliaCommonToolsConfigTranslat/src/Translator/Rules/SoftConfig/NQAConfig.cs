@@ -91,9 +91,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 string new_result = reg.Replace(cmd_Proto, new_h3c.Trim());
 
         
-                // The source piece is the command with a blank line after each match, the text
-                // coming from the first match.
-                string result = reg.Replace(cmd_Proto, m.Groups[0].ToString() + "\n\n");
+                // The source piece is the command with a blank line after each match.
+                string result = reg.Replace(cmd_Proto, "$0\n\n");
                 return new TranslatorResult(true, result, new_result);
                
             }

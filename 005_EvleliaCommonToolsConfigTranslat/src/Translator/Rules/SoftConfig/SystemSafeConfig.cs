@@ -238,11 +238,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SoftConfig
                 }
                 h3c = for_header.Trim();
                 String text = r.Replace(cmd_Proto, h3c);
-                // Builds a second text in which each match is replaced by the first match's full
-                // text plus CRLF, and returns it in place of the raw command. The result's source
-                // text therefore ends the matched header with a line break. If there are several
-                // matches, each one takes the first match's text.
-                String text_p = r.Replace(cmd_Proto, m.Groups[0].ToString() + "\r\n");
+                // Builds a second text in which each match is replaced by its own full text plus
+                // CRLF, and returns it in place of the raw command. The result's source text
+                // therefore ends the matched header with a line break.
+                String text_p = r.Replace(cmd_Proto, "$0\r\n");
                 return new TranslatorResult(true, text_p, text);
             }
             catch (Exception e)

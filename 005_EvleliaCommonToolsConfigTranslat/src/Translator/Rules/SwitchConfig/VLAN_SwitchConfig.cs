@@ -361,10 +361,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.SwitchConfi
                 Match match = regex.Match(cmd_Proto);
                 // With the documented pattern, group 1 is the whitespace between "vlan" and the
                 // id. "interface vlan 10" gives " " and "10", while "interface vlan10" leaves
-                // group 1 empty, so the piece is returned unchanged.
+                // group 1 empty and gives "10".
                 string span1 = match.Groups[1].ToString();
                 string span2 = match.Groups[2].ToString();
-                if (span1 == "" || span2 == "")
+                if (span2 == "")
                 {
                     return new TranslatorResult(false, cmd_Proto, cmd_Proto);
                 }

@@ -18,7 +18,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
         private static readonly log4net.ILog Lgr = log4net.LogManager.GetLogger(typeof(CLIConfig));
 
         /// <summary>
-        /// Maps 0 to 0, 1 to 1, 3 through 13 to 2, and 15 to 3. Every other value, namely 2, 14,
+        /// Maps 0 to 0, 1 to 1, 2 through 14 to 2, and 15 to 3. Every other value, namely
         /// anything above 15 and any negative number, gives -1, which every caller reads as no
         /// mapping and leaves the piece unchanged. Example: 7 gives 2.
         /// </summary>
@@ -35,6 +35,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     case 1:
                         level_Huaiwei = 1;
                         break;
+                    case 2:
                     case 3:
                     case 4:
                     case 5:
@@ -46,6 +47,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     case 11:
                     case 12:
                     case 13:
+                    case 14:
                         level_Huaiwei = 2;
                         break;
                     case 15:
@@ -152,7 +154,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     level_Cisco = Convert.ToInt32(regex.Match(cmd_Proto).Groups[1].ToString());
                     level_Huaiwei = GetLevel(level_Cisco);
                 }
-                // Example: "enable 15" gives source level 15 and target level 3, while "enable 14"
+                // Example: "enable 15" gives source level 15 and target level 3, while "enable 16"
                 // maps to -1 and the piece comes back unchanged.
                 if (level_Huaiwei > -1)
                 {

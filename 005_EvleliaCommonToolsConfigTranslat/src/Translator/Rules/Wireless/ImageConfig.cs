@@ -4,8 +4,8 @@
  * the first match; methods 3, 7 and 8 also take group 3. If any of those groups is empty, the
  * piece is returned unchanged. The digits 1, 2 and 3 in the template are replaced in one pass,
  * commas become CRLF line breaks, and every match in the piece is replaced by the result. The
- * source piece is also returned rewritten, with the first match's text plus a line break in place
- * of each match.
+ * source piece is also returned rewritten, with each match's own text plus a line break in its
+ * place.
  */
 using System;
 using Evlelia.CommonTools.ConfigTranslationTool.Translator.Service;
@@ -68,10 +68,10 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 // Trim removes the final CRLF and any outer whitespace before the text replaces
                 // each match. A $ in the text is read as a Regex substitution token.
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                // Every match in the source piece is replaced by the first match's text plus CRLF.
+                // Every match in the source piece is replaced by its own text plus CRLF.
                 // A piece with one match therefore comes back as the command followed by a line
                 // break, with its surrounding text kept.
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -130,9 +130,9 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                // The source piece is rebuilt from the first match plus CRLF, the same way as in
+                // The source piece is rebuilt from each match plus CRLF, the same way as in
                 // ImageTranslate1.
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -214,7 +214,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 // The source and destination pieces are both rebuilt around every match in the
                 // piece.
@@ -270,7 +270,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 }
                 // The outer Trim drops the CRLF added after the last line.
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -332,7 +332,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -382,7 +382,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -462,7 +462,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + " " + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -533,7 +533,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + " " + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 
@@ -581,8 +581,8 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                     aa = aa + item + "\r\n";
                 }
                 string destResult = re.Replace(cmd_Proto, aa.Trim());
-                // The source piece gets the first match's text plus CRLF in place of every match.
-                string sourceResult = re.Replace(cmd_Proto, mh.Groups[0].ToString() + "\r\n");
+                // The source piece gets each match's own text plus CRLF in place of it.
+                string sourceResult = re.Replace(cmd_Proto, "$0\r\n");
 
                 return new TranslatorResult(true, sourceResult, destResult);
 

@@ -435,7 +435,7 @@ namespace Evlelia.CommonTools.ConfigTranslationTool.Translator.Rules.Wireless
                 h3c = h + "\r\n" + (h3c.Split(','))[1];
                 // Both pieces are built with regex.Replace on the original line, so text outside
                 // the match is kept in each.
-                return new TranslatorResult(true, regex.Replace(cmd_Proto, group.Groups[0].ToString() + "\r\n"), regex.Replace(cmd_Proto, h3c));
+                return new TranslatorResult(true, regex.Replace(cmd_Proto, "$0\r\n"), regex.Replace(cmd_Proto, h3c));
             }
             catch (Exception e)
             {
