@@ -34,6 +34,7 @@ using Evlelia.CommonTools.FtpClientMvvm.Util;
 using Evlelia.CommonTools.Service.Interface;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Utils;
+using Evlelia.Common.Utils.Secret;
 
 using log4net;
 
@@ -168,8 +169,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         private string _userName = "";
 
         /// <summary>
-        /// Login password bound to the view. It is written in plain form to the config file after a
-        /// successful login.
+        /// Login password bound to the view. It is written encrypted with SecretHelper to the config
+        /// file after a successful login.
         /// </summary>
         private string _password;
 
@@ -515,6 +516,8 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
         /// <summary>
         /// Reads saved servers from the config file. Every four "add" elements make one entry in
         /// the order host, user name, password, port, each with its value in the second attribute.
+        /// The password is stored encrypted; one that does not decrypt was written in clear before
+        /// and is used as it is.
         /// Example: 9 add elements give 9 / 4 = 2 entries and the ninth is ignored. A repeated host
         /// makes Dictionary.Add throw, which is logged, and the entries after it are not loaded.
         /// </summary>
@@ -538,7 +541,15 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                     ComboxHostIpList.Add(comb);
                     LoginParam loginParam = new LoginParam();
                     loginParam.UserName = nodes[4 * i + 1].Attributes[1].Value;
-                    loginParam.Password = nodes[4 * i + 2].Attributes[1].Value;
+                    string storedPassword = nodes[4 * i + 2].Attributes[1].Value;
+                    try
+                    {
+                        loginParam.Password = SecretHelper.DecryptPasswordStr(storedPassword);
+                    }
+                    catch (Exception)
+                    {
+                        loginParam.Password = storedPassword;
+                    }
                     loginParam.Port = nodes[4 * i + 3].Attributes[1].Value;
                     _loginDictionary.Add(comb.Name, loginParam);
                 }
@@ -4256,7 +4267,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                                     userNameNode.SetAttribute("value", UserName);
                                     var passwordNode = doc.CreateElement("add");
                                     passwordNode.SetAttribute("key", "password");
-                                    passwordNode.SetAttribute("value", Password);
+                                    passwordNode.SetAttribute("value", SecretHelper.EncryptPasswordStr(Password));
                                     var portNode = doc.CreateElement("add");
                                     portNode.SetAttribute("key", "port");
                                     portNode.SetAttribute("value", Port);
@@ -4288,7 +4299,7 @@ namespace Evlelia.CommonTools.FtpClientMvvm.ViewModel
                                             }
                                             if (tempNodes[i + 2].Attributes[0].Value == "password")
                                             {
-                                                tempNodes[i + 2].Attributes[1].Value = Password;
+                                                tempNodes[i + 2].Attributes[1].Value = SecretHelper.EncryptPasswordStr(Password);
                                             }
                                             if (tempNodes[i + 3].Attributes[0].Value == "port")
                                             {
