@@ -435,12 +435,20 @@ namespace Evlelia.Console.ViewModel
                                         AdminPassword = ssh.AdminPassword;
                                         break;
                                     case ConnectionType.CON:
-                                        // For a serial device, the stored baud rate, parity, data
-                                        // bits and stop bits are turned back into list positions.
-                                        // The COM port index is not taken from the device, so the
-                                        // picker keeps its current port.
+                                        // For a serial device, the stored COM port, baud rate,
+                                        // parity, data bits and stop bits are turned back into
+                                        // list positions. A stored port missing from the list
+                                        // leaves the picker on its current port.
                                         ConnectionCom comCfg = SelectedDevice.ConnectionCom();
                                         DeviceCOMCfg deviceCom = new DeviceCOMCfg();
+                                        for (int i = 0; i < SeriaPortList.Count; i++)
+                                        {
+                                            if (SeriaPortList[i] == comCfg.Port)
+                                            {
+                                                SeriaPortIndex = i;
+                                                break;
+                                            }
+                                        }
                                         deviceCom.Port = SeriaPortList[SeriaPortIndex];
 
                                         // There is no break here, so the last matching entry wins;
@@ -1083,8 +1091,8 @@ namespace Evlelia.Console.ViewModel
         }
 
         /// <summary>
-        /// Never set from a stored device in this class, so the chosen port carries over between
-        /// selections.
+        /// Set from a stored serial device when it is selected; otherwise the chosen port carries
+        /// over between selections.
         /// </summary>
         private int _seriaPortIndex;
         public int SeriaPortIndex

@@ -340,10 +340,14 @@ namespace Evlelia.Console.ViewModel
                             switch (result)
                             {
                                 case ResultViewResult.Yes:
-                                    // SaveScriptAndClear returns normally even when its dialog is
-                                    // cancelled, so the open dialog follows in every case.
+                                    // SaveScriptAndClear empties the editor only when the file was
+                                    // written, so a cancelled or failed save keeps the text and
+                                    // skips the open dialog.
                                     SaveScriptAndClear();
-                                    OpenScript();
+                                    if (string.IsNullOrEmpty(ScriptContent))
+                                    {
+                                        OpenScript();
+                                    }
                                     break;
 
                                 case ResultViewResult.No:
@@ -1597,8 +1601,6 @@ namespace Evlelia.Console.ViewModel
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     string fileName = dialog.FileName;
-                    // The path is stored before the extension check below.
-                    SaveScriptPath = fileName;
                     // Case-insensitive extension check. Returning here skips both the read and the
                     // usage record.
                     if (!fileName.ToLower().EndsWith(".tcl"))
@@ -1608,8 +1610,10 @@ namespace Evlelia.Console.ViewModel
                     }
                     try
                     {
-                        // Read failures are only logged, and the editor keeps its previous text.
+                        // Read failures are only logged, and the editor keeps its previous text
+                        // and path. The path is stored only after a successful read.
                         ScriptContent = _consoleBusinessService.OpenScript(fileName);
+                        SaveScriptPath = fileName;
                     }
                     catch (Exception ex)
                     {
