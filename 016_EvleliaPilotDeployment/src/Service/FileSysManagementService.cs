@@ -101,7 +101,7 @@ namespace Evlelia.PilotDeployment.Service
                 }
 
                 // The folder is created before StartServer because the server is given it as its
-                // root; uploads stage files there by bare name and downloads land there.
+                // root; uploads stage files there by staging name and downloads land there.
                 FtpServerCommon ftps = FtpServerCommon.instance;
                 DirectoryInfo ftpsPath = new DirectoryInfo(Constants.APP_START_PATH + "\\FtpServerTemp");
                 if (!ftpsPath.Exists)
@@ -471,10 +471,12 @@ namespace Evlelia.PilotDeployment.Service
         {
             UploadTranslateFileResult res = new UploadTranslateFileResult();
             NewDeviceCommunication comm = null;
-            // The local path is split on backslashes to get the bare name the FTP server serves;
-            // for example, C:\images\main.bin gives main.bin.
+            // The local path is split on backslashes to get the bare name; the FTP server serves
+            // it under a name of this transfer's own, so that transfers of the same name for other
+            // devices at the same time don't share the staged file. For example,
+            // C:\images\main.bin gives <32 hex digits>_main.bin.
             string[] filenameSplit = info.FileName.Split('\\');
-            string filename = filenameSplit[filenameSplit.Length - 1];
+            string filename = Guid.NewGuid().ToString("N") + "_" + filenameSplit[filenameSplit.Length - 1];
             res.DeviceIp = info.DeviceInfo.DeviceAddress;
             res.DeviceName = info.DeviceInfo.DeviceName;
             res.DeviceID = info.DeviceInfo.DeviceId.ToString();
@@ -510,7 +512,7 @@ namespace Evlelia.PilotDeployment.Service
                 comm = isTempDevice ? LoginDevice(tempDeviceVm, out is3PreSuccess) : LoginDevice(info.DeviceInfo, out is3PreSuccess);
 
                 //复制文件到ftp server目录
-                CopyFileToFtpServerPath(info.FileName);
+                CopyFileToFtpServerPath(info.FileName, filename);
                 if (comm != null)
                 {
 
@@ -610,7 +612,7 @@ namespace Evlelia.PilotDeployment.Service
                             bool bisOutTime = false;
                             try
                             {
-                                // The device fetches the bare file name from the FTP server root
+                                // The device fetches the staging name from the FTP server root
                                 // and stores it as info.DestFileName on its own file system.
                                 ftpGetEnum = comm.FTP_Get(filename, info.DestFileName);
                                 Lgr.Debug("Upload to ftp: " + ftpGetEnum);
@@ -737,7 +739,7 @@ namespace Evlelia.PilotDeployment.Service
         }
         /// <summary>
         /// Copies a file from the device to this host. The device is told to put info.FileName onto
-        /// the local FTP server under its bare name, and the finally block then copies it from the
+        /// the local FTP server under a staging name, and the finally block then copies it from the
         /// FTP folder to info.DestFileName. Only CPU and memory are checked first, because the
         /// device's flash is not written.
         /// </summary>
@@ -745,10 +747,11 @@ namespace Evlelia.PilotDeployment.Service
         {
             DownloadTranslateFileReslt res = new DownloadTranslateFileReslt();
             NewDeviceCommunication comm = null;
-            // Device paths use forward slashes, so for example flash:/logs/a.log gives a.log,
-            // which is the name the file gets in the FTP folder.
+            // Device paths use forward slashes, so for example flash:/logs/a.log gives a.log; the
+            // file gets that name in the FTP folder behind a prefix of this transfer's own, as in
+            // the upload.
             string[] filenameSplit = info.FileName.Split('/');
-            string filename = filenameSplit[filenameSplit.Length - 1];
+            string filename = Guid.NewGuid().ToString("N") + "_" + filenameSplit[filenameSplit.Length - 1];
             res.DeviceIp = info.DeviceInfo.DeviceAddress;
             res.DeviceName = info.DeviceInfo.DeviceName;
             res.DeviceID = info.DeviceInfo.DeviceId.ToString();
@@ -850,7 +853,7 @@ namespace Evlelia.PilotDeployment.Service
                             try
                             {
                                 // FTP_Put sends the device file info.FileName to the FTP server,
-                                // stored under the bare name filename.
+                                // stored under the staging name filename.
                                 ftpGetEnum = comm.FTP_Put(info.FileName, filename);
                                 Lgr.Debug("Download to ftp: " + ftpGetEnum);
                             }
@@ -1450,16 +1453,14 @@ namespace Evlelia.PilotDeployment.Service
 
         }
         /// <summary>
-        /// Copies a local file into the FTP folder under its bare name, overwriting any earlier
-        /// copy, and creates the folder first if needed. Errors are only logged, so the caller
-        /// continues and the failure shows up later in the FTP transfer.
+        /// Copies a local file into the FTP folder under the given staging name, overwriting any
+        /// earlier copy, and creates the folder first if needed. Errors are only logged, so the
+        /// caller continues and the failure shows up later in the FTP transfer.
         /// </summary>
-        public static void CopyFileToFtpServerPath(string sourceFile)
+        public static void CopyFileToFtpServerPath(string sourceFile, string filename)
         {
             try
             {
-                string[] filenameSplit = sourceFile.Split('\\');
-                string filename = filenameSplit[filenameSplit.Length - 1];
                 if (!System.IO.Directory.Exists(baseTranslateFilePath))
                 {
                     System.IO.Directory.CreateDirectory(baseTranslateFilePath);
@@ -1523,7 +1524,7 @@ namespace Evlelia.PilotDeployment.Service
         private static string baseFilesListOutPutPath = AppDomain.CurrentDomain.BaseDirectory + @"TempData\FileSysListed";
         /// <summary>
         /// The same folder LoginDevice creates and gives to the FTP server as its root, so files
-        /// staged here are what the device sees by bare name.
+        /// staged here are what the device sees by name.
         /// </summary>
         private static string baseTranslateFilePath = Path.Combine(Constants.APP_START_PATH, @"FtpServerTemp");
 

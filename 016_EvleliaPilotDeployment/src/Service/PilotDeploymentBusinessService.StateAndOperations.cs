@@ -541,8 +541,7 @@ namespace Evlelia.PilotDeployment.Service
 
                     foreach (var path in spacePath)
                     {
-                        // Reset for each path, so the value returned at the end describes only the
-                        // last path in spacePath.
+                        // Reset for each path; a path that does not succeed ends the loop below.
                         updateSuccess = false;
                         //执行命令
                         string command = GetXmlValue(operate, "CentralizedStuckDistributedUnstuck", operate + "Command").FirstOrDefault();
@@ -709,9 +708,11 @@ namespace Evlelia.PilotDeployment.Service
 
                             }
                         }
+                        // A path whose reply matched no confirm pattern is not raised, but fails
+                        // the upgrade: false is returned and the remaining paths are not tried.
+                        if (!updateSuccess) return false;
                     }
-                    // If a path's reply matched no confirm pattern, nothing is raised for it and
-                    // updateSuccess stays false; the value returned is that of the last path.
+                    // Every path succeeded, or spacePath was empty and updateSuccess stays false.
                     return updateSuccess;
                 }
                 // Reached only for an unrecognised type.

@@ -847,6 +847,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                             rightPara.FontFamily = new FontFamily("Times New Roman");
                             rows1 = new[] { leftPara, rightPara };
                             k = k + 1;
+                            onDiffNum = onDiffNum + 1;
 
                             if (!afterCompareStrings[j].Trim().StartsWith("#") && afterCompareStrings[j].Trim() != string.Empty)
                             {
@@ -919,6 +920,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                             rightPara.FontFamily = new FontFamily("Times New Roman");
                             rows1 = new[] { leftPara, rightPara };
                             k = k + 1;
+                            onDiffNum = onDiffNum + 1;
 
                             if (!beforeCompareStrings[j].Trim().StartsWith("#") && beforeCompareStrings[j].Trim() != string.Empty)
                             {
@@ -999,6 +1001,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 rightPara.FontFamily = new FontFamily("Times New Roman");
                                 rows1 = new[] { leftPara, rightPara };
                                 k = k + 1;
+                                onDiffNum = onDiffNum + 1;
 
                                 if (!beforeCompareStrings[j].Trim().StartsWith("#") && beforeCompareStrings[j].Trim() != string.Empty)
                                 {
@@ -1041,6 +1044,7 @@ namespace Evlelia.PilotDeployment.ViewModel
                                 rightPara.FontFamily = new FontFamily("Times New Roman");
                                 rows1 = new[] { leftPara, rightPara };
                                 k = k + 1;
+                                onDiffNum = onDiffNum + 1;
 
                                 if (!afterCompareStrings[j].Trim().StartsWith("#") && afterCompareStrings[j].Trim() != string.Empty)
                                 {
@@ -1125,6 +1129,9 @@ namespace Evlelia.PilotDeployment.ViewModel
                 flowDocument.Blocks.Add(outputTable);
                 saveFlowDocument.Blocks.Add(outputTable1);
                 ScriptContent.Document = saveFlowDocument;
+                // Rows of kept hunks count as different; every other numbered row of the full
+                // listing counts as the same.
+                onSameNum = lineNum - onDiffNum;
                 SameLine = onSameNum;
                 DifferentLine = onDiffNum;
             }

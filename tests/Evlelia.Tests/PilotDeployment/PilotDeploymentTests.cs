@@ -17,6 +17,7 @@ using System.Linq;
 using Evlelia.Common.Model;
 using Evlelia.Common.Model.DbMap;
 using Evlelia.Common.Model.LocalResource;
+using Evlelia.Common.Modules.DeviceManage.Model.ListViewItem;
 using Evlelia.Common.ServicesExport.Interface;
 using Evlelia.Common.Services;
 using Evlelia.Common.Utils;
@@ -176,6 +177,34 @@ namespace Evlelia.Tests.PilotDeployment
         }
 
         [Fact]
+        public void StackedUpgradeStep_FailsWhenAnEarlierSlotIsNotConfirmed()
+        {
+            string flash = Path.Combine(_dir, "flash");
+            using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = flash }))
+            {
+                standIn.Start();
+                Device device = AddTelnetDevice(standIn.TelnetPort);
+                File.WriteAllBytes(Path.Combine(flash, "lab-R0002.bin"), new byte[1024]);
+                var service = Service();
+                bool isGet3;
+                var dc = service.LoginDevice(device, false, false, out isGet3);
+
+                // The stand-in has slot 1 only: slot 2 answers with an error, slot 1 succeeds.
+                bool ok = service.DeviceUpdateOpearate(new JobBizVersionUpload { device = device }, new List<string> { "slot3" }, new List<string> { "slot2#flash:/", "slot1#flash:/" },
+                    "update", "DistributedStuck", dc, "lab-R0002.bin", device, new BackgroundWorker(), null, new DataGridItemDeviceVersionUpload(device));
+                dc.Logout();
+
+                Assert.False(ok);
+            }
+        }
+
+        [Fact]
+        public void VersionUploadRow_IsADeviceRow()
+        {
+            Assert.Equal(NodeDeviceTypeRoot.Device, new DataGridItemDeviceVersionUpload().ItemTypeRoot);
+        }
+
+        [Fact]
         public void UpgradeInit_ReadsTheFlashFreeSpaceThatTheImageSizeIsCheckedAgainst()
         {
             string flash = Path.Combine(_dir, "flash");
@@ -251,6 +280,46 @@ namespace Evlelia.Tests.PilotDeployment
 
                 Assert.False(got.IsSuccess);
                 Assert.False(File.Exists(dest));
+            }
+        }
+
+        [Fact]
+        public void FileSystemTransfers_LeaveAnotherTransfersStagedFileOfTheSameNameAlone()
+        {
+            // Files of these bare names staged in the FTP folder by a transfer for another device.
+            string ftpDir = Path.Combine(Constants.APP_START_PATH, "FtpServerTemp");
+            Directory.CreateDirectory(ftpDir);
+            File.WriteAllText(Path.Combine(ftpDir, "a.log"), "other device");
+            File.WriteAllText(Path.Combine(ftpDir, "b.txt"), "other device");
+            string flash = Path.Combine(_dir, "flash");
+            Directory.CreateDirectory(flash);
+            File.WriteAllText(Path.Combine(flash, "a.log"), "line 1\r\n");
+            try
+            {
+                using (var standIn = new StandInDevice(new DeviceOptions { Name = "Lab", FlashDir = flash }))
+                {
+                    standIn.Start();
+                    Device device = AddTelnetDevice(standIn.TelnetPort);
+                    Service();
+                    var service = new FileSysManagementService();
+                    string dest = Path.Combine(_dir, "a.log");
+
+                    var got = service.DownloadTranslateFile(new FileSysTranslateInfo { DeviceInfo = device, FileName = "flash:/a.log", DestFileName = dest }, false, null);
+                    File.WriteAllText(Path.Combine(_dir, "b.txt"), "upload me");
+                    var put = service.UploadTranslateFile(new FileSysTranslateInfo { DeviceInfo = device, FileName = _dir + "\\b.txt", DestFileName = "flash:/b.txt" }, false, null);
+
+                    Assert.True(got.IsSuccess, got.ErrorDec);
+                    Assert.Equal("line 1\r\n", File.ReadAllText(dest));
+                    Assert.True(put.IsSuccess && string.IsNullOrEmpty(put.ErrorDec), put.ErrorDec);
+                    Assert.Equal("upload me", File.ReadAllText(Path.Combine(flash, "b.txt")));
+                    Assert.Equal("other device", File.ReadAllText(Path.Combine(ftpDir, "a.log")));
+                    Assert.Equal("other device", File.ReadAllText(Path.Combine(ftpDir, "b.txt")));
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(ftpDir, "a.log"));
+                File.Delete(Path.Combine(ftpDir, "b.txt"));
             }
         }
     }

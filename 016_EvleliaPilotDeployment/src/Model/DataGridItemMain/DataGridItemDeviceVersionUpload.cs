@@ -20,12 +20,12 @@ namespace Evlelia.PilotDeployment.Model.DataGridItemMain
         private static readonly ILog Lgr = LogManager.GetLogger(typeof(DataGridItemDeviceVersionUpload));
         #region Construction functions.
         /// <summary>
-        /// Marks the row as belonging to the device tree root, so the same grid can tell device
-        /// rows apart from folder rows.
+        /// Marks the row as a device, so the same grid can tell device rows apart from folder
+        /// rows.
         /// </summary>
         public DataGridItemDeviceVersionUpload()
         {
-            this.ItemTypeRoot = NodeDeviceTypeRoot.NodeDevTreeRoot;
+            this.ItemTypeRoot = NodeDeviceTypeRoot.Device;
         }
 
         /// <summary>
