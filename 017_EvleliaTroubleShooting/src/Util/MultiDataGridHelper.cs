@@ -268,11 +268,11 @@ namespace Evlelia.TroubleShooting.Util
         private static void GetFormIdAndType(ref string id, ref int type, List<object> values)
         {
             // The last element is read through dynamic member access. It must carry id and type
-            // members, or a runtime binder exception is thrown. The type is parsed with
-            // Convert.ToInt32, so "2" becomes 2.
+            // members, or a runtime binder exception is thrown. The type is parsed as an
+            // integer, so "2" becomes 2; a non-numeric type such as "list" leaves 0.
             dynamic lastEle = values.ElementAt(values.Count - 1);
             id = lastEle.id;
-            type = Convert.ToInt32(lastEle.type);
+            int.TryParse((string)lastEle.type, out type);
         }
 
         /// <summary>

@@ -10,7 +10,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Xml.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using Evlelia.Common.Model.CustomException;
 using Evlelia.Common.Utils.Communication;
@@ -172,6 +174,19 @@ namespace Evlelia.Tests.TroubleShooting
             Assert.True(table.isSuccess);
             // A row that misses a column of the head: the table's analysis failed (stage five fails).
             Assert.False(new CommandUtil().parseAnalysisResult(xml.Replace("<td value=\"software\"/>", "")).Single().isSuccess);
+        }
+
+        [Fact]
+        public void MultiDataGrid_ReadsTheIdOfATableMarkedAsAListByItsType()
+        {
+            // The XML path of MultiDataGridHelper builds WPF grids, so its two non-WPF steps are run here:
+            // the table element becomes a list of rows plus its attributes, whose id names the tab.
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static;
+            var xml = XElement.Parse("<Tables><Form id=\"cpu\" type=\"list\"><Row><a>item</a></Row><Row><a>1</a></Row></Form></Tables>");
+            var expando = (IDictionary<string, object>)typeof(MultiDataGridHelper).GetMethod("GetExpandoFromXml", Private).Invoke(null, new object[] { null, xml });
+            var args = new object[] { string.Empty, 0, expando["Form"] };
+            typeof(MultiDataGridHelper).GetMethod("GetFormIdAndType", Private).Invoke(null, args);
+            Assert.Equal("cpu", args[0]);
         }
 
         [Fact]
