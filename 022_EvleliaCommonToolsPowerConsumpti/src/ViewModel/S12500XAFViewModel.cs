@@ -386,9 +386,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
         public string ACPowerWeight
         {
             get { return _aCPowerWeight; }
-            // Assigned "1.9" in cases 0 and 1 and "0" in case 2. In case 1 the total weight is
-            // computed one line before this assignment, so that total uses the value left by the
-            // previous calculation.
+            // Assigned "1.9" in cases 0 and 1 and "0" in case 2, before the total weight uses it.
             set { Set("ACPowerWeight", ref _aCPowerWeight, value); }
         }
         /// <summary>
@@ -426,8 +424,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
         public string DCHostWeight
         {
             get { return _dCHostWeight; }
-            // Filled by the same end-of-method table as ACHostWeight, for supply cases other than
-            // 0 and 1, and read one run later by the DC weight total.
+            // Filled by the same table as ACHostWeight, for supply cases other than 0 and 1, and
+            // read by the DC weight total in the same run.
             set { Set("DCHostWeight", ref _dCHostWeight, value); }
         }
 
@@ -834,7 +832,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
         public void SetPowerConfigResult()
         {
             // Recomputes everything from the current items and properties in one pass: sums,
-            // supply-case figures, model checks, result strings and finally host weights. It is
+            // host weights, supply-case figures, model checks and result strings. It is
             // called after every edit. Any exception, such as a non-integer max total, an empty
             // first group or too few fabric entries for one model, is logged, and outputs not yet
             // assigned keep their previous values.
@@ -944,6 +942,104 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                 }
                 #endregion
 
+                #region 重量统计
+                // Host weights are written before the weight totals below, which use them. A model
+                // not listed leaves both host weights unchanged. Supply cases 0 and 1 fill the AC
+                // host weight and zero the DC one.
+                if (SelectedIndex == 0 || SelectedIndex == 1)
+                {
+                    switch (_currentDevice)
+                    {
+                        case "S12516X-AF (Arad)":
+                            ACHostWeight = "86.14";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12512X-AF (Jericho)":
+                            ACHostWeight = "86.14";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12516X-AF (Jericho)":
+                            ACHostWeight = "86.14";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12504X-AF (Arad)":
+                            ACHostWeight = "36.03";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12504X-AF (Jericho)":
+                            ACHostWeight = "36.03";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12516X-AF (Jericho)高功率风扇":
+                            ACHostWeight = "36.03";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12508X-AF (Arad)":
+                            ACHostWeight = "47.4";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12504X-AF (Jericho)高功率风扇":
+                            ACHostWeight = "47.04";
+                            DCHostWeight = "0";
+                            break;
+                        case "S12508X-AF (Jericho)":
+                            ACHostWeight = "75.44";
+                            DCHostWeight = "0";
+                            break;
+                        default:
+                            break;
+                    }
+
+                }
+                else
+                {
+                    // Every other supply case, including 2, fills the DC host weight with the same
+                    // per-model values and zeroes the AC one.
+                    switch (_currentDevice)
+                    {
+                        case "S12516X-AF (Arad)":
+                            DCHostWeight = "86.14";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12512X-AF (Jericho)":
+                            DCHostWeight = "86.14";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12516X-AF (Jericho)":
+                            DCHostWeight = "86.14";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12504X-AF (Arad)":
+                            DCHostWeight = "36.03";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12504X-AF (Jericho)":
+                            DCHostWeight = "36.03";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12516X-AF (Jericho)高功率风扇":
+                            DCHostWeight = "36.03";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12508X-AF (Arad)":
+                            DCHostWeight = "47.4";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12504X-AF (Jericho)高功率风扇":
+                            DCHostWeight = "47.04";
+                            ACHostWeight = "0";
+                            break;
+                        case "S12508X-AF (Jericho)":
+                            DCHostWeight = "75.44";
+                            ACHostWeight = "0";
+                            break;
+                        default:
+                            break;
+                    }
+                }
+
+                #endregion
+
                 #region 根据电源类型计算电源损耗、有效输出功率和重量
                 //电源损耗计算
                 double ACPowerLossText = 0.0;
@@ -962,8 +1058,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         EffectiveOutputPowerText = (Convert.ToInt32(EffectiveModuleCount) * 1200).ToString();
                         ACPowerWeight = "1.9";
                         // Weight is item weights + ACHostWeight + 1.9 × module count; for example
-                        // 20 + 36.03 + 1.9 × 4 = 63.63. ACHostWeight here is the value stored by
-                        // the previous run.
+                        // 20 + 36.03 + 1.9 × 4 = 63.63.
                         ACTotalWeight = (TotalWeights + Convert.ToDouble(ACHostWeight) + Convert.ToDouble(ACPowerWeight) * Convert.ToInt32(TotalPowerModuleCount)).ToString();
                         DCTotalWeight = "0";
                         break;
@@ -973,8 +1068,8 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         //电源损耗计算
                         ACPowerLossText = Math.Ceiling(MaxModuleTotalPoser / 0.96 / 0.99 / 0.98);
                         ACTypicalPowerLossText = Math.Ceiling(TypicalTotalPower / 0.96 / 0.99 / 0.98);
-                        ACTotalWeight = (TotalWeights + Convert.ToDouble(ACHostWeight) + Convert.ToDouble(ACPowerWeight) * Convert.ToInt32(TotalPowerModuleCount)).ToString();
                         ACPowerWeight = "1.9";
+                        ACTotalWeight = (TotalWeights + Convert.ToDouble(ACHostWeight) + Convert.ToDouble(ACPowerWeight) * Convert.ToInt32(TotalPowerModuleCount)).ToString();
                         DCTotalWeight = "0";
                         //有效输出功率
                         if (PowerSelectedIndex == 1)
@@ -1544,104 +1639,6 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                 MaxSystemTotalPowerText = ACPowerLossText.ToString();
                 //获取典型总功耗
                 TypicalTotalPowerText = ACTypicalPowerLossText.ToString();
-                #endregion
-
-                #region 重量统计
-                // Host weights are written last, so the weight totals above used the values from
-                // the previous run. A model not listed leaves both host weights unchanged. Supply
-                // cases 0 and 1 fill the AC host weight and zero the DC one.
-                if (SelectedIndex == 0 || SelectedIndex == 1)
-                {
-                    switch (_currentDevice)
-                    {
-                        case "S12516X-AF (Arad)":
-                            ACHostWeight = "86.14";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12512X-AF (Jericho)":
-                            ACHostWeight = "86.14";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12516X-AF (Jericho)":
-                            ACHostWeight = "86.14";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12504X-AF (Arad)":
-                            ACHostWeight = "36.03";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12504X-AF (Jericho)":
-                            ACHostWeight = "36.03";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12516X-AF (Jericho)高功率风扇":
-                            ACHostWeight = "36.03";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12508X-AF (Arad)":
-                            ACHostWeight = "47.4";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12504X-AF (Jericho)高功率风扇":
-                            ACHostWeight = "47.04";
-                            DCHostWeight = "0";
-                            break;
-                        case "S12508X-AF (Jericho)":
-                            ACHostWeight = "75.44";
-                            DCHostWeight = "0";
-                            break;
-                        default:
-                            break;
-                    }
-
-                }
-                else
-                {
-                    // Every other supply case, including 2, fills the DC host weight with the same
-                    // per-model values and zeroes the AC one.
-                    switch (_currentDevice)
-                    {
-                        case "S12516X-AF (Arad)":
-                            DCHostWeight = "86.14";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12512X-AF (Jericho)":
-                            DCHostWeight = "86.14";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12516X-AF (Jericho)":
-                            DCHostWeight = "86.14";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12504X-AF (Arad)":
-                            DCHostWeight = "36.03";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12504X-AF (Jericho)":
-                            DCHostWeight = "36.03";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12516X-AF (Jericho)高功率风扇":
-                            DCHostWeight = "36.03";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12508X-AF (Arad)":
-                            DCHostWeight = "47.4";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12504X-AF (Jericho)高功率风扇":
-                            DCHostWeight = "47.04";
-                            ACHostWeight = "0";
-                            break;
-                        case "S12508X-AF (Jericho)":
-                            DCHostWeight = "75.44";
-                            ACHostWeight = "0";
-                            break;
-                        default:
-                            break;
-                    }
-                }
-
                 #endregion
             }
             catch (Exception ex)
