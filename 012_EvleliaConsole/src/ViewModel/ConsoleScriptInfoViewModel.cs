@@ -104,10 +104,15 @@ namespace Evlelia.Console.ViewModel
         private TclInterpreter interpreter;
         /// <summary>
         /// Handle of the script thread; IntPtr.Zero means there is no thread to pause or resume.
-        /// Execute closes an old handle before creating a new one, and Stop clears the field after
-        /// suspending.
+        /// Execute closes an old handle before creating a new one, and Stop closes it and clears the
+        /// field after suspending.
         /// </summary>
         private IntPtr hThread;
+        /// <summary>
+        /// The callback handed to CreateThread, made once and held here so that it is not collected
+        /// while a script thread can still enter it.
+        /// </summary>
+        private ThreadStartRoutine scriptThreadStart;
         /// <summary>
         /// Trimmed snapshot of ScriptContent, taken just before the thread starts; the thread runs
         /// this copy, not the live editor text.
@@ -515,7 +520,7 @@ namespace Evlelia.Console.ViewModel
                         uint dwThreadId = 0;
                         // Creation flags of 0 mean the thread starts running MyExecuteTCL at once,
                         // with the default stack size. The thread id is returned but not kept.
-                        hThread = CreateThread(IntPtr.Zero, 0, MyExecuteTCL, UIntPtr.Zero, 0, out dwThreadId);
+                        hThread = CreateThread(IntPtr.Zero, 0, scriptThreadStart ?? (scriptThreadStart = MyExecuteTCL), UIntPtr.Zero, 0, out dwThreadId);
 
                     }
                     catch (EvleliaException ex)
@@ -622,9 +627,10 @@ namespace Evlelia.Console.ViewModel
                         SetEndButtonStatus(false);
                         if (hThread != IntPtr.Zero)
                         {
-                            // The thread is suspended, not ended. Clearing the field means Pause,
-                            // Resume and the next Execute no longer act on this handle.
+                            // The thread is suspended, not ended, and its handle is closed. Clearing
+                            // the field means Pause, Resume and the next Execute no longer act on it.
                             SuspendThread(hThread);
+                            CloseHandle(hThread);
                             hThread = IntPtr.Zero;
                         }
 
@@ -1085,7 +1091,13 @@ namespace Evlelia.Console.ViewModel
                 // Port 0 lets the system pick a free port, which is read back after Bind.
                 IPEndPoint myAdress = new IPEndPoint(ConsoleConsts.IpAddress, 0);
 
-                newSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
+                // The previous Execute's socket is closed, which ends that listener's loop below.
+                Socket previousSocket = newSocket;
+                Socket listenSocket = newSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
+                if (previousSocket != null)
+                {
+                    previousSocket.Close();
+                }
                 newSocket.Bind(myAdress);
                 
                 // Published in shared state so ClientSendMsg targets this socket. A later Execute
@@ -1100,15 +1112,15 @@ namespace Evlelia.Console.ViewModel
                 IPEndPoint sendIP = new IPEndPoint(ConsoleConsts.IpAddress, ConsoleConsts.Port);
                 remotePoint = sendIP;
 
-                // Loops for the life of the thread. An error while handling one datagram is
-                // logged, and the loop moves on to the next.
-                while (true)
+                // Loops until a later Execute's listener replaces and closes this socket. An error
+                // while handling one datagram is logged, and the loop moves on to the next.
+                while (listenSocket == newSocket)
                 {
                     try
                     {
                         bufferForRecive = new byte[ConsoleConsts.SocketBuffer];
                         // Blocks for one datagram and rewrites remotePoint with its sender.
-                        receivedLength = newSocket.ReceiveFrom(bufferForRecive, ref remotePoint);
+                        receivedLength = listenSocket.ReceiveFrom(bufferForRecive, ref remotePoint);
                         // Decoded as ASCII, so bytes above 127 become '?'.
                         string receivedText = System.Text.Encoding.ASCII.GetString(bufferForRecive, 0, receivedLength);
                         // Split on the triple-caret separator with empty pieces dropped; exactly
@@ -1264,10 +1276,8 @@ namespace Evlelia.Console.ViewModel
             }
             catch (Exception ex)
             {
+                // Only logged, as EvleliaException is: nothing may escape this native thread.
                 Lgr.Error(ex.Message);
-                // EvleliaException is only logged. Other exceptions are logged, then thrown again
-                // on this native thread as a plain Exception carrying only the message.
-                throw new Exception(ex.Message);
             }
         }
 
