@@ -354,12 +354,18 @@ namespace Evlelia.PilotDeployment.Service
                                 Lgr.Info("V7升级上传：获取上传文件大小！" + tonlongth);
                                 // The success line is added only when the sizes match exactly. For
                                 // example, 1048576 local bytes against a reported 1048576 matches.
-                                // A mismatch, or a size of 0 because nothing could be parsed, adds
-                                // no line and does not stop the job.
+                                // A mismatch, or a size of 0 because nothing could be parsed, is a
+                                // failed transfer: the session is closed and the job returns false.
                                 if (tonlongth == fileLength)
                                 {
                                     Lgr.Info("V7升级上传：获取上传文件大小与文件大小一致");
                                     deviceVersionUpload.StepInfo = deviceVersionUpload.StepInfo + "\n" + LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_step_uploadsuccess");
+                                }
+                                else
+                                {
+                                    Lgr.Error("V7:ftp上传失败！");
+                                    dc.Logout();
+                                    return false;
                                 }
                                 #endregion
                             }

@@ -122,7 +122,7 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// <summary>
         /// One row per device slot. DeviceUploadInit creates the rows and
         /// JobBizDeviceUpdateInitProgress fills them in step by step. ConfirmCommand checks every
-        /// row, and the upload worker receives the whole collection.
+        /// row, and the upload worker receives a copy of the whole collection.
         /// </summary>
         private ObservableCollection<DeviceVersionUploadItem> _devicesToUpload = new ObservableCollection<DeviceVersionUploadItem>();
 
@@ -162,7 +162,7 @@ namespace Evlelia.PilotDeployment.ViewModel
 
         /// <summary>
         /// The option flags IsSetCurSoftAsBackupSoft, IsDelCurSoft, IsDelBackupSoft, IsReboot and
-        /// IsBootStart are read when the upload worker starts and passed as they are to
+        /// IsBootStart are read when ConfirmCommand queues the upload job and passed as they are to
         /// DoWork_VersionUpload. InitParam resets them all for each device.
         /// </summary>
         private bool _isSetCurSoftAsBackupSoft;
@@ -573,7 +573,14 @@ namespace Evlelia.PilotDeployment.ViewModel
                             // JobBizVersionUpload, so it must be started with this job's info.
                             var bw = new BackgroundWorker();
                             bw.WorkerSupportsCancellation = true;
-                            bw.DoWork += JobBizVersionUploadStart;
+                            // The worker gets this job's own row, slot rows, file and options as
+                            // they are now: InitParam resets the dialog's for the next device while
+                            // this job may still wait in the queue.
+                            var uploadRow = _deviceVersionUpload;
+                            var uploadSlots = new ObservableCollection<DeviceVersionUploadItem>(DevicesToUpload);
+                            var uploadFile = DeviceUpdateFileName;
+                            bool setBackup = IsSetCurSoftAsBackupSoft, delCur = IsDelCurSoft, delBackup = IsDelBackupSoft, reboot = IsReboot, bootStart = IsBootStart;
+                            bw.DoWork += (s, a) => JobBizVersionUploadStart(s, a, uploadRow, uploadSlots, uploadFile, setBackup, delCur, delBackup, reboot, bootStart);
                             bw.ProgressChanged += JobBizVersionUploadProgress;
                             bw.RunWorkerCompleted += JobBizVersionUploadComplete;
                             // Exclusive reservation on the target device, tied to this worker.
@@ -670,7 +677,8 @@ namespace Evlelia.PilotDeployment.ViewModel
         /// JobResult becomes e.Result for the completion handler. Exceptions are caught here, reach
         /// the row's texts and the log, and become a failed JobResult.
         /// </summary>
-        private void JobBizVersionUploadStart(object sender, DoWorkEventArgs e)
+        private void JobBizVersionUploadStart(object sender, DoWorkEventArgs e, DataGridItemDeviceVersionUpload row, ObservableCollection<DeviceVersionUploadItem> devicesToUpload,
+            string updateFile, bool isSetCurSoftAsBackupSoft, bool isDelCurSoft, bool isDelBackupSoft, bool isReboot, bool isBootStart)
         {
             var bw = (BackgroundWorker)sender;
             var argument = (JobBizVersionUpload)e.Argument;
@@ -682,11 +690,11 @@ namespace Evlelia.PilotDeployment.ViewModel
                 _uploadingDevices[argument.device.DeviceId].IsStartEnable = false;
                 _uploadingDevices[argument.device.DeviceId].RunningState = DeviceRunningState.Running;
                 _uploadingDevices[argument.device.DeviceId].ErrorInfo = LocalMessageManager.Instance.GetMessage("pilotdeploy_versionupload_startversionupload");
-                Lgr.Info("开始函数DevicesToUpload_3个数" + DevicesToUpload.Count);
-                // The option flags are read from this view model when the worker runs, not when
-                // the job was queued, so later changes to them still take effect.
-                e.Result = _businessService.DoWork_VersionUpload(_deviceVersionUpload, argument, bw, e, DevicesToUpload, DeviceUpdateFileName, IsSetCurSoftAsBackupSoft, IsDelCurSoft, IsDelBackupSoft,
-                    IsReboot, IsBootStart);
+                Lgr.Info("开始函数DevicesToUpload_3个数" + devicesToUpload.Count);
+                // The row, slot rows, file and option flags are those taken when the job was
+                // queued, not the dialog's current ones.
+                e.Result = _businessService.DoWork_VersionUpload(row, argument, bw, e, devicesToUpload, updateFile, isSetCurSoftAsBackupSoft, isDelCurSoft, isDelBackupSoft,
+                    isReboot, isBootStart);
             }
             catch (EvleliaException ex)
             {
