@@ -57,10 +57,9 @@ namespace Evlelia.TroubleShooting.ViewModel
                         // location follows whatever that directory is at call time.
                         Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\tempCloudChart");
                     }
-                    // Captures the dot-separated segment just before the .CloundView.png ending,
-                    // ignoring case; the greedy first part makes it the last such segment, e.g.
-                    // "site.R1.CloundView.png" gives "R1".
-                    Regex regex = new Regex(@".+\.(.+?)\.CloundView\.png$", RegexOptions.IgnoreCase);
+                    // Captures the whole dotted name before the .CloundView.png ending, ignoring
+                    // case, e.g. "site.R1.CloundView.png" gives "site.R1".
+                    Regex regex = new Regex(@"(.+\..+?)\.CloundView\.png$", RegexOptions.IgnoreCase);
                     Match checkOsVerMatch = regex.Match(imgUri);
                     string imgSaveName="";
                     if (checkOsVerMatch.Success)
@@ -73,10 +72,10 @@ namespace Evlelia.TroubleShooting.ViewModel
                         // first catch below passes on unchanged.
                         EvleliaExceptionThrowHelper.Throw(EvleliaTroubleShootingErrorCode.GET_CLOUNDVIEWNAME_FAILED);
                     }
-                    // For example, working directory C:\work and name R1 give
-                    // C:\work\tempCloudChart\R1.png; two images whose captured segments match
-                    // share this file.
-                    CloundChartPath = Directory.GetCurrentDirectory() + "\\tempCloudChart" +"\\"+ imgSaveName+".png";
+                    // For example, working directory C:\work, name site.R1 and script pack module
+                    // version id G give C:\work\tempCloudChart\site.R1.G.png, so each chart of each
+                    // build of the script pack has its own file.
+                    CloundChartPath = Directory.GetCurrentDirectory() + "\\tempCloudChart" +"\\"+ imgSaveName+"."+InitScripts.instance.scriptsDll.ManifestModule.ModuleVersionId+".png";
                     //将数据写入到临时文件中
                     if(!File.Exists(CloundChartPath)){
                         
