@@ -1131,10 +1131,10 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                         // example counts 2, 1, 0 stop here.
                         ConfigurationConclusion = "网板不能混插!";
                     }
-                    else if (wangban1Count == 0 || (wangban1Count == 0 && wangban2Count == 0) || (wangban1Count == 0 && wangban2Count == 0 && wangban3Count == 0))
+                    else if (wangban1Count == 0 && wangban2Count == 0 && wangban3Count == 0)
                     {
-                        // The condition reduces to the first fabric position being 0, so counts 0,
-                        // 2, 0 pass the mixing check and still stop here.
+                        // Reached only when all three fabric positions are 0; counts 0, 2, 0 pass
+                        // the mixing check and this one.
                         ConfigurationConclusion = "网板最少要配置1块!";
                     }
                     else if (zhukongban1Count == 0)
@@ -1199,8 +1199,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                     {
                         ConfigurationConclusion = "网板不能混插!";
                     }
-                    else if (wangban1Count == 0 || (wangban1Count == 0 && wangban2Count == 0) ||
-                        (wangban1Count == 0 && wangban2Count == 0 && wangban3Count == 0))
+                    else if (wangban1Count == 0 && wangban2Count == 0 && wangban3Count == 0)
                     {
                         ConfigurationConclusion = "网板最少要配置1块!";
                     }
@@ -1255,7 +1254,7 @@ namespace Evlelia.CommonTools.PowerConsumptionCalculateTool.ViewModel
                     {
                         ConfigurationConclusion = "网板不能混插!";
                     }
-                    else if (wangban1Count == 0 || (wangban1Count == 0 && wangban2Count == 0) || (wangban1Count == 0 && wangban2Count == 0 && wangban3Count == 0))
+                    else if (wangban1Count == 0 && wangban2Count == 0 && wangban3Count == 0)
                     {
                         ConfigurationConclusion = "网板最少要配置1块!";
                     }
